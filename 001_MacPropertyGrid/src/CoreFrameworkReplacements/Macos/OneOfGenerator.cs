@@ -1,0 +1,9 @@
+namespace OneOf {
+	[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
+	sealed class GenerateOneOfAttribute : Attribute
+	{
+		public GenerateOneOfAttribute()
+		{
+		}
+	}
+}

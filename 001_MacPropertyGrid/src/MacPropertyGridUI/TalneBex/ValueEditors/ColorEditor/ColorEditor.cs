@@ -1,0 +1,9 @@
+namespace MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+
+public sealed class ColorEditor : MacTypeEditor
+{
+    public ColorEditor()
+    {
+        XibName = "ColorEditorCellView";
+    }
+}

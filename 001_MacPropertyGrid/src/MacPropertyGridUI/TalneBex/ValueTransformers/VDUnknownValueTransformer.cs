@@ -1,0 +1,12 @@
+using Foundation;
+
+namespace MacPropertyGrid.TalneBex.ValueTransformers;
+
+[Register("VDUnknownValueTransformer")]
+public class VDUnknownValueTransformer : NSValueTransformer
+{
+    public override NSObject TransformedValue(NSObject value)
+    {
+        return new NSString("Not supported yet");
+    }
+}

@@ -1,0 +1,10 @@
+using ZaldalixTestTool2.Processing.Xml;
+
+namespace ZaldalixTestTool2.Processing;
+
+public class PhotosPreparationResult
+{
+    public bool Success;
+    public List<string> ErrorMessages = new();
+    public ImageProcessCall? ipc;
+}

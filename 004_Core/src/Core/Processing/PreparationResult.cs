@@ -1,0 +1,7 @@
+namespace ZaldalixTestTool2.Processing;
+
+public class PreparationResult
+{
+    public string? ErrorMessage;
+    public bool Success;
+}

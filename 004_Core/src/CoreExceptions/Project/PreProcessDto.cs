@@ -1,0 +1,9 @@
+using System.Collections.Immutable;
+using PhotoTestTool2.TemplateExport;
+using PhotoTestTool2.TemplateExport.Xml;
+
+namespace PhotoTestTool2.Project;
+
+public readonly record struct PreProcessDto(
+  LackingImageRandomizationMode LackingImagesStrategy,
+  ImmutableList<InImage> Rules);

@@ -1,0 +1,25 @@
+using PhotoTestTool2.Localization;
+using PhotoTestTool2.SplitForMasks;
+
+namespace PhotoTestTool2.DynamicMaskEditor
+{
+    public interface IUiItem
+    {
+        TemplateExport.TemplateUserImageInfo UserImage { get; }
+        bool IsSelected { get; }
+        TemplateExport.DynamicMaskInfo MaskInfo { get; }
+    }
+
+    public enum EditorMode
+    {
+        DynamicMaskEditor,
+        DynamicPositionEditor,
+    }
+
+    public interface IDynamicMaskDetectionEditorStartupService
+    {
+        TemplateExport.DynamicMaskKind MaskKind { get; }
+        TemplateExport.TemplateLayerInfoBase LayerBeingEdited { get; }
+        TemplateExport.DynamicMaskGeometry PendingSettings { get; }
+    }
+}

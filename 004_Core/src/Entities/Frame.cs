@@ -1,0 +1,7 @@
+namespace PhotoTestTool2.Entities
+{
+    public static class Frame
+    {
+        public const int DefaultID = -1;
+    }
+}

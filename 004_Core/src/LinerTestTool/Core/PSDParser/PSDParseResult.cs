@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using PhotoTestTool2.TemplateExport.TemplateParser;
+
+namespace PhotoTestTool2.Core
+{
+    public class PSDParseResult
+    {
+        public bool Succeded;
+        public readonly Dictionary<int, ReparseLayerInfo> ReparsedLayersInfo = new Dictionary<int, ReparseLayerInfo>();
+    }
+}

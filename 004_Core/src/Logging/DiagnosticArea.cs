@@ -1,0 +1,10 @@
+namespace PhotoTestTool2.Logging;
+
+public enum DiagnosticArea
+{
+    Processing,
+    Documents,
+    ZipExport,
+    UI,
+    Lifecycle,
+}

@@ -1,0 +1,21 @@
+using System.Globalization;
+using System.Text;
+using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure;
+using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure.Exceptions;
+using PhotoTestTool2.TemplateExport;
+
+namespace PhotoTestTool2.Methods.Reflection.Converters;
+
+public class SpecificIntParamConverter : ParamConverterBase<int, int>
+{
+    protected override int ParseValueInternal(string stringValue, ParamConverterParseOptions options)
+    {
+        return int.Parse(stringValue, NumberStyles.Integer, PhotoUtils.INVARIANT_CULTURE);
+    }
+
+    protected override void SerializeValueInternal(int propValue, StringBuilder builder,
+        ParamConverterSerializeOptions options)
+    {
+        builder.Append(propValue.ToString(PhotoUtils.INVARIANT_CULTURE));
+    }
+}

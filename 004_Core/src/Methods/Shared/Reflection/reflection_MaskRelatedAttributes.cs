@@ -1,0 +1,23 @@
+using ControlLibrary;
+using PhotoTestTool2.CustomUI.CollectionEditor;
+using PhotoTestTool2.CustomUI.TemplateHierarchy;
+using PhotoTestTool2.Methods.Reflection;
+using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure;
+using SpriteLib;
+using System;
+using System.Collections.Generic;
+using static PhotoTestTool2.Methods.Reflection.SQInputParamsSelectListAttribute;
+
+namespace PhotoTestTool2.Methods.Reflection {
+    internal interface IMaskRelated {
+        IEnumerable<RelatedMaskInfo> GetRelatedMasks();
+    }
+
+    [Flags]
+    public enum RelatedMaskUsage {
+        None = 0,
+        Mask = 0b001,
+        Points = 0b010,
+        All = Mask | Points
+    }
+}

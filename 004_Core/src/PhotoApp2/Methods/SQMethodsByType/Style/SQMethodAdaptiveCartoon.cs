@@ -1,0 +1,13 @@
+using PhotoTestTool2.Localization;
+
+namespace PhotoTestTool2.Methods
+{
+    [LocalizedDisplayName("MethodAdaptiveCartoon")]
+    [LocalizedDescription("MethodAdaptiveCartoonDesc")]
+    class SQMethodAdaptiveCartoon : SQMethodBlendable
+    {
+        public const string MethodName = "adaptive_cartoon";
+
+        // Параметров для этого метода нет :)
+    }
+}

@@ -1,0 +1,8 @@
+namespace PhotoTestTool2
+{
+    public interface IErrorCollector
+    {
+        void ReportError(string message);
+        void Reset();
+    }
+}

@@ -1,0 +1,31 @@
+using PhotoTestTool2.Project.Xml.Document;
+
+namespace PhotoTestTool2.Core.UI;
+
+public interface IRestoreDocumentsProvider
+{
+    public enum OpenMode
+    {
+        None,
+        WithPsd,
+        WithoutPsd
+    }
+
+    public class Result
+    {
+        public OpenMode OpenMode { get; }
+
+        public Dictionary<TYPE, string> Docs { get; }
+
+        public Result(OpenMode openMode, Dictionary<TYPE, string> docs)
+        {
+            OpenMode = openMode;
+            Docs = docs;
+        }
+    }
+
+    Result RestoreDocuments(
+        IReadOnlyDictionary<TYPE, string> allDocs,
+        List<TYPE> docsToFind,
+        bool cachedTemplateAvailable);
+}

@@ -1,0 +1,6 @@
+namespace PhotoTestTool2.TemplateExport
+{
+    public record CompilerSettings(
+        ClearMaskOverrideMode OverrideClearMaskForFrameRegions = ClearMaskOverrideMode.Default
+    ) { }
+}

@@ -1,0 +1,7 @@
+namespace PhotoTestTool2.PositionEditors.FaceEditor
+{
+    public interface IFacePositionEditorUI : IPositionEditorCommonUI
+    {
+        Methods.SQMethodFaceInsertion.FacePositionMode PositionMode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+using TestToolMac.CustomUI.ModalTypeEditor;
+
+namespace TestToolMac.NoMetaEditor;
+
+public class NoMetaEditorRunner : ModalMacTypeEditor<NoMetaEditorController>
+{
+}

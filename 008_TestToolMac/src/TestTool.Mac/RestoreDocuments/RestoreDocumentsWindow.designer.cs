@@ -1,0 +1,34 @@
+using System.CodeDom.Compiler;
+using Foundation;
+using AppKit;
+using ObjCRuntime;
+using CoreImage;
+using CoreGraphics;
+using SystemDialogs;
+using SystemDialogs.Mac;
+using CocoaUtils;
+
+namespace TestToolMac.RestoreDocuments
+{
+	[Register ("RestoreDocumentsWindow")]
+	public class RestoreDocumentsWindow : AppKit.NSWindow
+	{
+		public RestoreDocumentsWindow (NativeHandle handle) : base (handle)
+		{
+		}
+
+		[Export ("initWithCoder:")]
+		public RestoreDocumentsWindow (NSCoder coder) : base (coder)
+		{
+		}
+
+		public override void AwakeFromNib ()
+		{
+			base.AwakeFromNib ();
+		}
+
+		void ReleaseDesignerOutlets ()
+		{
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using TestToolMac.CustomUI.ModalTypeEditor;
+
+namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor; 
+
+public class ApplyMaskEditorRunner : ModalMacTypeEditor<ApplyMaskEditorController> {
+    public ApplyMaskEditorRunner() {}
+}

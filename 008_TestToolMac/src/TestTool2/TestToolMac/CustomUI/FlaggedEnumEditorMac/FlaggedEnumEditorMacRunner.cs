@@ -1,0 +1,9 @@
+namespace TestToolMac.CustomUI.FlaggedEnumEditorMac;
+
+public class FlaggedEnumEditorMacRunner : MacPropertyGrid.MacTypeEditor
+{
+	public FlaggedEnumEditorMacRunner()
+	{
+		XibName = "FlaggedEnumEditorMacCellView";
+	}
+}

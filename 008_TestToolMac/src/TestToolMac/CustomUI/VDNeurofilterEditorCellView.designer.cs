@@ -1,0 +1,19 @@
+using Foundation;
+
+namespace TestToolMac.CustomUI
+{
+    partial class VDNeuroFilterEditorCellView
+    {
+        [Outlet]
+        DropDownImageEditorCellContent dropdownEditorView { get; set; }
+
+        void ReleaseDesignerOutlets()
+        {
+            if (dropdownEditorView != null)
+            {
+                dropdownEditorView.Dispose();
+                dropdownEditorView = null;
+            }
+        }
+    }
+}

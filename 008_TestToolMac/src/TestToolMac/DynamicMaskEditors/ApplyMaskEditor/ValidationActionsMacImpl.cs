@@ -1,0 +1,57 @@
+using AppKit;
+using Foundation;
+using PhotoTestTool2.DynamicMaskEditor;
+using PhotoTestTool2.Properties;
+using PhotoTestTool2.TemplateExport;
+using ScriptApi;
+using System;
+using System.Collections.Generic;
+using SystemDialogs;
+using static TestToolMac.OSUtilities;
+using TestToolMac.DynamicMaskEditors.ApplyMaskEditor.MaskDependenciesGraph;
+using static ScriptApi.TestToolApi.ScriptUtility;
+
+namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
+{
+    /// <summary>
+    /// Implementation of <see cref="DynamicMaskEditorValidator.IValidationActions"/>
+    /// that shows error messages using a MessageBox.
+    /// </summary>
+    public class ValidationActionsMacImpl : NSObject, DynamicMaskEditorValidator.IValidationActions
+    {
+        public ValidationActionsMacImpl()
+        {
+        }
+
+        private void ShowDependenciesGraph(NSObject sender, TemplateLayerInfoBase layer, DynamicMaskGeometry result, List<TemplateLayerInfoBase> cycleFound)
+        {
+            using (var graphForm = MaskDependenciesGraphController.CreatePositionDependencyGraphVisualizationForm(layer.Parent, layer, result, cycleFound))
+            {
+                if (graphForm.GraphCreated)
+                {
+                    graphForm.ShowWindow(sender);
+                }
+            }
+        }
+
+        public void ShowMasksDependencyGraph(DynamicMaskGeometry result, TemplateLayerInfoBase layer, string message, List<TemplateLayerInfoBase> cycleFound)
+        {
+            using (var alert = new NSAlert())
+            {
+                alert.MessageText = StringResources.MBTitleError;
+                alert.InformativeText = message;
+                alert.AddButton(StringResources.ShowDependencyGraph);
+                alert.Buttons[0].Tag = (nint)1;
+                alert.Buttons[0].Activated += (s, e) => ShowDependenciesGraph((NSObject)s, layer, result, cycleFound);
+                alert.AddButton(StringResources.ButtonCancel);
+                alert.Buttons[1].Tag = (nint)3;
+                alert.RunModal();
+            }
+        }
+
+        public void ShowErrorMessage(string message)
+        {
+            AppDelegate.UserInteractionProvider.Show(message, String.Empty, UserResponseOption.OK, MessageType.Error, MessageDefaultButton.Button1, null);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using Foundation;
+using CoreUI.GoogleAnalytics;
+using CoreUI.Mac;
+
+using TestToolMac.ProjectEditors.ViewModels;
+using PhotoTestTool2.Core.TestTool;
+using TestToolMac.CocoaUtils;
+using System.Diagnostics;
+using PhotoTestTool2.MultiPhotoForm.PhotoSoloFactor.Subsizes;
+using TestToolMac.MultiPhotoForm;
+
+namespace TestToolMac.ProjectEditors
+{
+	[Register ("SubsizesConfigureWindowController")]
+	public class SubsizesConfigureWindowController : NSGaTrackedWindowController
+	{
+        [DebuggerDisplay("{Info.size}")]
+        public class NSSubsizeInfoEditable : FilterOptionsViewController.NSSubsizeInfo
+        {
+            public NSSubsizeInfoEditable(Action valueChanged = null, int size = 100)
+            {
+                Info = new SubsizeInfo { size = size };
+                this.valueChanged = valueChanged;
+            }
+
+            [Export("value")]
+            public Foundation.NSNumber Value
+            {
+                get
+                {
+                    return (NSNumber)Info.size;
+                }
+                set
+                {
+                    this.SetProperty(ref Info.size, value is null ? DefaultSize : value.Int32Value, "Value");
+                    valueChanged?.Invoke();
+                }
+            }
+
+            [Export("stepperEnabled")]
+            public bool StepperEnabled
+            {
+                get
+                {
+                    return ph;
+                }
+                set
+                {
+                    this.SetProperty(ref ph, value, "StepperEnabled");
+                }
+            }
+        }
+	}
+}

@@ -1,0 +1,15 @@
+using Foundation;
+using ObjCRuntime;
+
+namespace TestToolMac.PositionEditors.Internals
+{
+	public class NSFaceFeature : NSObject
+	{
+		public readonly PhotoTestTool2.PositionEditors.StickerEditor.SpriteEditor.FaceFeatureItem faceFeature;
+
+		public NSFaceFeature(PhotoTestTool2.PositionEditors.StickerEditor.SpriteEditor.FaceFeatureItem faceFeature)
+		{
+			this.faceFeature = faceFeature;
+		}
+	}
+}

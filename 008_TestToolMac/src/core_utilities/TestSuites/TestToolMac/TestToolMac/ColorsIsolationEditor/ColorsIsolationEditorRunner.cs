@@ -1,0 +1,9 @@
+using Foundation;
+using TestToolMac.CustomUI.ModalTypeEditor;
+
+namespace TestToolMac.ColorsIsolationEditor
+{
+    public class ColorsIsolationEditorRunner : ModalMacTypeEditor<ColorsIsolationEditorController>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Photoshop.PhotoshopInterop
+{
+	public interface IActionExecuter
+	{
+		void CreateEngine();
+		void DestroyEngine();
+		IExecutionResult Execute(string code);
+	}
+
+}

@@ -1,0 +1,7 @@
+namespace Photoshop.Impl
+{
+	interface IJSObject
+	{
+		string VariableName { get; }
+	}
+}

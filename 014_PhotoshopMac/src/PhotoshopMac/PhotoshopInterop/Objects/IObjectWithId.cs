@@ -1,0 +1,7 @@
+namespace Photoshop.Impl
+{
+	public interface IObjectWithId
+	{
+		int id { get; }
+	}
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using SpriteLib;
+
+namespace ControlLibrary.Sprite
+{
+    public enum PanelType
+    {
+        SizeBase,
+        Rotation
+    }
+
+    public interface ISpritePointsSelectionValidator
+    {
+        List<FacePoint> ValidateSizeRotationPointSelection(List<FacePoint> selectedPoints, PanelType panelType);
+    }
+}

@@ -1,0 +1,10 @@
+namespace ControlLibrary.ZoomModesControl
+{
+    public enum ZoomModes
+    {
+        None,
+        Fit,
+        OriginalSize,
+        Phone,
+    }
+}
