@@ -42,7 +42,19 @@ public enum UserResponse
     /// <summary>
     /// Continue button
     /// </summary>
-    Continue
+    Continue,
+    /// <summary>
+    /// No button was used yet
+    /// </summary>
+    None,
+    // Other spellings used by callers
+    OK = Ok,
+    OKButton = Ok,
+    Button1 = Ok,
+    NO = No,
+    CANCEL = Cancel,
+    CancelBtn = Cancel,
+    CancelButton = Cancel
 }
 
 /// <summary>
@@ -69,7 +81,18 @@ public enum MessageType
     /// <summary>
     /// Message is informing about something
     /// </summary>
-    Information
+    Information,
+    // Other spellings used by callers
+    None = Default,
+    NORMAL = Default,
+    WARNING = Warning,
+    ERROR = Error,
+    Critical = Error,
+    QUESTION = Question,
+    INFORMATION = Information,
+    Informational = Information,
+    Info = Information,
+    INFO = Information
 }
 
 /// <summary>
@@ -104,7 +127,19 @@ public enum UserResponseOption
     /// <summary>
     /// The message box displays Retry and Cancel buttons
     /// </summary>
-    RetryCancel
+    RetryCancel,
+    /// <summary>
+    /// No set of buttons chosen: the message box displays an OK button
+    /// </summary>
+    None,
+    // Other spellings used by callers; OK | Cancel gives OKCancel
+    OK = Ok,
+    OKCancel = OkCancel,
+    OK_CANCEL = OkCancel,
+    Cancel = OkCancel,
+    StopCancel = OkCancel,
+    YES_NO = YesNo,
+    CancelTryAgainContinue = CancelTryContinue
 }
 
 /// <summary>
@@ -123,7 +158,16 @@ public enum MessageDefaultButton
     /// <summary>
     /// The third button on the message box is the default button
     /// </summary>
-    Button3
+    Button3,
+    // Other spellings used by callers
+    Default = Button1,
+    BUTTON1 = Button1,
+    FIRST = Button1,
+    First = Button1,
+    Btn1 = Button1,
+    ButtonA = Button1,
+    SECOND = Button2,
+    No = Button2
 }
 
 /// <summary>
@@ -173,5 +217,5 @@ public interface IShowInExplorer
     /// </summary>
     /// <param name="path">File or folder path to show in explorer</param>
     /// <param name="openTarget">Open target file instead of origin</param>
-    void ShowInExplorer(string path, bool openTarget);
+    void ShowInExplorer(string path, bool openTarget = false);
 }

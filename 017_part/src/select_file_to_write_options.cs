@@ -6,8 +6,8 @@ namespace SystemDialogs;
 /// <remarks>
 /// Creates options
 /// </remarks>
-/// <param name="initialDir">Starting directory</param>
-/// <param name="fileName">Selected or default file name in starting directory</param>
+/// <param name="initialDirectory">Starting directory</param>
+/// <param name="initialFileName">Selected or default file name in starting directory</param>
 /// <param name="defaultExtension">Default extension for file name</param>
 /// <param name="filter">
 /// File name filter as "(Grouping Text1)|(Extensions1)|(Grouping Text2)|(Extensions2)|...".
@@ -17,12 +17,12 @@ namespace SystemDialogs;
 /// <param name="title">Title for the dialog</param>
 /// <param name="validatePath">File path validation</param>
 public class SelectFileToWriteOptions(
-    string? initialDir = null,
-    string? fileName = null,
+    string? initialDirectory = null,
+    string? initialFileName = null,
     string? defaultExtension = null,
     string? filter = null,
     int defaultFilterIndex = 0,
     string? title = null,
-    SelectFileValidate? validatePath = null) : SelectFileOptionsBase(initialDir, fileName, defaultExtension, filter, defaultFilterIndex, title, validatePath)
+    SelectFileValidate? validatePath = null) : SelectFileOptionsBase(initialDirectory, initialFileName, defaultExtension, filter, defaultFilterIndex, title, validatePath)
 {
 }

@@ -6,28 +6,28 @@ namespace SystemDialogs;
 /// <remarks>
 /// Defines options by injecting message box provider, file dialog services, and show in explorer implementation
 /// </remarks>
-/// <param name="msgBoxProvider">Message box provider</param>
-/// <param name="fileSelectionService">File selection service</param>
-/// <param name="showInExplorer">Show in explorer implementation</param>
+/// <param name="messageBoxProvider">Message box provider</param>
+/// <param name="fileSelectionProvider">File selection service</param>
+/// <param name="showInExplorerService">Show in explorer implementation</param>
 public class UserInteractionProvider(
-    IMessageBoxProvider msgBoxProvider,
-    IFileSelectionService fileSelectionService,
-    IShowInExplorer showInExplorer) : IUserInteractionProvider
+    IMessageBoxProvider messageBoxProvider,
+    IFileSelectionService fileSelectionProvider,
+    IShowInExplorer showInExplorerService) : IUserInteractionProvider
 {
     /// <summary>
     /// The underlying message box provider
     /// </summary>
-    protected readonly IMessageBoxProvider msgBoxProvider = msgBoxProvider;
+    protected readonly IMessageBoxProvider msgBoxProvider = messageBoxProvider;
 
     /// <summary>
     /// The underlying file selection service
     /// </summary>
-    protected readonly IFileSelectionService fileSelectionService = fileSelectionService;
+    protected readonly IFileSelectionService fileSelectionService = fileSelectionProvider;
 
     /// <summary>
     /// The underlying show in explorer implementation
     /// </summary>
-    protected readonly IShowInExplorer showInExplorerImpl = showInExplorer;
+    protected readonly IShowInExplorer showInExplorerImpl = showInExplorerService;
 
     /// <inheritdoc/>
     public virtual UserResponse Show(

@@ -19,7 +19,7 @@ public static partial class FilePathUtils
 
         if (OperatingSystem.IsWindows()) {
             PathComparer = new PathComparerWin();
-        } else if (OperatingSystem.IsMacOS()) {
+        } else if (OperatingSystem.IsMacOS() || OperatingSystem.IsLinux()) {
             PathComparer = new PathComparerMac();
         } else {
             throw new PlatformNotSupportedException();
@@ -91,7 +91,7 @@ public static partial class FilePathUtils
         return first.EqualsNormalized(second, StringComparison.Ordinal);
     }
 
-    public static bool ComparePaths(string? first, string? second) {
+    public static bool ComparePaths(this string? first, string? second) {
         if (string.IsNullOrWhiteSpace(first) || string.IsNullOrWhiteSpace(second)) {
             return string.Equals(first, second, StringComparison.Ordinal);
         }
@@ -148,7 +148,7 @@ public static partial class FilePathUtils
         catch (Exception) { return false; }
     }
 
-    public static bool IsSubFolderOf(string rootPath, string subfolderPath) {
+    public static bool IsSubFolderOf(this string rootPath, string subfolderPath) {
         if (string.IsNullOrWhiteSpace(rootPath)) {
             return false;
         }

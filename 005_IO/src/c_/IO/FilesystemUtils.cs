@@ -19,6 +19,7 @@ public static partial class FilesystemUtils
         WriteThrough = 0x00000008,
         CreateHardlink = 0x00000010,
         FailIfNotTrackable = 0x00000020,
+        MOVEFILE_DELAY_UNTIL_REBOOT = DelayUntilReboot,
     }
 
     public static void
@@ -147,7 +148,7 @@ public static partial class FilesystemUtils
         return OperatingSystem.IsWindows() && NativeMethods.MoveFileEx(lpExistingFileName, lpNewFileName, dwFlags);
     }
 
-    public static void DeleteFile(FileInfo fileInfo) {
+    public static void DeleteFile(FileInfo fileInfo, bool deleteIntoRecycleBin = false) {
         if (fileInfo.Exists == false) {
             return;
         }
@@ -156,21 +157,31 @@ public static partial class FilesystemUtils
             fileInfo.IsReadOnly = false;
         }
 
+        if (deleteIntoRecycleBin) {
+            // the user's Trash (~/.Trash), a name taken there gets a number
+            string trashPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".Trash");
+            Directory.CreateDirectory(trashPath);
+            fileInfo.MoveTo(FilePathUtils.GetNonExistingFilePath(Path.Combine(trashPath, fileInfo.Name)));
+            return;
+        }
+
         File.Delete(fileInfo.FullName);
     }
 
-    public static void DeleteFile(string path, bool ignoreExceptions = false) {
-        if (!ignoreExceptions) {
-            DeleteFile(new FileInfo(path));
-            return;
+    /// <returns><c>false</c> if the file could not be deleted and <paramref name="noExceptions"/> kept the error back</returns>
+    public static bool DeleteFile(string path, bool noExceptions = false, bool deleteIntoRecycleBin = false) {
+        if (!noExceptions) {
+            DeleteFile(new FileInfo(path), deleteIntoRecycleBin);
+            return true;
         }
 
         if (string.IsNullOrWhiteSpace(path)) {
-            return;
+            return false;
         }
 
         try {
-            DeleteFile(new FileInfo(path));
+            DeleteFile(new FileInfo(path), deleteIntoRecycleBin);
+            return true;
         }
         catch (IOException) {
             //ignored
@@ -178,6 +189,8 @@ public static partial class FilesystemUtils
         catch (UnauthorizedAccessException) {
             //ignored
         }
+
+        return false;
     }
 
     public static void CopyForWrite(string srcPath, string dstPath) {

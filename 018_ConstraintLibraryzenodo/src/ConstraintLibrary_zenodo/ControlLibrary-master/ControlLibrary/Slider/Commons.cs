@@ -46,6 +46,9 @@ namespace ControlLibrary.Slider
             Left,
             Right,
             None,
+            // other names used by callers
+            Nearest = None,
+            Rigth = Right,
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ namespace ControlLibrary.Sprite
     public enum PanelType
     {
         SizeBase,
-        Rotation
+        Rotation,
+        Size = SizeBase
     }
 
     public interface ISpritePointsSelectionValidator

@@ -6,5 +6,11 @@ namespace ControlLibrary.ZoomModesControl
         Fit,
         OriginalSize,
         Phone,
+        // other names used by callers
+        Custom = None,
+        ModeManual = None,
+        ModeFit = Fit,
+        ModeOriginal = OriginalSize,
+        ModePhone = Phone,
     }
 }
