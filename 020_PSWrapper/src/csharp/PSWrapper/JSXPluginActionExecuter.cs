@@ -276,7 +276,7 @@ public class JSXPluginActionExecuter: IActionExecuter
         {
             var baseDirectory = AppContext.BaseDirectory;
             
-            if (OperatingSystem.IsMacOS())
+            if (OperatingSystem.IsMacOS() || OperatingSystem.IsLinux())
             {
                 HeartbeatHandlerPath = 
                     Path.GetFullPath(
