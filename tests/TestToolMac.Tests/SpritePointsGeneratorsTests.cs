@@ -1,5 +1,6 @@
 using ControlLibrary.Sprite;
 using SpriteLib;
+using Xunit;
 
 namespace TestToolMac.Tests;
 

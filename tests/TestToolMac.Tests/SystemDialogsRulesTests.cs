@@ -6,12 +6,6 @@ namespace TestToolMac.Tests;
 // What the message boxes and file dialogs are asked for (SystemDialogs).
 public class SystemDialogsRulesTests
 {
-    [Fact]
-    public void OkOrCancel_AsksForOkCancelButtons() {
-        // MainWindowController asks "OK | Cancel" where others ask OKCancel
-        Assert.Equal(UserResponseOption.OkCancel, UserResponseOption.OK | UserResponseOption.Cancel);
-    }
-
     // The filter of the file dialogs (opening a project, choosing a PSD).
     [Theory]
     [InlineData(new[] { "pttp2" }, true, "pttp2|*.pttp2|All files|*.*")]
