@@ -11,7 +11,7 @@ namespace PhotoTestTool2
     {   
         public static Image GetThumbnailImage(Image img, Size thumbSize, bool outerBorder = true, bool innerBorder = true)
         {
-            var srcSize = img.Size;
+            var srcSize = img.Size();
 
             var scale1 = (double)thumbSize.Width / srcSize.Width;
             var scale2 = (double)thumbSize.Height / srcSize.Height;

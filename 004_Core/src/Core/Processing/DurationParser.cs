@@ -2,7 +2,7 @@ using System.Text;
 using Sprache;
 using static Sprache.Parse;
 
-namespace ZaldalixTestTool2.Processing;
+namespace PhotoTestTool2.Processing;
 
 public static class DurationParser
 {

@@ -1,10 +1,10 @@
 using IOLib;
-using ZaldalixTestTool2.Localization;
-using ZaldalixTestTool2.Processing.Xml;
-using ZaldalixTestTool2.Properties;
-using ZaldalixTestTool2.Project;
-using ZaldalixTestTool2.TemplateExport;
-using ZaldalixTestTool2.Xml;
+using PhotoTestTool2.Localization;
+using PhotoTestTool2.Processing.Xml;
+using PhotoTestTool2.Properties;
+using PhotoTestTool2.Project;
+using PhotoTestTool2.TemplateExport;
+using PhotoTestTool2.Xml;
 using ptBrokerSettings;
 using System;
 using System.ComponentModel;
@@ -13,7 +13,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 
-namespace ZaldalixTestTool2.Processing;
+namespace PhotoTestTool2.Processing;
 
 public class LocalProcessing : ProcessingBase
 {

@@ -1,6 +1,6 @@
-using ZaldalixTestTool2.Processing.Xml;
+using PhotoTestTool2.Processing.Xml;
 
-namespace ZaldalixTestTool2.Processing;
+namespace PhotoTestTool2.Processing;
 
 public class PhotosPreparationResult
 {

@@ -1,4 +1,4 @@
-namespace ZaldalixTestTool2.Processing;
+namespace PhotoTestTool2.Processing;
 
 public class PreparationResult
 {

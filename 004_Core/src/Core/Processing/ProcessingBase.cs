@@ -1,10 +1,10 @@
-using ZaldalixTestTool2.Processing.Xml;
-using ZaldalixTestTool2.Project;
-using ZaldalixTestTool2.TemplateExport;
-using ZaldalixTestTool2.TemplateExport.Xml;
+using PhotoTestTool2.Processing.Xml;
+using PhotoTestTool2.Project;
+using PhotoTestTool2.TemplateExport;
+using PhotoTestTool2.TemplateExport.Xml;
 using System.Threading;
 
-namespace ZaldalixTestTool2.Processing;
+namespace PhotoTestTool2.Processing;
 
 public abstract class ProcessingBase : IDisposable
 {

@@ -1,5 +1,4 @@
-using PhotoTestTool2.Methods.SQMethodGradientMap;
-using PhotoTestTool2.Settings;
+using static PhotoTestTool2.Methods.SQMethodGradientMap;
 using PhotoTestTool2.TemplateExport;
 
 namespace PhotoTestTool2.CustomUI.GradientColorEditorHelper;

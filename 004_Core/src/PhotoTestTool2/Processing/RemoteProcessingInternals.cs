@@ -11,14 +11,14 @@ namespace PhotoTestTool2.Processing.RemoteProcessingInternals
         {
         }
 
-        public ClientResults(bool success, string status, string errMsg)
+        public ClientResults(bool success, string status = null, string errMsg = null)
         {
             this.Success = success;
             this.Status = status;
             this.ErrorMessage = errMsg;
         }
 
-        protected bool CheckResponse(TResponse response, bool willParseNonSuccessContent = false)
+        protected bool CheckResponse(TResponse response, bool willParseNonSuccessContent = false, bool isJson = true)
         {
             if (response.ResponseStatus != ResponseStatus.Completed)
             {

@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.Reflection;
 using System.ComponentModel;
-using PhotoTestTool2.Methods.Attributes;
 using PhotoTestTool2.Properties;
 
 namespace PhotoTestTool2;

@@ -11,51 +11,51 @@ using Microsoft.Extensions.Logging;
 
 using MoreLinq;
 
-using ZaldalixTestTool2;
-using ZaldalixTestTool2.Extensions;
-using ZaldalixTestTool2.Logging;
-using ZaldalixTestTool2.Project;
-using ZaldalixTestTool2.Properties;
+using PhotoTestTool2;
+using PhotoTestTool2.Extensions;
+using PhotoTestTool2.Logging;
+using PhotoTestTool2.Project;
+using PhotoTestTool2.Properties;
 
 using RestSharp;
 
-namespace ZaldalixTestTool2.Processing
+namespace PhotoTestTool2.Processing
 {
 	public class RemoteProcessing : ProcessingBase
 	{
-		protected ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClient client;
+		protected PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClient client;
 
 		private static Microsoft.Extensions.Logging.ILogger Log { get { return CoreLog.For(DiagnosticLogCategories.For<RemoteProcessing>(DiagnosticArea.Processing)); } }
 
-		protected List<ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClientResult> Results = new List<ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClientResult>();
+		protected List<PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClientResult> Results = new List<PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClientResult>();
 
 		protected TestImageUploadCache URLCache = new TestImageUploadCache();
 
-        public TimeSpan ProcessingTimeout { get; set; } = ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClient.DefaultTimeout;
+        public TimeSpan ProcessingTimeout { get; set; } = PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClient.DefaultTimeout;
 
-		public TimeSpan TemplateUploadTimeout { get; set; } = ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClient.DefaultTimeout;
+		public TimeSpan TemplateUploadTimeout { get; set; } = PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClient.DefaultTimeout;
 
-		public TimeSpan TestZaldalixUploadTimeout { get; set; } = ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClient.DefaultTimeout;
+		public TimeSpan TestPhotoUploadTimeout { get; set; } = PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClient.DefaultTimeout;
 
 		public RemoteProcessing()
 		{
-			this.client = new ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClient("http://worker.ws.example/", "some_secret");
+			this.client = new PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClient("http://worker.ws.example/", "some_secret");
 		}
 
 		public RemoteProcessing(string processingHost)
 		{
-			this.client = new ZaldalixTestTool2.Processing.RemoteProcessingInternals.ProcessingClient(processingHost, "some_secret");
+			this.client = new PhotoTestTool2.Processing.RemoteProcessingInternals.ProcessingClient(processingHost, "some_secret");
 		}
 
-		public static List<string> GetGraphicLayersPaths(ZaldalixTestTool2.TemplateExport.TemplateInfo template, List<string> usedFilePaths)
+		public static List<string> GetGraphicLayersPaths(PhotoTestTool2.TemplateExport.TemplateInfo template, List<string> usedFilePaths)
 		{
 			List<string> paths = (from x in usedFilePaths select Path.GetFileName(x)).ToList();
-			List<string> files = (from size in template.Subsizes from filename in paths select Path.Combine(ZaldalixTestTool2.Xml.Subsizes.FolderName(size), filename)).ToList();
+			List<string> files = (from size in template.Subsizes from filename in paths select Path.Combine(PhotoTestTool2.Xml.Subsizes.FolderName(size), filename)).ToList();
 			paths.AddRange(files);
 			return paths;
 		}
 
-		public static List<string> GetLayersPaths(ZaldalixTestTool2.TemplateExport.TemplateInfo template, List<string> usedFilePaths, string inserttemplateXmlPath, string metaDataPath, bool animated = false, string animationTemplatePath = null)
+		public static List<string> GetLayersPaths(PhotoTestTool2.TemplateExport.TemplateInfo template, List<string> usedFilePaths, string inserttemplateXmlPath, string metaDataPath, bool animated = false, string animationTemplatePath = null)
 		{
 			List<string> paths = GetGraphicLayersPaths(template, usedFilePaths);
 
@@ -84,9 +84,9 @@ namespace ZaldalixTestTool2.Processing
 			return result;
 		}
 
-		public override PreparationResult PrepareTemplate(ZaldalixTestTool2.TemplateExport.TemplateInfo template, Ptt2Project project, CancellationToken token)
+		public override PreparationResult PrepareTemplate(PhotoTestTool2.TemplateExport.TemplateInfo template, Ptt2Project project, CancellationToken token)
 		{
-			ZaldalixTestTool2.Xml.TemplateResourcesGenerator.GenerationResult genOut = ZaldalixTestTool2.Xml.TemplateResourcesGenerator.GenerateTemplateXML(project.ResourcesPath, project, template, this.CompilerSettings);
+			PhotoTestTool2.Xml.TemplateResourcesGenerator.GenerationResult genOut = PhotoTestTool2.Xml.TemplateResourcesGenerator.GenerateTemplateXML(project.ResourcesPath, project, template, this.CompilerSettings);
 
 			List<string> layers = GetLayersPaths(template, genOut.UsedFilePaths, genOut.InserttemplateXmlPath, genOut.MetaDataPath, project.IsAnimated, genOut.AnimationTemplatePath);
 
@@ -101,8 +101,8 @@ namespace ZaldalixTestTool2.Processing
 				Log.LogDebug("PrepareTestImage: {Path} found in the upload cache: {Url}", path, url);
 				return url;
 			}
-			this.client.Timeout = this.TestZaldalixUploadTimeout;
-			Log.LogInformation("PrepareTestImage: uploading {Path}. Timeout={Timeout}", path, this.TestZaldalixUploadTimeout);
+			this.client.Timeout = this.TestPhotoUploadTimeout;
+			Log.LogInformation("PrepareTestImage: uploading {Path}. Timeout={Timeout}", path, this.TestPhotoUploadTimeout);
 			var sw = System.Diagnostics.Stopwatch.StartNew();
 			var retOut = this.client.UploadTestImage(path);
 			if(retOut.Success)
@@ -112,7 +112,7 @@ namespace ZaldalixTestTool2.Processing
 				return retOut.UploadedImageUrl;
 			}
 			Log.LogError("PrepareTestImage: upload of {Path} failed after {ElapsedMs} ms: {Error}", path, sw.ElapsedMilliseconds, retOut.ErrorMessage);
-			result.ErrorMessages.Add(string.Format(StringResources.MainFormMBZaldalixUploadErrorFmt1, retOut.ErrorMessage));
+			result.ErrorMessages.Add(string.Format(StringResources.MainFormMBPhotoUploadErrorFmt1, retOut.ErrorMessage));
 			return null;
 		}
 

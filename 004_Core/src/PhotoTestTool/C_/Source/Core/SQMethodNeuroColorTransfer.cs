@@ -1,3 +1,4 @@
+using String = PhotoTestTool2.Properties.StringResources;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.Entities;
 using PhotoTestTool2.Localization;

@@ -1,3 +1,4 @@
+using String = PhotoTestTool2.Properties.StringResources;
 using PhotoTestTool2.Localization;
 using PhotoTestTool2.Methods.Reflection;
 using System;

@@ -1,0 +1,21 @@
+namespace PhotoTestTool2.Project.Xml
+{
+    /// <summary>
+    /// Type of a template project.
+    /// </summary>
+    public enum ProjectType
+    {
+        FRAME,
+        FACE,
+        STICKER,
+        FIGURE,
+        FILTER,
+
+        Frame = FRAME,
+        Face = FACE,
+        Sticker = STICKER,
+        Figure = FIGURE,
+        Filter = FILTER,
+        Photo = FILTER,
+    }
+}

@@ -1,0 +1,12 @@
+namespace PhotoTestTool2.TemplateExport
+{
+    /// <summary>
+    /// Photoshop's actions playback modes (see <see cref="ActionsPlaybackMode"/>).
+    /// </summary>
+    public enum ActionsPlaybackModeType
+    {
+        Accelerated,
+        StepByStep,
+        Pause,
+    }
+}
