@@ -42,6 +42,10 @@ public class GraphRenderer
         {
             SystemFonts.TryGet("cambria", out fallbackFontFamily);
         }
+        else if (OperatingSystem.IsLinux())
+        {
+            SystemFonts.TryGet("DejaVu Serif", out fallbackFontFamily);
+        }
 #pragma warning restore CA1416
     }
 
@@ -345,7 +349,7 @@ public class GraphRenderer
 
     private static RectangleF DrawString(string text, Color color, int fontSize, RectangleF box, Image image, int imageScale)
     {
-        Font font = SystemFonts.CreateFont(StringFontName, fontSize * imageScale);
+        Font font = CreateFont(fontSize * imageScale);
 
         RichTextOptions options = new(font)
         {
@@ -383,12 +387,15 @@ public class GraphRenderer
 
     public void AddNode(string id, string name, Color color, GeometryGraph graph)
     {
-        var textFont = SystemFonts.CreateFont(StringFontName, NodeFontSize);
+        var textFont = CreateFont(NodeFontSize);
         var textSize = TextMeasurer.MeasureSize(name, new TextOptions(textFont));
         graph.Nodes.Add(new Node(CreateRectangle(textSize.Width + 5, textSize.Height), id));
 
         nodesData.Add(id, new NodeData(name, color));
     }
+
+    // Linux has no Times New Roman: its text is drawn in the fallback family there.
+    private static Font CreateFont(float size) => SystemFonts.TryGet(StringFontName, out var family) ? family.CreateFont(size) : fallbackFontFamily.CreateFont(size);
 
     private static ICurve CreateRectangle(double w, double h)
     {
