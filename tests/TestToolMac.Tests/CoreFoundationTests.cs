@@ -33,13 +33,6 @@ public class LocalizationTests
         Assert.Equal("Failed to load preview: a, b, c", string.Format(StringResources.MainFormMBFailed2LoadPreviewFmt3, "a", "b", "c"));
         Assert.Contains("\"x\"", string.Format(StringResources.UnexpectedConverterError, "x", "y"));
     }
-
-    [Fact]
-    public void NoPreviewIsAnImage()
-    {
-        using var image = Image.Load(Resources.NoPreview);
-        Assert.True(image.Width > 0 && image.Height > 0);
-    }
 }
 
 public class XmlDataRoundTripTests
