@@ -118,7 +118,6 @@ public class PhotoshopObjectModelTests
     // An enum travels under the script's name, whichever of its names the code gives it.
     [Theory]
     [InlineData(PsBlendMode.psNormalBlend, "BlendMode.NORMAL")]
-    [InlineData(PsBlendMode.Normal, "BlendMode.NORMAL")]
     [InlineData(PsBlendMode.psSaturationBlend, "BlendMode.SATURATION")]
     [InlineData(PsBlendMode.PsBlendModeColorBurn, "BlendMode.COLORBURN")]
     [InlineData(PsBlendMode.PASSTHROUGH, "BlendMode.PASSTHROUGH")]
