@@ -5,6 +5,7 @@ namespace Photoshop
 {
     public interface _ActionDescriptor
     {
+        Application Application { get; }
         int Count { get; }
         void Clear();
         bool HasKey(int Key);
