@@ -7,7 +7,6 @@ using Foundation;
 using ObjCRuntime;
 using System.Drawing;
 using ControlLibrary;
-using ControlLibrary.PanAndZoom;
 using System.Net.Http;
 using ControlLibrary.ZoomModesControl;
 using System.Threading;

@@ -4,6 +4,7 @@ using AppKit;
 using CoreGraphics;
 using TestToolMac.CocoaUtils;
 using ControlLibrary;
+using ZoomModesControl = ControlLibrary.ZoomModesControl;
 using Foundation;
 using ObjCRuntime;
 

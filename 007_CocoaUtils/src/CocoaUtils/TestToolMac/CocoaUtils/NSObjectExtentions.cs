@@ -15,7 +15,7 @@ public static class NSObjectExtensions
 {
     const BindingFlags BindingFlags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
-    public static void Bind<T, TProp, TSrc>(this T self, Expression<Func<T, TProp>> dstProp, TSrc observableSrcObj, Expression<Func<TSrc, TProp>> srcProp, NSBindingOptions options)
+    public static void Bind<T, TProp, TSrc>(this T self, Expression<Func<T, TProp>> dstProp, TSrc observableSrcObj, Expression<Func<TSrc, TProp>> srcProp, NSBindingOptions options = null)
             where T : NSObject
             where TSrc : NSObject
     {
@@ -130,7 +130,7 @@ public static class NSObjectExtensions
     /// <summary>
     /// This method should never be used directly. Use `GetExportName(x => x.MyProp)` instead 
     /// </summary>
-    public static string GetExportName(Type objType, string methodOrPropertyName)
+    public static string GetExportName(this Type objType, string methodOrPropertyName)
     {
         ArgumentException.ThrowIfNullOrWhiteSpace(methodOrPropertyName, nameof(methodOrPropertyName));
         var members = GetMembers(objType, methodOrPropertyName, getProps: true, getMethods: true);

@@ -6,5 +6,10 @@ namespace ControlLibrary.ZoomModesControl
         Fit,
         OriginalSize,
         Phone,
+        ModeManual = None,
+        Custom = None,
+        ModeFit = Fit,
+        ModeOriginal = OriginalSize,
+        ModePhone = Phone,
     }
 }

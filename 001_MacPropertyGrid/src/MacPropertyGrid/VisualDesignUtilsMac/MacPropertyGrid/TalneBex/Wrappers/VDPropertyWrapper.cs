@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
-using CoreFoundation;
 using Foundation;
 using TestToolMac.CocoaUtils;
 using MacPropertyGrid.Properties;
@@ -12,7 +11,7 @@ using MacPropertyGrid.Properties;
 namespace MacPropertyGrid.TalneBex.Wrappers
 {
     [Register("VDPropertyWrapper")]
-    public class VDPropertyWrapper : ZalsaRia<PropertyInfo>, ITypeDescriptorContext
+    public class VDPropertyWrapper : ZalsaRia<PropertyInfo>, ITypeDescriptorContext, IComponent
     {
         private readonly bool forceReadonly;
 

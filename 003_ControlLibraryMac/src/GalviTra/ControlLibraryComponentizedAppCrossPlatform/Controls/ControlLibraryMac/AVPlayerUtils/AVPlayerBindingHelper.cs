@@ -1,7 +1,6 @@
 using AVFoundation;
 using AVKit;
 using CoreMedia;
-using CoreMidi;
 using Foundation;
 using System;
 using TestToolMac.CocoaUtils;

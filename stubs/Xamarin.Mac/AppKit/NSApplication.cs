@@ -1,0 +1,372 @@
+// Stand-in for Xamarin.Mac's AppKit.NSApplication: the application object, its delegate, the main-thread
+// run loop with nested modal sessions, and the window server, which is standard input and output here:
+// each input line is an event (a selector sent as a menu item sends it, or `set <key path> <value>`),
+// and windows, alerts and panels print themselves when they appear.
+using System.Collections.Concurrent;
+using System.Reflection;
+using Foundation;
+using ObjCRuntime;
+
+namespace AppKit;
+
+public enum NSApplicationTerminateReply : ulong { Cancel, Now, Later }
+
+public enum NSApplicationActivationPolicy : long { Regular, Accessory, Prohibited }
+
+/// <summary>Answers of modal sessions.</summary>
+public static class NSModalResponse
+{
+    public const nint OK = 1;
+    public const nint Cancel = 0;
+    public const nint Stop = -1000;
+    public const nint Abort = -1001;
+    public const nint Continue = -1002;
+}
+
+public interface INSApplicationDelegate : INativeObject, IDisposable
+{
+}
+
+public class NSApplicationDelegate : NSObject, INSApplicationDelegate
+{
+    public NSApplicationDelegate() { }
+    protected NSApplicationDelegate(NSObjectFlag t) : base(t) { }
+    protected internal NSApplicationDelegate(NativeHandle handle) : base(handle) { }
+
+    [Export("applicationWillFinishLaunching:")]
+    public virtual void WillFinishLaunching(NSNotification notification) { }
+    [Export("applicationDidFinishLaunching:")]
+    public virtual void DidFinishLaunching(NSNotification notification) { }
+    [Export("applicationShouldTerminate:")]
+    public virtual NSApplicationTerminateReply ApplicationShouldTerminate(NSApplication sender) => NSApplicationTerminateReply.Now;
+    [Export("applicationWillTerminate:")]
+    public virtual void WillTerminate(NSNotification notification) { }
+    [Export("applicationShouldTerminateAfterLastWindowClosed:")]
+    public virtual bool ApplicationShouldTerminateAfterLastWindowClosed(NSApplication sender) => false;
+    [Export("application:openFile:")]
+    public virtual bool OpenFile(NSApplication sender, string filename) => false;
+    [Export("applicationDockMenu:")]
+    public virtual NSMenu? ApplicationDockMenu(NSApplication sender) => null;
+}
+
+public class NSException : NSObject
+{
+    public NSException(string name, string reason, NSDictionary? userInfo)
+    {
+        Name = name;
+        Reason = reason;
+        UserInfo = userInfo;
+    }
+
+    public string Name { get; }
+    public string Reason { get; }
+    public NSDictionary? UserInfo { get; }
+}
+
+public class NSApplication : NSResponder
+{
+    static NSApplication? shared;
+    readonly List<NSWindow> windows = [];
+    readonly Stack<ModalSession> modalSessions = new();
+    bool running;
+
+    public NSApplication() { }
+    public NSApplication(NSCoder coder) : base(coder) { }
+    protected NSApplication(NSObjectFlag t) : base(t) { }
+    protected internal NSApplication(NativeHandle handle) : base(handle) { }
+
+    public static NSApplication SharedApplication
+    {
+        get => shared ??= new NSApplication();
+        private set => shared = value;
+    }
+
+    public static bool CheckForIllegalCrossThreadCalls { get; set; }
+    public static bool CheckForEventAndDelegateMismatches { get; set; }
+
+    public INSApplicationDelegate? Delegate { get; set; }
+    public NSObject? WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSApplicationDelegate; }
+    public NSMenu? MainMenu { get; set; }
+    public NSMenu? WindowsMenu { get; set; }
+    public NSEvent? CurrentEvent { get; internal set; }
+    public NSApplicationActivationPolicy ActivationPolicy { get; set; }
+    public bool Active => running;
+    public bool Running => running;
+    public NSWindow[] Windows { get { lock (windows) return windows.ToArray(); } }
+    public NSWindow? KeyWindow { get { lock (windows) return windows.LastOrDefault(w => w.IsVisible); } }
+    public NSWindow? MainWindow => KeyWindow is { } k && k.WindowController is not null ? k : Windows.LastOrDefault(w => w.IsVisible && w is not NSPanel) ?? KeyWindow;
+    public NSWindow? ModalWindow => modalSessions.Count > 0 ? modalSessions.Peek().Window : null;
+
+    /// <summary>Makes the calling thread the main thread.</summary>
+    public static void Init() => MainQueue.MakeCurrentThreadMain();
+
+    public static void EnsureUIThread()
+    {
+        if (!NSThread.IsMain)
+            throw new AppKitThreadAccessException();
+    }
+
+    /// <summary>Creates the application (the one NSApplication subclass, or NSApplication) and its delegate
+    /// (the class registered as "AppDelegate", or the one NSApplicationDelegate subclass), then runs it.</summary>
+    public static void Main(string[] args)
+    {
+        Init();
+        var types = Registrar.AllTypes().ToArray();
+        var appType = types.Where(t => t.IsSubclassOf(typeof(NSApplication)) && !t.IsAbstract).ToArray() is [var single] ? single : typeof(NSApplication);
+        SharedApplication = appType == typeof(NSApplication) ? new NSApplication() : (NSApplication)NibLoader.Instantiate(appType);
+        var delegateType = Registrar.FindType("AppDelegate") is { } d && typeof(INSApplicationDelegate).IsAssignableFrom(d) ? d
+            : types.SingleOrDefault(t => typeof(NSApplicationDelegate).IsAssignableFrom(t) && t != typeof(NSApplicationDelegate) && !t.IsAbstract);
+        if (delegateType is not null)
+            SharedApplication.Delegate = (INSApplicationDelegate)NibLoader.Instantiate(delegateType);
+        SharedApplication.Run();
+    }
+
+    /// <summary>Finishes launching, then serves the main-thread queue and the input events until Terminate.</summary>
+    public virtual void Run()
+    {
+        Headless.StartReader();
+        running = true;
+        var launch = new NSNotification("NSApplicationWillFinishLaunchingNotification", this, null);
+        Send("applicationWillFinishLaunching:", launch);
+        NSNotificationCenter.DefaultCenter.PostNotification(launch);
+        var launched = new NSNotification("NSApplicationDidFinishLaunchingNotification", this, null);
+        Send("applicationDidFinishLaunching:", launched);
+        NSNotificationCenter.DefaultCenter.PostNotification(launched);
+        RunLoop(() => !running);
+    }
+
+    public void Stop(NSObject? sender) => running = false;
+
+    [Export("terminate:")]
+    public void Terminate(NSObject? sender)
+    {
+        if (Delegate is NSObject d && Dispatch.TrySend(d, "applicationShouldTerminate:", out var reply, this)
+            && reply is NSApplicationTerminateReply.Cancel)
+            return;
+        var note = new NSNotification("NSApplicationWillTerminateNotification", this, null);
+        Send("applicationWillTerminate:", note);
+        NSNotificationCenter.DefaultCenter.PostNotification(note);
+        running = false;
+        Console.Out.Flush();
+        Environment.Exit(0);
+    }
+
+    public void ActivateIgnoringOtherApps(bool flag) { }
+
+    public virtual void ReportException(NSException exception) =>
+        Console.Error.WriteLine($"{exception.Name}: {exception.Reason}");
+
+    void Send(string selector, NSObject argument)
+    {
+        if (Delegate is NSObject d)
+            Dispatch.Send(d, selector, argument);
+    }
+
+    // Modal sessions
+
+    sealed class ModalSession(NSWindow window)
+    {
+        public readonly NSWindow Window = window;
+        public nint? Response;
+    }
+
+    public nint RunModalForWindow(NSWindow theWindow)
+    {
+        var session = new ModalSession(theWindow);
+        modalSessions.Push(session);
+        try
+        {
+            theWindow.MakeKeyAndOrderFront(this);
+            RunLoop(() => session.Response is not null);
+            return session.Response!.Value;
+        }
+        finally
+        {
+            modalSessions.Pop();
+        }
+    }
+
+    public void StopModal() => StopModalWithCode(NSModalResponse.Stop);
+    public void AbortModal() => StopModalWithCode(NSModalResponse.Abort);
+
+    public void StopModalWithCode(nint returnCode)
+    {
+        if (modalSessions.Count > 0)
+            modalSessions.Peek().Response ??= returnCode;
+    }
+
+    // Windows
+
+    internal void WindowOrderedIn(NSWindow window)
+    {
+        lock (windows)
+        {
+            windows.Remove(window);
+            windows.Add(window);
+        }
+    }
+
+    internal void WindowOrderedOut(NSWindow window)
+    {
+        lock (windows) windows.Remove(window);
+        if (Delegate is NSObject d && running && KeyWindow is null
+            && Dispatch.TrySend(d, "applicationShouldTerminateAfterLastWindowClosed:", out var quit, this) && quit is true)
+            MainQueue.BeginInvoke(() => Terminate(this));
+    }
+
+    // Target/action
+
+    /// <summary>Sends an action: to the target, or along the responder chain (the key window's controller,
+    /// the key window, its delegate, the application, the application's delegate). A menu item the
+    /// receiver's ValidateMenuItem refuses is not sent.</summary>
+    public bool SendAction(Selector theAction, NSObject? theTarget, NSObject? sender)
+    {
+        foreach (var receiver in theTarget is not null ? [theTarget] : ResponderChain())
+        {
+            if (Dispatch.Find(receiver, theAction.Name) is null) continue;
+            if (sender is NSMenuItem item && Dispatch.Find(receiver, "validateMenuItem:") is not null
+                && Dispatch.TrySend(receiver, "validateMenuItem:", out var valid, item) && valid is false)
+            {
+                Headless.Print($"[disabled] {theAction.Name}");
+                return false;
+            }
+            Dispatch.Send(receiver, theAction.Name, sender);
+            return true;
+        }
+        return false;
+    }
+
+    public NSObject? TargetForAction(Selector theAction) => ResponderChain().FirstOrDefault(r => Dispatch.Find(r, theAction.Name) is not null);
+
+    IEnumerable<NSObject> ResponderChain()
+    {
+        var key = KeyWindow;
+        var chain = new List<NSObject?>();
+        for (NSResponder? r = key?.FirstResponder; r is not null && r != key; r = r.NextResponder)
+            chain.Add(r);
+        chain.AddRange([key?.WindowController, key, key?.Delegate as NSObject, this, Delegate as NSObject]);
+        return chain.Where(o => o is not null).Distinct().Cast<NSObject>();
+    }
+
+    // The run loop
+
+    internal static void RunLoop(Func<bool> done)
+    {
+        Interlocked.Increment(ref MainQueue.LoopDepth);
+        try
+        {
+            while (!done())
+                Handle(MainQueue.Actions.Take());
+        }
+        finally
+        {
+            Interlocked.Decrement(ref MainQueue.LoopDepth);
+        }
+    }
+
+    static void Handle(object item)
+    {
+        switch (item)
+        {
+            case Action action:
+                action();
+                break;
+            case string line:
+                SharedApplication.DispatchLine(line);
+                break;
+            case Headless.EndOfInput:
+                SharedApplication.Terminate(SharedApplication);
+                break;
+        }
+    }
+
+    /// <summary>An input line as an event: `set &lt;key path&gt; &lt;value&gt;` sets a value on the key window's
+    /// controller as typing into a bound field does; any other line is a selector (with an optional
+    /// argument, the sending menu item's title) sent along the responder chain.</summary>
+    void DispatchLine(string line)
+    {
+        line = line.Trim();
+        if (line.Length == 0) return;
+        var space = line.IndexOf(' ');
+        var word = space < 0 ? line : line[..space];
+        var rest = space < 0 ? null : line[(space + 1)..].Trim();
+        try
+        {
+            if (word == "set" && rest is not null)
+            {
+                var target = (NSObject?)KeyWindow?.WindowController ?? KeyWindow ?? Delegate as NSObject;
+                var sp = rest.IndexOf(' ');
+                var path = sp < 0 ? rest : rest[..sp];
+                var value = sp < 0 ? null : new NSString(rest[(sp + 1)..]);
+                if (target is null) Headless.Print("[no window]");
+                else target.SetValueForKeyPath(value, (NSString)path);
+                return;
+            }
+            var sender = new NSMenuItem(rest ?? word) { Action = new Selector(word), RepresentedObject = rest is null ? null : new NSString(rest) };
+            if (!SendAction(sender.Action, null, sender))
+                Headless.Print($"[no responder] {word}");
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine(e);
+            ReportException(new NSException(e.GetType().Name, e.Message, null));
+        }
+    }
+}
+
+public class AppKitThreadAccessException : Exception
+{
+    public AppKitThreadAccessException() : base("AppKit Consistency error: you are calling a method that can only be invoked from the UI thread.") { }
+}
+
+/// <summary>The window server's place: standard input gives the events and the answers of alerts and panels,
+/// one line each; standard output shows what appears.</summary>
+internal static class Headless
+{
+    internal sealed class EndOfInput;
+    static bool started;
+
+    /// <summary>Once the application runs, a reader thread puts each input line on the main queue.</summary>
+    internal static void StartReader()
+    {
+        if (started) return;
+        started = true;
+        var input = Console.In;
+        new Thread(() =>
+        {
+            while (input.ReadLine() is { } line)
+                MainQueue.Actions.Add(line);
+            MainQueue.Actions.Add(new EndOfInput());
+        }) { IsBackground = true, Name = "Standard input" }.Start();
+    }
+
+    /// <summary>The next input line for an alert or a panel (null at the end of input); what is queued for
+    /// the main thread before it runs meanwhile.</summary>
+    internal static string? ReadAnswer()
+    {
+        if (!started) return Console.In.ReadLine();
+        while (true)
+        {
+            switch (MainQueue.Actions.Take())
+            {
+                case string line: return line;
+                case Action action: action(); break;
+                case EndOfInput eof:
+                    MainQueue.Actions.Add(eof);
+                    return null;
+            }
+        }
+    }
+
+    internal static void SendDelegate(NSWindow window, string selector, NSObject argument)
+    {
+        if (window.Delegate is NSObject d)
+            Dispatch.Send(d, selector, argument);
+    }
+
+    internal static void Print(string text)
+    {
+        Console.Out.WriteLine(text);
+        Console.Out.Flush();
+    }
+}

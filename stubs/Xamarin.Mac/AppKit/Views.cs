@@ -1,0 +1,676 @@
+// Stand-in for Xamarin.Mac's AppKit responders, views and controls: a view tree with frames and bounds,
+// control values and target/action, kept in memory; nothing is drawn.
+using System.Runtime.InteropServices;
+using CoreAnimation;
+using CoreGraphics;
+using Foundation;
+using ObjCRuntime;
+
+namespace AppKit;
+
+public class NSResponder : NSObject
+{
+    public NSResponder() { }
+    public NSResponder(NSCoder coder) : this() { }
+    protected NSResponder(NSObjectFlag t) : base(t) { }
+    protected internal NSResponder(NativeHandle handle) : base(handle) { }
+
+    public virtual NSResponder? NextResponder { get; set; }
+    public virtual bool AcceptsFirstResponder() => true;
+    public virtual bool BecomeFirstResponder() => true;
+    public virtual bool ResignFirstResponder() => true;
+    public virtual void MouseDown(NSEvent theEvent) { }
+    public virtual void MouseUp(NSEvent theEvent) { }
+    public virtual void MouseDragged(NSEvent theEvent) { }
+    public virtual void MouseMoved(NSEvent theEvent) { }
+    public virtual void RightMouseDown(NSEvent theEvent) { }
+    public virtual void RightMouseUp(NSEvent theEvent) { }
+    public virtual void KeyDown(NSEvent theEvent) { }
+    public virtual void KeyUp(NSEvent theEvent) { }
+    public virtual void ScrollWheel(NSEvent theEvent) { }
+    public virtual void CursorUpdate(NSEvent theEvent) { }
+    public virtual bool PerformKeyEquivalent(NSEvent theEvent) => false;
+    public virtual void InvalidateRestorableState() { }
+}
+
+[Flags]
+public enum NSViewResizingMask : ulong { NotSizable = 0, MinXMargin = 1, WidthSizable = 2, MaxXMargin = 4, MinYMargin = 8, HeightSizable = 16, MaxYMargin = 32 }
+
+[Flags]
+public enum NSDragOperation : ulong { None = 0, Copy = 1, Link = 2, Generic = 4, Private = 8, Move = 16, Delete = 32, All = ulong.MaxValue }
+
+public interface INSDraggingInfo : INativeObject
+{
+    NSPasteboard DraggingPasteboard { get; }
+}
+
+public class NSView : NSResponder
+{
+    public static readonly NSString FrameChangedNotification = new("NSViewFrameDidChangeNotification");
+    public static readonly NSString BoundsChangedNotification = new("NSViewBoundsDidChangeNotification");
+
+    readonly List<NSView> subviews = [];
+    CGRect frame;
+    CGRect? bounds;
+    CALayer? layer;
+    bool wantsLayer;
+    NSWindow? window;
+    string[] draggedTypes = [];
+
+    public NSView() { }
+    public NSView(CGRect frameRect) => frame = frameRect;
+    public NSView(NSCoder coder) { }
+    protected NSView(NSObjectFlag t) : base(t) { }
+    protected internal NSView(NativeHandle handle) : base(handle) { }
+
+    public virtual CGRect Frame
+    {
+        get => frame;
+        set
+        {
+            var old = frame;
+            frame = value;
+            if (old.Size != value.Size) ResizeSubviewsWithOldSize(old.Size);
+            if (PostsFrameChangedNotifications && old != value)
+                NSNotificationCenter.DefaultCenter.PostNotificationName((string)FrameChangedNotification!, this);
+        }
+    }
+
+    public virtual CGRect Bounds
+    {
+        get => bounds is { } b ? new CGRect(b.Location, frame.Size) : new CGRect(CGPoint.Empty, frame.Size);
+        set
+        {
+            bounds = value;
+            if (PostsBoundsChangedNotifications)
+                NSNotificationCenter.DefaultCenter.PostNotificationName((string)BoundsChangedNotification!, this);
+        }
+    }
+
+    public void SetFrameSize(CGSize newSize) => Frame = new CGRect(frame.Location, newSize);
+    public void SetFrameOrigin(CGPoint newOrigin) => Frame = new CGRect(newOrigin, frame.Size);
+    public void SetBoundsOrigin(CGPoint newOrigin) => Bounds = new CGRect(newOrigin, frame.Size);
+    public virtual CGSize FittingSize => frame.Size;
+    public virtual CGSize IntrinsicContentSize => frame.Size;
+    public CGRect VisibleRect() => Bounds;
+
+    public virtual bool Hidden { get; set; }
+    public bool IsHiddenOrHasHiddenAncestor => Hidden || (Superview?.IsHiddenOrHasHiddenAncestor ?? false);
+    public virtual bool IsFlipped => false;
+    public virtual bool NeedsDisplay { get; set; }
+    public bool NeedsLayout { get; set; }
+    public bool PostsFrameChangedNotifications { get; set; }
+    public bool PostsBoundsChangedNotifications { get; set; }
+    public bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
+    public NSViewResizingMask AutoresizingMask { get; set; }
+    public bool AutoresizesSubviews { get; set; } = true;
+    public string? ToolTip { get; set; }
+    public string? Identifier { get; set; }
+    public NFloat AlphaValue { get; set; } = 1;
+    public nint Tag { get; set; }
+
+    public virtual bool WantsLayer
+    {
+        get => wantsLayer;
+        set
+        {
+            wantsLayer = value;
+            if (value) layer ??= new CALayer();
+        }
+    }
+
+    public virtual CALayer? Layer { get => layer; set => layer = value; }
+
+    public NSView? Superview { get; private set; }
+    public NSView[] Subviews => subviews.ToArray();
+    public NSWindow? Window => window ?? Superview?.Window;
+    internal void SetWindow(NSWindow? w) => window = w;
+
+    public override NSResponder? NextResponder { get => base.NextResponder ?? Superview; set => base.NextResponder = value; }
+
+    public virtual void AddSubview(NSView aView)
+    {
+        aView.RemoveFromSuperview();
+        subviews.Add(aView);
+        aView.Superview = this;
+        aView.ViewDidMoveToSuperview();
+    }
+
+    public void AddSubview(NSView aView, NSWindowOrderingMode place, NSView? otherView)
+    {
+        AddSubview(aView);
+        subviews.Remove(aView);
+        var at = otherView is null ? (place == NSWindowOrderingMode.Below ? 0 : subviews.Count)
+            : subviews.IndexOf(otherView) + (place == NSWindowOrderingMode.Above ? 1 : 0);
+        subviews.Insert(at, aView);
+    }
+
+    public virtual void RemoveFromSuperview()
+    {
+        Superview?.subviews.Remove(this);
+        Superview = null;
+    }
+
+    public virtual void ViewDidMoveToSuperview() { }
+    public virtual void ViewDidMoveToWindow() { }
+    public virtual void ResizeSubviewsWithOldSize(CGSize oldSize) { }
+    public virtual void DrawRect(CGRect dirtyRect) { }
+    public virtual void Layout() { }
+    public void Display() => NeedsDisplay = false;
+    public void SetNeedsDisplayInRect(CGRect invalidRect) => NeedsDisplay = true;
+    public virtual bool NeedsToDraw(CGRect rect) => !Hidden;
+    public virtual bool ScrollRectToVisible(CGRect aRect) => true;
+    public virtual CGRect FocusRingMaskBounds => Bounds;
+    public virtual bool CanBecomeKeyView => !Hidden;
+    public virtual void UpdateTrackingAreas() { }
+    public void AddTrackingArea(NSTrackingArea trackingArea) { }
+    public void RemoveTrackingArea(NSTrackingArea trackingArea) { }
+
+    /// <summary>The deepest visible view under a point given in the superview's coordinates.</summary>
+    public virtual NSView? HitTest(CGPoint aPoint)
+    {
+        if (Hidden || !frame.Contains(aPoint)) return null;
+        var local = new CGPoint(aPoint.X - frame.X + Bounds.X, aPoint.Y - frame.Y + Bounds.Y);
+        for (var i = subviews.Count - 1; i >= 0; i--)
+            if (subviews[i].HitTest(local) is { } hit)
+                return hit;
+        return this;
+    }
+
+    CGPoint ToWindow(CGPoint p)
+    {
+        for (var v = this; v is not null; v = v.Superview)
+            p = new CGPoint(p.X - v.Bounds.X + v.frame.X, p.Y - v.Bounds.Y + v.frame.Y);
+        return p;
+    }
+
+    CGPoint FromWindow(CGPoint p)
+    {
+        var chain = new List<NSView>();
+        for (var v = this; v is not null; v = v.Superview) chain.Add(v);
+        for (var i = chain.Count - 1; i >= 0; i--)
+            p = new CGPoint(p.X - chain[i].frame.X + chain[i].Bounds.X, p.Y - chain[i].frame.Y + chain[i].Bounds.Y);
+        return p;
+    }
+
+    public CGPoint ConvertPointFromView(CGPoint aPoint, NSView? aView) => FromWindow(aView is null ? aPoint : aView.ToWindow(aPoint));
+    public CGPoint ConvertPointToView(CGPoint aPoint, NSView? aView) => aView is null ? ToWindow(aPoint) : aView.FromWindow(ToWindow(aPoint));
+    public CGRect ConvertRectFromView(CGRect aRect, NSView? aView) => new(ConvertPointFromView(aRect.Location, aView), aRect.Size);
+    public CGRect ConvertRectToView(CGRect aRect, NSView? aView) => new(ConvertPointToView(aRect.Location, aView), aRect.Size);
+
+    public void RegisterForDraggedTypes(string[] newTypes) => draggedTypes = newTypes;
+    public void UnregisterDraggedTypes() => draggedTypes = [];
+    public string[] RegisteredDraggedTypes => draggedTypes;
+    public virtual NSDragOperation DraggingEntered(INSDraggingInfo sender) => NSDragOperation.None;
+    public virtual bool PrepareForDragOperation(INSDraggingInfo sender) => true;
+    public virtual bool PerformDragOperation(INSDraggingInfo sender) => false;
+
+    public NSLayoutXAxisAnchor LeadingAnchor => new(this);
+    public NSLayoutXAxisAnchor TrailingAnchor => new(this);
+    public NSLayoutYAxisAnchor TopAnchor => new(this);
+    public NSLayoutYAxisAnchor BottomAnchor => new(this);
+    public NSLayoutConstraint[] Constraints => [];
+    public void AddConstraint(NSLayoutConstraint constraint) => constraint.Active = true;
+    public void AddConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = true; }
+    public void RemoveConstraint(NSLayoutConstraint constraint) => constraint.Active = false;
+}
+
+public enum NSWindowOrderingMode : long { Below = -1, Out = 0, Above = 1 }
+
+public class NSTrackingArea : NSObject
+{
+    public NSTrackingArea(CGRect rect, NSTrackingAreaOptions options, NSObject owner, NSDictionary? userInfo)
+    {
+        Rect = rect;
+        Options = options;
+        Owner = owner;
+    }
+
+    public CGRect Rect { get; }
+    public NSTrackingAreaOptions Options { get; }
+    public NSObject Owner { get; }
+}
+
+[Flags]
+public enum NSTrackingAreaOptions : ulong
+{
+    MouseEnteredAndExited = 1, MouseMoved = 2, CursorUpdate = 4, ActiveWhenFirstResponder = 16, ActiveInKeyWindow = 32,
+    ActiveInActiveApp = 64, ActiveAlways = 128, AssumeInside = 256, InVisibleRect = 512, EnabledDuringMouseDrag = 1024,
+}
+
+public class NSLayoutAnchor<T> : NSObject where T : NSObject
+{
+    internal NSLayoutAnchor(NSView view) => View = view;
+    internal NSView View { get; }
+    public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<T> anchor) => new() { Constant = 0 };
+    public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<T> anchor, NFloat constant) => new() { Constant = constant };
+}
+
+public class NSLayoutXAxisAnchor : NSLayoutAnchor<NSLayoutXAxisAnchor>
+{
+    internal NSLayoutXAxisAnchor(NSView view) : base(view) { }
+}
+
+public class NSLayoutYAxisAnchor : NSLayoutAnchor<NSLayoutYAxisAnchor>
+{
+    internal NSLayoutYAxisAnchor(NSView view) : base(view) { }
+}
+
+public class NSLayoutConstraint : NSObject
+{
+    public NSLayoutConstraint() { }
+    public NSLayoutConstraint(NSCoder coder) { }
+    protected internal NSLayoutConstraint(NativeHandle handle) : base(handle) { }
+
+    public bool Active { get; set; }
+    public NFloat Constant { get; set; }
+    public float Priority { get; set; } = (float)NSLayoutPriority.Required;
+    public NFloat Multiplier { get; set; } = 1;
+    public string? Identifier { get; set; }
+    public static void ActivateConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = true; }
+    public static void DeactivateConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = false; }
+}
+
+public enum NSLayoutPriority { Required = 1000, DefaultHigh = 750, DragThatCanResizeWindow = 510, WindowSizeStayPut = 500, DragThatCannotResizeWindow = 490, DefaultLow = 250, FittingSizeCompression = 50 }
+
+public enum NSTextAlignment : ulong { Left = 0, Right = 1, Center = 2, Justified = 3, Natural = 4 }
+
+public class NSFont : NSObject
+{
+    NSFont(string name, NFloat size) { FontName = name; PointSize = size; }
+    public string FontName { get; }
+    public NFloat PointSize { get; }
+    public static NSFont SystemFontOfSize(NFloat fontSize) => new(".AppleSystemUIFont", fontSize);
+    public static NSFont BoldSystemFontOfSize(NFloat fontSize) => new(".AppleSystemUIFontBold", fontSize);
+    public static NSFont? FromFontName(string fontName, NFloat fontSize) => new(fontName, fontSize);
+    public static NFloat SystemFontSize => 13;
+}
+
+public class NSFormatter : NSObject
+{
+    public virtual string? StringFor(NSObject? value) => value?.ToString();
+}
+
+public class NSCell : NSObject
+{
+    public NSCell() { }
+    public virtual NSObject? ObjectValue { get; set; }
+    public virtual string StringValue { get => ObjectValue?.ToString() ?? string.Empty; set => ObjectValue = new NSString(value); }
+    public bool Enabled { get; set; } = true;
+    public NSFont? Font { get; set; }
+    public nint Tag { get; set; }
+}
+
+public class NSButtonCell : NSCell
+{
+}
+
+/// <summary>A control: a view with a value, enabled state, and a target/action sent when it is used.</summary>
+public class NSControl : NSView
+{
+    NSObject? objectValue;
+
+    public NSControl() { }
+    public NSControl(CGRect frameRect) : base(frameRect) { }
+    public NSControl(NSCoder coder) : base(coder) { }
+    protected NSControl(NSObjectFlag t) : base(t) { }
+    protected internal NSControl(NativeHandle handle) : base(handle) { }
+
+    public event EventHandler? Activated;
+
+    public virtual bool Enabled { get; set; } = true;
+    public virtual NSObject? ObjectValue
+    {
+        get => objectValue;
+        set => objectValue = value;
+    }
+
+    /// <summary>The "value" binding.</summary>
+    [Export("value")]
+    NSObject? Value { get => ObjectValue; set => ObjectValue = value; }
+
+    public virtual string StringValue
+    {
+        get => Formatter is { } f ? f.StringFor(ObjectValue) ?? string.Empty : ObjectValue?.ToString() ?? string.Empty;
+        set => ObjectValue = new NSString(value ?? string.Empty);
+    }
+
+    public virtual int IntValue { get => int.TryParse(StringValue, out var v) ? v : 0; set => ObjectValue = new NSNumber(value); }
+    public virtual nint IntegerValue { get => IntValue; set => ObjectValue = new NSNumber(value); }
+    public virtual double DoubleValue { get => double.TryParse(StringValue, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : 0; set => ObjectValue = new NSNumber(value); }
+    public virtual float FloatValue { get => (float)DoubleValue; set => ObjectValue = new NSNumber(value); }
+    public virtual NSAttributedString AttributedStringValue { get => new(StringValue); set => StringValue = value.Value; }
+    public virtual NSFont? Font { get; set; }
+    public virtual NSFormatter? Formatter { get; set; }
+    public NSTextAlignment Alignment { get; set; }
+    public virtual NSCell? Cell { get; set; } = new NSCell();
+    public virtual NSObject? Target { get; set; }
+    public virtual Selector? Action { get; set; }
+
+    public bool SendAction(Selector? theAction, NSObject? theTarget)
+    {
+        var sent = theAction is not null && NSApplication.SharedApplication.SendAction(theAction, theTarget, this);
+        Activated?.Invoke(this, EventArgs.Empty);
+        return sent;
+    }
+
+    /// <summary>Clicks the control: its action goes to its target (or along the responder chain).</summary>
+    public virtual void PerformClick(NSObject? sender)
+    {
+        if (!Enabled) return;
+        SendAction(Action, Target);
+    }
+}
+
+public enum NSCellStateValue : long { Mixed = -1, Off = 0, On = 1 }
+
+public enum NSButtonType : ulong { MomentaryLightButton, PushOnPushOff, Toggle, Switch, Radio, MomentaryChange, OnOff, MomentaryPushIn, Accelerator, MultiLevelAccelerator }
+
+public enum NSBezelStyle : ulong { Rounded = 1, RegularSquare = 2, Disclosure = 5, ShadowlessSquare = 6, Circular = 7, TexturedSquare = 8, HelpButton = 9, SmallSquare = 10, TexturedRounded = 11, RoundRect = 12, Recessed = 13, RoundedDisclosure = 14, Inline = 15 }
+
+public class NSButton : NSControl
+{
+    NSButtonType buttonType = NSButtonType.MomentaryPushIn;
+
+    public NSButton() { }
+    public NSButton(CGRect frameRect) : base(frameRect) { }
+    public NSButton(NSCoder coder) : base(coder) { }
+    protected NSButton(NSObjectFlag t) : base(t) { }
+    protected internal NSButton(NativeHandle handle) : base(handle) { }
+
+    public virtual string Title { get; set; } = string.Empty;
+    public string AlternateTitle { get; set; } = string.Empty;
+    public NSAttributedString? AttributedTitle { get; set; }
+    public virtual NSCellStateValue State { get; set; }
+    public string KeyEquivalent { get; set; } = string.Empty;
+    public bool Bordered { get; set; } = true;
+    public NSBezelStyle BezelStyle { get; set; }
+    public NSImage? Image { get; set; }
+    public bool AllowsMixedState { get; set; }
+    public void SetButtonType(NSButtonType aType) => buttonType = aType;
+
+    public override NSObject? ObjectValue { get => new NSNumber((long)State); set => State = value is NSNumber n ? (NSCellStateValue)n.Int64Value : NSCellStateValue.Off; }
+
+    public override void PerformClick(NSObject? sender)
+    {
+        if (!Enabled) return;
+        if (buttonType is NSButtonType.Switch or NSButtonType.PushOnPushOff or NSButtonType.Toggle or NSButtonType.OnOff)
+            State = State == NSCellStateValue.On ? NSCellStateValue.Off : NSCellStateValue.On;
+        else if (buttonType == NSButtonType.Radio)
+            State = NSCellStateValue.On;
+        base.PerformClick(sender);
+    }
+}
+
+public class NSTextField : NSControl
+{
+    public NSTextField() { }
+    public NSTextField(CGRect frameRect) : base(frameRect) { }
+    public NSTextField(NSCoder coder) : base(coder) { }
+    protected NSTextField(NSObjectFlag t) : base(t) { }
+    protected internal NSTextField(NativeHandle handle) : base(handle) { }
+
+    public static NSTextField CreateLabel(string stringValue) => new() { StringValue = stringValue, Editable = false, Bezeled = false, DrawsBackground = false };
+
+    public event EventHandler? Changed;
+    public event EventHandler? EditingEnded;
+    public event EventHandler? EditingBegan;
+
+    public virtual bool Editable { get; set; } = true;
+    public virtual bool Selectable { get; set; } = true;
+    public virtual bool Bezeled { get; set; } = true;
+    public virtual bool Bordered { get; set; }
+    public virtual bool DrawsBackground { get; set; }
+    public virtual string? PlaceholderString { get; set; }
+    public virtual NSColor? TextColor { get; set; }
+    public virtual NSColor? BackgroundColor { get; set; }
+    public nint MaximumNumberOfLines { get; set; }
+    public NSObject? WeakDelegate { get; set; }
+
+    public void SelectText(NSObject? sender) { }
+
+    /// <summary>Text typed and committed: the value changes, then the change and end-of-editing events fire.</summary>
+    public override string StringValue
+    {
+        get => base.StringValue;
+        set
+        {
+            base.StringValue = value;
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    internal void EndEditing() => EditingEnded?.Invoke(this, EventArgs.Empty);
+}
+
+public class NSSecureTextField : NSTextField
+{
+}
+
+public class NSSearchField : NSTextField
+{
+    public NSSearchField() { }
+    public NSSearchField(NSCoder coder) : base(coder) { }
+    protected internal NSSearchField(NativeHandle handle) : base(handle) { }
+}
+
+public class NSComboBox : NSTextField
+{
+    readonly List<NSObject> items = [];
+
+    public NSComboBox() { }
+    public NSComboBox(NSCoder coder) : base(coder) { }
+    protected internal NSComboBox(NativeHandle handle) : base(handle) { }
+
+    public nint Count => items.Count;
+    public void Add(NSObject anObject) => items.Add(anObject);
+    public void RemoveAll() => items.Clear();
+    public NSObject GetItemObject(nint index) => items[(int)index];
+    public nint SelectedIndex => items.FindIndex(i => i.ToString() == StringValue);
+    public void SelectItem(nint index) => StringValue = items[(int)index].ToString();
+}
+
+public class NSText : NSView
+{
+    public NSText() { }
+    public NSText(NSCoder coder) : base(coder) { }
+    protected internal NSText(NativeHandle handle) : base(handle) { }
+
+    public virtual string Value { get; set; } = string.Empty;
+    public virtual NSRange SelectedRange { get; set; }
+    public virtual bool Editable { get; set; } = true;
+    public virtual bool Selectable { get; set; } = true;
+    public NSFont? Font { get; set; }
+    public NSColor? TextColor { get; set; }
+    public virtual NSObject? WeakDelegate { get; set; }
+    public void ScrollRangeToVisible(NSRange range) { }
+    public void SelectAll(NSObject? sender) => SelectedRange = new NSRange(0, Value.Length);
+}
+
+public class NSTextView : NSText
+{
+    public NSTextView() { }
+    public NSTextView(CGRect frameRect) { Frame = frameRect; }
+    public NSTextView(NSCoder coder) : base(coder) { }
+    protected internal NSTextView(NativeHandle handle) : base(handle) { }
+
+    public NSTextStorage TextStorage => new(this);
+}
+
+/// <summary>The text of a text view, as an attributed string that writes through to it.</summary>
+public class NSTextStorage : NSMutableAttributedString
+{
+    readonly NSTextView view;
+    internal NSTextStorage(NSTextView view) : base(view.Value) => this.view = view;
+
+    public override void SetString(NSAttributedString attrString)
+    {
+        base.SetString(attrString);
+        view.Value = attrString.Value;
+    }
+}
+
+public class NSImageView : NSControl
+{
+    public NSImageView() { }
+    public NSImageView(CGRect frameRect) : base(frameRect) { }
+    public NSImageView(NSCoder coder) : base(coder) { }
+    protected NSImageView(NSObjectFlag t) : base(t) { }
+    protected internal NSImageView(NativeHandle handle) : base(handle) { }
+
+    public virtual NSImage? Image { get; set; }
+    public bool Editable { get; set; }
+    public NSImageScaling ImageScaling { get; set; }
+    public override NSObject? ObjectValue { get => Image; set => Image = value as NSImage; }
+}
+
+public enum NSImageScaling : ulong { ProportionallyDown = 0, AxesIndependently, None, ProportionallyUpOrDown }
+
+public class NSClipView : NSView
+{
+    public NSClipView() { }
+    public NSClipView(NSCoder coder) : base(coder) { }
+    protected internal NSClipView(NativeHandle handle) : base(handle) { }
+
+    public NSView? DocumentView { get; set; }
+    public void ScrollToPoint(CGPoint newOrigin) => SetBoundsOrigin(newOrigin);
+    public virtual CGRect ConstrainBoundsRect(CGRect proposedBounds) => proposedBounds;
+}
+
+/// <summary>A scroll view: its clip view's bounds are its frame scaled by the magnification and moved by scrolling.</summary>
+public class NSScrollView : NSView
+{
+    NSClipView? contentView;
+    NFloat magnification = 1;
+
+    public NSScrollView() { }
+    public NSScrollView(CGRect frameRect) : base(frameRect) { }
+    public NSScrollView(NSCoder coder) : base(coder) { }
+    protected NSScrollView(NSObjectFlag t) : base(t) { }
+    protected internal NSScrollView(NativeHandle handle) : base(handle) { }
+
+    public NSClipView ContentView
+    {
+        get
+        {
+            if (contentView is null)
+            {
+                contentView = new NSClipView { Frame = new CGRect(CGPoint.Empty, Frame.Size) };
+                AddSubview(contentView);
+            }
+            return contentView;
+        }
+        set => contentView = value;
+    }
+
+    public NSView? DocumentView { get => ContentView.DocumentView; set => ContentView.DocumentView = value; }
+    public bool HasVerticalScroller { get; set; }
+    public bool HasHorizontalScroller { get; set; }
+    public bool AllowsMagnification { get; set; }
+    public NFloat MinMagnification { get; set; } = 0.25f;
+    public NFloat MaxMagnification { get; set; } = 4;
+
+    public override CGRect Frame
+    {
+        get => base.Frame;
+        set
+        {
+            base.Frame = value;
+            ApplyMagnification();
+        }
+    }
+
+    public virtual NFloat Magnification
+    {
+        get => magnification;
+        set
+        {
+            magnification = NFloat.Clamp(value, MinMagnification, MaxMagnification);
+            ApplyMagnification();
+        }
+    }
+
+    void ApplyMagnification()
+    {
+        var clip = ContentView;
+        var origin = clip.Bounds.Location;
+        clip.Frame = new CGRect(CGPoint.Empty, Frame.Size);
+        clip.Bounds = new CGRect(origin, new CGSize(Frame.Width / magnification, Frame.Height / magnification));
+    }
+
+    public void MagnifyToFitRect(CGRect rect)
+    {
+        if (rect.Width > 0 && rect.Height > 0 && Frame.Width > 0 && Frame.Height > 0)
+            Magnification = NFloat.Min(Frame.Width / rect.Width, Frame.Height / rect.Height);
+        ContentView.ScrollToPoint(new CGPoint(rect.MidX - ContentView.Bounds.Width / 2, rect.MidY - ContentView.Bounds.Height / 2));
+    }
+
+    public void SetMagnification(NFloat magnification, CGPoint centeredAtPoint) => Magnification = magnification;
+    public virtual void ReflectScrolledClipView(NSClipView cView) { }
+}
+
+public class NSColorWell : NSControl
+{
+    NSColor color = NSColor.White;
+
+    public NSColorWell() { }
+    public NSColorWell(NSCoder coder) : base(coder) { }
+    protected internal NSColorWell(NativeHandle handle) : base(handle) { }
+
+    public virtual NSColor Color { get => color; set => color = value; }
+    public bool IsActive { get; private set; }
+    public bool Bordered { get; set; } = true;
+
+    public void Activate(bool exclusive)
+    {
+        IsActive = true;
+        NSColorPanel.SharedColorPanel.Color = Color;
+    }
+
+    public void Deactivate() => IsActive = false;
+    public override NSObject? ObjectValue { get => Color; set => Color = value as NSColor ?? NSColor.White; }
+}
+
+public interface INSSplitViewDelegate : INativeObject, IDisposable
+{
+}
+
+public class NSSplitView : NSView
+{
+    public NSSplitView() { }
+    public NSSplitView(NSCoder coder) : base(coder) { }
+    protected internal NSSplitView(NativeHandle handle) : base(handle) { }
+
+    public INSSplitViewDelegate? Delegate { get; set; }
+    public bool IsVertical { get; set; }
+    public void AdjustSubviews() { }
+    public void SetPositionOfDivider(NFloat position, nint dividerIndex) { }
+}
+
+public class NSPopUpButton : NSButton
+{
+    readonly NSMenu menu = new();
+    nint selected = -1;
+
+    public NSPopUpButton() { }
+    public NSPopUpButton(CGRect buttonFrame, bool pullsDown) : base(buttonFrame) => PullsDown = pullsDown;
+    public NSPopUpButton(NSCoder coder) : base(coder) { }
+    protected internal NSPopUpButton(NativeHandle handle) : base(handle) { }
+
+    public bool PullsDown { get; set; }
+    public NSMenu Menu => menu;
+    public NSMenuItem[] Items() => menu.Items;
+    public nint ItemCount => menu.Count;
+    public string[] ItemTitles => menu.Items.Select(i => i.Title).ToArray();
+    public nint IndexOfSelectedItem => selected;
+    public NSMenuItem? SelectedItem => menu.ItemAt(selected);
+    public string? TitleOfSelectedItem => SelectedItem?.Title;
+    public void AddItem(string title) => menu.AddItem(new NSMenuItem(title));
+    public void AddItems(string[] itemTitles) { foreach (var t in itemTitles) AddItem(t); }
+    public void RemoveAllItems() { menu.RemoveAllItems(); selected = -1; }
+    public void SelectItem(nint index) => selected = index;
+    public void SelectItem(string title) => selected = menu.Items.ToList().FindIndex(i => i.Title == title);
+    public void SelectItemWithTitle(string title) => SelectItem(title);
+    public NSMenuItem? ItemAtIndex(nint index) => menu.ItemAt(index);
+    public override NSObject? ObjectValue { get => new NSNumber(selected); set => selected = value is NSNumber n ? n.NIntValue : -1; }
+}

@@ -1,0 +1,445 @@
+// Stand-in for Xamarin.Mac's AppKit windows and their controllers, and the nib loader that takes the
+// missing nibs' place: a nib's registered window or view class is made, null [Outlet]s get new instances
+// of their declared types, then AwakeFromNib, WindowDidLoad and ViewDidLoad run as AppKit runs them.
+// A window that appears prints its title on standard output.
+using System.Reflection;
+using System.Runtime.InteropServices;
+using CoreGraphics;
+using Foundation;
+using ObjCRuntime;
+
+namespace AppKit;
+
+[Flags]
+public enum NSWindowStyle : ulong { Borderless = 0, Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8, Utility = 16, DocModal = 64, NonactivatingPanel = 128, FullSizeContentView = 32768 }
+
+public enum NSBackingStore : ulong { Retained, Nonretained, Buffered }
+
+[Flags]
+public enum NSWindowCollectionBehavior : ulong { Default = 0, CanJoinAllSpaces = 1, MoveToActiveSpace = 2, Managed = 4, Transient = 8, Stationary = 16, FullScreenPrimary = 128, FullScreenAuxiliary = 256 }
+
+public enum NSWindowLevel : long { Normal = 0, Floating = 3, Submenu = 3, TornOffMenu = 3, ModalPanel = 8, MainMenu = 24, Status = 25, PopUpMenu = 101, ScreenSaver = 1000 }
+
+public interface INSWindowDelegate : INativeObject, IDisposable
+{
+}
+
+public class NSWindowDelegate : NSObject, INSWindowDelegate
+{
+    public NSWindowDelegate() { }
+    protected NSWindowDelegate(NSObjectFlag t) : base(t) { }
+    protected internal NSWindowDelegate(NativeHandle handle) : base(handle) { }
+
+    [Export("windowShouldClose:")]
+    public virtual bool WindowShouldClose(NSObject sender) => true;
+    [Export("windowWillClose:")]
+    public virtual void WillClose(NSNotification notification) { }
+    [Export("windowDidBecomeKey:")]
+    public virtual void DidBecomeKey(NSNotification notification) { }
+    [Export("windowDidResignKey:")]
+    public virtual void DidResignKey(NSNotification notification) { }
+    [Export("windowDidResize:")]
+    public virtual void DidResize(NSNotification notification) { }
+    [Export("windowDidMove:")]
+    public virtual void DidMove(NSNotification notification) { }
+}
+
+public class NSScreen : NSObject
+{
+    NSScreen() { }
+    public static NSScreen MainScreen { get; } = new();
+    public static NSScreen[] Screens => [MainScreen];
+    public CGRect Frame => new(0, 0, 1920, 1080);
+    public CGRect VisibleFrame => new(0, 0, 1920, 1055);
+    public NFloat BackingScaleFactor => 1;
+    public NSDictionary DeviceDescription => new(
+        (NSString)"NSScreenNumber", new NSNumber(1),
+        (NSString)"NSDeviceSize", NSValue.FromCGSize(Frame.Size),
+        (NSString)"NSDeviceResolution", NSValue.FromCGSize(new CGSize(72, 72)));
+}
+
+public class NSWindow : NSResponder
+{
+    public static readonly NSString WillCloseNotification = new("NSWindowWillCloseNotification");
+    public static readonly NSString DidBecomeKeyNotification = new("NSWindowDidBecomeKeyNotification");
+
+    NSView? contentView;
+    string title = string.Empty;
+
+    public NSWindow() { }
+    public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation)
+    {
+        Frame = contentRect;
+        StyleMask = aStyle;
+    }
+    public NSWindow(NSCoder coder) : base(coder) { }
+    protected NSWindow(NSObjectFlag t) : base(t) { }
+    protected internal NSWindow(NativeHandle handle) : base(handle) { }
+
+    public virtual string Title { get => title; set => title = value ?? string.Empty; }
+    public INSWindowDelegate? Delegate { get; set; }
+    public NSObject? WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSWindowDelegate; }
+    public NSWindowController? WindowController { get; set; }
+    public NSWindowStyle StyleMask { get; set; } = NSWindowStyle.Titled | NSWindowStyle.Closable;
+    public CGRect Frame { get; private set; }
+    public NSScreen? Screen => IsVisible ? NSScreen.MainScreen : null;
+    public nint Level { get; set; }
+    public NSWindowCollectionBehavior CollectionBehavior { get; set; }
+    public bool ReleasedWhenClosed { get; set; } = true;
+    public bool ReleaseWhenClosed { get => ReleasedWhenClosed; set => ReleasedWhenClosed = value; }
+    public NSWindow? ParentWindow { get; set; }
+    public bool IsVisible { get; private set; }
+    public bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
+    public bool IsMainWindow => NSApplication.SharedApplication.MainWindow == this;
+    public bool IsSheet { get; internal set; }
+    public NSResponder? FirstResponder { get; private set; }
+    public NSColor? BackgroundColor { get; set; }
+    public CGSize MinSize { get; set; }
+    public CGSize MaxSize { get; set; }
+    public bool HasShadow { get; set; } = true;
+    public bool IsOpaque { get; set; } = true;
+    public NSButtonCell? DefaultButtonCell { get; set; }
+    public NSWindow[] ChildWindows => [];
+
+    public NSView? ContentView
+    {
+        get
+        {
+            if (contentView is null)
+            {
+                contentView = new NSView(new CGRect(CGPoint.Empty, Frame.Size));
+                contentView.SetWindow(this);
+            }
+            return contentView;
+        }
+        set
+        {
+            contentView?.SetWindow(null);
+            contentView = value;
+            contentView?.SetWindow(this);
+        }
+    }
+
+    public void SetFrame(CGRect frameRect, bool display) => Frame = frameRect;
+    public void SetFrame(CGRect frameRect, bool display, bool animate) => Frame = frameRect;
+    public void SetContentSize(CGSize size) => Frame = new CGRect(Frame.Location, size);
+    public void Center() => Frame = new CGRect((NSScreen.MainScreen.Frame.Width - Frame.Width) / 2, (NSScreen.MainScreen.Frame.Height - Frame.Height) / 2, Frame.Width, Frame.Height);
+    public void RecalculateKeyViewLoop() { }
+    public NSText? FieldEditor(bool createFlag, NSObject? forObject) => createFlag ? new NSTextView() : null;
+    public void AddChildWindow(NSWindow childWin, NSWindowOrderingMode place) => childWin.ParentWindow = this;
+
+    public bool MakeFirstResponder(NSResponder? aResponder)
+    {
+        if (FirstResponder is { } old && old != aResponder && !old.ResignFirstResponder()) return false;
+        if (aResponder is not null && !aResponder.BecomeFirstResponder()) return false;
+        FirstResponder = aResponder;
+        return true;
+    }
+
+    /// <summary>Shows the window (printing its title when it appears) and makes it key.</summary>
+    public virtual void MakeKeyAndOrderFront(NSObject? sender)
+    {
+        OrderFront(sender);
+        Headless.SendDelegate(this, "windowDidBecomeKey:", new NSNotification((string)DidBecomeKeyNotification!, this, null));
+    }
+
+    public virtual void OrderFront(NSObject? sender)
+    {
+        if (!IsVisible)
+            Headless.Print($"[window] {(Title.Length > 0 ? Title : GetType().Name)}");
+        IsVisible = true;
+        NSApplication.SharedApplication.WindowOrderedIn(this);
+    }
+
+    public void OrderFrontRegardless() => OrderFront(null);
+    public void MakeKeyWindow() => OrderFront(null);
+    public void MakeMainWindow() => OrderFront(null);
+
+    public virtual void OrderOut(NSObject? sender)
+    {
+        IsVisible = false;
+        NSApplication.SharedApplication.WindowOrderedOut(this);
+    }
+
+    /// <summary>Closes the window: its delegate gets windowWillClose:, and it leaves the screen.</summary>
+    [Export("close")]
+    public virtual void Close()
+    {
+        if (closing) return;
+        closing = true;
+        try
+        {
+            var note = new NSNotification((string)WillCloseNotification!, this, null);
+            Headless.SendDelegate(this, "windowWillClose:", note);
+            NSNotificationCenter.DefaultCenter.PostNotification(note);
+            if (IsVisible) Headless.Print($"[closed] {(Title.Length > 0 ? Title : GetType().Name)}");
+            OrderOut(this);
+        }
+        finally
+        {
+            closing = false;
+        }
+    }
+
+    bool closing;
+
+    /// <summary>The close button: the delegate's windowShouldClose: may refuse, else the window closes.</summary>
+    [Export("performClose:")]
+    public virtual void PerformClose(NSObject? sender)
+    {
+        if (Delegate is NSObject d && Dispatch.TrySend(d, "windowShouldClose:", out var should, this) && should is false)
+            return;
+        Close();
+    }
+
+    public override NSResponder? NextResponder { get => base.NextResponder ?? WindowController; set => base.NextResponder = value; }
+
+    public static NFloat FrameRectFor(CGRect contentRect, NSWindowStyle style) => contentRect.Height;
+}
+
+public class NSPanel : NSWindow
+{
+    public NSPanel() { }
+    public NSPanel(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation) : base(contentRect, aStyle, bufferingType, deferCreation) { }
+    public NSPanel(NSCoder coder) : base(coder) { }
+    protected NSPanel(NSObjectFlag t) : base(t) { }
+    protected internal NSPanel(NativeHandle handle) : base(handle) { }
+
+    public bool FloatingPanel { get; set; }
+    public bool BecomesKeyOnlyIfNeeded { get; set; }
+    public bool WorksWhenModal { get; set; }
+}
+
+public class NSWindowController : NSResponder
+{
+    NSWindow? window;
+    bool loading;
+
+    public NSWindowController() { }
+    public NSWindowController(string windowNibName) => WindowNibName = windowNibName;
+    public NSWindowController(string windowNibName, NSObject owner) : this(windowNibName) => Owner = owner;
+    public NSWindowController(NSWindow? window) => Window = window;
+    public NSWindowController(NSCoder coder) : base(coder) { }
+    protected NSWindowController(NSObjectFlag t) : base(t) { }
+    protected internal NSWindowController(NativeHandle handle) : base(handle) { }
+
+    public string? WindowNibName { get; }
+    public NSObject? Owner { get; }
+    public bool IsWindowLoaded => window is not null;
+    public NSDocument? Document { get; set; }
+    public bool ShouldCascadeWindows { get; set; }
+
+    /// <summary>The window, loaded from the nib on first use.</summary>
+    public virtual NSWindow? Window
+    {
+        get
+        {
+            if (window is null && !loading && WindowNibName is not null)
+                LoadTheWindow();
+            return window;
+        }
+        set
+        {
+            window = value;
+            if (value is not null) value.WindowController = this;
+        }
+    }
+
+    void LoadTheWindow()
+    {
+        loading = true;
+        try
+        {
+            WindowWillLoad();
+            LoadWindow();
+        }
+        finally
+        {
+            loading = false;
+        }
+        if (window is not null)
+            WindowDidLoad();
+    }
+
+    public virtual void LoadWindow() => Window = NibLoader.LoadWindow(WindowNibName!, Owner ?? this);
+    public virtual void WindowWillLoad() { }
+    public virtual void WindowDidLoad() { }
+
+    [Export("showWindow:")]
+    public virtual void ShowWindow(NSObject? sender) => Window?.MakeKeyAndOrderFront(sender);
+
+    public virtual void Close() => window?.Close();
+}
+
+public class NSDocument : NSObject
+{
+}
+
+public class NSViewController : NSResponder
+{
+    NSView? view;
+    bool loading;
+
+    public NSViewController() { }
+    public NSViewController(string? nibNameOrNull, NSBundle? nibBundleOrNull)
+    {
+        NibName = nibNameOrNull;
+        NibBundle = nibBundleOrNull;
+    }
+    public NSViewController(NSCoder coder) : base(coder) { }
+    protected NSViewController(NSObjectFlag t) : base(t) { }
+    protected internal NSViewController(NativeHandle handle) : base(handle) { }
+
+    public string? NibName { get; }
+    public NSBundle? NibBundle { get; }
+    public virtual string? Title { get; set; }
+    public virtual NSObject? RepresentedObject { get; set; }
+    public bool IsViewLoaded => view is not null;
+
+    /// <summary>The view, loaded from the nib on first use; ViewDidLoad follows.</summary>
+    public virtual NSView View
+    {
+        get
+        {
+            if (view is null && !loading)
+            {
+                loading = true;
+                try { LoadView(); }
+                finally { loading = false; }
+                ViewDidLoad();
+            }
+            return view!;
+        }
+        set => view = value;
+    }
+
+    public virtual void LoadView() => view = NibLoader.LoadView(NibName ?? GetType().Name.Replace("Controller", ""), this);
+    public virtual void ViewDidLoad() { }
+    public virtual void ViewWillAppear() { }
+    public virtual void ViewDidAppear() { }
+    public virtual void ViewWillDisappear() { }
+    public virtual void ViewDidDisappear() { }
+}
+
+public class NSNib : NSObject
+{
+    public NSNib(string nibName, NSBundle? bundle) => Name = nibName;
+    public string Name { get; }
+
+    public bool InstantiateNibWithOwner(NSObject? owner, out NSArray topLevelObjects)
+    {
+        topLevelObjects = NibLoader.Load(Name, owner);
+        return true;
+    }
+}
+
+/// <summary>What a nib would give: made from the registered classes and the [Outlet]s of the owner.</summary>
+public static class NibLoader
+{
+    [ThreadStatic] static int depth;
+    const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+    /// <summary>Loads a view nib (or any nib whose File's Owner is given): its main object is the class
+    /// registered under the nib's name, unless that is the owner's own class, else a plain view.</summary>
+    internal static NSArray Load(string nibName, NSObject? owner) => Load(nibName, owner, typeof(NSView));
+
+    internal static NSWindow LoadWindow(string nibName, NSObject owner)
+    {
+        // The window class: registered under the nib's name, else the type of the owner's Window property.
+        var fallback = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(p => p.Name == "Window" && typeof(NSWindow).IsAssignableFrom(p.PropertyType))
+            .Select(p => p.PropertyType).OrderByDescending(t => Depth(t)).FirstOrDefault() ?? typeof(NSWindow);
+        return (NSWindow)Load(nibName, owner, fallback).Items[0];
+    }
+
+    internal static NSView LoadView(string nibName, NSObject owner) => (NSView)Load(nibName, owner, typeof(NSView)).Items[0];
+
+    /// <summary>A table cell view made from a nib registered with a table.</summary>
+    internal static NSView LoadCell(string nibName, NSObject? owner) => (NSView)Load(nibName, owner, typeof(NSTableCellView)).Items[0];
+
+    static int Depth(Type t)
+    {
+        var d = 0;
+        for (; t.BaseType is not null; t = t.BaseType) d++;
+        return d;
+    }
+
+    static NSArray Load(string nibName, NSObject? owner, Type fallback)
+    {
+        var type = Registrar.FindType(nibName);
+        if (type is null || type.IsAbstract || !fallback.IsAssignableFrom(type) || (owner is not null && type.IsInstanceOfType(owner)))
+            type = fallback;
+        depth++;
+        try
+        {
+            var created = new List<NSObject>();
+            var main = Instantiate(type);
+            var container = main is NSWindow w ? w.ContentView : main as NSView;
+            if (owner is not null) FillOutlets(owner, container, created);
+            FillOutlets(main, container, created);
+            foreach (var o in created) o.AwakeFromNib();
+            main.AwakeFromNib();
+            if (owner is not null && owner != main) owner.AwakeFromNib();
+            return NSArray.FromNSObjects(main);
+        }
+        finally
+        {
+            depth--;
+        }
+    }
+
+    /// <summary>Makes an object as a nib does: windows through their handle constructor, views and other
+    /// objects through initWithCoder:, else the handle, plain or frame constructor.</summary>
+    public static NSObject Instantiate(Type type)
+    {
+        var ctors = type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        ConstructorInfo? Find(Type arg) => ctors.FirstOrDefault(c => c.GetParameters() is [var p] && p.ParameterType == arg);
+        var order = typeof(NSWindow).IsAssignableFrom(type) || typeof(NSApplication).IsAssignableFrom(type)
+            ? new[] { typeof(NativeHandle), typeof(NSCoder) } : [typeof(NSCoder), typeof(NativeHandle)];
+        foreach (var arg in order)
+            if (Find(arg) is { } c)
+                return Invoke(c, arg == typeof(NSCoder) ? new NSCoder() : NSObject.NewHandle());
+        if (ctors.FirstOrDefault(c => c.GetParameters().All(p => p.HasDefaultValue)) is { } plain)
+            return Invoke(plain, plain.GetParameters().Select(p => p.DefaultValue).ToArray());
+        if (Find(typeof(CGRect)) is { } framed)
+            return Invoke(framed, CGRect.Empty);
+        throw new InvalidOperationException($"{type} has no constructor a nib can use.");
+    }
+
+    static NSObject Invoke(ConstructorInfo c, params object?[] args)
+    {
+        try { return (NSObject)c.Invoke(args); }
+        catch (TargetInvocationException e) when (e.InnerException is not null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            throw;
+        }
+    }
+
+    /// <summary>Gives each null [Outlet] property or field a new instance of its declared type; views go
+    /// under the nib's main view.</summary>
+    static void FillOutlets(NSObject obj, NSView? container, List<NSObject> created)
+    {
+        if (depth > 16) return;
+        for (var t = obj.GetType(); t is not null && t != typeof(NSObject); t = t.BaseType)
+        {
+            foreach (var p in t.GetProperties(All))
+                if (p.IsDefined(typeof(OutletAttribute), false) && p.GetIndexParameters().Length == 0 && p.CanRead && p.CanWrite && p.GetValue(obj) is null
+                    && Make(p.PropertyType, container, created) is { } value)
+                    p.SetValue(obj, value);
+            foreach (var f in t.GetFields(All))
+                if (f.IsDefined(typeof(OutletAttribute), false) && f.GetValue(obj) is null && Make(f.FieldType, container, created) is { } value)
+                    f.SetValue(obj, value);
+        }
+    }
+
+    static NSObject? Make(Type type, NSView? container, List<NSObject> created)
+    {
+        if (type.IsAbstract || type.IsInterface || !typeof(NSObject).IsAssignableFrom(type)) return null;
+        var o = Instantiate(type);
+        created.Add(o);
+        if (o is NSView v && v.Superview is null && container is not null && v != container)
+            container.AddSubview(v);
+        return o;
+    }
+}
