@@ -1,5 +1,5 @@
 using System.Drawing;
-using static PhotoTestTool2.TemplateExport.OrientationManager;
+using PhotoTestTool2.TemplateExport.OrientationManager;
 
 namespace PhotoTestTool2.Core;
 

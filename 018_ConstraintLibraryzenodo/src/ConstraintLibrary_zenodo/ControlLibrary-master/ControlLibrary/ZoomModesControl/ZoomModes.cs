@@ -6,8 +6,9 @@ namespace ControlLibrary.ZoomModesControl
         Fit,
         OriginalSize,
         Phone,
-        ModeManual = None,
+        // other names used by callers
         Custom = None,
+        ModeManual = None,
         ModeFit = Fit,
         ModeOriginal = OriginalSize,
         ModePhone = Phone,
