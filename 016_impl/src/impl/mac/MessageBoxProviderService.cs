@@ -40,7 +40,7 @@ public class MessageBoxProviderService : NSObject, IMessageBoxProvider
         using var alert = new NSAlert() { MessageText = caption ?? string.Empty, InformativeText = text ?? string.Empty };
         switch (buttons)
         {
-            case UserResponseOption.Ok:
+            case UserResponseOption.OkCancel:
                 alert.AddButton(StringResources.FormButtonOK);
                 alert.Buttons[0].Tag = 0;
                 alert.AddButton(StringResources.ButtonCancel);
