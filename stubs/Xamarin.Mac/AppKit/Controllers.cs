@@ -314,10 +314,7 @@ public class NSTableCellView : NSView
 
     public NSTextField? TextField { get; set; }
     public NSImageView? ImageView { get; set; }
-    public NSBackgroundStyle BackgroundStyle { get; set; }
 }
-
-public enum NSBackgroundStyle : long { Normal = 0, Emphasized = 1, Raised = 2, Lowered = 3 }
 
 public class NSTableRowView : NSView
 {
@@ -331,10 +328,6 @@ public class NSTableRowView : NSView
 }
 
 public interface INSTableViewDelegate : INativeObject, IDisposable
-{
-}
-
-public interface INSTableViewDataSource : INativeObject, IDisposable
 {
 }
 
@@ -356,15 +349,9 @@ public class NSTableViewDelegate : NSObject, INSTableViewDelegate
     public virtual void SelectionDidChange(NSNotification notification) { }
 }
 
-public class NSTableViewDataSource : NSObject, INSTableViewDataSource
-{
-    [Export("numberOfRowsInTableView:")]
-    public virtual nint GetRowCount(NSTableView tableView) => 0;
-}
-
 public delegate bool NSTableViewPredicate(NSTableView tableView);
 
-/// <summary>A table: its rows come from its data source or its "content" binding; cells are made from
+/// <summary>A table: its rows come from its "content" binding; cells are made from
 /// the nibs or classes registered for their identifiers.</summary>
 public class NSTableView : NSControl
 {
@@ -387,7 +374,6 @@ public class NSTableView : NSControl
 
     public INSTableViewDelegate? Delegate { get; set; }
     public NSObject? WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSTableViewDelegate; }
-    public INSTableViewDataSource? DataSource { get; set; }
     public NFloat RowHeight { get; set; } = 17;
     public bool AllowsMultipleSelection { get; set; }
     public bool AllowsEmptySelection { get; set; } = true;
@@ -412,8 +398,7 @@ public class NSTableView : NSControl
         }
     }
 
-    public nint RowCount => content is NSArray a ? (nint)a.Count
-        : DataSource is NSObject ds && Dispatch.TrySend(ds, "numberOfRowsInTableView:", out var n, this) && n is nint count ? count : 0;
+    public nint RowCount => content is NSArray a ? (nint)a.Count : 0;
 
     public nint SelectedRow => selectedRows.Count == 0 ? -1 : (nint)selectedRows.FirstIndex;
     public NSIndexSet SelectedRows => new(selectedRows);

@@ -11,8 +11,6 @@ namespace AppKit;
 
 public enum NSApplicationTerminateReply : ulong { Cancel, Now, Later }
 
-public enum NSApplicationActivationPolicy : long { Regular, Accessory, Prohibited }
-
 /// <summary>Answers of modal sessions.</summary>
 public static class NSModalResponse
 {
@@ -89,7 +87,6 @@ public class NSApplication : NSResponder
     public NSMenu? MainMenu { get; set; }
     public NSMenu? WindowsMenu { get; set; }
     public NSEvent? CurrentEvent { get; internal set; }
-    public NSApplicationActivationPolicy ActivationPolicy { get; set; }
     public bool Active => running;
     public bool Running => running;
     public NSWindow[] Windows { get { lock (windows) return windows.ToArray(); } }

@@ -205,10 +205,6 @@ public class NSView : NSResponder
     public virtual bool PrepareForDragOperation(INSDraggingInfo sender) => true;
     public virtual bool PerformDragOperation(INSDraggingInfo sender) => false;
 
-    public NSLayoutXAxisAnchor LeadingAnchor => new(this);
-    public NSLayoutXAxisAnchor TrailingAnchor => new(this);
-    public NSLayoutYAxisAnchor TopAnchor => new(this);
-    public NSLayoutYAxisAnchor BottomAnchor => new(this);
     public NSLayoutConstraint[] Constraints => [];
     public void AddConstraint(NSLayoutConstraint constraint) => constraint.Active = true;
     public void AddConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = true; }
@@ -238,24 +234,6 @@ public enum NSTrackingAreaOptions : ulong
     ActiveInActiveApp = 64, ActiveAlways = 128, AssumeInside = 256, InVisibleRect = 512, EnabledDuringMouseDrag = 1024,
 }
 
-public class NSLayoutAnchor<T> : NSObject where T : NSObject
-{
-    internal NSLayoutAnchor(NSView view) => View = view;
-    internal NSView View { get; }
-    public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<T> anchor) => new() { Constant = 0 };
-    public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor<T> anchor, NFloat constant) => new() { Constant = constant };
-}
-
-public class NSLayoutXAxisAnchor : NSLayoutAnchor<NSLayoutXAxisAnchor>
-{
-    internal NSLayoutXAxisAnchor(NSView view) : base(view) { }
-}
-
-public class NSLayoutYAxisAnchor : NSLayoutAnchor<NSLayoutYAxisAnchor>
-{
-    internal NSLayoutYAxisAnchor(NSView view) : base(view) { }
-}
-
 public class NSLayoutConstraint : NSObject
 {
     public NSLayoutConstraint() { }
@@ -272,8 +250,6 @@ public class NSLayoutConstraint : NSObject
 }
 
 public enum NSLayoutPriority { Required = 1000, DefaultHigh = 750, DragThatCanResizeWindow = 510, WindowSizeStayPut = 500, DragThatCannotResizeWindow = 490, DefaultLow = 250, FittingSizeCompression = 50 }
-
-public enum NSTextAlignment : ulong { Left = 0, Right = 1, Center = 2, Justified = 3, Natural = 4 }
 
 public class NSFont : NSObject
 {
@@ -299,10 +275,6 @@ public class NSCell : NSObject
     public bool Enabled { get; set; } = true;
     public NSFont? Font { get; set; }
     public nint Tag { get; set; }
-}
-
-public class NSButtonCell : NSCell
-{
 }
 
 /// <summary>A control: a view with a value, enabled state, and a target/action sent when it is used.</summary>
@@ -342,7 +314,6 @@ public class NSControl : NSView
     public virtual NSAttributedString AttributedStringValue { get => new(StringValue); set => StringValue = value.Value; }
     public virtual NSFont? Font { get; set; }
     public virtual NSFormatter? Formatter { get; set; }
-    public NSTextAlignment Alignment { get; set; }
     public virtual NSCell? Cell { get; set; } = new NSCell();
     public virtual NSObject? Target { get; set; }
     public virtual Selector? Action { get; set; }
@@ -366,8 +337,6 @@ public enum NSCellStateValue : long { Mixed = -1, Off = 0, On = 1 }
 
 public enum NSButtonType : ulong { MomentaryLightButton, PushOnPushOff, Toggle, Switch, Radio, MomentaryChange, OnOff, MomentaryPushIn, Accelerator, MultiLevelAccelerator }
 
-public enum NSBezelStyle : ulong { Rounded = 1, RegularSquare = 2, Disclosure = 5, ShadowlessSquare = 6, Circular = 7, TexturedSquare = 8, HelpButton = 9, SmallSquare = 10, TexturedRounded = 11, RoundRect = 12, Recessed = 13, RoundedDisclosure = 14, Inline = 15 }
-
 public class NSButton : NSControl
 {
     NSButtonType buttonType = NSButtonType.MomentaryPushIn;
@@ -384,7 +353,6 @@ public class NSButton : NSControl
     public virtual NSCellStateValue State { get; set; }
     public string KeyEquivalent { get; set; } = string.Empty;
     public bool Bordered { get; set; } = true;
-    public NSBezelStyle BezelStyle { get; set; }
     public NSImage? Image { get; set; }
     public bool AllowsMixedState { get; set; }
     public void SetButtonType(NSButtonType aType) => buttonType = aType;
@@ -443,10 +411,6 @@ public class NSTextField : NSControl
     internal void EndEditing() => EditingEnded?.Invoke(this, EventArgs.Empty);
 }
 
-public class NSSecureTextField : NSTextField
-{
-}
-
 public class NSSearchField : NSTextField
 {
     public NSSearchField() { }
@@ -494,20 +458,6 @@ public class NSTextView : NSText
     public NSTextView(NSCoder coder) : base(coder) { }
     protected internal NSTextView(NativeHandle handle) : base(handle) { }
 
-    public NSTextStorage TextStorage => new(this);
-}
-
-/// <summary>The text of a text view, as an attributed string that writes through to it.</summary>
-public class NSTextStorage : NSMutableAttributedString
-{
-    readonly NSTextView view;
-    internal NSTextStorage(NSTextView view) : base(view.Value) => this.view = view;
-
-    public override void SetString(NSAttributedString attrString)
-    {
-        base.SetString(attrString);
-        view.Value = attrString.Value;
-    }
 }
 
 public class NSImageView : NSControl
@@ -520,11 +470,8 @@ public class NSImageView : NSControl
 
     public virtual NSImage? Image { get; set; }
     public bool Editable { get; set; }
-    public NSImageScaling ImageScaling { get; set; }
     public override NSObject? ObjectValue { get => Image; set => Image = value as NSImage; }
 }
-
-public enum NSImageScaling : ulong { ProportionallyDown = 0, AxesIndependently, None, ProportionallyUpOrDown }
 
 public class NSClipView : NSView
 {

@@ -11,11 +11,6 @@ using ObjCRuntime;
 namespace AppKit;
 
 [Flags]
-public enum NSWindowStyle : ulong { Borderless = 0, Titled = 1, Closable = 2, Miniaturizable = 4, Resizable = 8, Utility = 16, DocModal = 64, NonactivatingPanel = 128, FullSizeContentView = 32768 }
-
-public enum NSBackingStore : ulong { Retained, Nonretained, Buffered }
-
-[Flags]
 public enum NSWindowCollectionBehavior : ulong { Default = 0, CanJoinAllSpaces = 1, MoveToActiveSpace = 2, Managed = 4, Transient = 8, Stationary = 16, FullScreenPrimary = 128, FullScreenAuxiliary = 256 }
 
 public enum NSWindowLevel : long { Normal = 0, Floating = 3, Submenu = 3, TornOffMenu = 3, ModalPanel = 8, MainMenu = 24, Status = 25, PopUpMenu = 101, ScreenSaver = 1000 }
@@ -67,11 +62,6 @@ public class NSWindow : NSResponder
     string title = string.Empty;
 
     public NSWindow() { }
-    public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation)
-    {
-        Frame = contentRect;
-        StyleMask = aStyle;
-    }
     public NSWindow(NSCoder coder) : base(coder) { }
     protected NSWindow(NSObjectFlag t) : base(t) { }
     protected internal NSWindow(NativeHandle handle) : base(handle) { }
@@ -80,7 +70,6 @@ public class NSWindow : NSResponder
     public INSWindowDelegate? Delegate { get; set; }
     public NSObject? WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSWindowDelegate; }
     public NSWindowController? WindowController { get; set; }
-    public NSWindowStyle StyleMask { get; set; } = NSWindowStyle.Titled | NSWindowStyle.Closable;
     public CGRect Frame { get; private set; }
     public NSScreen? Screen => IsVisible ? NSScreen.MainScreen : null;
     public nint Level { get; set; }
@@ -98,7 +87,6 @@ public class NSWindow : NSResponder
     public CGSize MaxSize { get; set; }
     public bool HasShadow { get; set; } = true;
     public bool IsOpaque { get; set; } = true;
-    public NSButtonCell? DefaultButtonCell { get; set; }
     public NSWindow[] ChildWindows => [];
 
     public NSView? ContentView
@@ -194,13 +182,11 @@ public class NSWindow : NSResponder
 
     public override NSResponder? NextResponder { get => base.NextResponder ?? WindowController; set => base.NextResponder = value; }
 
-    public static NFloat FrameRectFor(CGRect contentRect, NSWindowStyle style) => contentRect.Height;
 }
 
 public class NSPanel : NSWindow
 {
     public NSPanel() { }
-    public NSPanel(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation) : base(contentRect, aStyle, bufferingType, deferCreation) { }
     public NSPanel(NSCoder coder) : base(coder) { }
     protected NSPanel(NSObjectFlag t) : base(t) { }
     protected internal NSPanel(NativeHandle handle) : base(handle) { }
@@ -226,7 +212,6 @@ public class NSWindowController : NSResponder
     public string? WindowNibName { get; }
     public NSObject? Owner { get; }
     public bool IsWindowLoaded => window is not null;
-    public NSDocument? Document { get; set; }
     public bool ShouldCascadeWindows { get; set; }
 
     /// <summary>The window, loaded from the nib on first use.</summary>
@@ -269,10 +254,6 @@ public class NSWindowController : NSResponder
     public virtual void ShowWindow(NSObject? sender) => Window?.MakeKeyAndOrderFront(sender);
 
     public virtual void Close() => window?.Close();
-}
-
-public class NSDocument : NSObject
-{
 }
 
 public class NSViewController : NSResponder
