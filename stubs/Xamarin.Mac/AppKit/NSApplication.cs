@@ -253,7 +253,7 @@ public class NSApplication : NSResponder
         try
         {
             while (!done())
-                Handle(MainQueue.Actions.Take());
+                Handle(MainQueue.Next());
         }
         finally
         {
@@ -323,7 +323,7 @@ internal static class Headless
     internal sealed class EndOfInput;
     static bool started;
 
-    /// <summary>Once the application runs, a reader thread puts each input line on the main queue.</summary>
+    /// <summary>Once the application runs, a reader thread puts each input line on the main thread's input queue.</summary>
     internal static void StartReader()
     {
         if (started) return;
@@ -332,8 +332,8 @@ internal static class Headless
         new Thread(() =>
         {
             while (input.ReadLine() is { } line)
-                MainQueue.Actions.Add(line);
-            MainQueue.Actions.Add(new EndOfInput());
+                MainQueue.Input.Add(line);
+            MainQueue.Input.Add(new EndOfInput());
         }) { IsBackground = true, Name = "Standard input" }.Start();
     }
 
@@ -344,12 +344,12 @@ internal static class Headless
         if (!started) return Console.In.ReadLine();
         while (true)
         {
-            switch (MainQueue.Actions.Take())
+            switch (MainQueue.Next())
             {
                 case string line: return line;
                 case Action action: action(); break;
                 case EndOfInput eof:
-                    MainQueue.Actions.Add(eof);
+                    MainQueue.Input.Add(eof);
                     return null;
             }
         }

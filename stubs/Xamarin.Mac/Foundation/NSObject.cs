@@ -107,6 +107,16 @@ internal static class MainQueue
 {
     static int mainThreadId = -1;
     internal static readonly BlockingCollection<object> Actions = new();
+    /// <summary>Input events (standard input's lines), served after the queued calls.</summary>
+    internal static readonly BlockingCollection<object> Input = new();
+
+    /// <summary>The next queued call, else the next input event (waiting for either).</summary>
+    internal static object Next()
+    {
+        if (Actions.TryTake(out var item)) return item;
+        BlockingCollection<object>.TakeFromAny([Actions, Input], out item);
+        return item;
+    }
     internal static int LoopDepth;
 
     internal static int MainThreadId
@@ -145,13 +155,4 @@ internal static class MainQueue
 
     internal static void BeginInvoke(Action action) => Actions.Add(action);
 
-    /// <summary>Runs the calls queued now, without waiting for more.</summary>
-    internal static void RunPending()
-    {
-        var later = new List<object>();
-        while (Actions.TryTake(out var item))
-            if (item is Action action) action();
-            else later.Add(item);
-        foreach (var item in later) Actions.Add(item);
-    }
 }
