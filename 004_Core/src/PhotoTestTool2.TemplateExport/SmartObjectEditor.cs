@@ -5,7 +5,7 @@ using System.Linq;
 namespace PhotoTestTool2.TemplateExport;
 using Photoshop;
 using PhotoTestTool2.Properties;
-using PS = PhotoshopApplication;
+using PS = Photoshop.Impl.Fabric;
 
 public class SmartObjectEditor : IDisposable {
     public readonly Document doc;

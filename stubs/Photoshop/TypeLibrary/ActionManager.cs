@@ -41,6 +41,7 @@ namespace Photoshop
 
     public interface _ActionList
     {
+        Application Application { get; }
         int Count { get; }
         void Clear();
         PsDescValueType GetType(int Index);

@@ -36,7 +36,7 @@ public static class ColorModelExtensions
         return ConvertRgb24ToColor(rgb24);
     }
     
-    public static PsColorModel ConvertToPsColorModel(int value, Application app)
+    public static PsColorModel ConvertToPsColorModel(this int value, Application app)
     {
         var charId = app.TypeIDToCharID(value);
         return charId switch

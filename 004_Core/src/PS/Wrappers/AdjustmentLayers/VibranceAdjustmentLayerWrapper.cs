@@ -1,6 +1,5 @@
 using PhotoTestTool2.TemplateExport;
 using Photoshop;
-using PSProxy.Extensions;
 
 namespace PhotoTestTool2.PhotoshopInterop;
 

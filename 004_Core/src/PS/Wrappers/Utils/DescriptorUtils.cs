@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using PhotoTestTool2.Properties;
 using Photoshop;
-using PSProxy.Extensions;
 
 namespace PhotoTestTool2.PhotoshopInterop;
 

@@ -61,7 +61,7 @@ public static class GradientMapsExtensions
 
     public static List<SQMethodGradientMap.ColorPoint> GetColorPoints(this GradientMap gradientMap)
     {
-        var reverser = gradientMap.Reverse ? (uint x) => 100 - x : (uint x) => x;
+        Func<uint, uint> reverser = gradientMap.Reverse ? (uint x) => 100 - x : (uint x) => x;
 
         return gradientMap.ColorStops
             .Select(x => new SQMethodGradientMap.ColorPoint(x.Color.ToRgb(), (int)reverser(x.Location)))
