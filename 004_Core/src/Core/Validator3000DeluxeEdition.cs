@@ -19,6 +19,8 @@ using System.Text;
 using System.Xml;
 
 using Path = System.IO.Path;
+using DynamicMaskGeometry = PhotoTestTool2.TemplateExport.DynamicMaskGeometry;
+using DynamicMaskInfo = PhotoTestTool2.TemplateExport.DynamicMaskInfo;
 
 namespace PhotoTestTool2
 {

@@ -1,5 +1,4 @@
 using PhotoTestTool2.Localization;
-using PhotoTestTool2.SplitForMasks;
 
 namespace PhotoTestTool2.DynamicMaskEditor
 {

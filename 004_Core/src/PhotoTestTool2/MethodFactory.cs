@@ -7,7 +7,6 @@ using System.Runtime;
 using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Text.RegularExpressions;
-using PhotoTestTool2.Interfaces;
 using PhotoTestTool2.Methods;
 using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure.Exceptions;
 using PhotoTestTool2.Properties;

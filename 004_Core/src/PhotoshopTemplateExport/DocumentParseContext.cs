@@ -40,7 +40,7 @@ namespace PhotoTestTool2.TemplateExport
             foreach (ArtLayer l in artLayers)
             {
                 if (l.Kind == PsLayerKind.psSmartObjectLayer
-                     && TemplateParser.GetUserPhotoRegionType(l) != ProjectSettings.UserPhotoRegionType.UNKNOWN)
+                     && TemplateParser.GetUserPhotoRegionType(l) != PhotoTestTool2.Entities.UserImage.UserImageType.NONE)
                 {
                     smoInfoCache[l.id] = PsSmartObjectInfo.ForLayer(l);
                 }

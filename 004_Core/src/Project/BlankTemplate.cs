@@ -9,6 +9,8 @@ using PhotoTestTool2.Properties;
 using PhotoTestTool2.Entities;
 using PhotoTestTool2.Core;
 using Application = Photoshop.Application;
+using Document = Photoshop.Document;
+using Layers = PhotoTestTool2.Entities.Layers;
 using System.IO;
 using System.Drawing;
 

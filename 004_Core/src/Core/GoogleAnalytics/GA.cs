@@ -59,7 +59,7 @@ namespace PhotoTestTool2.GoogleAnalytics
 			ctx.GlobalProperties.Add("ProcessArchitecture", RuntimeInformation.ProcessArchitecture.ToString());
 			ctx.GlobalProperties.Add("ClrVersion", Environment.Version.ToString());
 
-			if (!OperatingSystem.IsWindows() && !OperatingSystem.IsMacOS())
+			if (!OperatingSystem.IsWindows() && !OperatingSystem.IsMacOS() && !OperatingSystem.IsLinux())
 			{
 				throw new Exception("GA: Unsupported platform");
 			}

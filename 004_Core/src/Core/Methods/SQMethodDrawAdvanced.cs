@@ -2,7 +2,6 @@ using PhotoTestTool2.Methods.Reflection;
 using PhotoTestTool2.Localization;
 using System.Xml.Serialization;
 using System.Drawing;
-using PhotoTestTool2.Base.Entities;
 
 namespace PhotoTestTool2.Methods
 {

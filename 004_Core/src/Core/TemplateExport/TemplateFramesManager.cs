@@ -5,7 +5,6 @@ using PhotoTestTool2.PhotoshopInterop;
 using PhotoTestTool2.PhotoshopInterop.DataStructs;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Project.Xml;
-using PhotoTestTool2.PSDTemplates;
 using PhotoTestTool2.Xml;
 using System.Globalization;
 using System.IO;

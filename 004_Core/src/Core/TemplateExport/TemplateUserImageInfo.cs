@@ -12,7 +12,6 @@ using PhotoTestTool2.Methods;
 using PhotoTestTool2.Methods.Reflection;
 using PhotoTestTool2.Project.Xml;
 using PhotoTestTool2.Properties;
-using PhotoTestTool2.Settings;
 using PhotoTestTool2.TemplateExport.DataSavers;
 using PhotoTestTool2.TemplateExport.Ratio;
 using PhotoTestTool2.TemplateExport.Xml;

@@ -1,6 +1,7 @@
 using System.Collections.Immutable;
 using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.TemplateExport.Xml;
+using InImage = PhotoTestTool2.TemplateExport.InImage;
 
 namespace PhotoTestTool2.Project;
 

@@ -2,12 +2,11 @@ using System.IO;
 using System.Xml.Serialization;
 using PhotoTestTool2.Localization;
 using System.Collections.Generic;
-using PhotoTestTool2.Mapping;
-using PhotoTestTool2.Annotations;
 using System.ComponentModel;
 using System.Linq;
 using System;
 using System.Collections;
+using PhotoTestTool2.TemplateExport;
 
 namespace PhotoTestTool2.Project.Xml
 {

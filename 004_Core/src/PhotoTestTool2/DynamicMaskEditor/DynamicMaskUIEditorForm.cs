@@ -94,7 +94,7 @@ namespace PhotoTestTool2.DynamicMaskEditor
                 dynamicPosition.DynamicMasks.AddRange(result.DynamicMasks);
 
                 var dependencies = new List<TemplateLayerInfoBase>();
-                var res = PhotoTestTool2.TemplateExport.Validator3000DeluxeEdition
+                var res = PhotoTestTool2.Validator3000DeluxeEdition
                     .ValidateDynamicPositionDependencies(contextInstance as IDynamicPositionTarget, dynamicPosition,
                         dependencies);
                 if (!ProcessPositionValidationResult(dynamicPosition, contextInstance, actions, res, dependencies))

@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Text.Json.Serialization;
-using PhotoTestTool2.Entities.Enums;
 using PhotoTestTool2.Methods.Reflection;
 namespace PhotoTestTool2.Methods
 {

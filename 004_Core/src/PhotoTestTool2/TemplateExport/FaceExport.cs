@@ -2,7 +2,7 @@ using GeometryPrimitives;
 using PhotoTestTool2.Core;
 using PhotoTestTool2.Entities;
 using PhotoTestTool2.Properties;
-using PhotoUtils;
+using static PhotoTestTool2.TemplateExport.PhotoUtils;
 using Photoshop;
 using SpriteLib;
 using System;
@@ -11,7 +11,7 @@ using System.Drawing;
 using System.Linq;
 using System.Numerics;
 using System.Runtime.InteropServices;
-using static PhotoUtils.ZoomOptimizer;
+using static PhotoTestTool2.TemplateExport.PhotoUtils.ZoomOptimizer;
 using Math = System.Math;
 
 namespace PhotoTestTool2.TemplateExport
@@ -209,12 +209,12 @@ namespace PhotoTestTool2.TemplateExport
             faceLayer.Name = layerName;
 
             //Выбираем слой лица
-            PhotoUtils.PhotoUtils.SelectLayer(faceLayer, add: true);
+            PhotoUtils.SelectLayer(faceLayer, add: true);
 
             using (new RulerUnitsKeeper(app, PsUnits.psPixels))
             {
                 //Преобразуем слой лица в смарт-объект
-                faceLayer = PhotoUtils.PhotoUtils.ConvertActiveLayerToSmartObject(app);
+                faceLayer = PhotoUtils.ConvertActiveLayerToSmartObject(app);
 
                 //Открываем смарт-объект
                 using (var seditor = new SmartObjectEditor(app, Photoshop.PsSaveOptions.psSaveChanges))
@@ -226,12 +226,12 @@ namespace PhotoTestTool2.TemplateExport
                     tmpLayer.Delete();
 
                     //Убираем лишние прозрачные пиксели
-                    PhotoUtils.PhotoUtils.TrimTransparentPixels(app);
+                    PhotoUtils.TrimTransparentPixels(app);
                 }
             }
 
             //Исправление для задачи PTT-3052
-            PhotoUtils.PhotoUtils.FixPtt3052(faceLayer);
+            PhotoUtils.FixPtt3052(faceLayer);
             return faceLayer;
         }
 
@@ -240,7 +240,7 @@ namespace PhotoTestTool2.TemplateExport
             string faceWitMeshPsbPath = FileResourcesPathResolver.Resolve(new[] { "Data", "face.psb" });
             ArtLayer smo = doc.Application.EmbedSmartObjectFromFile(faceWitMeshPsbPath, asPhotoShopSmartObject: true);
             smo.Name = InnerFaceSmartObjectName;
-            PhotoUtils.PhotoUtils.CenterLayer(doc, smo);
+            PhotoUtils.CenterLayer(doc, smo);
 
             //Добавляем correction color
             doc.ArtLayers.Add().Name = UserImage.FaceCorrectionColorDefaultName;
@@ -282,13 +282,13 @@ namespace PhotoTestTool2.TemplateExport
             if (layer == null)
                 throw new PsExportException(StringResources.FaceExportErrNoCorrectionColor);
 
-            PhotoUtils.PhotoUtils.SelectLayer(layer, add: true);
+            PhotoUtils.SelectLayer(layer, add: true);
             layer.Visible = true;
 
             IEnumerable<int> allLayerIds = doc.ArtLayers.Cast<ArtLayer>().Select(x => x.id)
                 .Concat(doc.LayerSets.Cast<LayerSet>().Select(x => x.id));
             IEnumerable<int> layersToHideIds = allLayerIds.Except(new[] { layer.id });
-            PhotoUtils.PhotoUtils.SetLayersVisibilityByIds(doc, layerIds: layersToHideIds, isVisible: false);
+            PhotoUtils.SetLayersVisibilityByIds(doc, layerIds: layersToHideIds, isVisible: false);
 
             RectangleD layerBoundsRect = layer.GetBoundsRect(selectLayer: false);
             if (layerBoundsRect.Width == 0 || layerBoundsRect.Height == 0)

@@ -6,7 +6,7 @@ using PhotoTestTool2.Methods.Reflection;
 using PhotoTestTool2.PositionEditors.FaceEditor;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
-using PhotoTestTool2.TemplateExport.FaceExport;
+using static PhotoTestTool2.TemplateExport.FaceExport;
 using SpriteLib;
 using System;
 using System.Collections.Generic;

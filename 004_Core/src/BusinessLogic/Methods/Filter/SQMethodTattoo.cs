@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using PhotoTestTool2.Entities;
-using PhotoTestTool2.Extentions;
 using PhotoTestTool2.Methods.Reflection;
 using PhotoTestTool2.TemplateExport;
 using Photoshop;

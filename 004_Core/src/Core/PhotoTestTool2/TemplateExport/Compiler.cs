@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using PhotoImageQualityStandards.Generated;
 using PhotoTestTool2.Entities;
 using PhotoTestTool2.Methods;
 using PhotoTestTool2.Methods.Reflection;

@@ -1,5 +1,4 @@
 using PhotoTestTool2.Methods;
-using PhotoTestTool2.Methods.MethodParams;
 using PhotoTestTool2.Methods.Reflection;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport.Xml;

@@ -1,11 +1,11 @@
-using PhotoTestTool2.Project.Xml.Document;
+using Document = PhotoTestTool2.Project.Xml.Document;
 using PhotoTestTool2.PhotoshopInterop;
 using Photoshop;
 using System;
 using PhotoTestTool2.PhotoshopInterop.DataStructs;
 using PhotoTestTool2.TemplateExport;
 using System.Collections.Generic;
-using PhotoTestTool2.TemplateExport.TemplateParser;
+using static PhotoTestTool2.TemplateExport.TemplateParser;
 
 namespace PhotoTestTool2.Core
 {

@@ -1,12 +1,10 @@
 using ControlLibrary;
 using PhotoTestTool2.CustomUI.CollectionEditor;
-using PhotoTestTool2.CustomUI.TemplateHierarchy;
 using PhotoTestTool2.Methods.Reflection;
 using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure;
 using SpriteLib;
 using System;
 using System.Collections.Generic;
-using static PhotoTestTool2.Methods.Reflection.SQInputParamsSelectListAttribute;
 
 namespace PhotoTestTool2.Methods.Reflection {
     internal interface IMaskRelated {

@@ -18,6 +18,7 @@ public class MethodParameterAttribute : Attribute
     public bool WriteToProjectXml { get; protected set; }
     public bool WriteToWorkerXml { get; protected set; }
     public int ParsePriority { get; set; }
+    public bool IsRequired { get; protected set; } = true;
 
     public MethodParameterAttribute(String name) : this(name, false, 0)
     { }
@@ -38,8 +39,9 @@ public class MethodParameterAttribute : Attribute
 [AttributeUsage(AttributeTargets.Property, Inherited = true, AllowMultiple = false)]
 public class ProjectMethodParameterAttribute : MethodParameterAttribute
 {
-    public ProjectMethodParameterAttribute(String name, bool enum2int = false) : base(name, enum2int)
+    public ProjectMethodParameterAttribute(String name, bool enum2int = false, bool isRequired = true) : base(name, enum2int)
     {
+        IsRequired = isRequired;
         WriteToWorkerXml = false;
         WriteToProjectXml = true;
     }
@@ -48,8 +50,9 @@ public class ProjectMethodParameterAttribute : MethodParameterAttribute
 [AttributeUsage(AttributeTargets.Property, Inherited = true, AllowMultiple = false)]
 public class WorkerMethodParameterAttribute : MethodParameterAttribute
 {
-    public WorkerMethodParameterAttribute(String name, bool enum2int = false) : base(name, enum2int)
+    public WorkerMethodParameterAttribute(String name, bool enum2int = false, bool isRequired = true) : base(name, enum2int)
     {
+        IsRequired = isRequired;
         WriteToWorkerXml = true;
         WriteToProjectXml = false;
     }

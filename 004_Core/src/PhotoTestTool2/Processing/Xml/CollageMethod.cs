@@ -1,5 +1,4 @@
 using PhotoTestTool2.GoogleAnalytics;
-using PhotoTestTool2.Scripts;
 using System.Xml.Serialization;
 
 namespace PhotoTestTool2.Processing.Xml

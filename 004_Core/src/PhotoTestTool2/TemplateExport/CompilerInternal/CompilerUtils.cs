@@ -4,8 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using Core;
-using PhotoTestTool2.Interop;
+using PhotoTestTool2.Core;
 using PhotoTestTool2.Methods;
 
 namespace PhotoTestTool2.TemplateExport.CompilerInternal

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core;
+using PhotoTestTool2.Core;
 using PhotoTestTool2.TemplateExport.Xml;
 
 namespace PhotoTestTool2.TemplateExport.CompilerInternal

@@ -14,7 +14,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Web;
-using VectorAndPointExtensions = PhotoTestTool2.ExtensionsForIEnumerable.VectorAndPointExtensions;
+using VectorAndPointExtensions = PhotoTestTool2.VectorAndPointExtensions;
 namespace PhotoTestTool2.TemplateExport;
 
 public static class PhotoUtils
@@ -815,7 +815,7 @@ public static class PhotoUtils
         app.ExecuteAction(rasterizeLayerID, descriptor1, PsDialogModes.psDisplayNoDialogs);
     }
 
-    public static ArtLayer EmbedSmartObjectFromFile(Application app, string filepath, bool forcePSD = true)
+    public static ArtLayer EmbedSmartObjectFromFile(this Application app, string filepath, bool forcePSD = true)
     {
         // save active document
         Document oldActiveDoc = app.ActiveDocument;
@@ -1032,17 +1032,17 @@ public static class PhotoUtils
         app.ExecuteAction(slct, desc, PsDialogModes.psDisplayNoDialogs);
     }
 
-    public static void SelectLayer(ArtLayer layer, bool makeVisible = false)
+    public static void SelectLayer(this ArtLayer layer, bool makeVisible = false)
     {
         SelectLayer(layer.AsWrapper(), makeVisible);
     }
 
-    public static void SelectLayer(LayerSet set, bool makeVisible = false)
+    public static void SelectLayer(this LayerSet set, bool makeVisible = false)
     {
         SelectLayer(set.AsWrapper(), makeVisible);
     }
 
-    public static void SelectLayer(PsLayerOrSetWrapper layerOrSet, bool makeVisible = false)
+    public static void SelectLayer(this PsLayerOrSetWrapper layerOrSet, bool makeVisible = false)
     {
         SelectLayerById(layerOrSet.Application, layerOrSet.id, PhotoUtils.GetParentDocument(layerOrSet).id, makeVisible);
     }
@@ -1126,22 +1126,22 @@ public static class PhotoUtils
             new Point2D(bounds[2], bounds[3]));
     }
 
-    public static RectangleD GetBoundsRect(Photoshop.Selection selection)
+    public static RectangleD GetBoundsRect(this Photoshop.Selection selection)
     {
         return GetBoundsRectImpl(selection);
     }
 
-    public static RectangleD GetBoundsRect(LayerSet set, bool onlyVisiblePixels)
+    public static RectangleD GetBoundsRect(this LayerSet set, bool onlyVisiblePixels)
     {
         return GetBoundsRect(set.AsWrapper(), onlyVisiblePixels);
     }
 
-    public static RectangleD GetBoundsRect(ArtLayer layer, bool onlyVisiblePixels)
+    public static RectangleD GetBoundsRect(this ArtLayer layer, bool onlyVisiblePixels)
     {
         return GetBoundsRect(layer.AsWrapper(), onlyVisiblePixels);
     }
 
-    public static RectangleD GetBoundsRect(PsLayerOrSetWrapper layerOrSet, bool onlyVisiblePixels)
+    public static RectangleD GetBoundsRect(this PsLayerOrSetWrapper layerOrSet, bool onlyVisiblePixels)
     {
         if (!onlyVisiblePixels)
         {
@@ -1199,17 +1199,17 @@ public static class PhotoUtils
         };
     }
 
-    public static LayerSet MakeGroupFromLayer(ArtLayer layer, string groupName)
+    public static LayerSet MakeGroupFromLayer(this ArtLayer layer, string groupName)
     {
         return MakeGroupFromLayer(layer.AsWrapper(), groupName);
     }
 
-    public static LayerSet MakeGroupFromLayer(LayerSet layer, string groupName)
+    public static LayerSet MakeGroupFromLayer(this LayerSet layer, string groupName)
     {
         return MakeGroupFromLayer(layer.AsWrapper(), groupName);
     }
 
-    public static LayerSet MakeGroupFromLayer(PsLayerOrSetWrapper layerOrSet, string groupName)
+    public static LayerSet MakeGroupFromLayer(this PsLayerOrSetWrapper layerOrSet, string groupName)
     {
         MakeGroupFromLayer(layerOrSet.Application, layerOrSet.id, groupName);
         return layerOrSet.ParentAsLayerSet();
@@ -1385,12 +1385,12 @@ public static class PhotoUtils
         return layerIds;
     }
 
-    public static ISet<int> GetLinkedLayers(LayerSet set)
+    public static ISet<int> GetLinkedLayers(this LayerSet set)
     {
         return GetLinkedLayers(set.Application, set.id);
     }
 
-    public static ISet<int> GetLinkedLayers(ArtLayer layer)
+    public static ISet<int> GetLinkedLayers(this ArtLayer layer)
     {
         return GetLinkedLayers(layer.Application, layer.id);
     }
@@ -1609,17 +1609,17 @@ public static class PhotoUtils
         return result;
     }
 
-    public static bool HasLayerMask(ArtLayer layer)
+    public static bool HasLayerMask(this ArtLayer layer)
     {
         return HasLayerMask(layer.AsWrapper());
     }
 
-    public static bool HasLayerMask(LayerSet set)
+    public static bool HasLayerMask(this LayerSet set)
     {
         return HasLayerMask(set.AsWrapper());
     }
 
-    public static bool HasLayerMask(PsLayerOrSetWrapper layerOrSet)
+    public static bool HasLayerMask(this PsLayerOrSetWrapper layerOrSet)
     {
         Document doc = GetParentDocument(layerOrSet);
         Application app = layerOrSet.Application;
@@ -1971,7 +1971,7 @@ public static class PhotoUtils
         doc.XMPMetadata.RawData = "";
     }
 
-    public static List<string> GetLayerPath(ArtLayer layer)
+    public static List<string> GetLayerPath(this ArtLayer layer)
     {
         List<string> res = null;
             
@@ -1987,7 +1987,7 @@ public static class PhotoUtils
         return res;
     }
 
-    public static List<string> GetLayerPath(LayerSet layerSet)
+    public static List<string> GetLayerPath(this LayerSet layerSet)
     {
         List<string> res = new List<string>();
         res.Add(layerSet.Name);
@@ -2001,7 +2001,7 @@ public static class PhotoUtils
         return res;
     }
 
-    public static List<string> GetLayerPath(PsLayerOrSetWrapper layerOrSet)
+    public static List<string> GetLayerPath(this PsLayerOrSetWrapper layerOrSet)
     {
         return layerOrSet switch
         {
@@ -2032,17 +2032,17 @@ public static class PhotoUtils
         return current;
     }
 
-    public static Document GetParentDocument(ArtLayer layer)
+    public static Document GetParentDocument(this ArtLayer layer)
     {
         return GetParentDocument(layer.AsWrapper());
     }
 
-    public static Document GetParentDocument(LayerSet layerSet)
+    public static Document GetParentDocument(this LayerSet layerSet)
     {
         return GetParentDocument(layerSet.AsWrapper());
     }
 
-    public static Document GetParentDocument(PsLayerOrSetWrapper layerOrLayerSet)
+    public static Document GetParentDocument(this PsLayerOrSetWrapper layerOrLayerSet)
     {
         var parent = layerOrLayerSet.Parent;
         Document? doc;
@@ -2053,7 +2053,7 @@ public static class PhotoUtils
         return doc;
     }
 
-    public static Document? FindDocumentByPath(Application app, string path)
+    public static Document? FindDocumentByPath(this Application app, string path)
     {
         List<Document> docs = new List<Document>(1);
         foreach (Document checkDoc in app.Documents)
@@ -2103,17 +2103,17 @@ public static class PhotoUtils
         SetLayerXmpData(doc, layerId, id.ToString(INVARIANT_CULTURE));
     }
 
-    public static ulong? GetLayerPersistentId(ArtLayer layer)
+    public static ulong? GetLayerPersistentId(this ArtLayer layer)
     {
         return GetLayerPersistentId(GetParentDocument(layer), layer.id);
     }
 
-    public static ulong? GetLayerPersistentId(LayerSet layerSet)
+    public static ulong? GetLayerPersistentId(this LayerSet layerSet)
     {
         return GetLayerPersistentId(GetParentDocument(layerSet), layerSet.id);
     }
 
-    public static ulong? GetLayerPersistentId(Document doc, int layerId)
+    public static ulong? GetLayerPersistentId(this Document doc, int layerId)
     {
         var data = GetLayerXmpData(doc, layerId);
         if (string.IsNullOrEmpty(data))
@@ -2416,7 +2416,7 @@ public static class PhotoUtils
         throw new PsExportException("Unexpected working color profile type {0}", profileType);
     }
 
-    public static int GetLayerSmartFiltersCount(ArtLayer layer)
+    public static int GetLayerSmartFiltersCount(this ArtLayer layer)
     {
         Application app = layer.Application;
 
@@ -2520,17 +2520,17 @@ public static class PhotoUtils
 
     #region Smart wrappers
 
-    public static int GetLayerOrSetIndex(ArtLayer layer)
+    public static int GetLayerOrSetIndex(this ArtLayer layer)
     {
         return GetLayerOrSetIndex(layer.AsWrapper()); 
     }
 
-    public static int GetLayerOrSetIndex(LayerSet layerSet)
+    public static int GetLayerOrSetIndex(this LayerSet layerSet)
     {
         return GetLayerOrSetIndex(layerSet.AsWrapper());
     }
 
-    public static int GetLayerOrSetIndex(PsLayerOrSetWrapper layerOrSet)
+    public static int GetLayerOrSetIndex(this PsLayerOrSetWrapper layerOrSet)
     {
         return GetLayerOrSetIndex(layerOrSet.Application, layerOrSet.id);
     }
@@ -2693,7 +2693,7 @@ public static class PhotoUtils
         return descriptor324.GetString(jsonStrId);
     }
 
-    public static WarpData GetWarpData(ArtLayer layer)
+    public static WarpData GetWarpData(this ArtLayer layer)
     {
         return WarpData.GetWarpData(layer);
     }

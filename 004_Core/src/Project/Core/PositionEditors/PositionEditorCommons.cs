@@ -14,8 +14,6 @@ using PhotoTestTool2.Methods;
 using PhotoTestTool2.Parallelism;
 using PhotoTestTool2.Processing;
 using PhotoTestTool2.Processing.Xml;
-using PhotoTestTool2.Processing.Xml.Methods;
-using PhotoTestTool2.PtbLib;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;

@@ -12,7 +12,6 @@ using Microsoft.Extensions.Logging;
 using MoreLinq;
 
 using PhotoTestTool2;
-using PhotoTestTool2.Extensions;
 using PhotoTestTool2.Logging;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Properties;

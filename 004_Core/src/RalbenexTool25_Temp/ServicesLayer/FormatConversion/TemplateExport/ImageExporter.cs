@@ -7,12 +7,10 @@ using IOLib;
 using Photoshop;
 using PhotoTestTool2.Core;
 using PhotoTestTool2.PhotoshopInterop;
-using PhotoTestTool2.PhotoshopInterop.DataStructs.AnimatedProperties;
+using static PhotoTestTool2.PhotoshopInterop.DataStructs.AnimatedProperties;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Project.Xml;
 using PhotoTestTool2.Properties;
-using PhotoTestTool2.TemplateExport.ProtoData;
-using PhotoTestTool2.TemplateExport.Spr2ProtoData;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.Advanced;
 using SixLabors.ImageSharp.PixelFormats;
@@ -54,7 +52,7 @@ public class ImageExporter : IDisposable
         Directory.CreateDirectory(path);
         foreach (int size in this.subsizes)
         {
-            _ = Directory.CreateDirectory(Path.Combine(path, Xml.Subsizes.FolderName(size)));
+            _ = Directory.CreateDirectory(Path.Combine(path, PhotoTestTool2.Xml.Subsizes.FolderName(size)));
         }
 
         foreach (KeyValuePair<TemplateOrientation, TemplateOrientationInfo> entry in orientations)
@@ -534,7 +532,7 @@ public class ImageExporter : IDisposable
         {
             foreach (int size in this.subsizes)
             {
-                string subsizeFolder = Xml.Subsizes.FolderName(size);
+                string subsizeFolder = PhotoTestTool2.Xml.Subsizes.FolderName(size);
                 var resourceDir = Path.Combine(this.resourcesPath, subsizeFolder);
                 if (!Directory.Exists(resourceDir))
                 {
@@ -580,7 +578,7 @@ public class ImageExporter : IDisposable
             DocumentInfo documentInfo = this.layerInfo.Parent.TemplateFrame.parent
                 .Documents[this.layerInfo.Parent.Orientation];
             ImageExporter.CopyAndResizePNG(
-                this.layerInfo.LayerPngPath, filepath, Xml.Subsizes.CalculateScale(size, documentInfo));
+                this.layerInfo.LayerPngPath, filepath, PhotoTestTool2.Xml.Subsizes.CalculateScale(size, documentInfo));
         }
     }
 
@@ -609,7 +607,7 @@ public class ImageExporter : IDisposable
         protected override void MakeSubsizeImage(int size, string filepath)
         {
             File.Copy(
-                Path.Combine(Path.Combine(this.resourcesPath, Xml.Subsizes.FolderName(size)), this.src.ExportFileName),
+                Path.Combine(Path.Combine(this.resourcesPath, PhotoTestTool2.Xml.Subsizes.FolderName(size)), this.src.ExportFileName),
                 filepath,
                 true);
         }

@@ -1,4 +1,3 @@
-using PhotoTestTool2.Methods.Reflection.Providers;
 using SpriteLib;
 using System;
 using System.Text;
