@@ -13,7 +13,7 @@ namespace PhotoTestTool2.TemplateExport
         public static ArtLayer InsertMeshLayer(Document doc, ArtLayers layers, string layerName)
         {
             ArtLayer layer = layers.Add();
-            layer.Name = string.IsNullOrEmpty(layerName) ? StringResources.FaceWarpMeshDefaultName : layerName;
+            layer.Name = string.IsNullOrEmpty(layerName) ? Entities.Layers.FaceWarpMeshDefaultName : layerName;
             PhotoUtils.SelectLayer(layer, true);
             ArtLayer result = PhotoUtils.ConvertActiveLayerToSmartObject(doc.Application);
             PhotoUtils.FixPtt3052(result);

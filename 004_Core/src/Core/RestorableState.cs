@@ -16,14 +16,14 @@ namespace PhotoTestTool2
         private bool disposed;
 
         private readonly RestorableFeature<bool> maskEnabled = new RestorableFeature<bool>(
-            l => HasLayerMask(l),
+            l => l.HasLayerMask(),
             l => IsUserMaskEnabled(l),
             l => SetLayerMaskEnabled(l, false),
             (l, initial) => SetLayerMaskEnabled(l, initial)
         );
 
         private readonly RestorableFeature<bool> maskLinked = new RestorableFeature<bool>(
-            l => HasLayerMask(l),
+            l => l.HasLayerMask(),
             l => IsLayerMaskLinked(l),
             l => SetLayerMaskLinked(l, false),
             (l, initial) => SetLayerMaskLinked(l, initial)

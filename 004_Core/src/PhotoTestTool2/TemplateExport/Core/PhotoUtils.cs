@@ -645,7 +645,7 @@ public static class PhotoUtils
         app.ExecuteAction(cropCharId, cropDesc, PsDialogModes.psDisplayNoDialogs);
     }
 
-    public static void Crop(Application app, RectangleD rect, double angle)
+    public static void Crop(Application app, RectangleD rect, double angle = 0)
     {
         Crop(app, rect.Left, rect.Top, rect.Right, rect.Bottom, angle);
     }
@@ -1131,17 +1131,17 @@ public static class PhotoUtils
         return GetBoundsRectImpl(selection);
     }
 
-    public static RectangleD GetBoundsRect(this LayerSet set, bool onlyVisiblePixels)
+    public static RectangleD GetBoundsRect(this LayerSet set, bool onlyVisiblePixels = false)
     {
         return GetBoundsRect(set.AsWrapper(), onlyVisiblePixels);
     }
 
-    public static RectangleD GetBoundsRect(this ArtLayer layer, bool onlyVisiblePixels)
+    public static RectangleD GetBoundsRect(this ArtLayer layer, bool onlyVisiblePixels = false)
     {
         return GetBoundsRect(layer.AsWrapper(), onlyVisiblePixels);
     }
 
-    public static RectangleD GetBoundsRect(this PsLayerOrSetWrapper layerOrSet, bool onlyVisiblePixels)
+    public static RectangleD GetBoundsRect(this PsLayerOrSetWrapper layerOrSet, bool onlyVisiblePixels = false)
     {
         if (!onlyVisiblePixels)
         {
@@ -2618,7 +2618,7 @@ public static class PhotoUtils
 
     }
 
-    public static void Ungroup(LayerSet set)
+    public static void Ungroup(this LayerSet set)
     {
         Application app = set.Application;
         SelectLayer(set);
