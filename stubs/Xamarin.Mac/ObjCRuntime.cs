@@ -120,3 +120,17 @@ public static class Registrar
         }
     }
 }
+
+/// <summary>Stand-in for objc_msgSend, which generated bindings call: the selector goes to the method the
+/// receiver exports under it; a ScriptingBridge object forwards it to its application as an Apple event.</summary>
+public static class Messaging
+{
+    public static object? Send(INativeObject receiver, string selector, params object?[] args)
+    {
+        if (receiver is ScriptingBridge.SBObject sb)
+            return sb.Forward(selector, args);
+        if (Dispatch.TrySend(receiver, selector, out var result, args))
+            return result;
+        throw new ObjCException("NSInvalidArgumentException", $"-[{receiver.GetType().Name} {selector}]: unrecognized selector sent to instance");
+    }
+}

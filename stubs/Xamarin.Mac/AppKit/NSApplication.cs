@@ -94,8 +94,13 @@ public class NSApplication : NSResponder
     public NSWindow? MainWindow => KeyWindow is { } k && k.WindowController is not null ? k : Windows.LastOrDefault(w => w.IsVisible && w is not NSPanel) ?? KeyWindow;
     public NSWindow? ModalWindow => modalSessions.Count > 0 ? modalSessions.Peek().Window : null;
 
-    /// <summary>Makes the calling thread the main thread.</summary>
-    public static void Init() => MainQueue.MakeCurrentThreadMain();
+    /// <summary>Makes the calling thread the main thread; once the application runs, it has one already.</summary>
+    public static void Init()
+    {
+        if (shared?.running == true)
+            throw new InvalidOperationException("NSApplication.Init has already been called.");
+        MainQueue.MakeCurrentThreadMain();
+    }
 
     public static void EnsureUIThread()
     {

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 
 using AppKit;
 using Foundation;
+using ObjCRuntime;
 using ScriptingBridge;
 using PhotoshopScriptingBridgeBindings;
 using PSWrapper;
@@ -31,6 +32,7 @@ namespace JSXPluginConnectionMac
 		public const int RPC_E_DISCONNECTED = -2147417848;
 
 		private static readonly char[] DylibResSplitChars = ['\n'];
+		private PhotoshopApplication? sbApp;
 
 		class TimeoutKeeper : IDisposable
 		{
