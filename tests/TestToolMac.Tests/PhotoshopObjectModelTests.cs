@@ -8,6 +8,7 @@ namespace TestToolMac.Tests;
 
 // 014's object model: each call on Photoshop's objects becomes the JSX that InteropUtils builds, and
 // each reply is read back into typed values and enums (JsEnumConverter).
+[Collection("Fabric")]
 public class PhotoshopObjectModelTests
 {
     // Photoshop's JSX engine as the object model drives it: it keeps the scripts, hands out storage ids

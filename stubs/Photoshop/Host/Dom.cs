@@ -1,0 +1,585 @@
+// Stands in for Photoshop's scripting object model (the `app` that JSX scripts see): a plain model of the
+// application, its documents and their layers and layer sets. Nothing is drawn: layers have no pixels,
+// a document opened from a file has the size and resolution of the file's header and no layers read
+// from it, and saving writes a blank file of the right kind and size. Member names reach scripts in
+// camelCase (the engine's name creator), as the DOM spells them.
+using System.Globalization;
+using Jint;
+using Jint.Native;
+
+namespace Photoshop.Host;
+
+/// <summary>An error as Photoshop reports it to a script (a JS Error with this message).</summary>
+public sealed class PhotoshopError(string message) : Exception(message)
+{
+    public static PhotoshopError NoSuchElement() => new("No such element");
+    public static PhotoshopError NotAvailable(string command) =>
+        new($"General Photoshop error occurred. This functionality may not be available in this version of Photoshop.\n- The command “{command}” is not currently available.");
+}
+
+/// <summary>A value of one of the DOM's enumerations, as `LayerKind.NORMAL`; one object per value.</summary>
+public sealed class JsEnum
+{
+    static readonly Dictionary<string, Dictionary<string, JsEnum>> all = new();
+
+    JsEnum(string type, string name, int index) => (Type, Name, Index) = (type, name, index);
+    public string Type { get; }
+    public string Name { get; }
+    public int Index { get; }
+    public override string ToString() => Type + "." + Name;
+
+    // The enumerations the project's scripts name, with the DOM's member names.
+    static JsEnum()
+    {
+        foreach (var line in """
+            DialogModes ALL ERROR NO
+            LayerKind NORMAL TEXT SOLIDFILL GRADIENTFILL PATTERNFILL LEVELS CURVES COLORBALANCE BRIGHTNESSCONTRAST HUESATURATION SELECTIVECOLOR CHANNELMIXER GRADIENTMAP INVERSION THRESHOLD POSTERIZE SMARTOBJECT PHOTOFILTER EXPOSURE LAYER3D VIDEO BLACKANDWHITE VIBRANCE COLORLOOKUP
+            BlendMode PASSTHROUGH NORMAL DISSOLVE DARKEN MULTIPLY COLORBURN LINEARBURN DARKERCOLOR LIGHTEN SCREEN COLORDODGE LINEARDODGE LIGHTERCOLOR OVERLAY SOFTLIGHT HARDLIGHT VIVIDLIGHT LINEARLIGHT PINLIGHT HARDMIX DIFFERENCE EXCLUSION SUBTRACT DIVIDE HUE SATURATION SATURATIONBLEND COLORBLEND LUMINOSITY
+            ColorBlendMode NORMAL DISSOLVE DARKEN MULTIPLY COLORBURN LINEARBURN LIGHTEN SCREEN COLORDODGE LINEARDODGE OVERLAY SOFTLIGHT HARDLIGHT VIVIDLIGHT LINEARLIGHT PINLIGHT DIFFERENCE EXCLUSION HUE SATURATION COLOR LUMINOSITY BEHIND CLEAR HARDMIXBLEND LIGHTERCOLOR DARKERCOLOR SUBTRACT DIVIDE
+            DescValueType INTEGERTYPE DOUBLETYPE UNITDOUBLE STRINGTYPE BOOLEANTYPE LISTTYPE OBJECTTYPE ENUMERATEDTYPE REFERENCETYPE CLASSTYPE ALIASTYPE RAWTYPE LARGEINTEGERTYPE
+            Units PIXELS INCHES CM MM POINTS PICAS PERCENT
+            ResampleMethod NONE NEARESTNEIGHBOR BILINEAR BICUBIC BICUBICSHARPER BICUBICSMOOTHER BICUBICAUTOMATIC AUTOMATIC PRESERVEDETAILS
+            ElementPlacement INSIDE PLACEATBEGINNING PLACEATEND PLACEBEFORE PLACEAFTER
+            BitsPerChannelType ONE EIGHT SIXTEEN THIRTYTWO
+            ColorProfile NONE WORKING CUSTOM
+            BMPDepthType ONE FOUR EIGHT SIXTEEN TWENTYFOUR THIRTYTWO BMP_A1R5G5B5 BMP_A4R4G4B4 BMP_A8R8G8B8 BMP_R5G6B5 BMP_X1R5G5B5 BMP_X4R4G4B4 BMP_X8R8G8B8
+            NewDocumentMode GRAYSCALE RGB CMYK LAB BITMAP
+            DocumentMode GRAYSCALE RGB CMYK LAB BITMAP INDEXEDCOLOR MULTICHANNEL DUOTONE
+            DocumentFill WHITE BACKGROUNDCOLOR TRANSPARENT
+            SaveOptions DONOTSAVECHANGES PROMPTTOSAVECHANGES SAVECHANGES
+            AnchorPosition TOPLEFT TOPCENTER TOPRIGHT MIDDLELEFT MIDDLECENTER MIDDLERIGHT BOTTOMLEFT BOTTOMCENTER BOTTOMRIGHT
+            RasterizeType ENTIRELAYER FILLCONTENT LAYERCLIPPINGPATH LINKEDLAYERS SHAPE TEXTCONTENTS VECTORMASK
+            OperatingSystem OS2 WINDOWS
+            ReferenceFormType CLASSTYPE ENUMERATED IDENTIFIER INDEX NAME OFFSET PROPERTY
+            ShapeOperation SHAPEADD SHAPEINTERSECT SHAPESUBTRACT SHAPEXOR
+            """.Split('\n', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+        {
+            var words = line.Split(' ');
+            all[words[0]] = words.Skip(1).Select((n, i) => new JsEnum(words[0], n, i + 1)).ToDictionary(e => e.Name);
+        }
+    }
+
+    public static IReadOnlyDictionary<string, Dictionary<string, JsEnum>> Types => all;
+    public static JsEnum Get(string type, string name) => all[type][name];
+}
+
+/// <summary>A measure with its unit, as `800 px`.</summary>
+public sealed class UnitValue(double value, string type)
+{
+    public double Value { get; set; } = value;
+    public string Type { get; set; } = type;
+    public override string ToString() => Num(Value) + " " + Type;
+
+    public double As(string unit) => unit == Type ? Value : throw new PhotoshopError($"Cannot convert {Type} to {unit}");
+
+    internal static string Num(double d) => d.ToString("R", CultureInfo.InvariantCulture);
+}
+
+/// <summary>A layer's bounds: left, top, right, bottom, written "0 px,0 px,10 px,10 px".</summary>
+public sealed class Bounds(IEnumerable<UnitValue> values) : List<UnitValue>(values)
+{
+    public override string ToString() => string.Join(",", this);
+}
+
+public sealed class Preferences(Application app)
+{
+    public Application Parent => app;
+    public JsEnum RulerUnits { get; set; } = JsEnum.Get("Units", "PIXELS");
+    public JsEnum TypeUnits { get; set; } = JsEnum.Get("Units", "POINTS");
+    public override string ToString() => "[Preferences]";
+}
+
+public sealed class Application
+{
+    internal const string VersionNumber = "24.7.0";
+    readonly List<Document> documents = [];
+    Document? active;
+    int lastDocumentId;
+
+    public Application() => Preferences = new Preferences(this);
+
+    public string Name => "Adobe Photoshop";
+    public string Version => VersionNumber;
+    public Preferences Preferences { get; }
+    public Documents Documents => new(this, documents);
+    public string SystemInformation =>
+        $"Adobe Photoshop Version: {Version}\nOperating System: {Environment.OSVersion}\nPlug-ins:\nJSX host plug-in ({PsWrapper.PluginGuid})\n";
+
+    public Document ActiveDocument
+    {
+        get => active ?? throw new PhotoshopError("The command “Get” is not currently available.");
+        set => active = documents.Contains(value) ? value : throw PhotoshopError.NoSuchElement();
+    }
+
+    internal ActionManager? Actions { get; set; }
+
+    public ActionDescriptor ExecuteAction(int eventId, ActionDescriptor? descriptor = null, JsValue? displayDialogs = null) =>
+        Actions!.Execute(eventId, descriptor);
+    public ActionDescriptor ExecuteActionGet(ActionReference reference) => Actions!.Get(reference);
+    public int CharIDToTypeID(string charId) => TypeIds.CharId(charId);
+    public int StringIDToTypeID(string stringId) => TypeIds.StringId(stringId);
+    public string TypeIDToCharID(int typeId) => TypeIds.ToCharId(typeId);
+    public string TypeIDToStringID(int typeId) => TypeIds.ToStringId(typeId);
+    public void DoAction(string action, string from) =>
+        throw new PhotoshopError($"The object “action “{action}” of set “{from}”” is not currently available.");
+
+    internal IReadOnlyList<Document> AllDocuments => documents;
+    internal int NextDocumentId() => ++lastDocumentId;
+
+    internal Document AddDocument(Document doc)
+    {
+        documents.Add(doc);
+        active = doc;
+        return doc;
+    }
+
+    internal void CloseDocument(Document doc)
+    {
+        documents.Remove(doc);
+        if (active == doc)
+            active = documents.LastOrDefault();
+    }
+
+    /// <summary>Opens a PSD: its size, resolution and mode from the header; its layers are not read.</summary>
+    public Document Open(JsFile file, JsValue? asType = null, JsValue? asSmartObject = null)
+    {
+        if (documents.FirstOrDefault(d => d.FullPath == file.FsName) is { } open)
+            return active = open;
+        if (!File.Exists(file.FsName))
+            throw new PhotoshopError($"File or folder does not exist: {file.FsName}");
+        var header = PsdFile.ReadHeader(file.FsName);
+        var doc = new Document(this, Path.GetFileName(file.FsName), header.Width, header.Height, header.Resolution, header.Mode, header.Depth)
+        { FullPath = file.FsName, Saved = true };
+        if (header.IsFlat)
+            doc.AddBackground();
+        return AddDocument(doc);
+    }
+
+    internal double ToPixels(JsValue? v, double resolution, double fallback)
+    {
+        if (v is null || v.IsUndefined() || v.IsNull()) return fallback;
+        if (v.ToObject() is UnitValue u) return FromUnit(u.Value, u.Type, resolution);
+        return FromUnit(v.AsNumber(), UnitOf(Preferences.RulerUnits), resolution);
+    }
+
+    internal UnitValue FromPixels(double px, double resolution)
+    {
+        var unit = UnitOf(Preferences.RulerUnits);
+        return new UnitValue(unit switch
+        {
+            "in" => px / resolution,
+            "cm" => px / resolution * 2.54,
+            "mm" => px / resolution * 25.4,
+            "pt" => px / resolution * 72,
+            "pc" => px / resolution * 6,
+            _ => px,
+        }, unit);
+    }
+
+    static double FromUnit(double value, string unit, double resolution) => unit switch
+    {
+        "in" => value * resolution,
+        "cm" => value / 2.54 * resolution,
+        "mm" => value / 25.4 * resolution,
+        "pt" => value / 72 * resolution,
+        "pc" => value / 6 * resolution,
+        _ => value,
+    };
+
+    static string UnitOf(JsEnum units) => units.Name switch
+    {
+        "INCHES" => "in", "CM" => "cm", "MM" => "mm", "POINTS" => "pt", "PICAS" => "pc", "PERCENT" => "%", _ => "px",
+    };
+
+    public override string ToString() => "[Application " + Name + "]";
+}
+
+public sealed class Documents(Application app, List<Document> items)
+{
+    public Application Parent => app;
+    public int Length => items.Count;
+    public Document? this[int index] => index >= 0 && index < items.Count ? items[index] : null;
+    public Document GetByName(string name) => items.FirstOrDefault(d => d.Name == name) ?? throw PhotoshopError.NoSuchElement();
+
+    /// <summary>A new document: sizes in ruler units (or unit values), white fill giving a Background layer.</summary>
+    public Document Add(JsValue? width = null, JsValue? height = null, JsValue? resolution = null, JsValue? name = null,
+        JsValue? mode = null, JsValue? initialFill = null, JsValue? pixelAspectRatio = null, JsValue? bitsPerChannel = null,
+        JsValue? colorProfileName = null)
+    {
+        var res = resolution is { } r && r.IsNumber() ? r.AsNumber() : 72;
+        var id = app.NextDocumentId();
+        var docMode = mode?.ToObject() is JsEnum m ? JsEnum.Get("DocumentMode", m.Name) : JsEnum.Get("DocumentMode", "RGB");
+        var bits = bitsPerChannel?.ToObject() as JsEnum ?? JsEnum.Get("BitsPerChannelType", "EIGHT");
+        var doc = new Document(app, name is { } n && n.IsString() ? n.AsString() : "Untitled-" + id,
+            app.ToPixels(width, res, 504), app.ToPixels(height, res, 360), res, docMode, bits, id);
+        if ((initialFill?.ToObject() as JsEnum)?.Name != "TRANSPARENT")
+            doc.AddBackground();
+        else
+            doc.ArtLayers.Add();
+        return app.AddDocument(doc);
+    }
+
+    public override string ToString() => "[Documents]";
+}
+
+public interface ILayerContainer
+{
+    List<Layer> Content { get; }
+    Document Document { get; }
+}
+
+public sealed class Document : ILayerContainer
+{
+    readonly Application app;
+    int lastLayerId, lastLayerNumber, lastGroupNumber;
+    Layer? activeLayer;
+
+    internal Document(Application app, string name, double width, double height, double resolution, JsEnum mode, JsEnum bits, int? id = null)
+    {
+        this.app = app;
+        Name = name;
+        WidthPx = width;
+        HeightPx = height;
+        Resolution = resolution;
+        Mode = mode;
+        BitsPerChannel = bits;
+        Id = id ?? app.NextDocumentId();
+    }
+
+    public List<Layer> Content { get; } = [];
+    Document ILayerContainer.Document => this;
+    internal string? FullPath { get; set; }
+    internal double WidthPx { get; set; }
+    internal double HeightPx { get; set; }
+
+    public Application Parent => app;
+    public int Id { get; }
+    public string Name { get; private set; }
+    public UnitValue Width => app.FromPixels(WidthPx, Resolution);
+    public UnitValue Height => app.FromPixels(HeightPx, Resolution);
+    public double Resolution { get; private set; }
+    public JsEnum Mode { get; set; }
+    public JsEnum BitsPerChannel { get; set; }
+    public bool Saved { get; set; }
+    public bool Managed => false;
+    public bool CloudDocument => false;
+    public bool QuickMaskMode { get; set; }
+    public string ColorProfileName { get; set; } = "sRGB IEC61966-2.1";
+    public JsEnum ColorProfileType { get; set; } = JsEnum.Get("ColorProfile", "WORKING");
+    public JsFolder Path => FullPath is null ? throw new PhotoshopError("The document has not yet been saved.") : new JsFolder(System.IO.Path.GetDirectoryName(FullPath)!);
+    public JsFile FullName => FullPath is null ? throw new PhotoshopError("The document has not yet been saved.") : new JsFile(FullPath);
+    public ArtLayers ArtLayers => new(this);
+    public LayerSets LayerSets => new(this);
+    public Layers Layers => new(this);
+
+    public Layer? ActiveLayer
+    {
+        get => activeLayer is not null && AllLayers().Contains(activeLayer) ? activeLayer : AllLayers().FirstOrDefault();
+        set => activeLayer = value;
+    }
+
+    internal int NextLayerId() => ++lastLayerId;
+    internal string NextLayerName() => "Layer " + ++lastLayerNumber;
+    internal string NextGroupName() => "Group " + ++lastGroupNumber;
+
+    internal void AddBackground() =>
+        Content.Add(new ArtLayer(this, this, "Background") { IsBackgroundLayer = true, AllLocked = false, PositionLocked = true });
+
+    /// <summary>Every layer and layer set, top first, sets before their content.</summary>
+    internal IEnumerable<Layer> AllLayers() => Flatten(Content);
+
+    static IEnumerable<Layer> Flatten(IEnumerable<Layer> items) =>
+        items.SelectMany(l => l is LayerSet s ? new[] { l }.Concat(Flatten(s.Content)) : [l]);
+
+    public void Close(JsValue? saving = null)
+    {
+        if ((saving?.ToObject() as JsEnum)?.Name == "SAVECHANGES")
+            Save();
+        app.CloseDocument(this);
+    }
+
+    public void Save() => Write(FullName.FsName, "psd", false);
+
+    /// <summary>Writes a blank file of the document's size: PNG, BMP or (by default) PSD.</summary>
+    public void SaveAs(JsFile file, JsValue? options = null, bool asCopy = false, JsValue? extensionType = null) =>
+        Write(file.FsName, options?.ToObject() switch { PNGSaveOptions => "png", BMPSaveOptions => "bmp", _ => "psd" }, asCopy);
+
+    internal void Write(string path, string kind, bool asCopy)
+    {
+        PsdFile.WritePlaceholder(path, kind, (int)Math.Round(WidthPx), (int)Math.Round(HeightPx), Resolution);
+        if (!asCopy && kind == "psd")
+        {
+            FullPath = path;
+            Name = System.IO.Path.GetFileName(path);
+            Saved = true;
+        }
+    }
+
+    public Document Duplicate(string? name = null, bool mergeLayersOnly = false)
+    {
+        var copy = new Document(app, name ?? Name + " copy", WidthPx, HeightPx, Resolution, Mode, BitsPerChannel);
+        foreach (var l in Content)
+            copy.Content.Add(l.CopyInto(copy, copy));
+        return app.AddDocument(copy);
+    }
+
+    public void ResizeImage(JsValue? width = null, JsValue? height = null, JsValue? resolution = null, JsValue? resampleMethod = null, JsValue? amount = null)
+    {
+        var newRes = resolution is { } r && r.IsNumber() ? r.AsNumber() : Resolution;
+        var w = app.ToPixels(width, newRes, double.NaN);
+        var h = app.ToPixels(height, newRes, double.NaN);
+        var scale = newRes / Resolution;
+        (WidthPx, HeightPx) = (double.IsNaN(w) ? double.IsNaN(h) ? WidthPx * scale : WidthPx * h / HeightPx : w,
+                               double.IsNaN(h) ? double.IsNaN(w) ? HeightPx * scale : HeightPx * w / WidthPx : h);
+        Resolution = newRes;
+    }
+
+    public void Crop(JsValue bounds, JsValue? angle = null, JsValue? width = null, JsValue? height = null)
+    {
+        var b = bounds.AsArray();
+        double At(uint i) => app.ToPixels(b[i], Resolution, 0);
+        (WidthPx, HeightPx) = (At(2) - At(0), At(3) - At(1));
+    }
+
+    public void Flatten()
+    {
+        Content.Clear();
+        AddBackground();
+    }
+
+    public void MergeVisibleLayers()
+    {
+        var visible = AllLayers().OfType<ArtLayer>().Where(l => l.Visible).ToList();
+        if (visible.Count < 2) return;
+        foreach (var l in visible.Skip(1))
+            l.Remove();
+        visible[0].Kind = JsEnum.Get("LayerKind", "NORMAL");
+    }
+
+    public void RasterizeAllLayers()
+    {
+        foreach (var l in AllLayers().OfType<ArtLayer>())
+            l.Kind = JsEnum.Get("LayerKind", "NORMAL");
+    }
+
+    public void RevealAll() { }
+
+    public override string ToString() => "[Document " + Name + "]";
+}
+
+public abstract class Layer
+{
+    protected Layer(Document doc, ILayerContainer parent, string name)
+    {
+        Doc = doc;
+        Container = parent;
+        Name = name;
+        Id = doc.NextLayerId();
+    }
+
+    internal Document Doc { get; }
+    internal ILayerContainer Container { get; set; }
+    internal HashSet<Layer> Links { get; set; } = [];
+
+    public int Id { get; }
+    public string Name { get; set; }
+    public bool Visible { get; set; } = true;
+    public double Opacity { get; set; } = 100;
+    public JsEnum BlendMode { get; set; } = JsEnum.Get("BlendMode", "NORMAL");
+    public bool AllLocked { get; set; }
+    public object Parent => Container;
+    public Bounds Bounds => new(new double[] { 0, 0, 0, 0 }.Select(v => Doc.Parent.FromPixels(v, Doc.Resolution)));
+    public Layers LinkedLayers => new(Doc, Links.ToList());
+
+    internal abstract Layer CopyInto(Document doc, ILayerContainer parent);
+
+    public void Remove()
+    {
+        if (!Container.Content.Remove(this))
+            throw PhotoshopError.NoSuchElement();
+        foreach (var l in Links) l.Links.Remove(this);
+    }
+
+    public Layer Duplicate(JsValue? relativeObject = null, JsValue? insertionLocation = null)
+    {
+        var copy = CopyInto(Doc, Container);
+        copy.Name = Name + " copy";
+        Container.Content.Insert(Container.Content.IndexOf(this), copy);
+        if (relativeObject?.ToObject() is { } rel)
+            copy.MoveTo(rel, (insertionLocation?.ToObject() as JsEnum)?.Name);
+        return copy;
+    }
+
+    public void Move(JsValue relativeObject, JsValue? insertionLocation = null) =>
+        MoveTo(relativeObject.ToObject(), (insertionLocation?.ToObject() as JsEnum)?.Name);
+
+    public void MoveToEnd(JsValue container) => MoveTo(container.ToObject(), "PLACEATEND");
+
+    /// <summary>Moves the layer relative to a layer or into a layer set or document (ElementPlacement).</summary>
+    void MoveTo(object? rel, string? placement)
+    {
+        placement ??= "PLACEBEFORE";
+        if (rel is ILayerContainer set && placement is "INSIDE" or "PLACEATBEGINNING" or "PLACEATEND")
+        {
+            Container.Content.Remove(this);
+            Container = set;
+            set.Content.Insert(placement == "PLACEATEND" ? set.Content.Count : 0, this);
+        }
+        else if (rel is Layer other && other != this)
+        {
+            Container.Content.Remove(this);
+            Container = other.Container;
+            var i = other.Container.Content.IndexOf(other);
+            other.Container.Content.Insert(placement == "PLACEAFTER" ? i + 1 : i, this);
+        }
+        else
+            throw new PhotoshopError("Illegal argument - argument 1");
+    }
+
+    public void Link(Layer with)
+    {
+        Links.Add(with);
+        with.Links.Add(this);
+    }
+
+    public void Unlink()
+    {
+        foreach (var l in Links) l.Links.Remove(this);
+        Links.Clear();
+    }
+
+    public Layer Merge()
+    {
+        var i = Container.Content.IndexOf(this);
+        if (i + 1 >= Container.Content.Count || Container.Content[i + 1] is not ArtLayer below)
+            throw PhotoshopError.NotAvailable("Merge Layers");
+        Remove();
+        return below;
+    }
+
+    public void Translate(JsValue? deltaX = null, JsValue? deltaY = null) { }
+    public void Resize(JsValue? horizontal = null, JsValue? vertical = null, JsValue? anchor = null) { }
+}
+
+public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) : Layer(doc, parent, name)
+{
+    public JsEnum Kind { get; set; } = JsEnum.Get("LayerKind", "NORMAL");
+    public double FillOpacity { get; set; } = 100;
+    public bool IsBackgroundLayer { get; set; }
+    public bool PositionLocked { get; set; }
+
+    public void Rasterize(JsValue? target = null) => Kind = JsEnum.Get("LayerKind", "NORMAL");
+
+    internal override Layer CopyInto(Document doc, ILayerContainer parent) =>
+        new ArtLayer(doc, parent, Name) { Kind = Kind, FillOpacity = FillOpacity, Visible = Visible, Opacity = Opacity, BlendMode = BlendMode, IsBackgroundLayer = IsBackgroundLayer };
+
+    public override string ToString() => "[ArtLayer " + Name + "]";
+}
+
+public sealed class LayerSet(Document doc, ILayerContainer parent, string name) : Layer(doc, parent, name), ILayerContainer
+{
+    public List<Layer> Content { get; } = [];
+    Document ILayerContainer.Document => Doc;
+    public ArtLayers ArtLayers => new(this);
+    public LayerSets LayerSets => new(this);
+    public Layers Layers => new(this);
+
+    internal override Layer CopyInto(Document doc, ILayerContainer parent)
+    {
+        var copy = new LayerSet(doc, parent, Name) { Visible = Visible, Opacity = Opacity, BlendMode = BlendMode };
+        copy.Content.AddRange(Content.Select(l => l.CopyInto(doc, copy)));
+        return copy;
+    }
+
+    public override string ToString() => "[LayerSet " + Name + "]";
+}
+
+/// <summary>A container's layers of one kind, top first: `length`, `[i]`, `getByName`, and `add` of a new one at the top.</summary>
+public abstract class LayerCollection<T>(ILayerContainer owner, IEnumerable<Layer>? items = null) where T : Layer
+{
+    protected readonly ILayerContainer Owner = owner;
+    List<T> Items => (items ?? Owner.Content).OfType<T>().ToList();
+
+    public object Parent => Owner;
+    public int Length => Items.Count;
+    public T? this[int index] => index >= 0 && index < Items.Count ? Items[index] : null;
+    public T GetByName(string name) => Items.FirstOrDefault(l => l.Name == name) ?? throw PhotoshopError.NoSuchElement();
+
+    protected T Insert(T layer)
+    {
+        Owner.Content.Insert(0, layer);
+        Owner.Document.ActiveLayer = layer;
+        return layer;
+    }
+}
+
+public sealed class ArtLayers(ILayerContainer owner) : LayerCollection<ArtLayer>(owner)
+{
+    public ArtLayer Add() => Insert(new ArtLayer(Owner.Document, Owner, Owner.Document.NextLayerName()));
+    public override string ToString() => "[ArtLayers]";
+}
+
+public sealed class LayerSets(ILayerContainer owner) : LayerCollection<LayerSet>(owner)
+{
+    public LayerSet Add() => Insert(new LayerSet(Owner.Document, Owner, Owner.Document.NextGroupName()));
+    public override string ToString() => "[LayerSets]";
+}
+
+public sealed class Layers(ILayerContainer owner, IEnumerable<Layer>? items = null) : LayerCollection<Layer>(owner, items)
+{
+    public override string ToString() => "[Layers]";
+}
+
+public sealed class PNGSaveOptions
+{
+    public int Compression { get; set; } = 6;
+    public bool Interlaced { get; set; }
+    public override string ToString() => "[PNGSaveOptions]";
+}
+
+public sealed class BMPSaveOptions
+{
+    public bool AlphaChannels { get; set; }
+    public JsEnum Depth { get; set; } = JsEnum.Get("BMPDepthType", "TWENTYFOUR");
+    public bool FlipRowOrder { get; set; }
+    public JsEnum OsType { get; set; } = JsEnum.Get("OperatingSystem", "WINDOWS");
+    public bool RleCompression { get; set; }
+    public override string ToString() => "[BMPSaveOptions]";
+}
+
+public sealed class PhotoshopSaveOptions
+{
+    public bool AlphaChannels { get; set; } = true;
+    public bool Annotations { get; set; } = true;
+    public bool EmbedColorProfile { get; set; }
+    public bool Layers { get; set; } = true;
+    public bool SpotColors { get; set; }
+    public override string ToString() => "[PhotoshopSaveOptions]";
+}
+
+public sealed class RGBColor
+{
+    public double Red { get; set; }
+    public double Green { get; set; }
+    public double Blue { get; set; }
+    public string HexValue
+    {
+        get => $"{(int)Red:X2}{(int)Green:X2}{(int)Blue:X2}";
+        set => (Red, Green, Blue) = (Convert.ToInt32(value[..2], 16), Convert.ToInt32(value[2..4], 16), Convert.ToInt32(value[4..6], 16));
+    }
+    public override string ToString() => "[RGBColor]";
+}
+
+public sealed class GrayColor
+{
+    public double Gray { get; set; }
+    public override string ToString() => "[GrayColor]";
+}
+
+public sealed class SolidColor
+{
+    public RGBColor Rgb { get; set; } = new();
+    public GrayColor Gray { get; set; } = new();
+    public JsEnum Model { get; set; } = JsEnum.Get("DocumentMode", "RGB");
+    public override string ToString() => "[SolidColor]";
+}
