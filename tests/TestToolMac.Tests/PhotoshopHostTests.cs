@@ -8,13 +8,9 @@ using Xunit;
 
 namespace TestToolMac.Tests;
 
-// Fabric keeps one application for the whole process: its users take turns.
-[CollectionDefinition("Fabric")]
-public class FabricCollection { }
-
 // The program's whole way to Photoshop: 012's factory, 020's executer with the heartbeat helper, 010's
 // ScriptingBridge connection, and Photoshop's stand-in with the JSX plug-in answering inside it.
-[Collection("Fabric")]
+[Collection("Photoshop")]
 public class PhotoshopHostTests
 {
     private static void WithPhotoshop(Action<Application> use)
