@@ -220,7 +220,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         Density = TypeIds.CharId("#Rsl"), Percent = TypeIds.CharId("#Prc"), FileRef = TypeIds.CharId("FilR"), LayerCount = TypeIds.CharId("NmbL"),
         Opacity = TypeIds.CharId("Opct");
     static readonly int LayerSection = TypeIds.StringId("layerSection"), LayerSectionType = TypeIds.StringId("layerSectionType"),
-        Zoom = TypeIds.StringId("zoom"), HasBackground = TypeIds.StringId("hasBackgroundLayer");
+        Zoom = TypeIds.StringId("zoom"), HasBackgroundLayer = TypeIds.StringId("hasBackgroundLayer");
 
     public ActionDescriptor Execute(int eventId, ActionDescriptor? desc)
     {
@@ -292,13 +292,13 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             "ENUMERATED" => doc.ActiveLayer,
             "IDENTIFIER" => doc.AllLayers().FirstOrDefault(l => l.Id == (int)part.Value!),
             "NAME" => doc.AllLayers().FirstOrDefault(l => l.Name == (string)part.Value!),
-            "INDEX" => ItemIndexes(doc).FirstOrDefault(x => x.Index == (int)part.Value!).Layer,
+            "INDEX" => ItemIndexes(doc).FirstOrDefault(x => x.Index == (int)part.Value! + (HasBackground(doc) ? 1 : 0)).Layer,
             _ => null,
         } ?? throw PhotoshopError.NoSuchElement();
     }
 
-    /// <summary>Layers by item index, counted from the bottom, a layer set's end counting as one item;
-    /// a background layer is 0, else the bottom item is 1.</summary>
+    /// <summary>Layers by item index, counted from 1 at the bottom, a layer set's end counting as one item.
+    /// An index put in a reference counts from 0 when the document has a background layer.</summary>
     static IEnumerable<(int Index, Layer Layer)> ItemIndexes(Document doc)
     {
         var items = new List<Layer?>();
@@ -315,9 +315,10 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             }
         }
         Add(doc.Content);
-        var start = doc.Content.LastOrDefault() is ArtLayer { IsBackgroundLayer: true } ? 0 : 1;
-        return items.Select((l, i) => (i + start, l!)).Where(x => x.Item2 is not null);
+        return items.Select((l, i) => (i + 1, l!)).Where(x => x.Item2 is not null);
     }
+
+    static bool HasBackground(Document doc) => doc.Content.LastOrDefault() is ArtLayer { IsBackgroundLayer: true };
 
     public ActionDescriptor Get(ActionReference r)
     {
@@ -361,7 +362,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         d.PutUnitDouble(Height, Pixels, doc.HeightPx);
         d.PutUnitDouble(Resolution, Density, doc.Resolution);
         d.PutInteger(LayerCount, doc.AllLayers().Count(l => l is not ArtLayer { IsBackgroundLayer: true }));
-        d.PutBoolean(HasBackground, doc.Content.LastOrDefault() is ArtLayer { IsBackgroundLayer: true });
+        d.PutBoolean(HasBackgroundLayer, HasBackground(doc));
         d.PutUnitDouble(Zoom, Percent, 100);
         if (doc.FullPath is { } path)
             d.PutPath(FileRef, new JsFile(path));
