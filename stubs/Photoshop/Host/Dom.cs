@@ -42,7 +42,7 @@ public sealed class JsEnum
             ElementPlacement INSIDE PLACEATBEGINNING PLACEATEND PLACEBEFORE PLACEAFTER
             BitsPerChannelType ONE EIGHT SIXTEEN THIRTYTWO
             ColorProfile NONE WORKING CUSTOM
-            BMPDepthType ONE FOUR EIGHT SIXTEEN TWENTYFOUR THIRTYTWO BMP_A1R5G5B5 BMP_A4R4G4B4 BMP_A8R8G8B8 BMP_R5G6B5 BMP_X1R5G5B5 BMP_X4R4G4B4 BMP_X8R8G8B8
+            BMPDepthType ONE FOUR EIGHT SIXTEEN TWENTYFOUR THIRTYTWO BMP_A1R5G5B5 BMP_A4R4G4B4 BMP_A8R8G8B8 BMP_R5G6B5 BMP_R8G8B8 BMP_X1R5G5B5 BMP_X4R4G4B4 BMP_X8R8G8B8
             NewDocumentMode GRAYSCALE RGB CMYK LAB BITMAP
             DocumentMode GRAYSCALE RGB CMYK LAB BITMAP INDEXEDCOLOR MULTICHANNEL DUOTONE
             DocumentFill WHITE BACKGROUNDCOLOR TRANSPARENT
@@ -85,7 +85,6 @@ public sealed class Preferences(Application app)
 {
     public Application Parent => app;
     public JsEnum RulerUnits { get; set; } = JsEnum.Get("Units", "PIXELS");
-    public JsEnum TypeUnits { get; set; } = JsEnum.Get("Units", "POINTS");
     public override string ToString() => "[Preferences]";
 }
 
@@ -271,6 +270,9 @@ public sealed class Document : ILayerContainer
     public ArtLayers ArtLayers => new(this);
     public LayerSets LayerSets => new(this);
     public Layers Layers => new(this);
+    public XmpMetadata XmpMetadata { get; } = new();
+    public Selection Selection => new(this);
+    internal bool HasSelection { get; set; }
 
     public Layer? ActiveLayer
     {
@@ -562,11 +564,6 @@ public sealed class RGBColor
     public double Red { get; set; }
     public double Green { get; set; }
     public double Blue { get; set; }
-    public string HexValue
-    {
-        get => $"{(int)Red:X2}{(int)Green:X2}{(int)Blue:X2}";
-        set => (Red, Green, Blue) = (Convert.ToInt32(value[..2], 16), Convert.ToInt32(value[2..4], 16), Convert.ToInt32(value[4..6], 16));
-    }
     public override string ToString() => "[RGBColor]";
 }
 
@@ -579,7 +576,23 @@ public sealed class GrayColor
 public sealed class SolidColor
 {
     public RGBColor Rgb { get; set; } = new();
-    public GrayColor Gray { get; set; } = new();
-    public JsEnum Model { get; set; } = JsEnum.Get("DocumentMode", "RGB");
     public override string ToString() => "[SolidColor]";
+}
+
+public sealed class XmpMetadata
+{
+    public string RawData { get; set; } = "";
+    public override string ToString() => "[XMPMetadata]";
+}
+
+/// <summary>A document's selection: selecting keeps nothing to draw with, and filling has no pixels to change.</summary>
+public sealed class Selection(Document doc)
+{
+    public Document Parent => doc;
+    public bool Solid => doc.HasSelection;
+    public void SelectAll() => doc.HasSelection = true;
+    public void Deselect() => doc.HasSelection = false;
+    public void Select(JsValue region, JsValue? type = null, JsValue? feather = null, JsValue? antiAlias = null) => doc.HasSelection = true;
+    public void Fill(JsValue fillType, JsValue? mode = null, JsValue? opacity = null, JsValue? preserveTransparency = null) { }
+    public override string ToString() => "[Selection]";
 }
