@@ -70,8 +70,6 @@ public sealed class UnitValue(double value, string type)
     public string Type { get; set; } = type;
     public override string ToString() => Num(Value) + " " + Type;
 
-    public double As(string unit) => unit == Type ? Value : throw new PhotoshopError($"Cannot convert {Type} to {unit}");
-
     internal static string Num(double d) => d.ToString("R", CultureInfo.InvariantCulture);
 }
 

@@ -110,7 +110,7 @@ internal static class ExtendScript
     }
 }
 
-/// <summary>ExtendScript's File: a path, and reading and writing text (or bytes, with BINARY encoding).</summary>
+/// <summary>ExtendScript's File: a path, and writing text (or bytes, with BINARY encoding).</summary>
 public sealed class JsFile(string path)
 {
     readonly string path = Expand(path);
@@ -122,11 +122,8 @@ public sealed class JsFile(string path)
 
     public string FsName => path;
     public string FullName => path;
-    public string AbsoluteURI => path;
     public string Name => System.IO.Path.GetFileName(path);
     public JsFolder Parent => new(System.IO.Path.GetDirectoryName(path)!);
-    public JsFolder Path => Parent;
-    public bool Exists => File.Exists(path);
     public string Encoding { get; set; } = "UTF-8";
     public string Error { get; set; } = "";
 
@@ -153,8 +150,6 @@ public sealed class JsFile(string path)
         return true;
     }
 
-    public bool Writeln(string text) => Write(text + "\n");
-    public string Read() => buffer?.ToString() ?? "";
 
     public bool Close()
     {
@@ -172,13 +167,6 @@ public sealed class JsFile(string path)
         finally { buffer = null; }
     }
 
-    public bool Remove()
-    {
-        if (!File.Exists(path)) return false;
-        File.Delete(path);
-        return true;
-    }
-
     string Decode(byte[] bytes) => Encoding == "BINARY" ? string.Concat(bytes.Select(b => (char)b)) : System.Text.Encoding.UTF8.GetString(bytes);
     byte[] Encode(string text) => Encoding == "BINARY" ? text.Select(c => (byte)c).ToArray() : System.Text.Encoding.UTF8.GetBytes(text);
 
@@ -191,8 +179,5 @@ public sealed class JsFolder(string path)
     public string FsName => path;
     public string FullName => path;
     public string Name => System.IO.Path.GetFileName(path);
-    public bool Exists => Directory.Exists(path);
-    public JsFolder? Parent => System.IO.Path.GetDirectoryName(path) is { } p ? new JsFolder(p) : null;
-    public bool Create() => Directory.CreateDirectory(path).Exists;
     public override string ToString() => path;
 }
