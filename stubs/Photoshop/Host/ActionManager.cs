@@ -20,7 +20,7 @@ public static class TypeIds
         foreach (var pair in """
             null=null set=setd to=T    layer=Lyr  document=Dcmn name=Nm   visible=Vsbl layerID=LyrI itemIndex=ItmI
             documentID=DocI ordinal=Ordn targetEnum=Trgt property=Prpr select=slct show=Shw  hide=Hd   delete=Dlt 
-            make=Mk   using=Usng from=From open=Opn  save=save as=As   in=In   copy=Cpy  get=getd width=Wdth height=Hght
+            make=Mk   using=Usng from=From open=Opn  save=save as=As   in=In   get=getd width=Wdth height=Hght
             resolution=Rslt title=Ttl  application=capp group=Grup mode=Md   numberOfLayers=NmbL makeVisible=MkVs
             PNGFormat=PNGF BMPFormat=BMPF photoshop35Format=Pht3 background=Bckg pixelsUnit=#Pxl densityUnit=#Rsl
             percentUnit=#Prc fileReference=FilR count=Cnt  actionSet=ASet action=Actn numberOfChildren=NmbC
@@ -251,7 +251,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
                 foreach (var layer in Layers(desc))
                     layer.Remove();
                 return reply;
-            case "setd" when desc.GetReference(Null).GetDesiredClass() == Layer && desc.Find(To)?.Value is ActionDescriptor values:
+            case "setd" when desc.Find(Null)?.Value is ActionReference target && target.GetDesiredClass() == Layer && desc.Find(To)?.Value is ActionDescriptor values:
                 foreach (var layer in Layers(desc))
                     Set(layer, values);
                 return reply;
