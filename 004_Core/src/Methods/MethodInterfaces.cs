@@ -44,6 +44,7 @@ namespace PhotoTestTool2.Methods
         OMNI = 1,
         SPOT = 2,
         PARALLEL = 3,
+        DIRECTIONAL = PARALLEL,
     }
 
     [Serializable]

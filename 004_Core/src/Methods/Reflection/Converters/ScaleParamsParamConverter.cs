@@ -2,9 +2,9 @@ using System;
 using System.Text;
 using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure;
 using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure.Exceptions;
-using SQMethodRasterization;
+using static PhotoTestTool2.Methods.SQMethodRasterization;
 using SpriteLib;
-using ScaleParams = SQMethodTattoo.ScaleParams;
+using ScaleParams = PhotoTestTool2.Methods.SQMethodTattoo.ScaleParams;
 
 namespace PhotoTestTool2.Methods.Reflection.Converters;
 

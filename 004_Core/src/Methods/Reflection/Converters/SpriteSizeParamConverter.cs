@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure;
 using PhotoTestTool2.Methods.Reflection.Converters.Infrastructure.Exceptions;
-using SQMethodRasterization;
+using static PhotoTestTool2.Methods.SQMethodRasterization;
 using SpriteLib;
 
 namespace PhotoTestTool2.Methods.Reflection.Converters;

@@ -7,9 +7,7 @@ using PhotoTestTool2.Localization;
 using Autofac;
 using OneOf;
 using PhotoTestTool2;
-using PhotoTestTool2.CustomSettings;
 using PhotoTestTool2.Entities;
-using PhotoTestTool2.Extensions;
 
 namespace PhotoTestTool2.Methods
 {
