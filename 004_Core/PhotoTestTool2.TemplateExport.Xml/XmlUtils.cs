@@ -45,7 +45,7 @@ namespace PhotoTestTool2.TemplateExport.Xml
             Serialize(writer, value);
         }
 
-        public static void Serialize<T>(TextWriter textWriter, T value)
+        public static void Serialize<T>(this TextWriter textWriter, T value)
         {
             using var writer = XmlWriter.Create(textWriter, GetWriterSettings());
             Serialize(writer, value);

@@ -9,7 +9,7 @@ namespace PhotoTestTool2
 {
     public static class LangUtils
     {
-        public static IEnumerable<T> EnumerableFromItem<T>(T item)
+        public static IEnumerable<T> EnumerableFromItem<T>(this T item)
         {
             yield return item;
         }
@@ -42,7 +42,7 @@ namespace PhotoTestTool2
             (b, a) = (a, b);
         }
 
-        public static void Swap<T>(IList<T> a, int i, int j)
+        public static void Swap<T>(this IList<T> a, int i, int j)
         {
             (a[j], a[i]) = (a[i], a[j]);
         }

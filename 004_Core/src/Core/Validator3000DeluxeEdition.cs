@@ -17,6 +17,7 @@ using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using System.Xml;
+using RestSharp;
 
 using Path = System.IO.Path;
 using DynamicMaskGeometry = PhotoTestTool2.TemplateExport.DynamicMaskGeometry;
@@ -424,7 +425,7 @@ namespace PhotoTestTool2
                                                                       Project.Xml.Document docInfo,
                                                                       OrientationStats orientationStats)
         {
-            if (docInfo.Type == Project.Xml.Document.TYPE.ALL_IN_ONE)
+            if (docInfo.Type == Project.Xml.Document.TYPE.AllInOne)
                 throw new ArgumentException(StringResources.ValidatorExAllInOneOrientation, "docInfo");
 
             TemplateOrientation orientation = Ptt2Project.GetOrientationByDocType(docInfo.Type);
@@ -521,7 +522,7 @@ namespace PhotoTestTool2
                                                                                 OrientationStats orientationStats,
                                                                                 Project.Xml.ProjectType projectType)
         {
-            if (docInfo.Type != Project.Xml.Document.TYPE.ALL_IN_ONE)
+            if (docInfo.Type != Project.Xml.Document.TYPE.AllInOne)
                 throw new ArgumentException(StringResources.ValidatorExOnlyAllInOneSupported, nameof(docInfo));
 
             var orientationsInUse = TemplateOrientationExtensions.GetTraditionalOrientations();
@@ -846,7 +847,7 @@ namespace PhotoTestTool2
                     yield return new DocumentValidationInfo { docInfo = docStats.documents[cloudDocument.Key], result = DocumentStructureValidationResult.CloudDocument };
                 }
 
-                bool isSingleOrientationDocument = docInfo.Type != Project.Xml.Document.TYPE.ALL_IN_ONE;
+                bool isSingleOrientationDocument = docInfo.Type != Project.Xml.Document.TYPE.AllInOne;
                 if (isSingleOrientationDocument)
                 {
                     DocumentStructureValidationResult structureResult = ValidateDocumentStructure(app, docInfo, orientationStats);
@@ -884,7 +885,7 @@ namespace PhotoTestTool2
                 if (docMode.Value != Photoshop.PsDocumentMode.psRGB)
                 {
                     Project.Xml.Document modeDocInfo = docStats.documents[docMode.Key];
-                    string modeOrientationName = docMode.Key != Project.Xml.Document.TYPE.ALL_IN_ONE
+                    string modeOrientationName = docMode.Key != Project.Xml.Document.TYPE.AllInOne
                         ? orientationStats.orientationNames[Ptt2Project.GetOrientationByDocType(docMode.Key)]
                         : string.Empty;
                     yield return new DocumentValidationInfo { docInfo = modeDocInfo, orientationName = modeOrientationName, result = DocumentStructureValidationResult.UnsupportedColorMode };
@@ -896,7 +897,7 @@ namespace PhotoTestTool2
                 if (docDepth.Value != Photoshop.PsBitsPerChannelType.psDocument8Bits)
                 {
                     Project.Xml.Document depthDocInfo = docStats.documents[docDepth.Key];
-                    string depthOrientationName = docDepth.Key != Project.Xml.Document.TYPE.ALL_IN_ONE
+                    string depthOrientationName = docDepth.Key != Project.Xml.Document.TYPE.AllInOne
                         ? orientationStats.orientationNames[Ptt2Project.GetOrientationByDocType(docDepth.Key)]
                         : string.Empty;
                     yield return new DocumentValidationInfo { docInfo = depthDocInfo, orientationName = depthOrientationName, result = DocumentStructureValidationResult.UnsupportedColorDepth };
@@ -1337,7 +1338,7 @@ namespace PhotoTestTool2
         private static List<System.Tuple<TemplateOrientation, Photoshop.LayerSets, Photoshop.ArtLayers>> GetOrientationSetsAndLayers(Project.Xml.Document docInfo, Photoshop.Document doc)
         {
             var result = new List<System.Tuple<TemplateOrientation, Photoshop.LayerSets, Photoshop.ArtLayers>>(3);
-            if (docInfo.Type == Project.Xml.Document.TYPE.ALL_IN_ONE)
+            if (docInfo.Type == Project.Xml.Document.TYPE.AllInOne)
             {
                 foreach (Photoshop.LayerSet rootSet in doc.LayerSets)
                 {

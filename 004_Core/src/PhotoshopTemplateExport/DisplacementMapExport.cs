@@ -66,10 +66,10 @@ namespace PhotoTestTool2.TemplateExport
                 
                 using var mapDocInfo = new TemporaryDocument(
                         app, 
-                        width: 256, height: 256, 
-                        mode: PsBitsPerChannelType.psBits8,
+                        w: 256, h: 256, 
+                        bitsPerChannel: PsBitsPerChannelType.psBits8,
                         colorProfile: PsColorProfileInfoWrapper.NO_COLOR_PROFILE,
-                        fill : PsDocumentFill.psTransparent
+                        initialFill: PsDocumentFill.psTransparent
                 );
                 Document mpdoc = mapDocInfo.Doc;
 
@@ -209,8 +209,8 @@ namespace PhotoTestTool2.TemplateExport
 
             var docInfo = new TemporaryDocument(
                 app, 
-                width: 256, height: 256, 
-                mode: PsBitsPerChannelType.psBits8, 
+                w: 256, h: 256, 
+                bitsPerChannel: PsBitsPerChannelType.psBits8, 
                 colorProfile: mainDocColorProfile
             );
             try {

@@ -80,7 +80,7 @@ namespace PhotoTestTool2.TemplateExport
             };
         }
 
-        public static TemplateOrientation? FromLayerSetName(string name)
+        public static TemplateOrientation? FromLayerSetName(this string name)
         {
             if (verticalOrientation.Equals(name, StringComparison.OrdinalIgnoreCase)
                 || verticalOrientationEn.Equals(name, StringComparison.OrdinalIgnoreCase))

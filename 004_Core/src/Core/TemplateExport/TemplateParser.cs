@@ -203,7 +203,7 @@ namespace PhotoTestTool2.TemplateExport
 
         public static IEnumerable<OrientationActionData> EnumerateOrientations(Project.Xml.Document docInfo, Photoshop.Document doc)
         {
-            if (docInfo.Type == Project.Xml.Document.TYPE.POR)
+            if (docInfo.Type == Project.Xml.Document.TYPE.AllInOne)
             {
                 bool orientationFound = false;
                 foreach (LayerSet layerSet in doc.LayerSets)
@@ -384,7 +384,7 @@ namespace PhotoTestTool2.TemplateExport
             List<TemplateLayerInfoBase> related = new List<TemplateLayerInfoBase>() { info };
             if (info is TemplateUserImageInfo info1)
             {
-                related.AddRange(new[] { info1.Mask, info1.DisplacementMap }.Where(x => x != null));
+                related.AddRange(new TemplateLayerInfoBase[] { info1.Mask, info1.DisplacementMap }.Where(x => x != null));
             }
             else if (info is TemplateSpriteInfo info2)
             {
@@ -556,7 +556,7 @@ namespace PhotoTestTool2.TemplateExport
 
             foreach (ArtLayer artLayerItem in orientationData.ArtLayers)
             {
-                if (gradientMapSupported && artLayerItem.Kind == PsLayerKind.psGradientMapLayer && (GradientMap.TryParseGradientMap(artLayerItem, out GradientMap gradientMap)))
+                if (gradientMapSupported && artLayerItem.Kind == PsLayerKind.psGradientMapLayer && (AdjustmentLayerUtils.TryParseGradientMap(artLayerItem, out GradientMap gradientMap)))
                 {
                     orientationInfo.GradientMap.Add(gradientMap);
                 }
@@ -657,7 +657,7 @@ namespace PhotoTestTool2.TemplateExport
                 // fix user image not visible in timeline
                 if (!wasVisible && animated)
                 {
-                    var userPhotoInfo = new TemplateUserImageInfo(orientationInfo, 0, layerInfo, userPhotoType, usePsMask: false)
+                    var userPhotoInfo = new TemplateUserImageInfo(orientationInfo, 0, layerInfo, userPhotoType, hasMask: false)
                     {
                         Region = new Quadrangle(
                             new Point2D(0, 0),
@@ -857,7 +857,7 @@ namespace PhotoTestTool2.TemplateExport
             {
                 using var layerSelectionKeeper = new ActiveLayerKeeper(layer);
                 using var rulerKeeper = new RulerUnitsKeeper(layer.Application, PsUnits.psPixels);
-                using SmartObjectEditor soEditor = new SmartObjectEditor(layer.Application, PsSaveOptions.psDoNotSaveChanges, hide: true);
+                using SmartObjectEditor soEditor = new SmartObjectEditor(layer.Application, PsSaveOptions.psDoNotSaveChanges, keepUnsavedDocOpened: true);
                 Document smartObjectDoc = soEditor.doc;
 
                 ratio = smartObjectDoc.Width / smartObjectDoc.Height;

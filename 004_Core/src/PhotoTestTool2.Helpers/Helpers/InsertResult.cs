@@ -7,6 +7,7 @@ public enum ApplicationSettingsValidationResult
 {
     OK,
     ColorBlendWithGamaEnabled,
+    BlendRGBColorsWithGamma = ColorBlendWithGamaEnabled,
 }
 
 public enum DocumentStructureValidationResult

@@ -47,7 +47,7 @@ public static class LayerUtils
         var app = layer.Application;
         var doc = app.ActiveDocument;
 
-        PhotoUtils.SelectLayerById(app, layer.id, doc.id, additive: false, makeVisible: false);
+        PhotoUtils.SelectLayerById(app, layer.id, doc.id, addToSelection: false, makeVisible: false);
         return DuplicateActiveSetInNewDocument(app);
     }
 

@@ -10,7 +10,7 @@ namespace PhotoTestTool2.DynamicMaskEditor
 {
     public static class DynamicMaskEditorValidator
     {
-        public static bool ValidateResult(Methods.SQMethodFaceInsertion.EditableParams result, TemplateUserImageInfo contextInstance, IValidationActions actions)
+        public static bool ValidateResult(Methods.SQMethodFaceInsertion.EditableParams result, TemplateUserImageInfo contextInstance, IValidationActions? actions = null)
         {
             DynamicPositionMaskInfo dynamicPosition = contextInstance
                 .GetEffectiveDynamicPosition(DynamicPositionPart.FaceSpecialPosition);

@@ -97,7 +97,7 @@ namespace PhotoTestTool2.TemplateExport
 
                     //Підганяємо параметри масштабування лайоута (профайла) таким чином, щоб картинка займала все можливе місце
                     if (ZoomOptimizationEnabled)
-                        ZoomKeeper.TryZoom(doc: seditor.doc, forceTryZoomResultHrzVert: 0.0001);
+                        ZoomKeeper.TryZoom(doc: seditor.doc, zoomLevel: 0.0001);
 
                     correctionColor = GetCorrectionColorFromDocument(seditor.doc);
                     SelectFaceLayerInDocument(seditor.doc);
@@ -119,7 +119,7 @@ namespace PhotoTestTool2.TemplateExport
             //Проверяем корректность сопоставления точек по их относительным координатам
             double outer = result[FacePoint.LeftEyeCenter].DistanceTo(result[FacePoint.RightEyeCenter]) /
                            result[FacePoint.RightEyeCenter].DistanceTo(result[FacePoint.LipsLeftCorner]);
-            CoordConverter coordConverter = new CoordConverter(cWidth: 412, cHeight: 633);
+            CoordConverter coordConverter = new CoordConverter(width: 412, height: 633);
             var leftEyeCenter = coordConverter.FromRelativeCoords(new Point2D(FacePoints[FacePoint.LeftEyeCenter].X, FacePoints[FacePoint.LeftEyeCenter].Y));
             var rightEyeCenter = coordConverter.FromRelativeCoords(new Point2D(FacePoints[FacePoint.RightEyeCenter].X, FacePoints[FacePoint.RightEyeCenter].Y));
             var lipsLeftCorner = coordConverter.FromRelativeCoords(new Point2D(FacePoints[FacePoint.LipsLeftCorner].X, FacePoints[FacePoint.LipsLeftCorner].Y));
@@ -209,7 +209,7 @@ namespace PhotoTestTool2.TemplateExport
             faceLayer.Name = layerName;
 
             //Выбираем слой лица
-            PhotoUtils.SelectLayer(faceLayer, add: true);
+            PhotoUtils.SelectLayer(faceLayer, makeVisible: true);
 
             using (new RulerUnitsKeeper(app, PsUnits.psPixels))
             {
@@ -238,7 +238,7 @@ namespace PhotoTestTool2.TemplateExport
         public static void FillFSO(Document doc)
         {
             string faceWitMeshPsbPath = FileResourcesPathResolver.Resolve(new[] { "Data", "face.psb" });
-            ArtLayer smo = doc.Application.EmbedSmartObjectFromFile(faceWitMeshPsbPath, asPhotoShopSmartObject: true);
+            ArtLayer smo = doc.Application.EmbedSmartObjectFromFile(faceWitMeshPsbPath, forcePSD: true);
             smo.Name = InnerFaceSmartObjectName;
             PhotoUtils.CenterLayer(doc, smo);
 
@@ -282,15 +282,15 @@ namespace PhotoTestTool2.TemplateExport
             if (layer == null)
                 throw new PsExportException(StringResources.FaceExportErrNoCorrectionColor);
 
-            PhotoUtils.SelectLayer(layer, add: true);
+            PhotoUtils.SelectLayer(layer, makeVisible: true);
             layer.Visible = true;
 
             IEnumerable<int> allLayerIds = doc.ArtLayers.Cast<ArtLayer>().Select(x => x.id)
                 .Concat(doc.LayerSets.Cast<LayerSet>().Select(x => x.id));
             IEnumerable<int> layersToHideIds = allLayerIds.Except(new[] { layer.id });
-            PhotoUtils.SetLayersVisibilityByIds(doc, layerIds: layersToHideIds, isVisible: false);
+            PhotoUtils.SetLayersVisibilityByIds(doc, ids: layersToHideIds, visible: false);
 
-            RectangleD layerBoundsRect = layer.GetBoundsRect(selectLayer: false);
+            RectangleD layerBoundsRect = layer.GetBoundsRect(onlyVisiblePixels: false);
             if (layerBoundsRect.Width == 0 || layerBoundsRect.Height == 0)
                 return null;
 

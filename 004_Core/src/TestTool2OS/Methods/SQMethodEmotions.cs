@@ -69,8 +69,8 @@ namespace PhotoTestTool2.Methods
 
         public IEnumerable<RelatedMaskInfo> GetRelatedMasks()
         {
-            yield return new(TemplateExport.DynamicMaskKind.FACE, isFading: false, isLocked: true, RelatedMaskUsage.Points);
-            yield return new(TemplateExport.DynamicMaskKind.FACE_REFINED, isFading: false, isLocked: true, RelatedMaskUsage.Points);
+            yield return new(TemplateExport.DynamicMaskKind.FACE, readOnly: false, required: true, RelatedMaskUsage.Points);
+            yield return new(TemplateExport.DynamicMaskKind.FACE_REFINED, readOnly: false, required: true, RelatedMaskUsage.Points);
         }
     }
 }

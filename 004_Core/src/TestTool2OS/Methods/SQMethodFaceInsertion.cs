@@ -337,14 +337,14 @@ namespace PhotoTestTool2.Methods
 
         public IEnumerable<RelatedMaskInfo> GetRelatedMasks()
         {
-            yield return new(DynamicMaskKind.FACE, isFading: false, isLocked: true, RelatedMaskUsage.Points);
+            yield return new(DynamicMaskKind.FACE, readOnly: false, required: true, RelatedMaskUsage.Points);
             if (PositionMode is FacePositionMode.RefinedFace)
             {
-                yield return new(DynamicMaskKind.FACE_REFINED, isFading: false, isLocked: true, RelatedMaskUsage.Points);
+                yield return new(DynamicMaskKind.FACE_REFINED, readOnly: false, required: true, RelatedMaskUsage.Points);
             }
             if (MaskFace != DynamicMaskKind.NONE)
             {
-                yield return new(MaskFace, isFading: false, isLocked: true, RelatedMaskUsage.Mask);
+                yield return new(MaskFace, readOnly: false, required: true, RelatedMaskUsage.Mask);
             }
         }
         [TypeConverter(typeof(ClickToEditTypeConverter))]

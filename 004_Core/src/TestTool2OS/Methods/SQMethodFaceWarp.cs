@@ -64,7 +64,7 @@ namespace PhotoTestTool2.Methods
 
         public IEnumerable<RelatedMaskInfo> GetRelatedMasks()
         {
-            yield return new(DynamicMaskKind.FACE, isFading: false, isLocked: true, RelatedMaskUsage.Points);
+            yield return new(DynamicMaskKind.FACE, readOnly: false, required: true, RelatedMaskUsage.Points);
         }
     }
 }

@@ -333,6 +333,13 @@ namespace PhotoTestTool2
                 return result;
             }
         }
+
+        // runs the action on the object and gives the object back (for setting up an initializer in one expression)
+        public static T Apply<T>(this T obj, Action<T> action)
+        {
+            action(obj);
+            return obj;
+        }
     }
 
     public static class KeyValuePairExtensions

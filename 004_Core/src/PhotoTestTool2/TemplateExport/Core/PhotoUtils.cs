@@ -963,14 +963,14 @@ public static class PhotoUtils
         return OpenCorrected(app, path, PsDialogModes.psDisplayErrorDialogs);
     }
 
-    public static void SetLayersVisibilityByIds(Document doc, IEnumerable<int> ids, bool show)
+    public static void SetLayersVisibilityByIds(Document doc, IEnumerable<int> ids, bool visible)
     {
         if (!ids.Any())
             return;
 
         Application app = doc.Application;
 
-        int id = show ?
+        int id = visible ?
             app.CharIDToTypeID("Shw ") :
             app.CharIDToTypeID("Hd  ");
 
@@ -996,7 +996,7 @@ public static class PhotoUtils
         app.ExecuteAction(clear, desc, PsDialogModes.psDisplayNoDialogs);
     }
 
-    public static void SelectLayerById(Application app, int layerId, int docId, bool makeVisible = false, bool appendToSelection = false)
+    public static void SelectLayerById(Application app, int layerId, int docId, bool makeVisible = false, bool addToSelection = false)
     {
         int slct = app.CharIDToTypeID("slct");
         int nullid = app.CharIDToTypeID("null");
@@ -1009,7 +1009,7 @@ public static class PhotoUtils
         actionReference.PutIdentifier(dcmn, docId);
         desc.PutReference(nullid, actionReference);
         desc.PutBoolean(mkvs, makeVisible);
-        if (appendToSelection)
+        if (addToSelection)
         {
             desc.PutEnumerated(app.StringIDToTypeID("selectionModifier"), app.StringIDToTypeID("selectionModifierType"), app.StringIDToTypeID("addToSelection"));
         }

@@ -229,7 +229,7 @@ namespace PhotoTestTool2.PositionEditors.FaceEditor
             // User images
             var userImageLayerInfo = new LayerInfo(0,
                 Photoshop.PsBlendMode.psNormalBlend, 255, ["FakeSpriteUserImage"], 0,
-                isGraphic: true);
+                copyPathArray: true);
             var userImageInfo = new TemplateUserImageInfo(orientationInfo, 0, userImageLayerInfo, UserImage.UserImageType.FRAME, false)
                 {
                     LayerPersistentId = 1
