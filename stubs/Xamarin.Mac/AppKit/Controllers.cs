@@ -49,7 +49,8 @@ public class NSObjectController : NSController
     public virtual NSObject? Selection => SelectedObjects.FirstOrDefault();
 
     [Export("selectedObjects")]
-    public virtual NSObject[] SelectedObjects => content is null ? [] : [content];
+    public NSObject[] SelectedObjects => GetSelectedObjects();
+    private protected virtual NSObject[] GetSelectedObjects() => content is null ? [] : [content];
 
     public bool Editable { get; set; } = true;
     public bool AutomaticallyPreparesContent { get; set; }
@@ -141,7 +142,7 @@ public class NSArrayController : NSObjectController
         set => SetSelectionIndex(value);
     }
 
-    public override NSObject[] SelectedObjects => selection.Where(i => i < (nuint)arranged.Length).Select(i => arranged[i]).ToArray();
+    private protected override NSObject[] GetSelectedObjects() => selection.Where(i => i < (nuint)arranged.Length).Select(i => arranged[i]).ToArray();
     public override NSObject? Selection => SelectedObjects.FirstOrDefault();
 
     public bool SetSelectionIndex(nuint index) => SetSelectionIndexes(index == NSIndexSet.NotFound ? new NSIndexSet() : new NSIndexSet(index));
@@ -171,6 +172,13 @@ public class NSArrayController : NSObjectController
     }
 
     public bool SetSelectedObjects(NSObject[] objects) => SetSelectionIndexes(IndexesOf(objects));
+
+    /// <summary>The selected objects; setting selects those of them that are arranged.</summary>
+    public new NSObject[] SelectedObjects
+    {
+        get => GetSelectedObjects();
+        set => SetSelectedObjects(value ?? []);
+    }
     public bool AddSelectedObjects(NSObject[] objects) => AddSelectionIndexes(IndexesOf(objects));
     public bool RemoveSelectedObjects(NSObject[] objects) => RemoveSelectionIndexes(IndexesOf(objects));
 
@@ -202,6 +210,7 @@ public class NSArrayController : NSObjectController
     /// <summary>Removes the arranged objects at the indexes.</summary>
     public void Remove(NSIndexSet indexes) => RemoveObjects(indexes.Where(i => i < (nuint)arranged.Length).Select(i => arranged[i]).ToArray());
     public void RemoveAt(nuint index) => Remove(new NSIndexSet(index));
+    public void Remove(NSObject[] objects) => RemoveObjects(objects);
 
     [Export("remove:")]
     public override void Remove(NSObject? sender) => RemoveObjects(SelectedObjects);

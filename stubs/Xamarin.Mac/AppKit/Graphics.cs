@@ -201,9 +201,12 @@ public class NSBezierPath : NSObject
 
 public class NSGradient : NSObject
 {
-    public NSGradient(NSColor startingColor, NSColor endingColor) { StartingColor = startingColor; EndingColor = endingColor; }
-    public NSColor StartingColor { get; }
-    public NSColor EndingColor { get; }
+    public NSGradient(NSColor startingColor, NSColor endingColor) : this([startingColor, endingColor]) { }
+    public NSGradient(NSColor[] colors) => Colors = (NSColor[])colors.Clone();
+    public NSColor[] Colors { get; }
+    public NSColor StartingColor => Colors[0];
+    public NSColor EndingColor => Colors[^1];
+    public nint ColorStopsCount => Colors.Length;
     public void DrawInRect(CGRect rect, NFloat angle) { }
 }
 
@@ -286,7 +289,11 @@ public enum NSEventType : ulong
 {
     LeftMouseDown = 1, LeftMouseUp = 2, RightMouseDown = 3, RightMouseUp = 4, MouseMoved = 5, LeftMouseDragged = 6,
     RightMouseDragged = 7, MouseEntered = 8, MouseExited = 9, KeyDown = 10, KeyUp = 11, FlagsChanged = 12, ScrollWheel = 22,
+    OtherMouseDown = 25, OtherMouseUp = 26, OtherMouseDragged = 27,
 }
+
+/// <summary>Virtual key codes of the keyboard.</summary>
+public enum NSKey : ulong { ForwardDelete = 0x75 }
 
 [Flags]
 public enum NSEventMask : ulong

@@ -29,6 +29,10 @@ public class NSMenuDelegate : NSObject, INSMenuDelegate
     public virtual void MenuDidClose(NSMenu menu) { }
     [Export("menuNeedsUpdate:")]
     public virtual void NeedsUpdate(NSMenu menu) { }
+    [Export("numberOfItemsInMenu:")]
+    public virtual nint MenuItemCount(NSMenu menu) => menu.Count;
+    [Export("menu:updateItem:atIndex:shouldCancel:")]
+    public virtual bool UpdateItem(NSMenu menu, NSMenuItem item, nint atIndex, bool shouldCancel) => true;
 }
 
 public class NSMenu : NSObject
@@ -88,9 +92,22 @@ public class NSMenu : NSObject
     public NSMenuItem? ItemWithTag(nint tag) => items.FirstOrDefault(i => i.Tag == tag);
     public nint IndexOf(NSMenuItem item) => items.IndexOf(item);
 
-    /// <summary>Enables items by asking their targets' validateMenuItem:.</summary>
+    /// <summary>Brings the menu up to date as before it is shown: its delegate may give the number of items
+    /// and update each; then items are enabled by asking their targets' validateMenuItem:.</summary>
     public void Update()
     {
+        if (Delegate is NSObject d)
+        {
+            Dispatch.Send(d, "menuNeedsUpdate:", this);
+            if (Dispatch.TrySend(d, "numberOfItemsInMenu:", out var count, this) && count is nint n && n >= 0)
+            {
+                while (items.Count < n) AddItem(new NSMenuItem());
+                while (items.Count > n) RemoveItemAt(items.Count - 1);
+                for (var i = 0; i < items.Count; i++)
+                    if (Dispatch.TrySend(d, "menu:updateItem:atIndex:shouldCancel:", out var goOn, this, items[i], (nint)i, false) && goOn is false)
+                        break;
+            }
+        }
         if (!AutoEnablesItems) return;
         foreach (var item in items.Where(i => i.Action is not null))
         {
@@ -100,7 +117,7 @@ public class NSMenu : NSObject
     }
 }
 
-public class NSMenuItem : NSObject
+public class NSMenuItem : NSObject, INSValidatedUserInterfaceItem
 {
     NSMenu? submenu;
 

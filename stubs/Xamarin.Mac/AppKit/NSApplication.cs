@@ -59,6 +59,7 @@ public class NSException : NSObject
     public string Name { get; }
     public string Reason { get; }
     public NSDictionary? UserInfo { get; }
+    public string[] CallStackSymbols { get; init; } = [];
 }
 
 public class NSApplication : NSResponder
@@ -221,8 +222,9 @@ public class NSApplication : NSResponder
         foreach (var receiver in theTarget is not null ? [theTarget] : ResponderChain())
         {
             if (Dispatch.Find(receiver, theAction.Name) is null) continue;
-            if (sender is NSMenuItem item && Dispatch.Find(receiver, "validateMenuItem:") is not null
-                && Dispatch.TrySend(receiver, "validateMenuItem:", out var valid, item) && valid is false)
+            var validation = sender is NSMenuItem && Dispatch.Find(receiver, "validateMenuItem:") is not null ? "validateMenuItem:"
+                : sender is INSValidatedUserInterfaceItem && Dispatch.Find(receiver, "validateUserInterfaceItem:") is not null ? "validateUserInterfaceItem:" : null;
+            if (validation is not null && Dispatch.TrySend(receiver, validation, out var valid, sender) && valid is false)
             {
                 Headless.Print($"[disabled] {theAction.Name}");
                 return false;

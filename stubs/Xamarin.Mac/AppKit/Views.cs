@@ -206,6 +206,32 @@ public class NSView : NSResponder
     public virtual bool PerformDragOperation(INSDraggingInfo sender) => false;
 
     public NSLayoutConstraint[] Constraints => [];
+    public NSLayoutXAxisAnchor LeadingAnchor => new(this, "leading");
+    public NSLayoutXAxisAnchor TrailingAnchor => new(this, "trailing");
+    public NSLayoutXAxisAnchor LeftAnchor => new(this, "left");
+    public NSLayoutXAxisAnchor RightAnchor => new(this, "right");
+    public NSLayoutXAxisAnchor CenterXAnchor => new(this, "centerX");
+    public NSLayoutYAxisAnchor TopAnchor => new(this, "top");
+    public NSLayoutYAxisAnchor BottomAnchor => new(this, "bottom");
+    public NSLayoutYAxisAnchor CenterYAnchor => new(this, "centerY");
+    public NSLayoutDimension WidthAnchor => new(this, "width");
+    public NSLayoutDimension HeightAnchor => new(this, "height");
+
+    /// <summary>Observing a view's notifications (Xamarin's generated helper).</summary>
+    public static class Notifications
+    {
+        public static NSObject ObserveFrameChanged(EventHandler<NSNotificationEventArgs> handler) =>
+            Observe(FrameChangedNotification, null, handler);
+        public static NSObject ObserveFrameChanged(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler) =>
+            Observe(FrameChangedNotification, objectToObserve, handler);
+        public static NSObject ObserveBoundsChanged(EventHandler<NSNotificationEventArgs> handler) =>
+            Observe(BoundsChangedNotification, null, handler);
+        public static NSObject ObserveBoundsChanged(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler) =>
+            Observe(BoundsChangedNotification, objectToObserve, handler);
+
+        static NSObject Observe(NSString name, NSObject? from, EventHandler<NSNotificationEventArgs> handler) =>
+            NSNotificationCenter.DefaultCenter.AddObserver(name, n => handler(n.Object, new NSNotificationEventArgs(n)), from);
+    }
     public void AddConstraint(NSLayoutConstraint constraint) => constraint.Active = true;
     public void AddConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = true; }
     public void RemoveConstraint(NSLayoutConstraint constraint) => constraint.Active = false;
@@ -245,8 +271,48 @@ public class NSLayoutConstraint : NSObject
     public float Priority { get; set; } = (float)NSLayoutPriority.Required;
     public NFloat Multiplier { get; set; } = 1;
     public string? Identifier { get; set; }
+    public NSLayoutAnchor? FirstAnchor { get; init; }
+    public NSLayoutAnchor? SecondAnchor { get; init; }
+    public NSObject? FirstItem => FirstAnchor?.Item;
+    public NSObject? SecondItem => SecondAnchor?.Item;
     public static void ActivateConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = true; }
     public static void DeactivateConstraints(NSLayoutConstraint[] constraints) { foreach (var c in constraints) c.Active = false; }
+}
+
+/// <summary>An anchor of a view's layout: constraints made between anchors keep their items; auto layout
+/// is not solved (nothing is laid out on a screen).</summary>
+public class NSLayoutAnchor : NSObject
+{
+    internal NSLayoutAnchor(NSView item, string attribute)
+    {
+        Item = item;
+        Attribute = attribute;
+    }
+
+    public NSView Item { get; }
+    public string Attribute { get; }
+
+    public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor anchor) => ConstraintEqualTo(anchor, 0);
+    public NSLayoutConstraint ConstraintEqualTo(NSLayoutAnchor anchor, NFloat constant) =>
+        new() { FirstAnchor = this, SecondAnchor = anchor, Constant = constant };
+    public NSLayoutConstraint ConstraintGreaterThanOrEqualTo(NSLayoutAnchor anchor) => ConstraintEqualTo(anchor);
+    public NSLayoutConstraint ConstraintLessThanOrEqualTo(NSLayoutAnchor anchor) => ConstraintEqualTo(anchor);
+}
+
+public class NSLayoutXAxisAnchor : NSLayoutAnchor
+{
+    internal NSLayoutXAxisAnchor(NSView item, string attribute) : base(item, attribute) { }
+}
+
+public class NSLayoutYAxisAnchor : NSLayoutAnchor
+{
+    internal NSLayoutYAxisAnchor(NSView item, string attribute) : base(item, attribute) { }
+}
+
+public class NSLayoutDimension : NSLayoutAnchor
+{
+    internal NSLayoutDimension(NSView item, string attribute) : base(item, attribute) { }
+    public NSLayoutConstraint ConstraintEqualTo(NFloat constant) => new() { FirstAnchor = this, Constant = constant };
 }
 
 public enum NSLayoutPriority { Required = 1000, DefaultHigh = 750, DragThatCanResizeWindow = 510, WindowSizeStayPut = 500, DragThatCannotResizeWindow = 490, DefaultLow = 250, FittingSizeCompression = 50 }
@@ -262,15 +328,11 @@ public class NSFont : NSObject
     public static NFloat SystemFontSize => 13;
 }
 
-public class NSFormatter : NSObject
-{
-    public virtual string? StringFor(NSObject? value) => value?.ToString();
-}
-
 public class NSCell : NSObject
 {
     public NSCell() { }
     public virtual NSObject? ObjectValue { get; set; }
+    public NSObject? RepresentedObject { get; set; }
     public virtual string StringValue { get => ObjectValue?.ToString() ?? string.Empty; set => ObjectValue = new NSString(value); }
     public bool Enabled { get; set; } = true;
     public NSFont? Font { get; set; }
@@ -458,6 +520,9 @@ public class NSTextView : NSText
     public NSTextView(NSCoder coder) : base(coder) { }
     protected internal NSTextView(NativeHandle handle) : base(handle) { }
 
+    /// <summary>The text, as the text storage holds it.</summary>
+    public NSTextStorage TextStorage { get; } = new();
+    public override string Value { get => TextStorage.Value; set => TextStorage.SetString(new NSAttributedString(value ?? string.Empty)); }
 }
 
 public class NSImageView : NSControl
@@ -513,6 +578,8 @@ public class NSScrollView : NSView
     public NSView? DocumentView { get => ContentView.DocumentView; set => ContentView.DocumentView = value; }
     public bool HasVerticalScroller { get; set; }
     public bool HasHorizontalScroller { get; set; }
+    public NSScroller? HorizontalScroller { get; set; } = new();
+    public NSScroller? VerticalScroller { get; set; } = new();
     public bool AllowsMagnification { get; set; }
     public NFloat MinMagnification { get; set; } = 0.25f;
     public NFloat MaxMagnification { get; set; } = 4;
@@ -554,6 +621,16 @@ public class NSScrollView : NSView
 
     public void SetMagnification(NFloat magnification, CGPoint centeredAtPoint) => Magnification = magnification;
     public virtual void ReflectScrolledClipView(NSClipView cView) { }
+}
+
+public class NSScroller : NSControl
+{
+    public NSScroller() { }
+    public NSScroller(CGRect frameRect) : base(frameRect) { }
+    public NSScroller(NSCoder coder) : base(coder) { }
+    protected internal NSScroller(NativeHandle handle) : base(handle) { }
+
+    public NFloat KnobProportion { get; set; }
 }
 
 public class NSColorWell : NSControl

@@ -39,6 +39,8 @@ public class NSWindowDelegate : NSObject, INSWindowDelegate
     public virtual void DidMove(NSNotification notification) { }
 }
 
+public enum NSWindowDepth : long { TwentyfourBitRgb = 0x208, SixtyfourBitRgb = 0x210, OneHundredTwentyEightBitRgb = 0x220 }
+
 public class NSScreen : NSObject
 {
     NSScreen() { }
@@ -47,6 +49,7 @@ public class NSScreen : NSObject
     public CGRect Frame => new(0, 0, 1920, 1080);
     public CGRect VisibleFrame => new(0, 0, 1920, 1055);
     public NFloat BackingScaleFactor => 1;
+    public NSWindowDepth Depth => NSWindowDepth.TwentyfourBitRgb;
     public NSDictionary DeviceDescription => new(
         (NSString)"NSScreenNumber", new NSNumber(1),
         (NSString)"NSDeviceSize", NSValue.FromCGSize(Frame.Size),
@@ -72,10 +75,10 @@ public class NSWindow : NSResponder
     public NSWindowController? WindowController { get; set; }
     public CGRect Frame { get; private set; }
     public NSScreen? Screen => IsVisible ? NSScreen.MainScreen : null;
-    public nint Level { get; set; }
+    public NSWindowLevel Level { get; set; }
     public NSWindowCollectionBehavior CollectionBehavior { get; set; }
     public bool ReleasedWhenClosed { get; set; } = true;
-    public bool ReleaseWhenClosed { get => ReleasedWhenClosed; set => ReleasedWhenClosed = value; }
+    public void ReleaseWhenClosed(bool flag) => ReleasedWhenClosed = flag;
     public NSWindow? ParentWindow { get; set; }
     public bool IsVisible { get; private set; }
     public bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
@@ -246,7 +249,7 @@ public class NSWindowController : NSResponder
             WindowDidLoad();
     }
 
-    public virtual void LoadWindow() => Window = NibLoader.LoadWindow(WindowNibName!, Owner ?? this);
+    public virtual void LoadWindow() => NibLoader.LoadWindow(WindowNibName!, Owner ?? this, this);
     public virtual void WindowWillLoad() { }
     public virtual void WindowDidLoad() { }
 
@@ -294,7 +297,10 @@ public class NSViewController : NSResponder
         set => view = value;
     }
 
-    public virtual void LoadView() => view = NibLoader.LoadView(NibName ?? GetType().Name.Replace("Controller", ""), this);
+    public virtual void LoadView() => NibLoader.LoadView(NibName ?? GetType().Name.Replace("Controller", ""), this, DefaultViewType);
+
+    /// <summary>The view class of a missing nib that names none: a plain view.</summary>
+    private protected virtual Type DefaultViewType => typeof(NSView);
     public virtual void ViewDidLoad() { }
     public virtual void ViewWillAppear() { }
     public virtual void ViewDidAppear() { }
@@ -324,16 +330,25 @@ public static class NibLoader
     /// registered under the nib's name, unless that is the owner's own class, else a plain view.</summary>
     internal static NSArray Load(string nibName, NSObject? owner) => Load(nibName, owner, typeof(NSView));
 
-    internal static NSWindow LoadWindow(string nibName, NSObject owner)
-    {
-        // The window class: registered under the nib's name, else the type of the owner's Window property.
-        var fallback = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Where(p => p.Name == "Window" && typeof(NSWindow).IsAssignableFrom(p.PropertyType))
-            .Select(p => p.PropertyType).OrderByDescending(t => Depth(t)).FirstOrDefault() ?? typeof(NSWindow);
-        return (NSWindow)Load(nibName, owner, fallback).Items[0];
-    }
+    /// <summary>Loads a window controller's nib: the window is the controller's before the nib's objects
+    /// get AwakeFromNib.</summary>
+    internal static NSWindow LoadWindow(string nibName, NSObject owner, NSWindowController controller) =>
+        (NSWindow)Load(nibName, owner, PropertyType(controller, "Window", typeof(NSWindow)), main => controller.Window = (NSWindow)main).Items[0];
 
-    internal static NSView LoadView(string nibName, NSObject owner) => (NSView)Load(nibName, owner, typeof(NSView)).Items[0];
+    /// <summary>Loads a view controller's nib: the view is the controller's before the nib's objects get
+    /// AwakeFromNib.</summary>
+    internal static NSView LoadView(string nibName, NSViewController owner, Type defaultType) =>
+        (NSView)Load(nibName, owner, PropertyType(owner, "View", defaultType), main => owner.View = (NSView)main).Items[0];
+
+    /// <summary>The class of a nib's main object when no class is registered under the nib's name: the type
+    /// the owner's property declares (overridden or hidden with a stronger type), unless the default is a
+    /// kind of it.</summary>
+    static Type PropertyType(NSObject owner, string name, Type defaultType)
+    {
+        var declared = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .Where(p => p.Name == name).Select(p => p.PropertyType).OrderByDescending(Depth).FirstOrDefault();
+        return declared is null || defaultType.IsSubclassOf(declared) ? defaultType : declared;
+    }
 
     /// <summary>A table cell view made from a nib registered with a table.</summary>
     internal static NSView LoadCell(string nibName, NSObject? owner) => (NSView)Load(nibName, owner, typeof(NSTableCellView)).Items[0];
@@ -345,7 +360,7 @@ public static class NibLoader
         return d;
     }
 
-    static NSArray Load(string nibName, NSObject? owner, Type fallback)
+    static NSArray Load(string nibName, NSObject? owner, Type fallback, Action<NSObject>? attach = null)
     {
         var type = Registrar.FindType(nibName);
         if (type is null || type.IsAbstract || !fallback.IsAssignableFrom(type) || (owner is not null && type.IsInstanceOfType(owner)))
@@ -355,6 +370,7 @@ public static class NibLoader
         {
             var created = new List<NSObject>();
             var main = Instantiate(type);
+            attach?.Invoke(main);
             var container = main is NSWindow w ? w.ContentView : main as NSView;
             if (owner is not null) FillOutlets(owner, container, created);
             FillOutlets(main, container, created);

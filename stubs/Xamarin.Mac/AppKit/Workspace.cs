@@ -32,6 +32,38 @@ public class NSWorkspace : NSObject
     {
         foreach (var u in fileUrls) SelectFile(u.Path ?? string.Empty, string.Empty);
     }
+
+    /// <summary>Opens a URL as the configuration says: printed, nothing is opened; the handler gets the
+    /// answer.</summary>
+    public void OpenUrl(NSUrl url, NSWorkspaceOpenConfiguration configuration, Action<NSRunningApplication?, NSError?>? completionHandler)
+    {
+        OpenUrl(url);
+        completionHandler?.Invoke(null, null);
+    }
+
+    /// <summary>Launches an application (a new instance if the configuration asks): printed, nothing is
+    /// launched; the handler gets the answer.</summary>
+    public void OpenApplication(NSUrl applicationUrl, NSWorkspaceOpenConfiguration configuration, Action<NSRunningApplication?, NSError?>? completionHandler)
+    {
+        Headless.Print($"[launch{(configuration.CreatesNewApplicationInstance ? " new instance" : "")}] {applicationUrl.Path}");
+        completionHandler?.Invoke(null, null);
+    }
+}
+
+public class NSWorkspaceOpenConfiguration : NSObject
+{
+    public static NSWorkspaceOpenConfiguration Create() => new();
+    public bool Activates { get; set; } = true;
+    public bool CreatesNewApplicationInstance { get; set; }
+    public bool Hides { get; set; }
+    public string[] Arguments { get; set; } = [];
+}
+
+public class NSRunningApplication : NSObject
+{
+    public static NSRunningApplication CurrentApplication { get; } = new();
+    public int ProcessIdentifier => Environment.ProcessId;
+    public string? LocalizedName => NSBundle.MainBundle.ObjectForInfoDictionary("CFBundleName")?.ToString();
 }
 
 public enum NSPasteboardType { String, FileUrl, Url, Png, Tiff, Pdf, Rtf, Html, Color }
@@ -60,6 +92,7 @@ public class NSPasteboard : NSObject
     public nint ClearContents()
     {
         objects.Clear();
+        typed.Clear();
         return 0;
     }
 
@@ -69,13 +102,27 @@ public class NSPasteboard : NSObject
         return true;
     }
 
+    readonly Dictionary<string, NSObject> typed = [];
+
     public bool SetStringForType(string str, string type)
     {
         objects.Add(new NSString(str));
+        typed[type] = new NSString(str);
         return true;
     }
 
-    public string? GetStringForType(string type) => objects.OfType<NSString>().LastOrDefault()?.ToString();
+    public string? GetStringForType(string type) => typed.TryGetValue(type, out var v) && v is NSString s ? s : objects.OfType<NSString>().LastOrDefault()?.ToString();
+
+    public bool SetDataForType(NSData data, string dataType)
+    {
+        typed[dataType] = data;
+        return true;
+    }
+
+    public NSData? GetDataForType(string dataType) => typed.TryGetValue(dataType, out var v) ? v as NSData : null;
+
+    /// <summary>The types of what is on the pasteboard.</summary>
+    public string[] Types => typed.Keys.Concat(objects.OfType<NSString>().Any() ? ["public.utf8-plain-text"] : []).Distinct().ToArray();
 
     public NSObject[]? ReadObjectsForClasses(Class[] classArray, NSDictionary? options) =>
         objects.Where(o => classArray.Any(c => c.Type.IsInstanceOfType(o))).ToArray();

@@ -245,10 +245,12 @@ public class NSIndexSet : NSObject, IEnumerable<nuint>
     public bool Contains(nuint index) => Indexes.Contains(index);
     public bool Contains(NSIndexSet indexes) => indexes.Indexes.IsSubsetOf(Indexes);
     public nuint[] ToArray() => Indexes.ToArray();
-    public void EnumerateIndexes(EnumerateIndexSetCallback enumerator)
+    public void EnumerateIndexes(EnumerateIndexSetCallback enumerator) => EnumerateIndexes(0, enumerator);
+
+    public void EnumerateIndexes(NSEnumerationOptions opts, EnumerateIndexSetCallback enumerator)
     {
         var stop = false;
-        foreach (var i in Indexes.ToArray())
+        foreach (var i in opts.HasFlag(NSEnumerationOptions.Reverse) ? Indexes.Reverse().ToArray() : Indexes.ToArray())
         {
             enumerator(i, ref stop);
             if (stop) break;

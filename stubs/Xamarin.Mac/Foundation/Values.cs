@@ -180,6 +180,8 @@ public class NSUrl : NSObject
     public string? Scheme => uri.IsAbsoluteUri ? uri.Scheme : null;
     public string? LastPathComponent => System.IO.Path.GetFileName(Path?.TrimEnd('/'));
     public string? PathExtension => System.IO.Path.GetExtension(Path)?.TrimStart('.');
+    public NSUrl RemoveLastPathComponent() =>
+        new(new Uri(uri, uri.AbsolutePath.EndsWith('/') ? ".." : "."));
 
     public bool TryGetResource(NSString key, out NSObject? value)
     {
@@ -286,16 +288,18 @@ public class NSNotificationCenter : NSObject
     public static NSNotificationCenter DefaultCenter { get; } = new();
     readonly List<Observer> observers = [];
 
-    sealed class Observer(string? name, NSObject? from, Action<NSNotification> handler) : NSObject
+    /// <summary>An observation; disposing it removes it.</summary>
+    sealed class Observer(NSNotificationCenter center, string? name, NSObject? from, Action<NSNotification> handler) : NSObject
     {
         public readonly string? Name = name;
         public readonly NSObject? From = from;
         public readonly Action<NSNotification> Handler = handler;
+        protected override void Dispose(bool disposing) => center.RemoveObserver(this);
     }
 
     public NSObject AddObserver(NSString? aName, Action<NSNotification> notify, NSObject? fromObject)
     {
-        var o = new Observer((string?)aName, fromObject, notify);
+        var o = new Observer(this, (string?)aName, fromObject, notify);
         lock (observers) observers.Add(o);
         return o;
     }
@@ -372,7 +376,14 @@ public class NSAttributedString : NSObject
 {
     public NSAttributedString() : this(string.Empty) { }
     public NSAttributedString(string str) => Value = str;
-    public NSAttributedString(string str, NSDictionary? attributes) : this(str) { }
+    public NSAttributedString(string str, NSDictionary? attributes) : this(str) => Attributes = attributes;
+    public NSAttributedString(string str, AppKit.NSStringAttributes? attributes) : this(str, attributes?.Dictionary) { }
+
+    /// <summary>A string of the attachment character that holds the attachment.</summary>
+    public static NSAttributedString FromAttachment(AppKit.NSTextAttachment attachment) =>
+        new("\uFFFC", new NSDictionary(AppKit.NSStringAttributeKey.Attachment, attachment));
+
+    internal NSDictionary? Attributes { get; }
 
     public string Value { get; protected set; }
     public nint Length => Value.Length;
@@ -385,7 +396,8 @@ public class NSMutableAttributedString : NSAttributedString
 {
     public NSMutableAttributedString() { }
     public NSMutableAttributedString(string str) : base(str) { }
-    public NSMutableAttributedString(string str, NSDictionary? attributes) : base(str) { }
+    public NSMutableAttributedString(string str, NSDictionary? attributes) : base(str, attributes) { }
+    public NSMutableAttributedString(NSAttributedString attrStr) : base(attrStr.Value, attrStr.Attributes) { }
 
     public void Append(NSAttributedString attrString) => SetString(new NSAttributedString(Value + attrString.Value));
     public virtual void SetString(NSAttributedString attrString) => Value = attrString.Value;
