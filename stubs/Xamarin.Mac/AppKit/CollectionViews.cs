@@ -131,7 +131,7 @@ public class NSCollectionView : NSView
             content = value ?? [];
             foreach (var item in items) item?.View.RemoveFromSuperview();
             items = new NSCollectionViewItem?[content.Length];
-            selection.Remove(NSIndexSet.FromNSRange(new NSRange(content.Length, nint.MaxValue - content.Length)));
+            selection.Remove(NSIndexSet.FromArray(selection.Where(i => i >= (nuint)content.Length).ToArray()));
             ReloadData();
         }
     }
@@ -161,8 +161,15 @@ public class NSCollectionView : NSView
         }
     }
 
-    public void DeselectAll(NSObject? sender) => SelectionIndexes = new NSIndexSet();
-    public void SelectAll(NSObject? sender) => SelectionIndexes = NSIndexSet.FromNSRange(new NSRange(0, content.Length));
+    public void DeselectAll(NSObject? sender) => Select(new NSIndexSet());
+    public void SelectAll(NSObject? sender) => Select(NSIndexSet.FromNSRange(new NSRange(0, content.Length)));
+
+    /// <summary>A selection the user makes: it goes to the "selectionIndexes" binding too.</summary>
+    internal void Select(NSIndexSet indexes)
+    {
+        SelectionIndexes = indexes;
+        Binding.PushBack(this, "selectionIndexes", SelectionIndexes);
+    }
 
     public nint NumberOfSections => 1;
     public nint GetNumberOfItems(nint section) => section == 0 ? content.Length : 0;

@@ -116,6 +116,7 @@ public class NSApplication : NSResponder
             : types.SingleOrDefault(t => typeof(NSApplicationDelegate).IsAssignableFrom(t) && t != typeof(NSApplicationDelegate) && !t.IsAbstract);
         if (delegateType is not null)
             SharedApplication.Delegate = (INSApplicationDelegate)NibLoader.Instantiate(delegateType);
+        NibLoader.LoadMainNib(SharedApplication, SharedApplication.Delegate as NSObject);
         SharedApplication.Run();
     }
 
@@ -123,6 +124,7 @@ public class NSApplication : NSResponder
     public virtual void Run()
     {
         Headless.StartReader();
+        MainQueue.InstallContext();
         running = true;
         var launch = new NSNotification("NSApplicationWillFinishLaunchingNotification", this, null);
         Send("applicationWillFinishLaunching:", launch);

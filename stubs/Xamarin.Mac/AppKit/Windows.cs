@@ -331,9 +331,37 @@ public static class NibLoader
     internal static NSArray Load(string nibName, NSObject? owner) => Load(nibName, owner, typeof(NSView));
 
     /// <summary>Loads a window controller's nib: the window is the controller's before the nib's objects
-    /// get AwakeFromNib.</summary>
+    /// get AwakeFromNib, and File's Owner is the window's delegate when it can be one.</summary>
     internal static NSWindow LoadWindow(string nibName, NSObject owner, NSWindowController controller) =>
-        (NSWindow)Load(nibName, owner, PropertyType(controller, "Window", typeof(NSWindow)), main => controller.Window = (NSWindow)main).Items[0];
+        (NSWindow)Load(nibName, owner, PropertyType(controller, "Window", typeof(NSWindow)), main =>
+        {
+            var window = (NSWindow)main;
+            controller.Window = window;
+            if (window.Delegate is null && owner is INSWindowDelegate d) window.Delegate = d;
+        }).Items[0];
+
+    /// <summary>Loads the application's main nib ("MainMenu"): the delegate's outlets are filled, the nib's
+    /// connections applied, then AwakeFromNib runs. The application's main menu is the delegate's mainMenu
+    /// outlet, else a new menu.</summary>
+    internal static void LoadMainNib(NSApplication app, NSObject? appDelegate)
+    {
+        depth++;
+        try
+        {
+            var created = new List<NSObject>();
+            if (appDelegate is not null) FillOutlets(appDelegate, null, created);
+            app.MainMenu ??= appDelegate?.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .FirstOrDefault(p => p.IsDefined(typeof(OutletAttribute)) && p.Name.Equals("mainMenu", StringComparison.OrdinalIgnoreCase))
+                ?.GetValue(appDelegate) as NSMenu ?? new NSMenu();
+            created.AddRange(NibConnections.Apply("MainMenu", appDelegate, app));
+            foreach (var o in created) o.AwakeFromNib();
+            appDelegate?.AwakeFromNib();
+        }
+        finally
+        {
+            depth--;
+        }
+    }
 
     /// <summary>Loads a view controller's nib: the view is the controller's before the nib's objects get
     /// AwakeFromNib.</summary>
@@ -374,6 +402,7 @@ public static class NibLoader
             var container = main is NSWindow w ? w.ContentView : main as NSView;
             if (owner is not null) FillOutlets(owner, container, created);
             FillOutlets(main, container, created);
+            created.AddRange(NibConnections.Apply(nibName, owner, main));
             foreach (var o in created) o.AwakeFromNib();
             main.AwakeFromNib();
             if (owner is not null && owner != main) owner.AwakeFromNib();

@@ -493,6 +493,22 @@ internal sealed class Binding
         return info;
     }
 
+    /// <summary>A value the user gave the bound object goes back to the observed key path (as a control's
+    /// binding does); false when the object has no such binding.</summary>
+    internal static bool PushBack(NSObject target, string name, NSObject? value)
+    {
+        var reg = target.kvo;
+        Binding? b;
+        if (reg is null) return false;
+        lock (reg) b = reg.Bindings.FirstOrDefault(x => x.name == name);
+        if (b is null) return false;
+        var set = updating ??= [];
+        if (!set.Add((target, name))) return true;
+        try { b.observable.SetValueForKeyPath(b.transformer is { } t ? t.ReverseTransformedValue(value) : value, (NSString)b.keyPath); }
+        finally { set.Remove((target, name)); }
+        return true;
+    }
+
     void Push()
     {
         // A pair of bindings that follow each other stops where it started.

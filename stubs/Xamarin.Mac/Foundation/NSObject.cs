@@ -132,6 +132,17 @@ internal static class MainQueue
     internal static bool IsMain => Environment.CurrentManagedThreadId == MainThreadId;
     internal static void MakeCurrentThreadMain() => mainThreadId = Environment.CurrentManagedThreadId;
 
+    /// <summary>Gives the main thread, which runs the application, a synchronization context that posts to
+    /// the main thread's queue (as AppKit's does).</summary>
+    internal static void InstallContext() => SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
+
+    sealed class MainThreadContext : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object? state) => BeginInvoke(() => d(state));
+        public override void Send(SendOrPostCallback d, object? state) => Invoke(() => d(state));
+        public override SynchronizationContext CreateCopy() => this;
+    }
+
     internal static void Invoke(Action action)
     {
         // On the main thread, or with no run loop to serve the queue, the call runs at once.
