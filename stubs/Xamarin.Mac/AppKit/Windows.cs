@@ -374,7 +374,9 @@ public static class NibLoader
     static Type PropertyType(NSObject owner, string name, Type defaultType)
     {
         var declared = owner.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Where(p => p.Name == name).Select(p => p.PropertyType).OrderByDescending(Depth).FirstOrDefault();
+            .Where(p => p.Name == name && (typeof(NSWindow).IsAssignableFrom(defaultType) ? typeof(NSWindow) : typeof(NSView)).IsAssignableFrom(p.PropertyType))
+            .Select(p => p.PropertyType)
+            .OrderByDescending(Depth).FirstOrDefault();
         return declared is null || defaultType.IsSubclassOf(declared) ? defaultType : declared;
     }
 
