@@ -12,6 +12,7 @@ using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
 using Xunit;
 using MsColor = Microsoft.Msagl.Drawing.Color;
+using InImage = PhotoTestTool2.TemplateExport.Xml.InImage;
 
 namespace TestToolMac.Tests;
 
