@@ -12,7 +12,8 @@ namespace PhotoTestTool2.Methods.Reflection
     /// (a nullable's converter takes the converter of its value).
     /// A converter that has a version (<see cref="IParamConverter{T, TVersion}"/>) is given only to the
     /// parameters that ask for that version; the others get the type's own converter, and a generic one
-    /// (for any enum, list, dictionary…) only where the type has no own converter.
+    /// (for any enum, list, dictionary…) only where the type has no own converter. The converters that
+    /// split composite values get their parser from the one <see cref="MethodStringParserFactory"/>.
     /// </summary>
     public class CompositionRoot
     {
@@ -23,6 +24,7 @@ namespace PhotoTestTool2.Methods.Reflection
         {
             var builder = new ContainerBuilder();
             RegisterParamConverters(builder, typeof(CompositionRoot).Assembly);
+            builder.RegisterType<MethodStringParserFactory>().SingleInstance();
             configure?.Invoke(builder);
             container = builder.Build();
         }

@@ -141,7 +141,7 @@ namespace PhotoTestTool2
 
         public static XmlEnumAttribute GetXmlEnumAttribute<T>(this T value) where T : Enum
         {
-            MemberInfo memberInfo = value.GetType().GetMember(value.ToString()).FirstOrDefault();
+            MemberInfo memberInfo = value.GetType().GetMember(GetDeclaredName(value)).FirstOrDefault();
             if (memberInfo is null)
             {
                 return null;
@@ -160,11 +160,16 @@ namespace PhotoTestTool2
                 .Select(x => x.Trim())
                 .Select(x => Enum.Parse(valueType, x))
                 .Cast<T>()
-                .Select(x => x.GetXmlEnumAttribute()?.Name ?? x.ToString())
+                .Select(x => x.GetXmlEnumAttribute()?.Name ?? GetDeclaredName(x))
                 .ToList();
 
             return string.Join(",", result);
         }
+
+        // The name a value is declared under first: Enum.ToString may give another member naming the same value.
+        private static string GetDeclaredName(Enum value) =>
+            value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
+                .FirstOrDefault(f => f.GetValue(null)!.Equals(value))?.Name ?? value.ToString();
 
         public static bool TryParseXmlEnum(Type enumType, string stringValue, [NotNullWhen(true)] out Enum value)
         {
@@ -174,8 +179,15 @@ namespace PhotoTestTool2
             }
 
             value = null;
-            var enumValues = Enum.GetValues(enumType).Cast<Enum>().ToList();
+            var enumValues = Enum.GetValues(enumType).Cast<Enum>().Distinct().ToList();
             var xmlNamesToValue = enumValues.ToDictionary(x => x.GetXmlEnumAttribute()?.Name ?? x.ToString(), x => x);
+            foreach (string name in Enum.GetNames(enumType))
+            {
+                // a member that names another's value: each of the value's names reads as that value
+                var named = (Enum)Enum.Parse(enumType, name);
+                if (named.ToString() != name)
+                    xmlNamesToValue.TryAdd(name, named);
+            }
 
             foreach (Enum enumVal in enumValues)
             {

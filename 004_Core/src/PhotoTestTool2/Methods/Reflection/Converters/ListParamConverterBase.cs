@@ -20,6 +20,7 @@ namespace PhotoTestTool2.Methods.Reflection.Converters
 
 		protected override void SerializeValueInternal(List<T> propValue, StringBuilder builder, ParamConverterSerializeOptions options)
 		{
+			builder.Append('(');
 			for (int i = 0; i < propValue.Count; i++)
 			{
 				builder.Append(separators.StartObject);
@@ -32,6 +33,7 @@ namespace PhotoTestTool2.Methods.Reflection.Converters
 					builder.Append(separators.ObjectParamsSeparator);
 				}
 			}
+			builder.Append(')');
 		}
 
 		protected override List<T> ParseValueInternal(string stringValue, ParamConverterParseOptions options)
