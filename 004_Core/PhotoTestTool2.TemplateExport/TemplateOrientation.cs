@@ -7,18 +7,20 @@ namespace PhotoTestTool2.TemplateExport
     [Flags]
     public enum TemplateOrientation
     {
+        // The other names come before the orientations' own, so that ToString (which, for a value with
+        // several names, gives the last one declared) writes Vertical, Universal… ; 0 gives the first, Empty.
         Empty = 0,
+        Unspecified = 0,
+        Portrait = 1,
+        Landscape = 2,
+        TallPortrait = 8,
+        Custom = 16,
+        WideLandscape = 16,
+
         Vertical = 1,
         Horizontal = 2,
         Square = 4,
         Stories = 8,
         Universal = 16,
-
-        Unspecified = Empty,
-        Custom = Universal,
-        Portrait = Vertical,
-        Landscape = Horizontal,
-        TallPortrait = Stories,
-        WideLandscape = Universal,
     }
 }
