@@ -17,5 +17,13 @@ namespace PhotoTestTool2.Project.Xml
         Figure = FIGURE,
         Filter = FILTER,
         Photo = FILTER,
+
+        // The project dialogs also name types of their other product lines, which no project here has
+        MassExport,
+        Mosaic,
+        ResizeTest2,
+        Static,
+        MultiDoc,
+        InGameAndMenu,
     }
 }

@@ -1,4 +1,5 @@
 global using LackingImagesStrategyKind = PhotoTestTool2.LackingImageRandomizationMode;
+global using LackingImageRandomizationMode = PhotoTestTool2.LackingImageRandomizationMode;
 
 namespace PhotoTestTool2
 {

@@ -18,6 +18,24 @@ public static class CocoaExtensions
     }
 
     /// <summary>
+    /// Exchanges the array's items at the two indexes
+    /// </summary>
+    public static void SwapNotNull<T>(this NSMutableArray<T> array, nuint index1, nuint index2)
+        where T : class, INativeObject
+    {
+        array.ExchangeObject((nint)index1, (nint)index2);
+    }
+
+    /// <summary>
+    /// The items as an NSArray (for array controllers and bindings)
+    /// </summary>
+    public static NSArray<T> ToNSArray<T>(this IEnumerable<T> items)
+        where T : class, INativeObject
+    {
+        return NSArray<T>.FromNSObjects(System.Linq.Enumerable.ToArray(items));
+    }
+
+    /// <summary>
     /// Colours are equal when both are null, or when their RGBA components are equal
     /// </summary>
     public static bool IsEquals(this NSColor? color, NSColor? other)

@@ -2,6 +2,7 @@ using AppKit;
 using CoreGraphics;
 using Foundation;
 using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.Advanced;
 using SixLabors.ImageSharp.Formats.Png;
 using System.IO;
 
@@ -13,7 +14,7 @@ namespace TestToolMac
         {
             using (var stream = new System.IO.MemoryStream())
             {
-                var encoder = image.Configuration.ImageFormatsManager.GetEncoder(PngFormat.Instance);
+                var encoder = image.GetConfiguration().ImageFormatsManager.FindEncoder(PngFormat.Instance);
                 image.Save(stream, encoder);
                 stream.Seek(0, SeekOrigin.Begin);
                 return NSImage.FromStream(stream);

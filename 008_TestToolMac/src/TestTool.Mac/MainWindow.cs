@@ -4,8 +4,6 @@ using TestToolMac.CocoaUtils;
 using Foundation;
 using ObjCRuntime;
 using PhotoTestTool2;
-using PhotoTestTool2.Visualization;
-using TestToolCore;
 namespace TestToolMac
 {
 	[Register("MainWindow")]

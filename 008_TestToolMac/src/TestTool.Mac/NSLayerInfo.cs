@@ -3,7 +3,6 @@ using Foundation;
 using TestToolMac.CocoaUtils;
 using MacPropertyGrid;
 using PhotoTestTool2;
-using TestToolCore;
 using System.Drawing;
 using PhotoTestTool2.Images;
 using PhotoTestTool2.TemplateExport;

@@ -18,20 +18,15 @@ using TestToolMac.MultiPhotoForm;
 using SixLabors.ImageSharp;
 using CoreGraphics;
 using MacPropertyGrid;
-using static CocoaUtils.Bindings;
 using CoreUI.GoogleAnalytics;
 using SystemDialogs;
-using TestToolMac.Data;
 using TestToolMac.MethodEditor;
-using static CocoaUtils.Bindings.Bindings;
-using static CocoaUtils.Bindings.BindingsAll;
 using static CocoaUtils.CocoaExtensions;
 using TestToolMac.CocoaUtils;
 using static TestToolMac.CocoaUtils.NSObjectExtensions;
 
 namespace TestToolMac
 {
-    [Register("MainWindowController")]
     public partial class MainWindowController : NSGaTrackedWindowController, INSWindowDelegate, INSMenuValidation,
         MethodEditor.MethodEditor.IEditorChangeNotificationReceiver, IDetectorVersionProvider,
         IItemsProvider<TemplateImageLayerInfo>, IItemsProviderEx<GradientMap>, IItemsProvider<GradientMap>

@@ -22,7 +22,7 @@ using PhotoTestTool2.Core;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.Entities;
 using PhotoTestTool2.Project;
-using PhotoTestTool2.PsAppStore;
+using static PhotoTestTool2.PsAppStore;
 using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.TemplateExport.DataSavers;
 
@@ -35,7 +35,6 @@ using Layers = PhotoTestTool2.Entities.Layers;
 
 namespace TestToolMac;
 
-[Register("MainWindowController")]
 public partial class MainWindowController : CoreUI.GoogleAnalytics.NSGaTrackedWindowController
     , INSWindowDelegate, INSMenuValidation, MethodEditor.MethodEditor.IEditorChangeNotificationReceiver
     , IDetectorVersionProvider, IItemsProvider<TemplateImageLayerInfo>

@@ -44,6 +44,11 @@ namespace PhotoTestTool2.Entities
 			FIXED_RATIO_FIGURE_CROPPED = FIGURE | CROPPED | FIXED_RATIO,
 			[LocalizedDescription("UserImageTypeFigureCroppedDisplacementMap")]
 			DISPLACEMENT_MAP_FIGURE_CROPPED = FIGURE | CROPPED | DISPLACEMENT_MAP,
+
+			Frame = FRAME,
+			Face = FACE,
+			Figure = FIGURE,
+			FigureCropped = FIGURE_CROPPED,
 		}
 
 		/// <summary>

@@ -28,6 +28,9 @@ namespace PhotoTestTool2.PhotoshopInterop.DataStructs {
         [LocalizedDescription("TweenFormEnumNextFrame")]
         NEXT_FRAME,
         [LocalizedDescription("TweenFormEnumSelectedFrames")]
-        SELECTED
+        SELECTED,
+
+        TweenFrames = PREVIOUS_FRAME,
+        TweenTypes = SELECTED,
     }
 }

@@ -7,7 +7,7 @@ using PhotoTestTool2;
 namespace OneOf
 {
     [AttributeUsage(AttributeTargets.Enum, Inherited = false, AllowMultiple = false)]
-    internal sealed class GenerateOneOfAttribute : Attribute
+    file sealed class GenerateOneOfAttribute : Attribute
     {
         public GenerateOneOfAttribute() { }
 

@@ -10,6 +10,8 @@ using PhotoTestTool2.TemplateExport;
 using SystemDialogs;
 using AppKit;
 using PhotoTestTool2.TemplateExport.Xml;
+using PreProcess = PhotoTestTool2.TemplateExport.PreProcess;
+using InImage = PhotoTestTool2.TemplateExport.InImage;
 using TestToolMac.CocoaUtils;
 
 using PhotoTestTool2.Properties;

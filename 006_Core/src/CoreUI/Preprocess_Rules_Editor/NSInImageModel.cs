@@ -4,6 +4,7 @@ using MacPropertyGrid;
 
 using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.TemplateExport.Xml;
+using InImage = PhotoTestTool2.TemplateExport.InImage;
 
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -9,31 +9,20 @@ using AppKit;
 using ObjCRuntime;
 using ControlLibraryMac;
 using ControlLibraryMac.PanAndZoomImageUI;
-using PhotoTestTool2.GUI;
 using CocoaUtils;
 using SystemDialogs;
 using PhotoTestTool2;
 using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.CustomUI;
 using GeometryPrimitives;
-using PhotoTestTool2.PropGrid;
-using PhotoTestTool2.Evaluation;
 using PhotoTestTool2.Project;
-using PhotoTestTool2.PhotoTest;
-using PhotoTestTool2.OutputTable;
 using SpriteLib;
 using System.IO;
-using PhotoTestTool2.Context;
-using PhotoTestTool2.ResultViewer;
-using PhotoTestTool2.Sorter;
 using System.Runtime.CompilerServices;
 using TestToolMac.MethodEditor;
-using TestToolMac.MaskAndSegmentationEditor;
 using TestToolMac.CocoaUtils;
-using PhotoTestTool2.SaveLoad;
 
 namespace TestToolMac {
-	[Register("MainWindowController")]
 	public partial class MainWindowController : NSGaTrackedWindowController,INSWindowDelegate,INSMenuValidation,MethodEditor.MethodEditor.IEditorChangeNotificationReceiver,IDetectorVersionProvider,IItemsProvider<TemplateImageLayerInfo>,IItemsProviderEx<GradientMap>,IItemsProvider<GradientMap> {
 		#region default values
 		static readonly Dictionary<int,TemplateOrientation> OrientationMappings=new Dictionary<int,TemplateOrientation>() {
@@ -288,7 +277,7 @@ namespace TestToolMac {
 			}
 		}
 		[Register("IndexToIndexSetTransformer")]
-		public class IndexToIndexSetTransformer :NSValueTransformer {
+		public partial class IndexToIndexSetTransformer :NSValueTransformer {
 			public override NSObject TransformedValue(NSObject value) {
 				if(value is NSNumber n) {
 					if(n.NIntValue==-1)

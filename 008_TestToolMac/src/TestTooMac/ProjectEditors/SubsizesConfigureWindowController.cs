@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using AppKit;
 using CocoaUtils;
-using CocoaUtils.Base;
-using CocoaUtils.Categories;
 using CoreUI.GoogleAnalytics;
 using Foundation;
 using ObjCRuntime;
-using Photoshop.Extensions;
 using PhotoTestTool2;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Properties;
@@ -16,7 +13,6 @@ using TestToolMac.CocoaUtils;
 
 namespace TestToolMac.ProjectEditors
 {
-	[Register("SubsizesConfigureWindowController")]
     public partial class SubsizesConfigureWindowController : NSGaTrackedWindowController
 	{
 		NSWinDelegate winDelegate = new NSWinDelegate();

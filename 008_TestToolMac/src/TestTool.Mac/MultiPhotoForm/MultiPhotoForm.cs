@@ -1,7 +1,5 @@
 using AppKit;
-using ControlLibraryMac.Image_Strip;
 using Foundation;
-using ImageStrip;
 using ObjCRuntime;
 
 namespace TestToolMac.MultiPhotoForm

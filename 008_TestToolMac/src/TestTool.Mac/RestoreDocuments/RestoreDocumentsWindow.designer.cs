@@ -2,10 +2,8 @@ using System.CodeDom.Compiler;
 using Foundation;
 using AppKit;
 using ObjCRuntime;
-using CoreImage;
 using CoreGraphics;
 using SystemDialogs;
-using SystemDialogs.Mac;
 using CocoaUtils;
 
 namespace TestToolMac.RestoreDocuments

@@ -5,7 +5,7 @@ using ObjCRuntime;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.TemplateExport;
-using TestToolMac.MethodEditor.MethodEditor;
+using static TestToolMac.MethodEditor.MethodEditor;
 
 namespace TestToolMac
 {

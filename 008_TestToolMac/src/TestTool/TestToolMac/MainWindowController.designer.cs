@@ -13,11 +13,9 @@ using TestToolMac.OrientationManagement;
 
 namespace TestToolMac
 {
-	[Register("MainWindowController")]
 	public partial class MainWindowController : NSGaTrackedWindowController
 	{
-		[Register("IndexToIndexSetTransformer")]
-		public class IndexToIndexSetTransformer : NSValueTransformer
+		public partial class IndexToIndexSetTransformer : NSValueTransformer
 		{
 		}
 
@@ -135,6 +133,10 @@ namespace TestToolMac
 			public RasterizationLayerPair()
 			{
 			}
+
+			public PhotoTestTool2.Methods.SQMethodRasterization Method { get; set; }
+
+			public TemplateUserImageInfo Layer { get; set; }
 		}
 	}
 }

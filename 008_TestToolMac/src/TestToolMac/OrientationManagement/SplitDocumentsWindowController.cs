@@ -70,7 +70,7 @@ namespace TestToolMac.OrientationManagement
             Window.Delegate = winDelegate;
             winDelegate.Closed += WinDelegate_Closed;
             
-            SourceDocumentActionSegmentedControl.LocalizeSegmentedControl(SourceDocumentActionNames);
+            LocalizationHelper.LocalizeSegmentedControl(SourceDocumentActionSegmentedControl, SourceDocumentActionNames);
         }
 
         private void WinDelegate_Closed(object sender, EventArgs e)

@@ -1,23 +1,24 @@
 using System;
 using Foundation;
 using CoreUI.GoogleAnalytics;
-using CoreUI.Mac;
 
-using TestToolMac.ProjectEditors.ViewModels;
-using PhotoTestTool2.Core.TestTool;
+using static PhotoTestTool2.Core.TestTool;
 using TestToolMac.CocoaUtils;
 using System.Diagnostics;
-using PhotoTestTool2.MultiPhotoForm.PhotoSoloFactor.Subsizes;
 using TestToolMac.MultiPhotoForm;
 
 namespace TestToolMac.ProjectEditors
 {
 	[Register ("SubsizesConfigureWindowController")]
-	public class SubsizesConfigureWindowController : NSGaTrackedWindowController
+	public partial class SubsizesConfigureWindowController : NSGaTrackedWindowController
 	{
         [DebuggerDisplay("{Info.size}")]
         public class NSSubsizeInfoEditable : FilterOptionsViewController.NSSubsizeInfo
         {
+            const int DefaultSize = 100;
+            readonly Action valueChanged;
+            bool ph;
+
             public NSSubsizeInfoEditable(Action valueChanged = null, int size = 100)
             {
                 Info = new SubsizeInfo { size = size };

@@ -8,14 +8,9 @@ using AVKit;
 using CoreUI;
 using CoreUI.CocoaUtils;
 using CoreUI.GoogleAnalytics;
-using CoreUI.Localization;
-using CoreUI.Progress;
-using CRM.ServiceInterface.Responses;
 using PhotoTestTool2.Core;
-using PhotoTestTool2.Core.Environment;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.Project;
-using PhotoTestTool2.Project.IO;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
 using CoreGraphics;
@@ -30,10 +25,8 @@ using CocoaUtils;
 
 using TestToolMac.CocoaUtils;
 using TestToolMac.CustomUI;
-using TestToolMac.Layers;
-using TestToolMac.MethodEditor.MethodEditor;
+using static TestToolMac.MethodEditor.MethodEditor;
 using SystemDialogs;
-using SystemDialogs.Mac;
 using ControlLibraryMac;
 using ControlLibraryMac.PanAndZoomImageUI;
 using TestToolMac.MultiPhotoForm;
@@ -74,7 +67,7 @@ namespace TestToolMac
             { "changeLayerTypeFigureCropped", UserImageType.FigureCropped }
         };
 
-        NSMutableArray<NSTemplateFrameInfo> templateFrames = new NSMutableArray<NSTemplateFrameInfo>();
+        NSMutableArray<NSTemplateFrameInfo> internalFrames = new NSMutableArray<NSTemplateFrameInfo>();
 
         bool shouldValidateTemplateBeforeProcessing = true;
 
@@ -165,7 +158,7 @@ namespace TestToolMac
 
         void OnFilteredTestPhotosUpdate()
         {
-            for (nint i = 0; i < FilteredTestPhotos.Count; i++)
+            for (nint i = 0; i < (nint)FilteredTestPhotos.Count; i++)
             {
                 var collectionViewItem = testPhotosCollectionView.GetItem(i) as TestPhotoCollectionViewItem;
                 collectionViewItem.AfterMouseDown += (_, _) =>

@@ -2,7 +2,6 @@ using Foundation;
 using ObjCRuntime;
 using AppKit;
 using System.Diagnostics.CodeAnalysis;
-using CoreFoundation;
 using SystemDialogs;
 
 namespace TestToolMac.TweenFramesDialog

@@ -2,7 +2,6 @@ using Foundation;
 using AppKit;
 using ObjCRuntime;
 using System.Diagnostics.CodeAnalysis;
-using CoreFoundation;
 
 namespace TestToolMac.UpdateDialog
 {

@@ -106,7 +106,7 @@ namespace PhotoTestTool2
         public static string GetDescription<T>(this T value) where T : Enum
         {
             var type = value.GetType();
-            var name = Enum.GetName(type, value);
+            var name = GetDeclaredName(value);
             if (name is not null)
             {
                 var field = type.GetField(name);

@@ -11,6 +11,9 @@ namespace PhotoTestTool2.Methods
             None,
             EditExisting,
             EditNew,
+
+            Edit = EditExisting,
+            Create = EditNew,
         }
 
         private readonly TemplateUserImageInfo UserImage;

@@ -10,8 +10,6 @@ using CoreUI;
 using SixLabors.ImageSharp;
 using TestToolMac.CocoaUtils;
 using PhotoTestTool2.Project;
-using PhotoTestTool2.Project.Formats;
-using PhotoTestTool2.Project.Formats.Psd;
 using SixLabors.ImageSharp.Formats.Webp;
 
 namespace TestToolMac.ProjectEditors;

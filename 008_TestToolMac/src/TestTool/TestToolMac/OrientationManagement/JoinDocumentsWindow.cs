@@ -2,12 +2,8 @@ using System.Linq;
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using TestToolMac.Services;
-using TestToolMac.ViewModels.ImageAttributes;
-using Core;
 using ControlLibraryMac;
 using Photoshop;
-using TestToolMac.ViewModels;
 
 namespace TestToolMac.OrientationManagement
 {

@@ -3,6 +3,7 @@ using System.Linq;
 using AppKit;
 using CocoaUtils;
 using Foundation;
+using ObjCRuntime;
 using PhotoTestTool2.Project;
 using TestToolMac.CocoaUtils;
 using static PhotoTestTool2.LangUtils;
@@ -76,7 +77,7 @@ public partial class PsdSelectionView : NSView
         if (orientationType == DisplayedDocOrientation.autodetect)
         {
             // Reset all the other items
-            foreach (var item in Documents.Except(EnumerableFromItem(senderItem)))
+            foreach (var item in Documents.Except(senderItem.EnumerableFromItem()))
             {
                 item.Orientation = CoreUI.NSEnumWrapper.Create(DisplayedDocOrientation.notoperated);
             }
@@ -87,7 +88,7 @@ public partial class PsdSelectionView : NSView
         // item is autodetecting
         if (orientationType != DisplayedDocOrientation.notoperated)
         {
-            foreach (var item in Documents.Except(EnumerableFromItem(senderItem)))
+            foreach (var item in Documents.Except(senderItem.EnumerableFromItem()))
             {
                 if (item.Orientation.WrappedEnumItem == orientationType
                     || item.Orientation.WrappedEnumItem == DisplayedDocOrientation.autodetect)

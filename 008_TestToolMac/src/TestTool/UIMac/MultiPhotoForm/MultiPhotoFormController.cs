@@ -235,7 +235,7 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
         winDelegate.BecomeKeyWindow += delegate { Window.Level = 0; };
         Window.PerformKey = PerformKey;
 
-        WillDidChangeValue(x => x.FilteredTestPhotosArray);
+        this.WillDidChangeValue(x => x.FilteredTestPhotosArray);
         testPhotosTableView.DoubleClick += delegate { SelectLastClickedTestPhoto(); };
         selectedPhotosTableView.DoubleClick += delegate { RemoveLastClickedSelectedPhoto(); };
 
@@ -273,11 +273,11 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     /// <param name="a">Change parameters. </param>
     void OnSelectedPhotosArrayChanged(NSObservedChange a)
     {
-        WillDidChangeValue(x => x.PhotoCountText);
-        WillDidChangeValue(x => x.AddEnabled);
-        WillDidChangeValue(x => x.RemoveEnabled);
-        WillDidChangeValue(x => x.ProcessEnabled);
-        WillDidChangeValue(x => x.MoveEnabled);
+        this.WillDidChangeValue(x => x.PhotoCountText);
+        this.WillDidChangeValue(x => x.AddEnabled);
+        this.WillDidChangeValue(x => x.RemoveEnabled);
+        this.WillDidChangeValue(x => x.ProcessEnabled);
+        this.WillDidChangeValue(x => x.MoveEnabled);
     }
 
     /// <summary>
@@ -286,9 +286,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     /// <param name="a">Change parameters. </param>
     void OnSelectedPhotosSelectionChanged(NSObservedChange a)
     {
-        WillDidChangeValue(x => x.PhotoCountText);
-        WillDidChangeValue(x => x.MoveEnabled);
-        WillDidChangeValue(x => x.RemoveEnabled);
+        this.WillDidChangeValue(x => x.PhotoCountText);
+        this.WillDidChangeValue(x => x.MoveEnabled);
+        this.WillDidChangeValue(x => x.RemoveEnabled);
     }
 
     /// <summary>
@@ -297,8 +297,8 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     /// <param name="a">Change parameters. </param>
     void OnTestPhotosArrayChanged(NSObservedChange a)
     {
-        WillDidChangeValue(x => x.AddEnabled);
-        WillDidChangeValue(x => x.RandomPhotosEnabled);
+        this.WillDidChangeValue(x => x.AddEnabled);
+        this.WillDidChangeValue(x => x.RandomPhotosEnabled);
     }
     #endregion
     #region Private functions
@@ -327,9 +327,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
         if (SelectedPhotosSelection.Any())
         {
             var toSelect = SelectedPhotosSelection.First();
-            WillChangeValue(x => x.SelectedPhotosArray);
+            this.WillChangeValue(x => x.SelectedPhotosArray);
             SelectedPhotosArray.RemoveObjectsAtIndexes(SelectedPhotosSelection);
-            DidChangeValue(x => x.SelectedPhotosArray);
+            this.DidChangeValue(x => x.SelectedPhotosArray);
             SelectClosestIndex(toSelect);
         }
     }
@@ -339,9 +339,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     /// </summary>
     void SelectClosestIndex(nuint target)
     {
-        WillChangeValue(x => x.SelectedPhotosSelection);
+        this.WillChangeValue(x => x.SelectedPhotosSelection);
         SelectedPhotosSelection = SelectedPhotosArray.SelectClosestIndex(target);
-        DidChangeValue(x => x.SelectedPhotosSelection);
+        this.DidChangeValue(x => x.SelectedPhotosSelection);
     }
 
     /// <summary>
@@ -356,9 +356,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
             return;
         }
         var selectedPhoto = FilteredTestPhotosArray.AsEnumerable().ElementAt(index);
-        WillChangeValue(x => x.SelectedPhotosArray);
+        this.WillChangeValue(x => x.SelectedPhotosArray);
         SelectedPhotosArray.Add(selectedPhoto);
-        DidChangeValue(x => x.SelectedPhotosArray);
+        this.DidChangeValue(x => x.SelectedPhotosArray);
     }
 
     #endregion
@@ -371,10 +371,10 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     void SelectLastClickedTestPhoto()
     {
         var lastSelectedPhotos = SelectedPhotosSelection;
-        WillChangeValue(x => x.SelectedPhotosSelection);
+        this.WillChangeValue(x => x.SelectedPhotosSelection);
         SelectTestPhoto((int)testPhotosTableView.ClickedRow);
         SelectedPhotosSelection = lastSelectedPhotos;
-        DidChangeValue(x => x.SelectedPhotosSelection);
+        this.DidChangeValue(x => x.SelectedPhotosSelection);
     }
 
     /// <summary>
@@ -385,7 +385,7 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     {
         return formCommons.ResultIsVideo
             ? ".mp4"
-            : SixLabors.ImageSharp.Image.Identify(formCommons.ResultPath).Metadata.DecodedImageFormat!.FileExtensions.First();
+            : SixLabors.ImageSharp.Image.DetectFormat(formCommons.ResultPath)!.FileExtensions.First();
     }
 
     /// <summary>
@@ -426,9 +426,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
             this.DidChangeValue(x => x.SelectedPhotosArray);
             ndx.Add((nuint)insertRow);
         }
-        WillChangeValue(x => x.SelectedPhotosSelection);
+        this.WillChangeValue(x => x.SelectedPhotosSelection);
         SelectedPhotosSelection = ndx;
-        DidChangeValue(x => x.SelectedPhotosSelection);
+        this.DidChangeValue(x => x.SelectedPhotosSelection);
     }
 
     /// <summary>
@@ -437,9 +437,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
     /// </summary>
     void FilterPhotos()
     {
-        WillChangeValue(x => x.FilteredTestPhotosArray);
+        this.WillChangeValue(x => x.FilteredTestPhotosArray);
         FilterOptions.FilterPhotos(testPhotos, FilteredTestPhotosArray, formCommons.Tool);
-        DidChangeValue(x => x.FilteredTestPhotosArray);
+        this.DidChangeValue(x => x.FilteredTestPhotosArray);
         testPhotosTableView.DeselectAll(this);
     }
 
@@ -607,9 +607,9 @@ public class MultiPhotoFormController : NSGaTrackedWindowController
         {
             SelectTestPhoto((int)row);
         }
-        WillChangeValue(x => x.SelectedPhotosSelection);
+        this.WillChangeValue(x => x.SelectedPhotosSelection);
         SelectedPhotosSelection = saveSelection;
-        DidChangeValue(x => x.SelectedPhotosSelection);
+        this.DidChangeValue(x => x.SelectedPhotosSelection);
     }
     #endregion
     #region Cleanup

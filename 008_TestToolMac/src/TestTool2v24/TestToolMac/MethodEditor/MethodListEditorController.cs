@@ -7,8 +7,6 @@ using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.CustomUI.CollectionEditor;
 using PhotoTestTool2.GoogleAnalytics.Decorators;
 using PhotoTestTool2.Methods;
-using PhotoTestTool2.Methods.Parameters;
-using PhotoTestTool2.Methods.ParametersAttributes;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
 using CocoaUtils;

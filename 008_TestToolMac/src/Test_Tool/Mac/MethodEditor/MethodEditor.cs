@@ -6,7 +6,6 @@ using CoreGraphics;
 using Autofac;
 using Microsoft.Extensions.DependencyInjection;
 using PhotoTestTool2.TemplateExport;
-using PhotoTestTool2.Configuration;
 
 namespace TestToolMac.MethodEditor
 {

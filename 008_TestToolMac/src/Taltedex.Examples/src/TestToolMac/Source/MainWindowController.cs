@@ -6,10 +6,7 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using System.IO.Pipes;
 using CocoaUtils;
-using CocoaUtils.Collections.Generic;
-using ControlLibrary.AttachedPropertyProviders;
 using CoreUI.GoogleAnalytics;
-using CoreUI.Toast;
 using Foundation;
 using AppKit;
 using Autofac;
@@ -22,24 +19,17 @@ using PhotoTestTool2;
 using PhotoTestTool2.Properties;
 using ControlLibraryMac.PanAndZoomImageUI;
 using TestToolMac.DynamicMaskEditors;
-using TestToolMac.MethodEditor.MethodEditor;
-using PhotoTestTool2.Analytics;
+using static TestToolMac.MethodEditor.MethodEditor;
 using PhotoTestTool2.Project;
 using TestToolMac.DynamicMaskEditors.ApplyMaskEditor.MaskDependenciesGraph;
-using SystemDialogs.Mac.Utils;
 using GeometryPrimitives;
-using Photoshop.Tasks.ExportTask;
-using Photoshop.Tasks.ParseTask;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.TemplateExport;
-using PhotoTestTool2.TemplateExport.Extensions;
 using PhotoTestTool2.TemplateExport.OrientationManager;
-using PhotoTestTool2.Tweening;
-using PhotoTestTool2.UploadUIForProcessing;
+using TemplateDynamicMaskInfo = PhotoTestTool2.TemplateExport.TemplateLayerInfo;
 
 namespace TestToolMac
 {
-    [Register ("MainWindowController")]
     public partial class MainWindowController : NSGaTrackedWindowController, INSWindowDelegate, INSMenuValidation, IEditorChangeNotificationReceiver, IDetectorVersionProvider, 
         IItemsProvider<TemplateImageLayerInfo>,
         IItemsProviderEx<GradientMap>

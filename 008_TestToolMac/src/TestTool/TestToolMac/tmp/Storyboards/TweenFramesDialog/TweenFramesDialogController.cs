@@ -2,10 +2,8 @@ namespace TestToolMac.TweenFramesDialog
 {
     using System.Linq;
     using AppKit;
-    using ControlLibrary.Extensions;
     using CoreUI;
     using CoreUI.GoogleAnalytics;
-    using CoreUI.Validation;
     using Foundation;
     using global::CocoaUtils;
     using ObjCRuntime;

@@ -1,3 +1,4 @@
+using Foundation;
 using TestToolMac.CocoaUtils;
 
 namespace TestToolMac.RestoreDocuments;
