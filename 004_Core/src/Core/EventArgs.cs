@@ -2,7 +2,6 @@ using Autofac;
 using IOLib;
 using Photoshop;
 using PhotoTestTool2.Core;
-using PhotoTestTool2.Core.PSDUploader;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Properties;
 using SystemDialogs;

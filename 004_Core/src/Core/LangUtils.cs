@@ -69,7 +69,7 @@ namespace PhotoTestTool2
             return true;
         }
 
-        public static string CapitalizeFirstLetter(string input)
+        public static string CapitalizeFirstLetter(this string input)
         {
             if (string.IsNullOrEmpty(input))
                 return input;

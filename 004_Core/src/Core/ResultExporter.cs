@@ -121,7 +121,7 @@ namespace PhotoTestTool2
             }
 
             //It is faster to read decoded format from image metadata than DecoderFromExtension.
-            IImageFormat imageFormat = Image.Identify(imageInfo.ProcessedImagePath).Metadata.DecodedImageFormat;
+            IImageFormat imageFormat = Image.DetectFormat(imageInfo.ProcessedImagePath);
 
             return imageFormat?.FileExtensions.First();
         }

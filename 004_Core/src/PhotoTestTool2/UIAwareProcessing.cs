@@ -8,16 +8,12 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using Photoshop;
 using SystemDialogs;
-using PhotoTestTool2.Exporting;
-using PhotoTestTool2.Forms;
 using PhotoTestTool2.GoogleAnalytics;
 using PhotoTestTool2.Logging;
 using PhotoTestTool2.Parallelism;
-using PhotoTestTool2.PhotoshopInternals;
 using PhotoTestTool2.Processing.Xml;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Properties;
-using PhotoTestTool2.Scripts;
 using PhotoTestTool2.TemplateExport;
 
 namespace PhotoTestTool2.Processing

@@ -82,7 +82,7 @@ namespace PhotoTestTool2.TemplateExport
 
                 data.layerID2Protection.Add(layer.id, protection);
 
-                PhotoUtils.SelectLayer(layer, setActive: false);
+                PhotoUtils.SelectLayer(layer, makeVisible: false);
 
                 if(protection.propagateFirstFrame)
                 {

@@ -3,7 +3,7 @@ using PhotoTestTool2.Core;
 using PhotoTestTool2.Project.Xml;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
-using PsAppStore;
+using static PhotoTestTool2.PsAppStore;
 using SystemDialogs;
 using IOLib;
 

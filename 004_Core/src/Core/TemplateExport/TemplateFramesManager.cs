@@ -51,7 +51,9 @@ namespace PhotoTestTool2.TemplateExport
             ANIMATION_UNEXPECTED,
             ANIMATION_MISSING,
             FRAMES_SEQUENCE_CHANGED,
-            VIDEO_NOT_SUPPORTED
+            VIDEO_NOT_SUPPORTED,
+            // TestTool's name for no change
+            SAME = NONE
         }
 
         public enum PSDReparseReason

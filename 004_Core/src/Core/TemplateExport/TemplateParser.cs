@@ -322,12 +322,12 @@ namespace PhotoTestTool2.TemplateExport
             return result;
         }
 
-        public static TemplateLayerInfoBase GetSameLayerInFrame(TemplateInfo template, TemplateLayerInfoBase selectedLayer, int frameIndex)
+        public static T GetSameLayerInFrame<T>(TemplateInfo template, T selectedLayer, int frameIndex) where T : TemplateLayerInfoBase
         {
             TemplateLayerInfoBase res = TryGetSameLayerInFrame(template, selectedLayer, frameIndex);
             if (res == null)
                 throw new Exception(string.Format(StringResources.MainFormExNoSelectedLayerInFrameFmt2, selectedLayer.Name, frameIndex + 1));
-            return res;
+            return (T)res;
         }
 
         public static TemplateLayerInfoBase TryGetSameLayerInFrame(TemplateInfo template, TemplateLayerInfoBase selectedLayer, int frameIndex)

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Text;
 using PhotoTestTool2.Methods;
 using PhotoTestTool2.Methods.Reflection.Converters;
-using PhotoTestTool2.Methods.SQMethodEmotions;
+using static PhotoTestTool2.Methods.SQMethodEmotions;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
 

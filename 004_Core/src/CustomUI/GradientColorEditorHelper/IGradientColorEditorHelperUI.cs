@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using PhotoTestTool2.Methods;
-using PhotoTestTool2.Methods.SQMethodGradientMap;
+using static PhotoTestTool2.Methods.SQMethodGradientMap;
 using PhotoTestTool2.Processing;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.TemplateExport;

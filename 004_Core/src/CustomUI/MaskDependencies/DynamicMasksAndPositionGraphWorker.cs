@@ -3,7 +3,7 @@ using Microsoft.Msagl.Layout.Layered;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
 using System.IO;
-using static PhotoTestTool2.CustomUI.MaskDependencies.GraphRenderer;
+using static PhotoTestTool2.CustomUI.GraphRenderer;
 
 namespace PhotoTestTool2.CustomUI.MaskDependencies
 {

@@ -5,7 +5,7 @@ using PhotoTestTool2.TemplateExport;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using static PhotoTestTool2.CustomUI.MaskDependencies.GraphRenderer;
+using static PhotoTestTool2.CustomUI.GraphRenderer;
 
 namespace PhotoTestTool2.CustomUI.MaskDependencies
 {

@@ -9,6 +9,7 @@ using PhotoTestTool2.Project.Xml;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
 using SystemDialogs;
+using Document = PhotoTestTool2.Project.Xml.Document;
 
 namespace PhotoTestTool2.CustomUI
 {
@@ -49,7 +50,7 @@ namespace PhotoTestTool2.CustomUI
 
             foreach (var docPath in paths)
             {
-                Document? doc = null;
+                Photoshop.Document? doc = null;
                 try
                 {
 
@@ -78,12 +79,12 @@ namespace PhotoTestTool2.CustomUI
                 var message = StringResources.RestoreDocumentFormInvalidPsdFormat + String.Join("\n", errors.Distinct());
 
                 messageProvider.Show(
-                    content: message,
+                    text: message,
                     caption: StringResources.MBTitleError,
-                    response: UserResponseOption.OK,
-                    messageType: MessageType.NORMAL,
+                    buttons: UserResponseOption.OK,
+                    icon: MessageType.NORMAL,
                     defaultButton: MessageDefaultButton.First,
-                    helpDocumentPath: null);
+                    helpFilePath: null);
             }
 
             return success;

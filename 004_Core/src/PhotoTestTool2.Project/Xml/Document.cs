@@ -32,7 +32,15 @@ namespace PhotoTestTool2.Project.Xml
             Square,
             [LocalizedDescription("MainFormOrientationStories")]
             [XmlEnum("Stories")]
-            Stories
+            Stories,
+
+            // The names the restore-documents window and the PSD copier use; declared after the others, so
+            // that ToString keeps giving the names above (Enum.GetValues gives each value once per name).
+            UNIVERSAL = AllInOne,
+            VERTICAL = Vertical,
+            HORIZONTAL = Horizontal,
+            SQUARE = Square,
+            STORIES = Stories
         }
 
         [XmlIgnore]

@@ -1,4 +1,3 @@
-using PhotoTestTool2.Bll;
 using PhotoTestTool2.TemplateExport;
 
 namespace PhotoTestTool2.Core;

@@ -2,11 +2,10 @@ using System.IO.Compression;
 using System.Text;
 using Clipper2Lib;
 using IOLib;
-using PhotoTestTool2.CustomControls;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Processing;
 using PhotoTestTool2.Processing.Xml;
-using PhotoTestTool2.Project.Xml.Document;
+using static PhotoTestTool2.Project.Xml.Document;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.Xml;
 using SixLabors.ImageSharp;
@@ -62,7 +61,7 @@ public class ZipExporter
                     Directory.CreateDirectory(defaultOutFolder);
                 }
                 catch { defaultOutFolder = string.Empty; }
-                var pathValidator = new PhotoTestTool2.Project.ForbiddenSymbolsFileNameValidator();
+                var pathValidator = new PhotoTestTool2.ForbiddenSymbolsFileNameValidator();
                 SystemDialogs.SelectFileToWriteOptions ops = new(defaultOutFolder, project.Name, "zip", "ZIP files (*.zip)|*.zip|All files (*.*)|*.*")
                 {
                     ValidatePath = pathValidator.PathContainsForbiddenSymbols

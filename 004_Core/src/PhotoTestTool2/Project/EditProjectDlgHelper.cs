@@ -97,7 +97,7 @@ namespace PhotoTestTool2.Project
         {
             var selected = GetSelectedDocuments(documents);
             var res = new Dictionary<Document.TYPE, DisplayedDocInfo>();
-            foreach (Document.TYPE type in Enum.GetValues(typeof(Document.TYPE)))
+            foreach (Document.TYPE type in Enum.GetValues<Document.TYPE>().Distinct())
             {
                 var projectDocPath = project.GetDocument(type)?.Path;
                 selected.TryGetValue(type, out var docInfo);

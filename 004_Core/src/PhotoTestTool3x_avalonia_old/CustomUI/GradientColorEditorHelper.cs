@@ -192,7 +192,7 @@ namespace PhotoTestTool2.CustomUI.GradientColorEditorHelper
 
 		static private Size GetPreviewSize()
 		{
-			SixLabors.ImageSharp.ImageInfo info = SixLabors.ImageSharp.Image.Identify(previewSourceImagePath);
+			SixLabors.ImageSharp.IImageInfo info = SixLabors.ImageSharp.Image.Identify(previewSourceImagePath);
 			return new Size(info.Width, info.Height);
 		}
 

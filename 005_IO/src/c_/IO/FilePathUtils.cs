@@ -130,7 +130,7 @@ public static partial class FilePathUtils
     }
 
 
-    public static bool PathContainsForbiddenSymbolsRelative(string path, string basePath) {
+    public static bool PathContainsForbiddenSymbolsRelative(this string path, string basePath) {
         return impl.PathContainsForbiddenSymbolsRelative(path, basePath);
     }
 

@@ -169,7 +169,7 @@ public static partial class FilesystemUtils
     }
 
     /// <returns><c>false</c> if the file could not be deleted and <paramref name="noExceptions"/> kept the error back</returns>
-    public static bool DeleteFile(string path, bool noExceptions = false, bool deleteIntoRecycleBin = false) {
+    public static bool DeleteFile(this string path, bool noExceptions = false, bool deleteIntoRecycleBin = false) {
         if (!noExceptions) {
             DeleteFile(new FileInfo(path), deleteIntoRecycleBin);
             return true;

@@ -10,15 +10,11 @@ using System.Xml.Serialization;
 using GeometryPrimitives;
 
 using PhotoTestTool2.Methods.Reflection;
-using PhotoTestTool2.Parser;
 using PhotoTestTool2.PhotoshopInterop;
 using PhotoTestTool2.PhotoshopInterop.DataStructs;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Project.Xml;
 using PhotoTestTool2.Properties;
-using PhotoTestTool2.TemplateExport.Answer;
-using PhotoTestTool2.TemplateExport.Map;
-using PhotoTestTool2.TemplateExport.Questions;
 using PhotoTestTool2.TemplateExport.Xml;
 
 namespace PhotoTestTool2.TemplateExport.OrientationManager

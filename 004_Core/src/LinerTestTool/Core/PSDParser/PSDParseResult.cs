@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using PhotoTestTool2.TemplateExport.TemplateParser;
+using static PhotoTestTool2.TemplateExport.TemplateParser;
 
 namespace PhotoTestTool2.Core
 {

@@ -18,6 +18,7 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
+using DocumentInfo = PhotoTestTool2.TemplateExport.DocumentInfo;
 
 /// <summary>
 /// Class responsible for creating custom testing templates. This class uses <see cref="TemplateExport.TemplateInfo"/> and other

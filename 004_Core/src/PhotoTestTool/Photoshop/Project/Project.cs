@@ -468,7 +468,7 @@ namespace PhotoTestTool2.Project
                 throw new ProjectOpenException(Properties.StringResources.ProjectErNoPSD);
 
             // ensure that all documents have valid path
-            foreach (var type in Enum.GetValues<Document.TYPE>())
+            foreach (var type in Enum.GetValues<Document.TYPE>().Distinct())
             {
                 var doc = data.GetDocument(type);
                 if (doc != null)

@@ -25,7 +25,7 @@ namespace PhotoTestTool2.CustomUI
             }
             set
             {
-                method.EditableParamsHack = value;
+                method.EditableParamsHack = value.Value;
             }
         }
 

@@ -1,4 +1,4 @@
-using PhotoTestTool2.Project.Xml.Document;
+using static PhotoTestTool2.Project.Xml.Document;
 
 namespace PhotoTestTool2.Core.UI;
 
@@ -8,7 +8,13 @@ public interface IRestoreDocumentsProvider
     {
         None,
         WithPsd,
-        WithoutPsd
+        WithoutPsd,
+
+        // TestTool's and the Mac window's names: cancelled; go on from the cached template; with the PSDs found
+        Cancel = None,
+        Abort = None,
+        Cache = WithoutPsd,
+        Normal = WithPsd
     }
 
     public class Result

@@ -265,7 +265,7 @@ namespace PhotoTestTool2.Project.Xml
             AnimationInfo = new();
 
             handlers = new();
-            foreach (Document.TYPE dt in Enum.GetValues(typeof(Document.TYPE)))
+            foreach (Document.TYPE dt in Enum.GetValues<Document.TYPE>().Distinct())
                 handlers.Add(dt, CreateHandler(dt));
 
             Subsizes.SearializeEnabled = true;

@@ -11,7 +11,6 @@ using PhotoTestTool2.CustomUI.MenuDescriptor;
 using SysLib;
 using SystemDialogs;
 using PhotoTestTool2.Core;
-using PhotoTestTool2.Core.Testing;
 using PhotoTestTool2.Methods;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
@@ -20,16 +19,15 @@ using SixLabors.ImageSharp;
 using SpriteLib;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.Project.Xml;
-using PhotoTestTool2.Services.ColorProcessing;
 using PhotoTestTool2.Entities;
 using Point = System.Drawing.Point;
 using GA = PhotoTestTool2.GoogleAnalytics.GA;
-using PhotoTestTool2.Core.TasksQueueing;
 using AsyncTask = System.Threading.Tasks.Task;
 using System.ComponentModel;
 using System.Security.AccessControl;
 using PhotoTestTool2.PositionEditors.StickerEditor;
 using PhotoTestTool2.CustomUI;
+using DocumentInfo = PhotoTestTool2.TemplateExport.DocumentInfo;
 
 
 
@@ -79,7 +77,7 @@ namespace PhotoTestTool2.PositionEditors.StickerEditor
             public string FaceCaption { get; set; }
             public string SkeletonCaption { get; set; }
         }
-        private static readonly FaceFeatureItem[] faceFeatures = Enum.GetValues<SQMethodRasterization.FaceFeature>()
+        private static readonly FaceFeatureItem[] faceFeatures = Enum.GetValues<SQMethodRasterization.FaceFeature>().Distinct()
             .Select(x => new FaceFeatureItem()
             {
                 Value = x,
@@ -793,5 +791,85 @@ namespace PhotoTestTool2.PositionEditors.StickerEditor
                 return BeforeProcessing(token, template, project);
             }
         }
+
+        #region Predefined positions
+
+        // A position by the points of a generator's picture: the sticker's aim at the points' centre, in the
+        // coordinates of the picture's area (as the position views place it).
+        private static PredefinedPosition CreatePredefinedPosition(IFacePointsGenerator generator, string caption, FacePoint[] points,
+            Tuple<FacePoint, FacePoint> rotation = null, Tuple<FacePoint, FacePoint> sizeBase = null)
+        {
+            var infos = generator.FacePoints.Where(x => points.Contains(x.id)).ToList();
+            var aim = new Point(
+                (int)Math.Round(infos.Average(x => x.x) * generator.PointsAreaSize.Width),
+                (int)Math.Round(infos.Average(x => x.y) * generator.PointsAreaSize.Height));
+            return new PredefinedPosition(points, aim, rotation, sizeBase, caption);
+        }
+
+        private static IEnumerable<PredefinedPosition> GetPredefinedPositions(out PredefinedPosition basePosition)
+        {
+            var face = SpritePointsGenerators.Face;
+            basePosition = CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionNose,
+                new[] { FacePoint.N1, FacePoint.N2, FacePoint.N3, FacePoint.N4, FacePoint.N5, FacePoint.N6, FacePoint.N7, FacePoint.N8, FacePoint.N9 });
+
+            return new List<PredefinedPosition>
+            {
+                new PredefinedPosition(StringResources.SpriteSettingsPositionCustom),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionCap, new[] { FacePoint.T1, FacePoint.T2, FacePoint.T3, FacePoint.T4, FacePoint.T5 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionForehead, new[] { FacePoint.EP1, FacePoint.EP2, FacePoint.EP3, FacePoint.EP4, FacePoint.EP5 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionLeftEye, new[] { FacePoint.E1, FacePoint.E2, FacePoint.E3, FacePoint.E4, FacePoint.E5, FacePoint.E6 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionRigthEye, new[] { FacePoint.E7, FacePoint.E8, FacePoint.E9, FacePoint.E10, FacePoint.E11, FacePoint.E12 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionLeftPupil, new[] { FacePoint.L1 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionRightPupil, new[] { FacePoint.R1 }),
+                basePosition,
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionLeftCheek, new[] { FacePoint.L4, FacePoint.L5 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionRightCheek, new[] { FacePoint.R2, FacePoint.R5 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionMoustache, new[] { FacePoint.N7, FacePoint.S2, FacePoint.S3, FacePoint.S4, FacePoint.S5, FacePoint.S6 }),
+                CreatePredefinedPosition(face, StringResources.SpriteSettingsPositionBeard, new[] { FacePoint.C6, FacePoint.C7, FacePoint.C8, FacePoint.C9, FacePoint.C10 }),
+            };
+        }
+
+        private static IEnumerable<PredefinedPosition> GetPredefinedSkeletonPositions(out PredefinedPosition basePosition)
+        {
+            var skeleton = SpritePointsGenerators.Skeleton;
+            var shoulders = Tuple.Create(FacePoint.pos_skeleton_right_shoulder, FacePoint.pos_skeleton_left_shoulder);
+            var forearm = Tuple.Create(FacePoint.pos_skeleton_right_shoulder, FacePoint.pos_skeleton_right_shoulder_checker_bottom);
+            basePosition = CreatePredefinedPosition(skeleton, StringResources.SpriteEditor_GetPredefinedSkeletonPositions_OnNeck,
+                new[] { FacePoint.pos_skeleton_neck }, shoulders, shoulders);
+
+            return new List<PredefinedPosition>
+            {
+                new PredefinedPosition(StringResources.SpriteSettingsPositionCustom),
+                basePosition,
+                CreatePredefinedPosition(skeleton, StringResources.SpriteEditor_GetPredefinedSkeletonPositions_Corpus,
+                    new[] { FacePoint.pos_skeleton_neck, FacePoint.pos_skeleton_spine, FacePoint.pos_skeleton_pelvis_up }, shoulders, shoulders),
+                CreatePredefinedPosition(skeleton, StringResources.SpriteEditor_GetPredefinedSkeletonPositions_Forearm,
+                    new[] { forearm.Item1, forearm.Item2 }, forearm, forearm),
+            };
+        }
+
+        private static IEnumerable<PredefinedPosition> GetPredefinedAnimalFacePositions(out PredefinedPosition basePosition)
+        {
+            var animalFace = SpritePointsGenerators.AnimalsFace;
+            var eyes = Tuple.Create(FacePoint.AnimalL1, FacePoint.AnimalR1);
+            basePosition = CreatePredefinedPosition(animalFace, StringResources.SpriteSettingsPositionNose, new[] { FacePoint.Nose }, eyes, eyes);
+
+            return new List<PredefinedPosition>
+            {
+                new PredefinedPosition(StringResources.SpriteSettingsPositionCustom),
+                CreatePredefinedPosition(animalFace, StringResources.SpriteSettingsPositionLeftEye, new[] { FacePoint.AnimalL1 }, eyes, eyes),
+                CreatePredefinedPosition(animalFace, StringResources.SpriteSettingsPositionRigthEye, new[] { FacePoint.AnimalR1 }, eyes, eyes),
+                basePosition,
+            };
+        }
+
+        // The tattoo's picture has no named parts: its positions are the user's own.
+        private static IEnumerable<PredefinedPosition> GetPredefinedTattooPositions(out PredefinedPosition basePosition)
+        {
+            basePosition = new PredefinedPosition(StringResources.SpriteSettingsPositionCustom);
+            return new List<PredefinedPosition> { basePosition };
+        }
+
+        #endregion
     }
 }

@@ -17,7 +17,6 @@ using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.TemplateExport.DataSavers;
 using PhotoTestTool2.TemplateExport.OrientationManager;
 using PhotoTestTool2.Xml;
-using ControlLibrary.RecentFiles;
 using IOLib;
 using SixLabors.ImageSharp;
 using SystemDialogs;
@@ -35,6 +34,7 @@ using System.Threading.Tasks;
 using Document = Photoshop.Document;
 using Layers = PhotoTestTool2.Entities.Layers;
 using ProjectDocument = PhotoTestTool2.Project.Xml.Document;
+using DocumentInfo = PhotoTestTool2.TemplateExport.DocumentInfo;
 
 namespace PhotoTestTool2.Core {
 	using static Validator3000DeluxeEdition;

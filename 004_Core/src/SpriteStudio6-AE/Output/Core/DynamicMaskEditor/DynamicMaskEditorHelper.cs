@@ -7,7 +7,6 @@ using Microsoft.Extensions.DependencyInjection;
 using MoreLinq;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.CustomUI.MenuDescriptor;
-using PhotoTestTool2.CustomUI.PropertyEditor;
 using PhotoTestTool2.GoogleAnalytics;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
@@ -214,7 +213,7 @@ public abstract class DynamicMaskEditorHelper<TUiItem>
 
 		var masksInOtherFrames =
 			GetGeometry(src)
-				.Select(isSameFrame
+				.Select<DynamicMaskInfo, DynamicMaskInfo>(isSameFrame
 					? (DynamicMaskInfo x) => SameFrameSelector(x)
 					: (m) => new DynamicMaskInfo(
 						TemplateParser.GetSameLayerInFrame(templateInfo, m.UserImageInfo, currentFrameIndex),

@@ -298,6 +298,22 @@ namespace PhotoTestTool2.Methods
             Skeleton = 1,
             AnimalFace = 2,
             Tattoo = -100,
+
+            // The names the sprite editor and the sticker editor's windows use (Head: the animal's head, its
+            // rotation and size set by two points as the skeleton's); declared after the others, so that
+            // ToString and Enum.GetName keep giving the names above.
+            Head = AnimalFace,
+            Animal = AnimalFace,
+            SpriteAnimal = AnimalFace,
+            Sticker = Face,
+            face = Face,
+            skeleton = Skeleton,
+            animal = AnimalFace,
+            tattoo = Tattoo,
+            ByDots = Face,
+            ByObject = Skeleton,
+            ByAnimal = AnimalFace,
+            Unknown = Tattoo,
         }
 
         public class SpriteConverter : TypeConverter
@@ -336,6 +352,10 @@ namespace PhotoTestTool2.Methods
 
             [LocalizedDescription("RasterizationFaceFeatureEyesDistance")]
             EYES_DISTANCE = 2,
+
+            // The names the sprite editor uses: the face's features up to the eyes, the face's whole width
+            TOTAL = WIDTH,
+            EYES = EYES_DISTANCE,
         }
 
         public enum SizeMode
