@@ -405,6 +405,9 @@ namespace PhotoTestTool2 {
         RUSSIAN = 1,
         [System.ComponentModel.Description("English en-US")]
         ENGLISH = 2,
+        // The language menu's names
+        Russian = RUSSIAN,
+        English = ENGLISH,
     }
 }
 
@@ -432,5 +435,7 @@ namespace PhotoTestTool2.Core {
         INVALID = 1,
         RETRY = 2,
         SKIPPED = 3,
+        // The main window's name
+        Ok = VALID,
     }
 }

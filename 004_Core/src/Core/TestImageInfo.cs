@@ -20,6 +20,16 @@ namespace PhotoTestTool2
 			Ok,
 			Error,
 			Progress,
+
+			// The test photo views' and the main window's names
+			Idle = None,
+			Untested = None,
+			NotProcessed = None,
+			Processing = Progress,
+			ProcessingError = Error,
+			IncorrectsContentIgnored = Error,
+			Valid = Ok,
+			CorrectContentIgnored = Ok,
 		}
 
 		State ux;

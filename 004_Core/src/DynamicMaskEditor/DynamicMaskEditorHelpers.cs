@@ -13,6 +13,10 @@ namespace PhotoTestTool2.DynamicMaskEditor
     {
         DynamicMaskEditor,
         DynamicPositionEditor,
+
+        // The apply-mask editor's names
+        Default = DynamicMaskEditor,
+        DynamicPosition = DynamicPositionEditor,
     }
 
     public interface IDynamicMaskDetectionEditorStartupService

@@ -45,6 +45,10 @@ namespace PhotoTestTool2.Methods
         SPOT = 2,
         PARALLEL = 3,
         DIRECTIONAL = PARALLEL,
+        // The light artist editor's names
+        Omni = OMNI,
+        Spot = SPOT,
+        Parallel = PARALLEL,
     }
 
     [Serializable]

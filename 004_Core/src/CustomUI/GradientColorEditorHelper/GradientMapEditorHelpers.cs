@@ -9,6 +9,10 @@ public enum PreviewState
     InProgress,
     Generated,
     Error,
+
+    // The gradient editor's names
+    Unsupported = NotApplicable,
+    Success = Generated,
 }
 
 public enum PsdPresetsFeatureState
@@ -18,4 +22,9 @@ public enum PsdPresetsFeatureState
     NotSupported,
 
     Supported,
+
+    // The gradient editor's names: the presets hidden, shown but not available, available
+    Off = NoProvider,
+    Loading = NotSupported,
+    On = Supported,
 }

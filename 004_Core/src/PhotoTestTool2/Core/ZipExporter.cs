@@ -396,7 +396,11 @@ public class ZipExporter
     {
         Default, // uses static previewSrc.jpg
         Stubs,   // uses regular stub previews
-        FromFile // uses previewPath file selected by user (we insert previewPath in ExportTemplateToZip method manually, it's not a standard path)
+        FromFile, // uses previewPath file selected by user (we insert previewPath in ExportTemplateToZip method manually, it's not a standard path)
+
+        // The application menu's names
+        Generate = Default,
+        UseStubs = Stubs
     }
     private delegate string EntryNameFixerDelegate(string entryName);
 

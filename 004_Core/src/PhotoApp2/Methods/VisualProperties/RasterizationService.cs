@@ -11,6 +11,9 @@ namespace PhotoTestTool2.Methods
             None,
             EditExisting,
             EditNew,
+            // The main window's names: edit the layer's sticker, add one
+            Edit = EditExisting,
+            Create = EditNew,
         }
 
         private readonly TemplateUserImageInfo UserImage;

@@ -28,6 +28,9 @@ namespace PhotoTestTool2.Core {
       return tasksDataflow.Cancel();
     }
 
+    // The main window's form: test photos processed without collage texts
+    public bool ProcessTestImages(IEnumerable<TestImageInfo> infos) => ProcessTestImages(infos, []);
+
     public bool ProcessTestImages(IEnumerable<TestImageInfo> infos, string[] texts) {
       List<ProcessingInfo<TestImageInfo>> descriptors = [.. 
         infos.Select(info => {

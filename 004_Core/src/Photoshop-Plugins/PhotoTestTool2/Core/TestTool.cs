@@ -2276,6 +2276,10 @@ namespace PhotoTestTool2.Core {
 
 		#region Validation
 
+		// The main window's form, before processing: the whole template; the window's callback shows the errors (modally)
+		public ValidationResult ValidateTemplateBeforeProcessing(ShowValidationError showValidationError, bool showModal) =>
+			ValidateTemplateBeforeProcessing(showValidationError, allFrames: true);
+
 		public ValidationResult ValidateTemplateBeforeProcessing(ShowValidationError showValidationError, bool allFrames, int frameIndex = 0) {
 			ValidationResult result = ValidationResult.VALID;
 			if(Template == null) {

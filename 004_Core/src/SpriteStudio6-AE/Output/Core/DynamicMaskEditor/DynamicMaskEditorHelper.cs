@@ -222,9 +222,9 @@ public abstract class DynamicMaskEditorHelper<TUiItem>
 		return masksInOtherFrames.ToList();
 	}
 
-	public UIParameters<TUiItem> CreateUiParametersFromUiItems(IEnumerable<TUiItem> uiItems, bool ignorePsdMask, DynamicPositionType positionType)
+	public UIParameters<TUiItem> CreateUiParametersFromUiItems(IEnumerable<TUiItem> items, bool ignorePsdMask, DynamicPositionType dynamicPositionType)
 	{
-		var result = new UIParameters<TUiItem>(uiItems, ignorePsdMask, positionType);
+		var result = new UIParameters<TUiItem>(items, ignorePsdMask, dynamicPositionType);
 		return result;
 	}
 
