@@ -17,7 +17,6 @@ using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.TemplateExport.DataSavers;
 using PhotoTestTool2.TemplateExport.OrientationManager;
 using PhotoTestTool2.Xml;
-using ControlLibrary.RecentFiles;
 using IOLib;
 using SixLabors.ImageSharp;
 using SystemDialogs;
@@ -35,6 +34,7 @@ using System.Threading.Tasks;
 using Document = Photoshop.Document;
 using Layers = PhotoTestTool2.Entities.Layers;
 using ProjectDocument = PhotoTestTool2.Project.Xml.Document;
+using DocumentInfo = PhotoTestTool2.TemplateExport.DocumentInfo;
 
 namespace PhotoTestTool2.Core {
 	using static Validator3000DeluxeEdition;
@@ -2275,6 +2275,10 @@ namespace PhotoTestTool2.Core {
 		#endregion Sprites and subsizes
 
 		#region Validation
+
+		// The main window's form, before processing: the whole template; the window's callback shows the errors (modally)
+		public ValidationResult ValidateTemplateBeforeProcessing(ShowValidationError showValidationError, bool showModal) =>
+			ValidateTemplateBeforeProcessing(showValidationError, allFrames: true);
 
 		public ValidationResult ValidateTemplateBeforeProcessing(ShowValidationError showValidationError, bool allFrames, int frameIndex = 0) {
 			ValidationResult result = ValidationResult.VALID;
