@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 namespace PhotoTestTool2
 {
-	public class TestImageInfo : ImageWithThumbnail, INotifyPropertyChanged
+	public partial class TestImageInfo : ImageWithThumbnail, INotifyPropertyChanged
 	{
 		public event PropertyChangedEventHandler PropertyChanged;
 		void OnPropertyChanged(string name)

@@ -1,0 +1,60 @@
+using System.Diagnostics;
+using System.Reflection;
+using Xunit;
+
+namespace TestToolMac.Tests;
+
+// The program started as the README starts it, as a process: Main, the container, AppDelegate, the main
+// window (its Initialize asks Photoshop's stand-in for its version) and the greetings form; standard input
+// closes the greetings form and sends the Quit menu item's action.
+public class ProgramStartTests
+{
+    [Fact]
+    public async Task Program_ShowsItsMainWindow_AndQuitsOnTheQuitAction()
+    {
+        var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
+        while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
+            root = Path.GetDirectoryName(root);
+        var configuration = typeof(ProgramStartTests).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>()!.Configuration;
+        var home = Directory.CreateTempSubdirectory("ttm-home").FullName;
+
+        var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+        {
+            WorkingDirectory = root,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        foreach (var arg in new[] { "run", "--project", "TestToolMac.csproj", "--no-build", "-c", configuration })
+            start.ArgumentList.Add(arg);
+        // Settings, recent files and app data go to a home of its own; the update feed is asked through a
+        // proxy on this machine that answers nothing, so the check fails as it does with no network
+        start.Environment["HOME"] = home;
+        start.Environment["DOTNET_CLI_HOME"] = home;
+        start.Environment["HTTPS_PROXY"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";
+
+        using var program = Process.Start(start)!;
+        var output = program.StandardOutput.ReadToEndAsync();
+        var error = program.StandardError.ReadToEndAsync();
+        // input stays open: only the quit action ends the program (the end of input would quit too)
+        program.StandardInput.WriteLine("performClose:");
+        program.StandardInput.WriteLine("QuitApplication:");
+        using var timeout = new CancellationTokenSource(TimeSpan.FromMinutes(3));
+        try
+        {
+            await program.WaitForExitAsync(timeout.Token);
+        }
+        catch (OperationCanceledException)
+        {
+            program.Kill(entireProcessTree: true);
+        }
+        var (printed, errors) = (await output, await error);
+
+        Assert.True(program.HasExited && program.ExitCode == 0, $"the program did not quit cleanly\n{printed}\n{errors}");
+        var lines = printed.Split('\n', StringSplitOptions.TrimEntries);
+        // the greetings form showed over the main window, whose title is the untitled project's
+        Assert.Contains("[window] GreetingsForm", lines);
+        Assert.Contains(lines, line => line.StartsWith("[window] Untitled - ") && line.Contains(" v"));
+        Assert.Contains(lines, line => line.StartsWith("[closed] Untitled - "));
+    }
+}
