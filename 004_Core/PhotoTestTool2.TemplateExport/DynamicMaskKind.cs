@@ -44,6 +44,8 @@ namespace PhotoTestTool2.TemplateExport
         LOCAL,
 
         None = NONE,
+        // Enum.GetName may give this name for the value: it carries the description too
+        [LocalizedDescription("FaceMaskDescription")]
         Face = FACE,
         Nones = FACE_SEGMENTS,
         GLASS = GLASSES,

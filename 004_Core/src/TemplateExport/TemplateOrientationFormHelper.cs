@@ -21,7 +21,7 @@ public class TemplateOrientationFormHelper
         BOTH
     }
 
-    public static readonly TemplateOrientation[] ALL_ORIENTATIONS = Enum.GetValues<TemplateOrientation>().ToArray();
+    public static readonly TemplateOrientation[] ALL_ORIENTATIONS = Enum.GetValues<TemplateOrientation>().Distinct().ToArray();
 
     public class ComboItem
     {

@@ -84,7 +84,7 @@ namespace PhotoTestTool2.CustomUI.GradientColorEditorHelper
 
 #pragma warning disable CC0105 // Modifier is not valid for this item
 #pragma warning disable SA1009 // Closing parenthesis should be spaced correctly
-				Dictionary<GradientSupport, IEnumerable<GradientMap>> dataFiltered = Enum.GetValues<GradientSupport>()
+				Dictionary<GradientSupport, IEnumerable<GradientMap>> dataFiltered = Enum.GetValues<GradientSupport>().Distinct()
 							.GroupJoin(
 								dataArr,
 								x => x,

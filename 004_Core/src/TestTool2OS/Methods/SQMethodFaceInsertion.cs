@@ -198,7 +198,7 @@ namespace PhotoTestTool2.Methods
 
         public SQMethodFaceInsertion()
         {
-            FacePointsPosition = Enum.GetValues<FacePoint>().ToDictionary(x => x, _ => new Point2D(-100, -100));
+            FacePointsPosition = Enum.GetValues<FacePoint>().Distinct().ToDictionary(x => x, _ => new Point2D(-100, -100));
             var defaultInfo = FaceEditor.GetDefaultFacePosition()[FacePositionMode.Face];
             FacePointsAttraction = defaultInfo.Item1;
             InnerRectPoint = defaultInfo.Item2;

@@ -30,7 +30,7 @@ namespace CoreUI
         public static NSEnumWrapper<U>[] GetValues<U>() where U : Enum
         {
             return Enum.GetValues(typeof(U))
-                .Cast<U>()
+                .Cast<U>().Distinct()
                 .Select(x => Create(x))
                 .ToArray();
         }

@@ -63,7 +63,7 @@ public class FlaggedEnumUIEditorHelper<T> where T : System.Enum
     private void FillEnumMembers()
     {
         var newItems = System.Enum.GetValues(enumValue.GetType())
-            .Cast<T>()
+            .Cast<T>().Distinct()
             .Select(val =>
             {
                 var caption = UseFriendlyNames ? val.GetFriendlyName() : val.ToString();

@@ -15,7 +15,7 @@ public static class DynamicMaskKindEnumerator {
 		BackedWithDetector; //dynamic masks that need detector application in compositor
 
 	static DynamicMaskKindEnumerator() {
-		var valuesList = System.Enum.GetValues<DynamicMaskKind>().ToList();
+		var valuesList = System.Enum.GetValues<DynamicMaskKind>().Distinct().ToList();
 		All = valuesList.AsReadOnly();
 		Masks = All.Except([
 				DynamicMaskKind.NONE,

@@ -196,7 +196,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
         {
             WillChangeValue(x => x.PositionTypes);
 
-            var types = Enum.GetValues<DynamicPositionType>();
+            var types = Enum.GetValues<DynamicPositionType>().Distinct();
             PositionTypes.AddObjects(types.Select(type => new NSEnumWrapper<DynamicPositionType>(type)).ToArray());
 
             DidChangeValue(x => x.PositionTypes);
