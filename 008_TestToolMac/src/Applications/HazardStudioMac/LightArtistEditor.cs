@@ -2,9 +2,7 @@ using Foundation;
 using AppKit;
 using CoreGraphics;
 using ObjCRuntime;
-using Core;
 using SpriteLib;
-using Rectangle = GeometryPrimitives.GfxRectangle;
 
 namespace TestToolMac.LightArtistEditor
 {

@@ -4,7 +4,6 @@ using ControlLibrary;
 using Foundation;
 using MacPropertyGrid;
 using ObjCRuntime;
-using PhotoTestTool2.Methods.FaceWarping;
 using SkiaSharp;
 using TestToolMac.CustomUI.VDDropdownListInternals;
 

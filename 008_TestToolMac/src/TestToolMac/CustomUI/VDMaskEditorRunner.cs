@@ -3,9 +3,7 @@ using CocoaUtils;
 using ControlLibrary;
 using Foundation;
 using MacPropertyGrid;
-using PhotoTestTool2.Methods.Masking;
 using SkiaSharp;
-using SQCommonCore.Data;
 using TestToolMac.CustomUI.VDDropdownListInternals;
 
 namespace TestToolMac.CustomUI

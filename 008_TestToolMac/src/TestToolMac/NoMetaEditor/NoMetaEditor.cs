@@ -1,6 +1,5 @@
 using Foundation;
 using AppKit;
-using TestToolMac.Core;
 
 namespace TestToolMac.NoMetaEditor;
 

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using ControlLibrary;
-using CoreFoundation;
 using CoreUI;
 using Foundation;
 using ObjCRuntime;

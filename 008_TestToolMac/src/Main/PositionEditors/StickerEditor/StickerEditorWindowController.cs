@@ -5,7 +5,7 @@ using CoreGraphics;
 using Foundation;
 using PhotoTestTool2;
 using PhotoTestTool2.CustomUI.MenuDescriptor;
-using PhotoTestTool2.Methods.SQMethodRasterization;
+using static PhotoTestTool2.Methods.SQMethodRasterization;
 using PhotoTestTool2.PositionEditors;
 using PhotoTestTool2.PositionEditors.StickerEditor;
 using PhotoTestTool2.Properties;

@@ -3,13 +3,10 @@ using Foundation;
 using PhotoTestTool2.DynamicMaskEditor;
 using PhotoTestTool2.Properties;
 using PhotoTestTool2.TemplateExport;
-using ScriptApi;
 using System;
 using System.Collections.Generic;
 using SystemDialogs;
-using static TestToolMac.OSUtilities;
 using TestToolMac.DynamicMaskEditors.ApplyMaskEditor.MaskDependenciesGraph;
-using static ScriptApi.TestToolApi.ScriptUtility;
 
 namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 {

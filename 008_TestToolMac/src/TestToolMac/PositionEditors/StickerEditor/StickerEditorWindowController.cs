@@ -13,7 +13,6 @@ using PhotoTestTool2.PositionEditors.StickerEditor;
 using PhotoTestTool2.Properties;
 using SixLabors.ImageSharp.PixelFormats;
 using SystemDialogs;
-using SystemDialogs.Presenters;
 using TestToolMac.CocoaUtils;
 using TestToolMac.CustomUI;
 using TestToolMac.CustomUI.ModalTypeEditor;
@@ -21,7 +20,6 @@ using TestToolMac.PositionEditors.Internals;
 
 namespace TestToolMac.PositionEditors.StickerEditor
 {
-	[Register("StickerEditorWindowController")]
 	public partial class StickerEditorWindowController : NSModalEditorWindowController, IStickerPositionEditorUI
 	{
 		SpriteSkeletonViewBase CurrentControl
@@ -149,13 +147,10 @@ namespace TestToolMac.PositionEditors.StickerEditor
 		}
 
 		NSWinDelegate winDelegate = new NSWinDelegate();
-		NSArrayController faceFeaturesArrayController;
 
         public override StickerEditorWindow Window => (StickerEditorWindow)base.Window;
 
         NSStackView [] previewRows = Array.Empty<NSStackView>();
-        NSLayoutConstraint previewCancelButtonZeroWidthConstrain;
-        NSLayoutConstraint previewProgressDistanceConstrain;
         NSObject? previewStackBoundsChangedObserver;
 
 		public override void WindowDidLoad()

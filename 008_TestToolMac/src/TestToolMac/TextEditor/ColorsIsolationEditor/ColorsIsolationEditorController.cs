@@ -13,7 +13,6 @@ using ObjCRuntime;
 using PhotoTestTool2.CustomUI;
 using PhotoTestTool2.Properties;
 using SystemDialogs;
-using SystemDialogs.Presentation;
 using TestToolMac.CocoaUtils;
 using TestToolMac.CustomUI;
 using TestToolMac.CustomUI.ModalTypeEditor;

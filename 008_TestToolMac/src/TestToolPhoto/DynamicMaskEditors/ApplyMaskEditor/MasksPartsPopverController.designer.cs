@@ -12,7 +12,6 @@ using ObjCRuntime;
 
 namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 {
-	[Register ("MasksPartsPopverController")]
 	partial class MasksPartsPopverController
 	{
 		[Outlet]

@@ -2,7 +2,6 @@ using System;
 using Foundation;
 using AppKit;
 using ObjCRuntime;
-using VerticalDesigner.Shared;
 using PhotoTestTool2.TemplateExport;
 
 namespace TestToolMac.CustomUI

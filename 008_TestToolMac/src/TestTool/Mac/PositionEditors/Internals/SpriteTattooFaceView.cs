@@ -1,6 +1,7 @@
 using Foundation;
 using CoreGraphics;
 using AppKit;
+using ObjCRuntime;
 
 namespace TestToolMac.PositionEditors.Internals;
 

@@ -2,7 +2,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using AppKit;
 
-using CoreFoundation;
 
 using Foundation;
 

@@ -1,20 +1,15 @@
 using AppKit;
 
-using CoreFoundation;
 
 using CoreGraphics;
 
-using CoreImage;
 
 using Foundation;
 
-using ManagedPhotoshop.AdvancedFilters.DynamicMasks;
 
-using NucsSwift;
 
 using Photoshop;
 
-using PhotoshopFile;
 
 using PhotoTestTool2;
 using PhotoTestTool2.TemplateExport;

@@ -1,6 +1,5 @@
 using AppKit;
 using CocoaUtils;
-using Core;
 using Foundation;
 using MacPropertyGrid;
 using Microsoft.Extensions.DependencyInjection;

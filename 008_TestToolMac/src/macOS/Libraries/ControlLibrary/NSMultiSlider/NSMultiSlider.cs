@@ -1,6 +1,5 @@
 using AppKit;
 using CoreGraphics;
-using CoreImage;
 using Foundation;
 using ObjCRuntime;
 using ControlLibrary.Slider;

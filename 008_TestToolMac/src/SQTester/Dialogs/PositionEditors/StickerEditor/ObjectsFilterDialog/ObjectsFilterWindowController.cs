@@ -4,8 +4,9 @@ using CocoaUtils;
 using CoreUI;
 using CoreUI.GoogleAnalytics;
 using Foundation;
+using JetBrains.Annotations;
 using ObjCRuntime;
-using PhotoTestTool2.Methods.SQMethodRasterization;
+using static PhotoTestTool2.Methods.SQMethodRasterization;
 using PhotoTestTool2.PositionEditors.StickerEditor;
 using TestToolMac.CocoaUtils;
 

@@ -6,9 +6,7 @@ using System;
 using System.Collections.Generic;
 using Foundation;
 using ObjCRuntime;
-using static PhotoshopInterop.Mac.ObjCHelper;
 using System.Linq;
-using PhotoTestTool2.Utils;
 using MacPropertyGrid;
 
 namespace TestToolMac.PositionEditors.Internals

@@ -1,8 +1,7 @@
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using PhotoshopInterop.Mac;
-using PhotoTestTool2.PositionEditors.StickerEditor.SpriteEditor;
+using static PhotoTestTool2.PositionEditors.StickerEditor.SpriteEditor;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using TestToolMac.CocoaUtils;

@@ -8,7 +8,7 @@ using MacPropertyGrid;
 using PhotoTestTool2.Methods;
 using System.ComponentModel;
 using TestToolMac.DynamicMaskEditors.ApplyMaskEditor;
-using PhotoTestTool2.DynamicMaskEditor.DynamicMaskEditorValidator;
+using static PhotoTestTool2.DynamicMaskEditor.DynamicMaskEditorValidator;
 using System.Diagnostics.CodeAnalysis;
 using CocoaUtils;
 using SystemDialogs;
