@@ -65,7 +65,7 @@ namespace TestToolMac.CustomUI
 		}
 
 		VDDropdownListItemInfo[] Items
-			=> AvailableValues == null ? Array.Empty<VDDropdownListItemInfo>() : Enumerable.ToArray(AvailableValues);
+			=> AvailableValues == null ? Array.Empty<VDDropdownListItemInfo>() : Enumerable.ToArray<VDDropdownListItemInfo>(AvailableValues);
 
 		void SelectValueInCollection()
 		{

@@ -84,9 +84,9 @@ namespace TestToolMac.LightArtistEditor
         
         private void InitMethodData()
         {
-            WillChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
+            this.WillChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
             LightSourceList.AddObjects(MethodData.LightSources.Select(source => new NSLightSource(source, GetUniqueSourceNumber().ToString())).ToArray());
-            DidChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
+            this.DidChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
             AmbientColor = ColorHelper.NSColorFromIntArgb(MethodData.GetAmbientColorArgb());
             AmbientIntensity = (NSNumber)(MethodData.AmbientIntensity);
             ReflectionIntensity = (NSNumber)(MethodData.ReflectDiffuseToMirrorRatio);
@@ -155,10 +155,10 @@ namespace TestToolMac.LightArtistEditor
             get => lightSourceModel == null ? null : ColorHelper.NSColorFromIntArgb(lightSourceModel.GetColorArgb());
             set
             {
-                WillChangeValue<LightArtistEditorController, NSColor?>(x => x.LightColor);
+                this.WillChangeValue<LightArtistEditorController, NSColor?>(x => x.LightColor);
                 var (red, green, blue) = ColorHelper.NSColorToIntRgb(value);
                 lightSourceModel!.SetColorArgb(red, green, blue);
-                DidChangeValue<LightArtistEditorController, NSColor?>(x => x.LightColor);
+                this.DidChangeValue<LightArtistEditorController, NSColor?>(x => x.LightColor);
             }
         }
 
@@ -168,9 +168,9 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.Intensity;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightIntensity);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightIntensity);
                 lightSourceModel!.Intensity = value?.Int32Value ?? 0;
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightIntensity);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightIntensity);
             }
         }
 
@@ -180,9 +180,9 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.Height;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightHeight);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightHeight);
                 lightSourceModel!.Height = value?.Int32Value ?? 0;
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightHeight);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightHeight);
             }
         }
 
@@ -192,9 +192,9 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.Divergence;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
                 lightSourceModel!.Divergence = value?.Int32Value ?? 0;
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
             }
         }
 
@@ -204,9 +204,9 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.Angle;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightTiltAngle);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightTiltAngle);
                 lightSourceModel!.Angle = value?.Int32Value ?? 0;
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightTiltAngle);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightTiltAngle);
             }
         }
 
@@ -216,9 +216,9 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.Rotation;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightRotationAngle);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightRotationAngle);
                 lightSourceModel!.Rotation = value?.Int32Value ?? 0;
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightRotationAngle);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightRotationAngle);
             }
         }
 
@@ -228,11 +228,11 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.X;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightX);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightX);
 #pragma warning disable CS8601 // Possible null reference assignment.
                 lightSourceModel!.X = value?.Int32Value ?? 0;
 #pragma warning restore CS8601 // Possible null reference assignment.
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightX);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightX);
             }
         }
 
@@ -242,9 +242,9 @@ namespace TestToolMac.LightArtistEditor
             get => (NSNumber?)lightSourceModel?.Y;
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightY);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightY);
                 lightSourceModel!.Y = value?.Int32Value ?? 0;
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightY);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightY);
             }
         }
 
@@ -255,9 +255,9 @@ namespace TestToolMac.LightArtistEditor
             get => orderedLightTypes.IndexOf(lightSourceModel?.Type ?? LightSourceType.Omni);
             set
             {
-                WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
+                this.WillChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
                 lightSourceModel!.Type = orderedLightTypes[value];
-                DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
+                this.DidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
                 //reloading form
                 RefreshSelectedLightType();
             }
@@ -310,10 +310,10 @@ namespace TestToolMac.LightArtistEditor
 
         private void RefreshSelectedLightType()
         {
-            WillDidChangeValue<LightArtistEditorController, bool>(x => x.LightSelected);
-            WillDidChangeValue<LightArtistEditorController, bool>(x => x.OmniLightSelected);
-            WillDidChangeValue<LightArtistEditorController, bool>(x => x.SpotLightSelected);
-            WillDidChangeValue<LightArtistEditorController, bool>(x => x.ParallelLightSelected);
+            this.WillDidChangeValue<LightArtistEditorController, bool>(x => x.LightSelected);
+            this.WillDidChangeValue<LightArtistEditorController, bool>(x => x.OmniLightSelected);
+            this.WillDidChangeValue<LightArtistEditorController, bool>(x => x.SpotLightSelected);
+            this.WillDidChangeValue<LightArtistEditorController, bool>(x => x.ParallelLightSelected);
 
             HeightSizeConstraint.Active = OmniLightSelected || SpotLightSelected;
             DivergenceSizeConstraint.Active = SpotLightSelected;
@@ -323,15 +323,15 @@ namespace TestToolMac.LightArtistEditor
 
         private void RefreshLightParameters()
         {
-            WillDidChangeValue<LightArtistEditorController, NSColor?>(x => x.LightColor);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightIntensity);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightHeight);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightTiltAngle);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightRotationAngle);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightX);
-            WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightY);
-            WillDidChangeValue<LightArtistEditorController, int>(x => x.LightSourceTypeId);
+            this.WillDidChangeValue<LightArtistEditorController, NSColor?>(x => x.LightColor);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightIntensity);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightHeight);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightDivergenceAngle);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightTiltAngle);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightRotationAngle);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightX);
+            this.WillDidChangeValue<LightArtistEditorController, NSNumber?>(x => x.LightY);
+            this.WillDidChangeValue<LightArtistEditorController, int>(x => x.LightSourceTypeId);
         }
 
         [Outlet]
@@ -361,23 +361,23 @@ namespace TestToolMac.LightArtistEditor
             switch(sender.SelectedSegment)
             {
                 case ((nint)0):
-                    WillChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
+                    this.WillChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
                     LightSourceList.Add(new NSLightSource(GetUniqueSourceNumber().ToString()));
-                    DidChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
-                    WillChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
+                    this.DidChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
+                    this.WillChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
                     LightSourceSelection = new NSMutableIndexSet((nuint)(LightSourceList.Count - 1));
-                    DidChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
+                    this.DidChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
                     break;
                 case 1:
                     if (LightSourceSelection.Count > 0)
                     {
                         var selectedIndex = LightSourceSelection.First();
-                        WillChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
+                        this.WillChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
                         LightSourceList.RemoveObjectsAtIndexes(LightSourceSelection);
-                        DidChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
-                        WillChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
+                        this.DidChangeValue<LightArtistEditorController, NSMutableArray<NSLightSource>>(x => x.LightSourceList);
+                        this.WillChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
                         LightSourceSelection = LightSourceList.SelectClosestIndex(selectedIndex);
-                        DidChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
+                        this.DidChangeValue<LightArtistEditorController, NSMutableIndexSet>(x => x.LightSourceSelection);
                     }
                     break;
             }

@@ -26,7 +26,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor.MaskDependenciesGraph {
 		public static MaskDependenciesGraphController CreatePositionDependencyGraphVisualizationForm (TemplateOrientationInfo info,
 		                                                                              TemplateLayerInfoBase editedLayer,
 		                                                                              DynamicMaskGeometry editedGeometry,
-		                                                                              List<TemplateLayerInfoBase> cycleFound)
+		                                                                              List<TemplateLayerInfoBase> cycleFound = null)
 		{
 			return new MaskDependenciesGraphController(info, editedLayer, editedGeometry, cycleFound);
 		}

@@ -124,7 +124,7 @@ namespace PhotoTestTool2
 
         public static string GetFriendlyName<T>(this T value) where T : Enum => value.GetDescription() ?? value.ToString();
 
-        public static T GetValueByFriendlyName<T>(string friendlyName) where T : Enum => (T)GetValueByFriendlyName(typeof(T), friendlyName);
+        public static T GetValueByFriendlyName<T>(this string friendlyName) where T : Enum => (T)GetValueByFriendlyName(typeof(T), friendlyName);
 
         public static Enum GetValueByFriendlyName(Type enumType, string friendlyName)
         {

@@ -22,7 +22,7 @@ public static class NSObjectExtensions
         self.Bind(dstProp, observableSrcObj, observableSrcObj.GetExportName(srcProp), options);
     }
 
-    public static void Bind<T, TProp, TSrc>(this T self, Expression<Func<T, TProp>> dstProp, TSrc observableSrcObj, string srcProp, NSBindingOptions options)
+    public static void Bind<T, TProp, TSrc>(this T self, Expression<Func<T, TProp>> dstProp, TSrc observableSrcObj, string srcProp, NSBindingOptions options = null)
             where T : NSObject
             where TSrc : NSObject
     {
@@ -150,7 +150,7 @@ public static class NSObjectExtensions
     /// <summary>
     /// This method should never be used directly. Use `GetExportName(x => x.MyProp)` instead 
     /// </summary>
-    public static string GetActionName(Type objType, string methodName)
+    public static string GetActionName(this Type objType, string methodName)
     {
         ArgumentException.ThrowIfNullOrWhiteSpace(methodName, nameof(methodName));
 

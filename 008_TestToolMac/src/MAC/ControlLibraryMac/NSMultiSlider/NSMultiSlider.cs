@@ -128,6 +128,10 @@ namespace ControlLibrary.NSMultiSlider {
 
 			UpdateSliderBounds();
 		}
+
+		// The colour range editor names the parameters so
+		public void Init(float angleRange, float minDistance, int minX, int count, CGSize nubSize)
+			=> Init(angleRange, minX, minDistance, count, nubSize);
 		#endregion
 
 		#region Xib

@@ -168,14 +168,14 @@ public partial class StickerEditorWindowController : NSModalEditorWindowControll
         }
     }
 
-    internal NSMenu? copyMenuCleanup;
+    internal IDisposable? copyMenuCleanup;
     public void FillCopyFromMenu(MenuDescriptor menuDescriptor)
     {
         copyMenuCleanup?.Dispose();
         copyMenuCleanup = MenuHelper.UpdateMenuFromDescriptor(CopyFromMenu, menuDescriptor, new ObjCRuntime.Selector(this.GetExportName(nameof(MenuItemAction))));
     }
 
-    internal NSMenu? showMoreMenuCleanup;
+    internal IDisposable? showMoreMenuCleanup;
     public void FillAdditionalLayersMenu(MenuDescriptor menuDescriptor)
     {
         showMoreMenuCleanup?.Dispose();

@@ -193,12 +193,12 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 
         private void Initialize()
         {
-            WillChangeValue(x => x.PositionTypes);
+            this.WillChangeValue(x => x.PositionTypes);
 
             var types = Enum.GetValues<DynamicPositionType>().Distinct();
             PositionTypes.AddObjects(types.Select(type => new NSEnumWrapper<DynamicPositionType>(type)).ToArray());
 
-            DidChangeValue(x => x.PositionTypes);
+            this.DidChangeValue(x => x.PositionTypes);
         }
 
         #endregion
@@ -312,7 +312,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 
         private void InitMasksInfo()
         {
-            WillChangeValue(x => x.MasksInfoArray);
+            this.WillChangeValue(x => x.MasksInfoArray);
 
             foreach (var item in MasksInfoArray)
             {
@@ -327,7 +327,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 
             MasksInfoArray.AddObjects(items.ToArray());
 
-            DidChangeValue(x => x.MasksInfoArray);
+            this.DidChangeValue(x => x.MasksInfoArray);
         }
 
         [Action("MenuItemAction:")]
@@ -371,10 +371,10 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 
         void IMaskEditorUI<NSApplyMaskEditorItem>.UpdateSettingsInUI(UIParameters<NSApplyMaskEditorItem> uiParameters, bool locNaturalOrder)
         {
-            WillChangeValue(x => x.MasksInfoArray);
+            this.WillChangeValue(x => x.MasksInfoArray);
             MasksInfoArray.RemoveAllObjects();
             MasksInfoArray.AddObjects(uiParameters.UIItems.ToArray());
-            DidChangeValue(x => x.MasksInfoArray);
+            this.DidChangeValue(x => x.MasksInfoArray);
             
             IgnorePsdMask = uiParameters.IgnorePsdMask;
             SelectedPositionType = uiParameters.PositionType;
@@ -427,7 +427,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 
             var newItems = new NSObject[SelectionIndexes.Count];
 
-            WillChangeValue(x => x.MasksInfoArray);
+            this.WillChangeValue(x => x.MasksInfoArray);
 
             for (int i = 0; i < indexes.Count; i++)
             {
@@ -443,7 +443,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 newItems[i] = newItem;
             }
 
-            DidChangeValue(x => x.MasksInfoArray);
+            this.DidChangeValue(x => x.MasksInfoArray);
 
             MaskInfoArrayController.RemoveSelectionIndexes(SelectionIndexes);
             MaskInfoArrayController.AddSelectedObjects(newItems);
@@ -470,7 +470,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 lastPossibleIndex--;
             }
 
-            WillChangeValue(x => x.MasksInfoArray);
+            this.WillChangeValue(x => x.MasksInfoArray);
 
             foreach (var index in indexes)
             {
@@ -480,7 +480,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 MasksInfoArray.SwapNotNull(index, index + 1);
             }
 
-            DidChangeValue(x => x.MasksInfoArray);
+            this.DidChangeValue(x => x.MasksInfoArray);
         }
 
         [Action("MoveUpAction:")]
@@ -498,7 +498,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 firstPossibleIndex++;
             }
 
-            WillChangeValue(x => x.MasksInfoArray);
+            this.WillChangeValue(x => x.MasksInfoArray);
 
             foreach (var index in indexes)
             {
@@ -508,7 +508,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 MasksInfoArray.SwapNotNull(index - 1, index);
             }
 
-            DidChangeValue(x => x.MasksInfoArray);
+            this.DidChangeValue(x => x.MasksInfoArray);
         }
 
         [Action("OkButton_Click:")]
@@ -546,16 +546,16 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
         private void RemoveAction(NSObject sender)
         {
             // ReSharper disable once PossibleMultipleEnumeration
-            var firstSelectedItemIndex = SelectionIndexes.OrderDescending().ToList().DefaultIfEmpty(0).First();
-            WillChangeValue(x => x.MasksInfoArray);
+            var firstSelectedItemIndex = SelectionIndexes.OrderDescending().ToList().DefaultIfEmpty(0u).First();
+            this.WillChangeValue(x => x.MasksInfoArray);
             ((NSMutableArray)MasksInfoArray).RemoveObjectsAtIndexes(SelectionIndexes);
-            DidChangeValue(x => x.MasksInfoArray);
+            this.DidChangeValue(x => x.MasksInfoArray);
 
             if (MasksInfoArray.Count > 0)
             {
                 var newIndex = System.Math.Min(firstSelectedItemIndex, MasksInfoArray.Count - 1);
                 
-                MaskInfoArrayController.SelectionIndex = (ulong)newIndex;
+                MaskInfoArrayController.SelectionIndex = (nuint)newIndex;
             }
         }
         

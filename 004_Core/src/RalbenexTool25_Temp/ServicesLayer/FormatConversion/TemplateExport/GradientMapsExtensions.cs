@@ -7,7 +7,7 @@ using PhotoTestTool2.Properties;
 
 public static class GradientMapsExtensions
 {
-    public static (GradientSupport Support, string Message) IsFullSupportedGradient(this GradientMap gradientMap)
+    public static (GradientSupport supportLevel, string Message) IsFullSupportedGradient(this GradientMap gradientMap)
     {
         bool hasUnsupportedMidpoints = gradientMap.ColorStops.Any(x => x.Midpoint != 50); //50 is a default value
 

@@ -477,7 +477,7 @@ public abstract class SpriteSkeletonViewBase : NSView
             rotation);
     }
 
-    public void SetPosition(IEnumerable<FacePoint> selectedPoints, Point aimPosition, Tuple<FacePoint, FacePoint> sizeBase, Tuple<FacePoint, FacePoint> rotation)
+    public void SetPosition(IEnumerable<FacePoint> selectedPoints, Point aimPosition, Tuple<FacePoint, FacePoint> sizeBase = null, Tuple<FacePoint, FacePoint> rotation = null)
     {
         this.facePointsView.ResetPointsState();
         this.AimPosition = aimPosition;

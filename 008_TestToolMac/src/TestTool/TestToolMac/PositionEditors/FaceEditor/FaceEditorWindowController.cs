@@ -131,7 +131,7 @@ namespace TestToolMac.PositionEditors.FaceEditor
 		[MemberNotNull(nameof(editor))]
 		private void InitWithTarget()
 		{
-			editor = new PhotoTestTool2.PositionEditors.FaceEditor.FaceEditor(this, Target, ServiceProvider, resizeParameterized: false);
+			editor = new PhotoTestTool2.PositionEditors.FaceEditor.FaceEditor(this, Target, ServiceProvider, useLocalProcessing: false);
 		}
 		IDisposable? copyMenuCleanup;        // Copy from menu
 		IDisposable? showMoreMenuCleanup;    // Face pos optional layers menu
@@ -197,7 +197,7 @@ namespace TestToolMac.PositionEditors.FaceEditor
 			return AppDelegate.UserInteractionProvider.Show(message, caption, aOpts, mtype, defaultButton, helpFilePath);
 		}
 
-		public object? ContextInstance => PhotoTestTool2.Context.Instance;
+		public object? ContextInstance => Context.Instance;
 
 		public void InvokeIfRequired(Action action)
 		{

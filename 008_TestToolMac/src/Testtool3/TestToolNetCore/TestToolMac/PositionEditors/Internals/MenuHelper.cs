@@ -33,7 +33,7 @@ namespace TestToolMac.PositionEditors.Internals
 			}
 		}
 
-		public static void MenuItemAction(NSMenuItem sender)
+		public static void MenuItemAction(this NSMenuItem sender)
 		{
 			var wrapper = sender.RepresentedObject as ZalsaRia<MenuItemDescriptor>;
 			if (wrapper is not null)
@@ -70,7 +70,7 @@ namespace TestToolMac.PositionEditors.Internals
 			}
 		}
 
-		public static IDisposable UpdateMenuFromDescriptor(NSMenuItem topLevelMenu, MenuDescriptor menuDescriptor, Selector selector)
+		public static IDisposable UpdateMenuFromDescriptor(this NSMenuItem topLevelMenu, MenuDescriptor menuDescriptor, Selector selector)
 		{
 			ClearSubmenu(topLevelMenu);
 

@@ -11,5 +11,13 @@ namespace TestToolMac.PositionEditors.Internals
 		{
 			this.faceFeature = faceFeature;
 		}
+
+		public PhotoTestTool2.Methods.SQMethodRasterization.FaceFeature Value => faceFeature.Value;
+
+		[Export(nameof(FaceCaption))]
+		public string FaceCaption => faceFeature.FaceCaption;
+
+		[Export(nameof(SkeletonCaption))]
+		public string SkeletonCaption => faceFeature.SkeletonCaption;
 	}
 }

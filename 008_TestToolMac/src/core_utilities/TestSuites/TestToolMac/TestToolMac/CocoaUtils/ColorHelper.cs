@@ -22,7 +22,7 @@ namespace TestToolMac.CocoaUtils
             return NSColor.FromRgb(red, green, blue);
         }
 
-        public static (int red, int green, int blue) NSColorToIntRgb(this NSColor color)
+        public static (int r, int g, int b) NSColorToIntRgb(this NSColor color)
         {
             if (color.ColorSpace.ColorSpaceModel != NSColorSpaceModel.RGB)
             {
