@@ -46,7 +46,7 @@ public partial class MainWindowController : CoreUI.GoogleAnalytics.NSGaTrackedWi
         }
         using NewProjectDialogController dialogController = new(Tool);
         dialogController.ShowWindow(this);
-        if (dialogController.DialogResult != UserResponse.Yes) {
+        if (dialogController.DialogResult != UserResponse.Ok) {
             return false;
         }
         var options = dialogController.ProjectOptions;

@@ -112,7 +112,7 @@ internal static class Dispatch
         var ps = m.GetParameters();
         var call = new object?[ps.Length];
         for (var i = 0; i < ps.Length; i++)
-            call[i] = i < args.Length ? args[i] : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
+            call[i] = i < args.Length ? Sender(args[i], ps[i].ParameterType) : ps[i].HasDefaultValue ? ps[i].DefaultValue : null;
         try { result = m.Invoke(target, call); }
         catch (TargetInvocationException e) when (e.InnerException is not null)
         {
@@ -122,6 +122,12 @@ internal static class Dispatch
     }
 
     internal static bool Send(object target, string selector, params object?[] args) => TrySend(target, selector, out _, args);
+
+    /// <summary>An event from standard input comes as a menu item; an action that takes another kind of
+    /// sender (a button) gets a new one of that kind, as a click on it would send.</summary>
+    static object? Sender(object? arg, Type type) =>
+        arg is AppKit.NSMenuItem && !type.IsInstanceOfType(arg) && typeof(NSObject).IsAssignableFrom(type) && !type.IsAbstract
+            ? AppKit.NibLoader.Instantiate(type) : arg;
 }
 
 /// <summary>Key-value coding.</summary>

@@ -33,8 +33,19 @@ public class NSObject : INativeObject, IDisposable, IEquatable<NSObject>
     public override string ToString() => Description;
 
     public virtual bool IsEqual(NSObject? anObject) => ReferenceEquals(this, anObject);
-    public bool Equals(NSObject? obj) => IsEqual(obj);
-    public override bool Equals(object? obj) => obj is NSObject o && IsEqual(o);
+
+    // Equality asks isEqual:, as collections do; an isEqual: override that asks its base's Equals gets
+    // NSObject's own answer (the same object), as Xamarin.Mac gives for a managed subclass
+    [ThreadStatic] static NSObject? asking;
+    public bool Equals(NSObject? obj)
+    {
+        if (ReferenceEquals(asking, this)) return ReferenceEquals(this, obj);
+        var outer = asking;
+        asking = this;
+        try { return IsEqual(obj); }
+        finally { asking = outer; }
+    }
+    public override bool Equals(object? obj) => obj is NSObject o && Equals(o);
     public override int GetHashCode() => base.GetHashCode();
 
     public virtual void AwakeFromNib() { }

@@ -355,7 +355,7 @@ public class JoinDocumentsWindowController : NSGaTrackedWindowController
   void OkAction (NSObject sender)
   {
     mainObjectController.CommitEditing ();
-    DialogResult = UserResponse.Yes;
+    DialogResult = UserResponse.Ok;
     Window.PerformClose (this);
   }
 

@@ -11,7 +11,7 @@ public class RestoreDocumentsMac : IRestoreDocumentsProvider
     {
         using var dialog = new RestoreDocumentsWindowController(allDocs, docsToFind, cachedTemplateAvailable);
         dialog.ShowWindow(null);
-        if (dialog.DialogResult == SystemDialogs.UserResponse.OK)
+        if (dialog.DialogResult == SystemDialogs.UserResponse.Yes)
         {
             var openMode = dialog.ProceedWithoutPsd ? IRestoreDocumentsProvider.OpenMode.Cache : IRestoreDocumentsProvider.OpenMode.Normal;
             var docPaths = dialog.DocPaths.ToDictionary(kv => kv.Key, kv => kv.Value);

@@ -316,7 +316,7 @@ public partial class MethodListEditorController : CoreUI.GoogleAnalytics.NSGaTra
 					StringResources.MethodCompatibilityCheckErrorMessage + StringResources.MethodCompatibilityStayInEditor,
 					StringResources.MBTitleError,
 					UserResponseOption.YesNo,
-					MessageType.Error) == UserResponse.Button1)
+					MessageType.Error) == UserResponse.Yes)
 				{
 					e.Cancel = true;
 					return;
