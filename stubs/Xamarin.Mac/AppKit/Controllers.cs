@@ -152,7 +152,7 @@ public class NSArrayController : NSObjectController
         Change(() =>
         {
             selection.Clear();
-            selection.Add(indexes);
+            if (indexes is not null) selection.Add(indexes);
         }, content: false);
         return true;
     }
@@ -270,6 +270,7 @@ public class NSArrayController : NSObjectController
     {
         var keys = content ? contentKeys.Concat(selectionKeys).ToArray() : selectionKeys;
         var kept = SelectedObjects;
+        var selectedBefore = selection.ToArray();
         foreach (var k in keys) WillChangeValue(k);
         change();
         if (content)
@@ -285,6 +286,13 @@ public class NSArrayController : NSObjectController
                 selection.Add(0);
         }
         foreach (var k in keys.Reverse()) DidChangeValue(k);
+        // The selection bindings go both ways: the model's index follows the controller's selection, which
+        // new content sets again
+        if (content || !selection.SequenceEqual(selectedBefore))
+        {
+            Binding.PushBack(this, "selectionIndexes", SelectionIndexes);
+            Binding.PushBack(this, "selectionIndex", new NSNumber((ulong)SelectionIndex));
+        }
     }
 }
 

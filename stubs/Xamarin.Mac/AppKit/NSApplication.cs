@@ -309,7 +309,8 @@ public class NSApplication : NSResponder
                 return;
             }
             var sender = new NSMenuItem(rest ?? word) { Action = new Selector(word), RepresentedObject = rest is null ? null : new NSString(rest) };
-            if (!SendAction(sender.Action, null, sender))
+            // A main-menu item with a target sends its action there, as choosing it does; others go along the responder chain
+            if (!SendAction(sender.Action, MenuTarget(MainMenu, sender.Action), sender))
                 Headless.Print($"[no responder] {word}");
         }
         catch (Exception e)
@@ -318,6 +319,9 @@ public class NSApplication : NSResponder
             ReportException(new NSException(e.GetType().Name, e.Message, null));
         }
     }
+
+    static NSObject? MenuTarget(NSMenu? menu, Selector action) =>
+        menu?.Items.Select(i => i.Action?.Name == action.Name && i.Target is not null ? i.Target : MenuTarget(i.Submenu, action)).FirstOrDefault(t => t is not null);
 }
 
 public class AppKitThreadAccessException : Exception

@@ -74,7 +74,8 @@ public class NSWindow : NSResponder
     public NSObject? WeakDelegate { get => Delegate as NSObject; set => Delegate = value as INSWindowDelegate; }
     public NSWindowController? WindowController { get; set; }
     public CGRect Frame { get; private set; }
-    public NSScreen? Screen => IsVisible ? NSScreen.MainScreen : null;
+    /// <summary>The screen the window is on: the one screen, unless the window's frame lies off it.</summary>
+    public NSScreen? Screen => Frame.IsEmpty || Frame.IntersectsWith(NSScreen.MainScreen.Frame) ? NSScreen.MainScreen : null;
     public NSWindowLevel Level { get; set; }
     public NSWindowCollectionBehavior CollectionBehavior { get; set; }
     public bool ReleasedWhenClosed { get; set; } = true;

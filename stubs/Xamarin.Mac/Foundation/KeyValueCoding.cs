@@ -141,6 +141,8 @@ internal static class Kvc
         var m = Members.Method(obj.GetType(), key);
         if (m is not null && m.ReturnType != typeof(void))
             return ToNSObject(Invoke(() => m.Invoke(obj, null)));
+        // NSObject's -self: "selection.self" is the selected object
+        if (key == "self") return obj;
         return obj.ValueForUndefinedKey((NSString)key);
     }
 
@@ -230,14 +232,46 @@ internal static class Kvc
         if (raw is string text)
         {
             if (target.IsEnum) return Enum.Parse(target, text, true);
+            if (target == typeof(ObjCRuntime.Selector)) return new ObjCRuntime.Selector(text);
             if (target == typeof(bool)) return text is "1" or "YES" or "yes" || bool.Parse(text);
             raw = double.Parse(text, CultureInfo.InvariantCulture);
         }
         if (target.IsEnum) return Enum.ToObject(target, Convert.ToInt64(raw, CultureInfo.InvariantCulture));
         if (target == typeof(NFloat)) return new NFloat(Convert.ToDouble(raw, CultureInfo.InvariantCulture));
+        if (KvcIntegers.Convert(raw, target) is { } bits) return bits;
         if (target == typeof(nint)) return (nint)Convert.ToInt64(raw, CultureInfo.InvariantCulture);
         if (target == typeof(nuint)) return (nuint)Convert.ToUInt64(raw, CultureInfo.InvariantCulture);
         return Convert.ChangeType(raw is NFloat f ? f.Value : raw is nint i ? (long)i : raw is nuint u ? (ulong)u : raw, target, CultureInfo.InvariantCulture);
+    }
+}
+
+/// <summary>An integer number read as another integer type keeps its bits, as NSNumber's integerValue, intValue
+/// and unsignedIntegerValue give them (-1 as an NSUInteger index is out of range; NSNotFound as an int is -1).</summary>
+file static class KvcIntegers
+{
+    internal static object? Convert(object raw, Type target)
+    {
+        long? bits = raw switch
+        {
+            sbyte or byte or short or ushort or int or uint or long => System.Convert.ToInt64(raw, CultureInfo.InvariantCulture),
+            ulong u => unchecked((long)u),
+            nint i => i,
+            nuint u => unchecked((long)(ulong)u),
+            _ => null,
+        };
+        if (bits is not { } b) return null;
+        return unchecked(Type.GetTypeCode(target) switch
+        {
+            TypeCode.SByte => (object)(sbyte)b,
+            TypeCode.Byte => (byte)b,
+            TypeCode.Int16 => (short)b,
+            TypeCode.UInt16 => (ushort)b,
+            TypeCode.Int32 => (int)b,
+            TypeCode.UInt32 => (uint)b,
+            TypeCode.Int64 => b,
+            TypeCode.UInt64 => (ulong)b,
+            _ => target == typeof(nint) ? (nint)b : target == typeof(nuint) ? (nuint)(ulong)b : null,
+        });
     }
 }
 
@@ -512,6 +546,8 @@ internal sealed class Binding
         if (!set.Add((target, name))) return true;
         try { b.observable.SetValueForKeyPath(b.transformer is { } t ? t.ReverseTransformedValue(value) : value, (NSString)b.keyPath); }
         finally { set.Remove((target, name)); }
+        // The model may keep another value than the one given (a setter that refuses it): the bound object shows the model's
+        b.Push();
         return true;
     }
 
