@@ -335,7 +335,7 @@ public class NSCell : NSObject
     public NSObject? RepresentedObject { get; set; }
     public virtual string StringValue { get => ObjectValue?.ToString() ?? string.Empty; set => ObjectValue = new NSString(value); }
     public bool Enabled { get; set; } = true;
-    public NSFont? Font { get; set; }
+    public NSFont? Font { get; set; } = NSFont.SystemFontOfSize(NSFont.SystemFontSize);
     public nint Tag { get; set; }
 }
 
@@ -374,7 +374,8 @@ public class NSControl : NSView
     public virtual double DoubleValue { get => double.TryParse(StringValue, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : 0; set => ObjectValue = new NSNumber(value); }
     public virtual float FloatValue { get => (float)DoubleValue; set => ObjectValue = new NSNumber(value); }
     public virtual NSAttributedString AttributedStringValue { get => new(StringValue); set => StringValue = value.Value; }
-    public virtual NSFont? Font { get; set; }
+    // A control of a nib has the system font unless it names another
+    public virtual NSFont? Font { get; set; } = NSFont.SystemFontOfSize(NSFont.SystemFontSize);
     public virtual NSFormatter? Formatter { get; set; }
     public virtual NSCell? Cell { get; set; } = new NSCell();
     public virtual NSObject? Target { get; set; }
@@ -506,7 +507,7 @@ public class NSText : NSView
     public virtual NSRange SelectedRange { get; set; }
     public virtual bool Editable { get; set; } = true;
     public virtual bool Selectable { get; set; } = true;
-    public NSFont? Font { get; set; }
+    public NSFont? Font { get; set; } = NSFont.SystemFontOfSize(NSFont.SystemFontSize);
     public NSColor? TextColor { get; set; }
     public virtual NSObject? WeakDelegate { get; set; }
     public void ScrollRangeToVisible(NSRange range) { }
