@@ -7,10 +7,26 @@ namespace TestToolMac.Tests;
 // The program started as the README starts it, as a process: Main, the container, AppDelegate, the main
 // window (its Initialize asks Photoshop's stand-in for its version) and the greetings form; standard input
 // closes the greetings form and sends the Quit menu item's action.
+// The program's runs go one at a time: two instances on one machine share Photoshop, whose use one holds a lock on
+[Collection(nameof(ProgramStartTests))]
 public class ProgramStartTests
 {
     [Fact]
     public async Task Program_ShowsItsMainWindow_AndQuitsOnTheQuitAction()
+    {
+        // input stays open: only the quit action ends the program (the end of input would quit too)
+        var (exited, printed, errors) = await Run(["performClose:", "QuitApplication:"], endInput: false);
+
+        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
+        var lines = printed.Split('\n', StringSplitOptions.TrimEntries);
+        // the greetings form showed over the main window, whose title is the untitled project's
+        Assert.Contains("[window] GreetingsForm", lines);
+        Assert.Contains(lines, line => line.StartsWith("[window] Untitled - ") && line.Contains(" v"));
+        Assert.Contains(lines, line => line.StartsWith("[closed] Untitled - "));
+    }
+
+    /// <summary>Runs the program as the README runs it with the input lines; whether it exited with 0, its output and errors.</summary>
+    internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput)
     {
         var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
         while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
@@ -36,9 +52,10 @@ public class ProgramStartTests
         using var program = Process.Start(start)!;
         var output = program.StandardOutput.ReadToEndAsync();
         var error = program.StandardError.ReadToEndAsync();
-        // input stays open: only the quit action ends the program (the end of input would quit too)
-        program.StandardInput.WriteLine("performClose:");
-        program.StandardInput.WriteLine("QuitApplication:");
+        foreach (var line in input)
+            program.StandardInput.WriteLine(line);
+        if (endInput)
+            program.StandardInput.Close();
         using var timeout = new CancellationTokenSource(TimeSpan.FromMinutes(3));
         try
         {
@@ -48,13 +65,6 @@ public class ProgramStartTests
         {
             program.Kill(entireProcessTree: true);
         }
-        var (printed, errors) = (await output, await error);
-
-        Assert.True(program.HasExited && program.ExitCode == 0, $"the program did not quit cleanly\n{printed}\n{errors}");
-        var lines = printed.Split('\n', StringSplitOptions.TrimEntries);
-        // the greetings form showed over the main window, whose title is the untitled project's
-        Assert.Contains("[window] GreetingsForm", lines);
-        Assert.Contains(lines, line => line.StartsWith("[window] Untitled - ") && line.Contains(" v"));
-        Assert.Contains(lines, line => line.StartsWith("[closed] Untitled - "));
+        return (program.HasExited && program.ExitCode == 0, await output, await error);
     }
 }
