@@ -48,7 +48,7 @@ public class ProgramWindowsTests
             "ShowDetectionSettingsEditorForCurrentLayer:", "performClose:",
             "ShowLayerDependenciesScheme:", "performClose:",
             "EditProject:", "performClose:",
-            "ProcessMultiPhoto:", "performClose:",
+            "ProcessMultiPhoto:", "FilterParametersClick:", "performClose:",
             "performClose:", "2", // the main window; its project is not saved
         ];
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true);
@@ -56,6 +56,7 @@ public class ProgramWindowsTests
         var lines = printed.Split('\n', StringSplitOptions.TrimEntries);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
         Assert.DoesNotContain("Exception", errors);
+        Assert.Contains("[popover] FilterOptionsViewController", lines); // the multi-photo form's filter
         string[] windows = ["NewProjectDialog", "InsertLayerWindow", "SettingsForm", "RestoreDocumentsWindow", "SS Scripts vuser_image_1",
             "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm"];
         Assert.All(windows, window =>
