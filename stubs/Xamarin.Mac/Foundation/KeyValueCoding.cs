@@ -502,7 +502,7 @@ internal sealed class Binding
         var b = new Binding(target, name, observable, keyPath, options);
         var reg = target.kvo ??= new Kvo.Registry();
         lock (reg) reg.Bindings.Add(b);
-        b.Push();
+        b.Push(initial: true);
     }
 
     internal static void Remove(NSObject target, string name)
@@ -551,7 +551,7 @@ internal sealed class Binding
         return true;
     }
 
-    void Push()
+    void Push(bool initial = false)
     {
         // A pair of bindings that follow each other stops where it started.
         var set = updating ??= [];
@@ -560,6 +560,11 @@ internal sealed class Binding
         {
             var value = observable.ValueForKeyPath((NSString)keyPath);
             if (transformer is not null) value = transformer.TransformedValue(value);
+            // Binding to a key path with no value (an empty controller's selection) leaves a key that has none
+            // alone: its setter first hears of the selection when there is one (the insert orientation dialog
+            // binds its selected items so before its lists have content)
+            if (initial && value is null && Members.Property(target.GetType(), name)?.GetMethod is { } get && get.Invoke(target, null) is null)
+                return;
             target.SetValueForKey(value, (NSString)name);
         }
         finally
