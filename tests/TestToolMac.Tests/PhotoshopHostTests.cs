@@ -84,7 +84,7 @@ public class PhotoshopHostTests
     }
 
     // A flat 8-bit RGB PSD: header, a resolution resource, no layers, white raw image data.
-    private static byte[] Psd(int width, int height, int resolution)
+    internal static byte[] Psd(int width, int height, int resolution)
     {
         var s = new MemoryStream();
         void Be(long v, int n) { for (var i = n - 1; i >= 0; i--) s.WriteByte((byte)(v >> (8 * i))); }

@@ -2,7 +2,6 @@ using PhotoTestTool2.Entities;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.TemplateExport;
 using Xunit;
-using ProjectDocument = PhotoTestTool2.Project.Xml.Document;
 
 namespace TestToolMac.Tests;
 
@@ -11,24 +10,31 @@ namespace TestToolMac.Tests;
 [Collection(nameof(ProgramStartTests))]
 public class ProgramWindowsTests
 {
-    // A project whose PSD is gone, with the template parsed before cached beside it: the restore dialog's
-    // "continue without PSD" opens it from the cache, its photo layer selected
-    static string ProjectWithCachedTemplate()
+    // A project of one document per orientation, with the template parsed before cached beside it; its PSDs
+    // are there or gone (the restore dialog's "continue without PSD" opens it from the cache, its photo layer
+    // selected)
+    static string Project(bool withPsd, params TemplateOrientation[] orientations)
     {
         var dir = Directory.CreateTempSubdirectory("ttm-project").FullName;
         var project = Ptt2Project.Temporary();
-        project.SetDocumentByTypeAndPath(ProjectDocument.TYPE.AllInOne, Path.Combine(dir, "card.psd"));
+        foreach (var orientation in orientations)
+        {
+            var psd = Path.Combine(dir, $"card_{orientation}.psd");
+            project.SetDocumentByTypeAndPath(Ptt2Project.GetDocTypeByOrientation(orientation), psd);
+            if (withPsd)
+                File.WriteAllBytes(psd, PhotoshopHostTests.Psd(400, 300, 72));
+        }
         var path = Path.Combine(dir, "card.pttp2");
         project.SaveAs(path);
-        var built = new TemplateBuilder();
-        var photo = built.UserImage(2);
+        var built = new TemplateBuilder(1, orientations);
         Directory.CreateDirectory(project.ResourcesPath);
-        foreach (var layer in new TemplateLayerInfoBase[] { photo, built[TemplateOrientation.Universal].BackgroundBasisLayer })
-        {
-            layer.LayerPngPath = Path.Combine(project.ResourcesPath, $"layer{layer.Id}.png");
-            using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
-            SixLabors.ImageSharp.ImageExtensions.SaveAsPng(png, layer.LayerPngPath);
-        }
+        foreach (var orientation in orientations)
+            foreach (var layer in new TemplateLayerInfoBase[] { built.UserImage(2, orientation: orientation), built[orientation].BackgroundBasisLayer })
+            {
+                layer.LayerPngPath = Path.Combine(project.ResourcesPath, $"layer{orientation}{layer.Id}.png");
+                using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
+                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(png, layer.LayerPngPath);
+            }
         SerializableTemplateInfo.Serialize(built.Template, project);
         return path;
     }
@@ -39,17 +45,23 @@ public class ProgramWindowsTests
         string[] input =
         [
             "performClose:", // the greetings form
-            "CreateProject:", "performClose:",
+            "CreateProject:", "ConfigureSubsizesClick:", "performClose:", "performClose:",
             "InsertFrame:", "performClose:",
             "OpenPreferences:", "performClose:",
-            "OpenProject:", ProjectWithCachedTemplate(), "ContinueWithoutPsdAction:",
+            "OpenProject:", Project(false, TemplateOrientation.Vertical), "ContinueWithoutPsdAction:",
             "EditMethodsForCurrentLayer:", "performClose:",
             "ShowDynamicMaskApplyEditorForSelectedLayer:", "performClose:",
             "ShowDetectionSettingsEditorForCurrentLayer:", "performClose:",
             "ShowLayerDependenciesScheme:", "performClose:",
-            "EditProject:", "performClose:",
+            "EditProject:", "EditPreprocessRulesAction:", "performClose:", "performClose:",
+            "InsertOrientation:", "performClose:",
             "ProcessMultiPhoto:", "FilterParametersClick:", "performClose:",
-            "performClose:", "2", // the main window; its project is not saved
+            // the projects opened next have their PSDs; the one open is not saved
+            "OpenProject:", "2", Project(true, TemplateOrientation.Vertical, TemplateOrientation.Horizontal),
+            "MergeOrientations:", "performClose:",
+            "OpenProject:", "2", Project(true, TemplateOrientation.Universal),
+            "SplitOrientations:", "performClose:",
+            "performClose:", "2", // the main window
         ];
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true);
 
@@ -58,7 +70,8 @@ public class ProgramWindowsTests
         Assert.DoesNotContain("Exception", errors);
         Assert.Contains("[popover] FilterOptionsViewController", lines); // the multi-photo form's filter
         string[] windows = ["NewProjectDialog", "InsertLayerWindow", "SettingsForm", "RestoreDocumentsWindow", "SS Scripts vuser_image_1",
-            "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm"];
+            "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm",
+            "SubsizesConfigureWindow", "PreprocessRulesEditor", "InsertOrientationWindow", "JoinDocumentsWindow", "SplitDocumentsWindow"];
         Assert.All(windows, window =>
         {
             Assert.Contains("[window] " + window, lines);
