@@ -365,8 +365,8 @@ public class NSPopoverDelegate : NSObject, INSPopoverDelegate
     public virtual bool ShouldClose(NSPopover popover) => true;
 }
 
-/// <summary>A popover: showing it loads its content view controller's view, tells the delegate and prints
-/// it; closing tells the delegate.</summary>
+/// <summary>A popover: showing it loads its content view controller's view into a window of its own, which
+/// becomes key (a click outside or the window's close closes the popover); closing tells the delegate.</summary>
 public class NSPopover : NSResponder
 {
     public NSPopover() { }
@@ -388,10 +388,21 @@ public class NSPopover : NSResponder
         PositioningRect = relativeToRect;
         if (Shown) return;
         Send("popoverWillShow:", new NSNotification("NSPopoverWillShowNotification", this, null));
-        _ = ContentViewController?.View;
+        window = new PopoverWindow(this)
+        {
+            ContentView = ContentViewController?.View,
+            Title = ContentViewController?.Title ?? ContentViewController?.GetType().Name ?? nameof(NSPopover),
+        };
         Shown = true;
-        Headless.Print($"[popover] {ContentViewController?.Title ?? ContentViewController?.GetType().Name ?? nameof(NSPopover)}");
+        window.MakeKeyAndOrderFront(this);
         Send("popoverDidShow:", new NSNotification("NSPopoverDidShowNotification", this, null));
+    }
+
+    PopoverWindow? window;
+
+    sealed class PopoverWindow(NSPopover popover) : NSPanel
+    {
+        public override void PerformClose(NSObject? sender) => popover.PerformClose(sender);
     }
 
     [Export("performClose:")]
@@ -406,6 +417,8 @@ public class NSPopover : NSResponder
         if (!Shown) return;
         Send("popoverWillClose:", new NSNotification("NSPopoverWillCloseNotification", this, null));
         Shown = false;
+        window?.Close();
+        window = null;
         Send("popoverDidClose:", new NSNotification("NSPopoverDidCloseNotification", this, null));
     }
 

@@ -428,23 +428,38 @@ public class NSTableView : NSControl
         if (SelectionShouldChange is { } should && !should(this)) return;
         if (!byExtendingSelection) selectedRows.Clear();
         selectedRows.Add(indexes);
-        SelectionChanged();
+        SelectionChanged(true);
     }
 
     public void DeselectAll(NSObject? sender)
     {
         selectedRows.Clear();
-        SelectionChanged();
+        SelectionChanged(true);
     }
 
     public void DeselectRow(nint row)
     {
         selectedRows.Remove((nuint)row);
-        SelectionChanged();
+        SelectionChanged(true);
     }
 
-    void SelectionChanged()
+    /// <summary>The "selectionIndexes" binding: the table selects what it gives, and a selection made in the
+    /// table goes back to it.</summary>
+    [Export("selectionIndexes")]
+    NSIndexSet SelectionIndexes
     {
+        get => SelectedRows;
+        set
+        {
+            selectedRows.Clear();
+            if (value is not null) selectedRows.Add(value);
+            SelectionChanged(false);
+        }
+    }
+
+    void SelectionChanged(bool made)
+    {
+        if (made) Binding.PushBack(this, "selectionIndexes", SelectedRows);
         var note = new NSNotification("NSTableViewSelectionDidChangeNotification", this, null);
         if (Delegate is NSObject d) Dispatch.Send(d, "tableViewSelectionDidChange:", note);
         SelectionDidChange?.Invoke(this, EventArgs.Empty);
@@ -476,10 +491,16 @@ public class NSTableView : NSControl
         return view;
     }
 
-    /// <summary>The cell of a column and row, made through the delegate.</summary>
-    public NSView? GetView(nint column, nint row, bool makeIfNecessary) =>
-        makeIfNecessary && Delegate is NSObject d && column < columns.Count
-        && Dispatch.TrySend(d, "tableView:viewForTableColumn:row:", out var v, this, columns[(int)column], row) ? v as NSView : null;
+    /// <summary>The cell of a column and row, made through the delegate (a group row's one cell with no
+    /// column); a table whose content is bound gives a cell view its row's object.</summary>
+    public NSView? GetView(nint column, nint row, bool makeIfNecessary)
+    {
+        if (!makeIfNecessary || Delegate is not NSObject d || column >= columns.Count) return null;
+        var group = Dispatch.TrySend(d, "tableView:isGroupRow:", out var g, this, row) && g is true;
+        if (!Dispatch.TrySend(d, "tableView:viewForTableColumn:row:", out var v, this, group ? null : columns[(int)column], row)) return null;
+        if (v is NSTableCellView cell && content is NSArray a && row < (nint)a.Count) cell.ObjectValue = a.GetItem<NSObject>((nuint)row);
+        return v as NSView;
+    }
 
     public NSTableRowView? GetRowView(nint row, bool makeIfNecessary) => makeIfNecessary ? new NSTableRowView() : null;
     public nint RowForView(NSView? view) => -1;

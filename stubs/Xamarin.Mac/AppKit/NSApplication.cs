@@ -287,8 +287,9 @@ public class NSApplication : NSResponder
     }
 
     /// <summary>An input line as an event: `set &lt;key path&gt; &lt;value&gt;` sets a value on the key window's
-    /// controller as typing into a bound field does; any other line is a selector (with an optional
-    /// argument, the sending menu item's title) sent along the responder chain.</summary>
+    /// controller as typing into a bound field does; `click …` is a click in the key window (see Click); any
+    /// other line is a selector (with an optional argument, the sending menu item's title) sent along the
+    /// responder chain.</summary>
     void DispatchLine(string line)
     {
         line = line.Trim();
@@ -308,6 +309,11 @@ public class NSApplication : NSResponder
                 else target.SetValueForKeyPath(value, (NSString)path);
                 return;
             }
+            if (word == "click" && rest is not null)
+            {
+                Click(rest);
+                return;
+            }
             var sender = new NSMenuItem(rest ?? word) { Action = new Selector(word), RepresentedObject = rest is null ? null : new NSString(rest) };
             // A main-menu item with a target sends its action there, as choosing it does; others go along the responder chain
             if (!SendAction(sender.Action, MenuTarget(MainMenu, sender.Action), sender))
@@ -319,6 +325,48 @@ public class NSApplication : NSResponder
             ReportException(new NSException(e.GetType().Name, e.Message, null));
         }
     }
+
+    /// <summary>`click &lt;selector&gt; [&lt;row&gt;]`: a click on the key window's control that sends the selector (in
+    /// that row of one of its tables), else on a button that sends it along the responder chain. Unlike a
+    /// menu item, a button is not validated. `click &lt;index&gt;`: a click on that item of the key window's
+    /// collection view.</summary>
+    void Click(string args)
+    {
+        var parts = args.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        var action = parts[0];
+        var views = Views(KeyWindow?.ContentView);
+        if (nint.TryParse(action, out var index))
+        {
+            // An item of a collection view: the click selects it, and the item gets the mouse down
+            if (views.OfType<NSCollectionView>().Select(c => c.GetItem(index)).FirstOrDefault(i => i is not null) is not { } item)
+            {
+                Headless.Print($"[no item] {index}");
+                return;
+            }
+            item.CollectionView?.Select(new NSIndexSet(index));
+            item.MouseDown(new NSEvent(NSEventType.LeftMouseDown));
+            return;
+        }
+        NSControl? control;
+        if (parts.Length > 1)
+        {
+            var row = nint.Parse(parts[1]);
+            control = views.OfType<NSTableView>().Where(t => row < t.RowCount)
+                .SelectMany(t => Enumerable.Range(0, t.TableColumns().Length).SelectMany(c => Views(t.GetView(c, row, true))))
+                .OfType<NSControl>().FirstOrDefault(c => c.Action?.Name == action);
+            if (control is null)
+            {
+                Headless.Print($"[no control] {args}");
+                return;
+            }
+        }
+        else
+            control = views.OfType<NSControl>().FirstOrDefault(c => c.Action?.Name == action) ?? new NSButton { Action = new Selector(action) };
+        if (!control.Enabled) Headless.Print($"[disabled] {action}");
+        else if (!control.SendAction(control.Action, control.Target)) Headless.Print($"[no responder] {action}");
+    }
+
+    static IEnumerable<NSView> Views(NSView? view) => view is null ? [] : view.Subviews.SelectMany(Views).Prepend(view);
 
     static NSObject? MenuTarget(NSMenu? menu, Selector action) =>
         menu?.Items.Select(i => i.Action?.Name == action.Name && i.Target is not null ? i.Target : MenuTarget(i.Submenu, action)).FirstOrDefault(t => t is not null);
