@@ -120,12 +120,16 @@ public class NSWindow : NSResponder
     public NSText? FieldEditor(bool createFlag, NSObject? forObject) => createFlag ? new NSTextView() : null;
     public void AddChildWindow(NSWindow childWin, NSWindowOrderingMode place) => childWin.ParentWindow = this;
 
+    /// <summary>The first responder already is it, or the old one resigns; the new one is the first responder
+    /// while it is asked to become it (the window is, if it refuses).</summary>
     public bool MakeFirstResponder(NSResponder? aResponder)
     {
-        if (FirstResponder is { } old && old != aResponder && !old.ResignFirstResponder()) return false;
-        if (aResponder is not null && !aResponder.BecomeFirstResponder()) return false;
+        if (FirstResponder == aResponder) return true;
+        if (FirstResponder is { } old && !old.ResignFirstResponder()) return false;
         FirstResponder = aResponder;
-        return true;
+        if (aResponder is null || aResponder.BecomeFirstResponder()) return true;
+        FirstResponder = null;
+        return false;
     }
 
     /// <summary>Shows the window (printing its title when it appears) and makes it key.</summary>
