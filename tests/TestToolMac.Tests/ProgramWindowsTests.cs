@@ -49,13 +49,21 @@ public class ProgramWindowsTests
             "InsertFrame:", "performClose:",
             "OpenPreferences:", "performClose:",
             "OpenProject:", Project(false, TemplateOrientation.Vertical), "ContinueWithoutPsdAction:",
-            "EditMethodsForCurrentLayer:", "performClose:",
+            "click editValue: 5", "performClose:", // the layer's no-meta detectors, from its property grid
+            "EditMethodsForCurrentLayer:", "set methodsPlusMinusControl.selectedSegment 0",
+            "click onMethodsPlusMinusAction:", "performClose:", // the add dropdown
+            "click onMethodsPlusMinusAction:", "click 35", // light artist added
+            "click MethodHelpAction:", "performClose:",
+            "click editValue: 7", "performClose:",
+            "click onMethodsPlusMinusAction:", "click 45", "click editValue: 6", "performClose:", // colour isolation
+            "click onMethodsPlusMinusAction:", "click 42", "click editValue: 1", "performClose:", // emotions
+            "performClose:",
             "ShowDynamicMaskApplyEditorForSelectedLayer:", "performClose:",
             "ShowDetectionSettingsEditorForCurrentLayer:", "performClose:",
             "ShowLayerDependenciesScheme:", "performClose:",
             "EditProject:", "EditPreprocessRulesAction:", "performClose:", "performClose:",
             "InsertOrientation:", "performClose:",
-            "ProcessMultiPhoto:", "FilterParametersClick:", "performClose:",
+            "ProcessMultiPhoto:", "FilterParametersClick:", "performClose:", "performClose:",
             // the projects opened next have their PSDs; the one open is not saved
             "OpenProject:", "2", Project(true, TemplateOrientation.Vertical, TemplateOrientation.Horizontal),
             "MergeOrientations:", "performClose:",
@@ -68,10 +76,11 @@ public class ProgramWindowsTests
         var lines = printed.Split('\n', StringSplitOptions.TrimEntries);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
         Assert.DoesNotContain("Exception", errors);
-        Assert.Contains("[popover] FilterOptionsViewController", lines); // the multi-photo form's filter
         string[] windows = ["NewProjectDialog", "InsertLayerWindow", "SettingsForm", "RestoreDocumentsWindow", "SS Scripts vuser_image_1",
             "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm",
-            "SubsizesConfigureWindow", "PreprocessRulesEditor", "InsertOrientationWindow", "JoinDocumentsWindow", "SplitDocumentsWindow"];
+            "SubsizesConfigureWindow", "PreprocessRulesEditor", "InsertOrientationWindow", "JoinDocumentsWindow", "SplitDocumentsWindow",
+            "FilterOptionsViewController", "NoMetaEditor", "MethodListDropdownController", "MethodHelpWindow", "LightArtistEditor",
+            "ColorsIsolationEditor", "EmotionsEditor"];
         Assert.All(windows, window =>
         {
             Assert.Contains("[window] " + window, lines);
