@@ -7,8 +7,8 @@ namespace TestToolMac.Tests;
 // The program started as the README starts it, as a process: Main, the container, AppDelegate, the main
 // window (its Initialize asks Photoshop's stand-in for its version) and the greetings form; standard input
 // closes the greetings form and sends the Quit menu item's action.
-// The program's runs go one at a time: two instances on one machine share Photoshop, whose use one holds a lock on
-[Collection(nameof(ProgramStartTests))]
+// The program's runs go one at a time, and apart from the tests that use Photoshop: its users on one machine hold a lock on it in turn
+[Collection("Photoshop")]
 public class ProgramStartTests
 {
     [Fact]

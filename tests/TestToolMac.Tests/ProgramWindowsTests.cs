@@ -7,7 +7,7 @@ namespace TestToolMac.Tests;
 
 // The program's dialogs and editors opened from their menu actions in the running program, as the README
 // runs it: each window loads (WindowDidLoad, AwakeFromNib) without an error and closes again.
-[Collection(nameof(ProgramStartTests))]
+[Collection("Photoshop")]
 public class ProgramWindowsTests
 {
     // A project of one document per orientation, with the template parsed before cached beside it; its PSDs
