@@ -13,9 +13,11 @@ namespace PhotoTestTool2.TemplateExport
         Unspecified = 0,
         Portrait = 1,
         Landscape = 2,
-        TallPortrait = 8,
+        // The main window's orientation switch maps its segments (labelled vertical, horizontal, square,
+        // stories, universal) to Portrait, Landscape, Square, WideLandscape, TallPortrait
+        WideLandscape = 8,
         Custom = 16,
-        WideLandscape = 16,
+        TallPortrait = 16,
 
         Vertical = 1,
         Horizontal = 2,
