@@ -276,7 +276,7 @@ public class GradientColorEditorController :
                     prj.Type = ProjectType.Photo;
                     Directory.CreateDirectory(prj.ResourcesPath);
                     
-                    ImageExporter.ExportBasisLayerMainSize(template.Frames[0].orientations[TemplateOrientation.Landscape].BackgroundBasisLayer, prj.ResourcesPath, false);
+                    ImageExporter.ExportBasisLayerMainSize(template.Frames[0].orientations[TemplateOrientation.Universal].BackgroundBasisLayer, prj.ResourcesPath, false);
                     
                     token.ThrowIfCancellationRequested();
                     
