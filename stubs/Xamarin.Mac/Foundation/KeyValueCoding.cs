@@ -565,6 +565,9 @@ internal sealed class Binding
             // binds its selected items so before its lists have content)
             if (initial && value is null && Members.Property(target.GetType(), name)?.GetMethod is { } get && get.Invoke(target, null) is null)
                 return;
+            // A BOOL binding (enabled, hidden, editable) takes nil as NO, as Cocoa's bindings do with no null placeholder
+            if (value is null or NSNull && Members.Property(target.GetType(), name)?.PropertyType == typeof(bool))
+                value = new NSNumber(false);
             target.SetValueForKey(value, (NSString)name);
         }
         finally
