@@ -337,14 +337,16 @@ public class NSApplication : NSResponder
         var views = Views(KeyWindow?.ContentView);
         if (nint.TryParse(action, out var index))
         {
-            // An item of a collection view: the click selects it, and the item gets the mouse down
+            // An item of a collection view: the click makes the collection view first responder and selects
+            // the item, whose view gets the mouse down
             if (views.OfType<NSCollectionView>().Select(c => c.GetItem(index)).FirstOrDefault(i => i is not null) is not { } item)
             {
                 Headless.Print($"[no item] {index}");
                 return;
             }
+            KeyWindow?.MakeFirstResponder(item.CollectionView);
             item.CollectionView?.Select(new NSIndexSet(index));
-            item.MouseDown(new NSEvent(NSEventType.LeftMouseDown));
+            item.View.MouseDown(new NSEvent(NSEventType.LeftMouseDown));
             return;
         }
         NSControl? control;

@@ -19,7 +19,8 @@ public class NSResponder : NSObject
     public virtual bool AcceptsFirstResponder() => true;
     public virtual bool BecomeFirstResponder() => true;
     public virtual bool ResignFirstResponder() => true;
-    public virtual void MouseDown(NSEvent theEvent) { }
+    // As NSResponder's, a mouse down goes on to the next responder
+    public virtual void MouseDown(NSEvent theEvent) => NextResponder?.MouseDown(theEvent);
     public virtual void MouseUp(NSEvent theEvent) { }
     public virtual void MouseDragged(NSEvent theEvent) { }
     public virtual void MouseMoved(NSEvent theEvent) { }

@@ -299,8 +299,11 @@ public class NSViewController : NSResponder
             }
             return view!;
         }
-        set => view = value;
+        // The controller follows its view in the responder chain, before the view's superview
+        set { view = value; if (value is not null) value.NextResponder = this; }
     }
+
+    public override NSResponder? NextResponder { get => base.NextResponder ?? view?.Superview; set => base.NextResponder = value; }
 
     public virtual void LoadView() => NibLoader.LoadView(NibName ?? GetType().Name.Replace("Controller", ""), this, DefaultViewType);
 
