@@ -140,8 +140,10 @@ public class NSView : NSResponder
     {
         AddSubview(aView);
         subviews.Remove(aView);
-        var at = otherView is null ? (place == NSWindowOrderingMode.Below ? 0 : subviews.Count)
-            : subviews.IndexOf(otherView) + (place == NSWindowOrderingMode.Above ? 1 : 0);
+        // a nil otherView, or one that is not a subview, places it relative to all its siblings
+        var other = otherView is null ? -1 : subviews.IndexOf(otherView);
+        var at = other < 0 ? (place == NSWindowOrderingMode.Below ? 0 : subviews.Count)
+            : other + (place == NSWindowOrderingMode.Above ? 1 : 0);
         subviews.Insert(at, aView);
     }
 
