@@ -250,6 +250,7 @@ public partial class MethodListEditorController : CoreUI.GoogleAnalytics.NSGaTra
 	{
 		base.AwakeFromNib();
 
+        PropertyGridView.Site = new TestSite(this);
 		InitBindings();
 
 		IsEdited = false;
@@ -264,7 +265,6 @@ public partial class MethodListEditorController : CoreUI.GoogleAnalytics.NSGaTra
 		winDelegate.Closing += WinDelegate_Closing;
 
         PropertyGridView.PropertyValueChanged += (_, _) => IsEdited = true;
-        PropertyGridView.Site = new TestSite(this);
 
         methodNamesTableView.SelectionDidChange += SelectionDidChangeEventHandler;
 
