@@ -50,6 +50,7 @@ public class ProgramWindowsTests
             "OpenPreferences:", "performClose:",
             "OpenProject:", Project(false, TemplateOrientation.Vertical), "ContinueWithoutPsdAction:",
             "click editValue: 5", "performClose:", // the layer's no-meta detectors, from its property grid
+            "click EditPressed: 9", "performClose:", // its local mask's image picker
             "EditMethodsForCurrentLayer:", "set methodsPlusMinusControl.selectedSegment 0",
             "click onMethodsPlusMinusAction:", "performClose:", // the add dropdown
             "click onMethodsPlusMinusAction:", "click 35", // light artist added
@@ -57,6 +58,9 @@ public class ProgramWindowsTests
             "click editValue: 7", "performClose:",
             "click onMethodsPlusMinusAction:", "click 45", "click editValue: 6", "performClose:", // colour isolation
             "click onMethodsPlusMinusAction:", "click 42", "click editValue: 1", "performClose:", // emotions
+            "click onMethodsPlusMinusAction:", "click 39", "click EditPressed: 3", "click 0", // a neuro style picked
+            "click onMethodsPlusMinusAction:", "click 9", "click EditPressed: 1", "click 0", // edge detection's
+            "click onMethodsPlusMinusAction:", "click 68", "click SelectMaskClick: 4", "performClose:", // a mask
             "performClose:",
             "ShowDynamicMaskApplyEditorForSelectedLayer:", "performClose:",
             "ShowDetectionSettingsEditorForCurrentLayer:", "performClose:",
@@ -80,7 +84,7 @@ public class ProgramWindowsTests
             "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm",
             "SubsizesConfigureWindow", "PreprocessRulesEditor", "InsertOrientationWindow", "JoinDocumentsWindow", "SplitDocumentsWindow",
             "FilterOptionsViewController", "NoMetaEditor", "MethodListDropdownController", "MethodHelpWindow", "LightArtistEditor",
-            "ColorsIsolationEditor", "EmotionsEditor"];
+            "ColorsIsolationEditor", "EmotionsEditor", "VDDropdownListController", "VDDropdownMaskListController"];
         Assert.All(windows, window =>
         {
             Assert.Contains("[window] " + window, lines);
