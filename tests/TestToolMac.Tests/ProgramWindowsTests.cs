@@ -1,4 +1,6 @@
+using GeometryPrimitives;
 using PhotoTestTool2.Entities;
+using PhotoTestTool2.Methods;
 using PhotoTestTool2.Project;
 using PhotoTestTool2.TemplateExport;
 using Xunit;
@@ -39,6 +41,31 @@ public class ProgramWindowsTests
         return path;
     }
 
+    // A project whose PSD is gone, of two face photos carrying a face insertion (the first one's placed by a
+    // special position) beside a sticker; the methods are in the project, as the parser saves them
+    static string ProjectWithFaces()
+    {
+        var path = Project(false, TemplateOrientation.Universal);
+        var project = Ptt2Project.Open(path);
+        var built = new TemplateBuilder();
+        var first = built.UserImage(2, type: UserImage.UserImageType.FACE);
+        var second = built.UserImage(3, "user_image_2", UserImage.UserImageType.FACE);
+        first.MethodsList.Add(new SQMethodFaceInsertion { UserImage = first, SpecialPosition = true });
+        second.MethodsList.Add(new SQMethodFaceInsertion());
+        var sticker = built.Sticker(7, "sprite_1");
+        sticker.Bounds = new RectangleD(50, 40, 60, 50);
+        foreach (var layer in new TemplateLayerInfoBase[] { first, second, sticker, built[TemplateOrientation.Universal].BackgroundBasisLayer })
+        {
+            layer.LayerPngPath = Path.Combine(project.ResourcesPath, $"face{layer.Id}.png");
+            using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
+            SixLabors.ImageSharp.ImageExtensions.SaveAsPng(png, layer.LayerPngPath);
+        }
+        new TemplateParser(null!).SaveToProject(built.Template.Frames[0], project);
+        project.Save();
+        SerializableTemplateInfo.Serialize(built.Template, project);
+        return path;
+    }
+
     [Fact]
     public async Task Windows_OpenFromTheirActions_AndClose()
     {
@@ -73,6 +100,13 @@ public class ProgramWindowsTests
             "MergeOrientations:", "performClose:",
             "OpenProject:", "2", Project(true, TemplateOrientation.Universal),
             "SplitOrientations:", "performClose:",
+            "OpenProject:", "2", ProjectWithFaces(), "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 1", "EditMethodsForCurrentLayer:", // the second face
+            "click editValue: 3", "performClose:", // its face insertion's position
+            "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 0",
+            "click editValue: 2", "performClose:", "performClose:", // a sticker's position
+            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", // the first face
+            "click editValue: 3", "performClose:", "performClose:", // its special position
             "performClose:", "2", // the main window
         ];
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true);
@@ -84,7 +118,8 @@ public class ProgramWindowsTests
             "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm",
             "SubsizesConfigureWindow", "PreprocessRulesEditor", "InsertOrientationWindow", "JoinDocumentsWindow", "SplitDocumentsWindow",
             "FilterOptionsViewController", "NoMetaEditor", "MethodListDropdownController", "MethodHelpWindow", "LightArtistEditor",
-            "ColorsIsolationEditor", "EmotionsEditor", "VDDropdownListController", "VDDropdownMaskListController"];
+            "ColorsIsolationEditor", "EmotionsEditor", "VDDropdownListController", "VDDropdownMaskListController",
+            "FaceEditorWindow", "Sprite form title: sprite_1", "SpecialPositionEditorWindow"];
         Assert.All(windows, window =>
         {
             Assert.Contains("[window] " + window, lines);
