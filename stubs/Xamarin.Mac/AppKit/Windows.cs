@@ -121,7 +121,7 @@ public class NSWindow : NSResponder
     public void AddChildWindow(NSWindow childWin, NSWindowOrderingMode place) => childWin.ParentWindow = this;
 
     /// <summary>The first responder already is it, or the old one resigns; the new one is the first responder
-    /// while it is asked to become it (the window is, if it refuses).</summary>
+    /// while it is asked to become it (none is, if it refuses).</summary>
     public bool MakeFirstResponder(NSResponder? aResponder)
     {
         if (FirstResponder == aResponder) return true;

@@ -563,10 +563,11 @@ internal sealed class Binding
             // Binding to a key path with no value (an empty controller's selection) leaves a key that has none
             // alone: its setter first hears of the selection when there is one (the insert orientation dialog
             // binds its selected items so before its lists have content)
-            if (initial && value is null && Members.Property(target.GetType(), name)?.GetMethod is { } get && get.Invoke(target, null) is null)
+            var bound = value is null or NSNull ? Members.Property(target.GetType(), name) : null;
+            if (initial && value is null && bound?.GetMethod is { } get && get.Invoke(target, null) is null)
                 return;
             // A BOOL binding (enabled, hidden, editable) takes nil as NO, as Cocoa's bindings do with no null placeholder
-            if (value is null or NSNull && Members.Property(target.GetType(), name)?.PropertyType == typeof(bool))
+            if (bound?.PropertyType == typeof(bool))
                 value = new NSNumber(false);
             target.SetValueForKey(value, (NSString)name);
         }
