@@ -89,7 +89,7 @@ public class ProgramWindowsTests
             "click onMethodsPlusMinusAction:", "click 9", "click EditPressed: 1", "click 0", // edge detection's
             "click onMethodsPlusMinusAction:", "click 68", "click SelectMaskClick: 4", "performClose:", // a mask
             "performClose:",
-            "ShowDynamicMaskApplyEditorForSelectedLayer:", "performClose:",
+            "ShowDynamicMaskApplyEditorForSelectedLayer:", "click OpenMaskPartsPopup: 0", "performClose:", "performClose:",
             "ShowDetectionSettingsEditorForCurrentLayer:", "performClose:",
             "ShowLayerDependenciesScheme:", "performClose:",
             "EditProject:", "EditPreprocessRulesAction:", "performClose:", "performClose:",
@@ -113,13 +113,13 @@ public class ProgramWindowsTests
 
         var lines = printed.Split('\n', StringSplitOptions.TrimEntries);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
-        Assert.DoesNotContain("Exception", errors);
+        Assert.False(errors.Contains("Exception"), errors);
         string[] windows = ["NewProjectDialog", "InsertLayerWindow", "SettingsForm", "RestoreDocumentsWindow", "SS Scripts vuser_image_1",
             "ApplyMaskEditor", "DynamicMaskDetectionEditor", "MaskDependenciesGraph", "EditProjectDialog", "MultiPhotoForm",
             "SubsizesConfigureWindow", "PreprocessRulesEditor", "InsertOrientationWindow", "JoinDocumentsWindow", "SplitDocumentsWindow",
             "FilterOptionsViewController", "NoMetaEditor", "MethodListDropdownController", "MethodHelpWindow", "LightArtistEditor",
             "ColorsIsolationEditor", "EmotionsEditor", "VDDropdownListController", "VDDropdownMaskListController",
-            "FaceEditorWindow", "Sprite form title: sprite_1", "SpecialPositionEditorWindow"];
+            "FaceEditorWindow", "Sprite form title: sprite_1", "SpecialPositionEditorWindow", "MasksPartsPopverController"];
         Assert.All(windows, window =>
         {
             Assert.Contains("[window] " + window, lines);

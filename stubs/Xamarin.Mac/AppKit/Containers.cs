@@ -387,10 +387,12 @@ public class NSPopover : NSResponder
     {
         PositioningRect = relativeToRect;
         if (Shown) return;
+        // the content's view loads first: the popover takes its size from it
+        var content = ContentViewController?.View;
         Send("popoverWillShow:", new NSNotification("NSPopoverWillShowNotification", this, null));
         window = new PopoverWindow(this)
         {
-            ContentView = ContentViewController?.View,
+            ContentView = content,
             Title = ContentViewController?.Title ?? ContentViewController?.GetType().Name ?? nameof(NSPopover),
         };
         Shown = true;

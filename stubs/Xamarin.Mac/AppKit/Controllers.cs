@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Mac's AppKit controllers: NSObjectController and NSArrayController (content,
 // arranged objects, selection, and their key-value notifications), and the table view with its cells,
 // delegate and registered cell nibs.
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using CoreGraphics;
 using Foundation;
@@ -375,6 +376,7 @@ public class NSTableView : NSControl
     readonly Dictionary<string, NSNib> nibs = [];
     readonly List<NSTableColumn> columns = [];
     readonly NSMutableIndexSet selectedRows = new();
+    readonly ConditionalWeakTable<NSView, object> cells = new();
     NSObject? content;
 
     public NSTableView() { }
@@ -492,18 +494,33 @@ public class NSTableView : NSControl
     }
 
     /// <summary>The cell of a column and row, made through the delegate (a group row's one cell with no
-    /// column); a table whose content is bound gives a cell view its row's object.</summary>
+    /// column), or with no delegate from the column's prototype (the cell nib named by its identifier); a
+    /// table whose content is bound gives a cell view its row's object.</summary>
     public NSView? GetView(nint column, nint row, bool makeIfNecessary)
     {
-        if (!makeIfNecessary || Delegate is not NSObject d || column >= columns.Count) return null;
-        var group = Dispatch.TrySend(d, "tableView:isGroupRow:", out var g, this, row) && g is true;
-        if (!Dispatch.TrySend(d, "tableView:viewForTableColumn:row:", out var v, this, group ? null : columns[(int)column], row)) return null;
+        if (!makeIfNecessary || column >= columns.Count) return null;
+        object? v;
+        if (Delegate is not NSObject d)
+            v = MakeView(columns[(int)column].Identifier, null);
+        else
+        {
+            var group = Dispatch.TrySend(d, "tableView:isGroupRow:", out var g, this, row) && g is true;
+            if (!Dispatch.TrySend(d, "tableView:viewForTableColumn:row:", out v, this, group ? null : columns[(int)column], row)) return null;
+        }
         if (v is NSTableCellView cell && content is NSArray a && row < (nint)a.Count) cell.ObjectValue = a.GetItem<NSObject>((nuint)row);
+        if (v is NSView made) cells.AddOrUpdate(made, row);
         return v as NSView;
     }
 
     public NSTableRowView? GetRowView(nint row, bool makeIfNecessary) => makeIfNecessary ? new NSTableRowView() : null;
-    public nint RowForView(NSView? view) => -1;
+
+    /// <summary>The row of a cell this table made, or of a view inside one; -1 for any other view.</summary>
+    public nint RowForView(NSView? view)
+    {
+        for (; view is not null; view = view.Superview)
+            if (cells.TryGetValue(view, out var row)) return (nint)row;
+        return -1;
+    }
     public nint ColumnWithIdentifier(string identifier) => columns.FindIndex(c => c.Identifier == identifier);
 }
 
