@@ -25,7 +25,9 @@ public class ProgramStartTests
         Assert.Contains(lines, line => line.StartsWith("[closed] Untitled - "));
     }
 
-    /// <summary>Runs the program as the README runs it with the input lines; whether it exited with 0, its output and errors.</summary>
+    /// <summary>Runs the program as the README runs it with the input lines; whether it exited with 0, its output and errors.
+    /// An input line that starts with a bracket is the beginning of a line the program prints ("[closed] …"): it is waited
+    /// for, as a user waits to see it.</summary>
     internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput)
     {
         var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
@@ -50,21 +52,41 @@ public class ProgramStartTests
         start.Environment["HTTPS_PROXY"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";
 
         using var program = Process.Start(start)!;
-        var output = program.StandardOutput.ReadToEndAsync();
+        var printed = new List<string>();
+        using var printedLine = new SemaphoreSlim(0);
+        program.OutputDataReceived += (_, e) =>
+        {
+            if (e.Data is null) return;
+            lock (printed) printed.Add(e.Data.Trim());
+            printedLine.Release();
+        };
+        program.BeginOutputReadLine();
         var error = program.StandardError.ReadToEndAsync();
-        foreach (var line in input)
-            program.StandardInput.WriteLine(line);
-        if (endInput)
-            program.StandardInput.Close();
         using var timeout = new CancellationTokenSource(TimeSpan.FromMinutes(3));
         try
         {
+            foreach (var line in input)
+            {
+                if (!line.StartsWith('['))
+                    program.StandardInput.WriteLine(line);
+                else
+                    while (!Printed().Any(shown => shown.StartsWith(line)))
+                        await printedLine.WaitAsync(timeout.Token);
+            }
+            if (endInput)
+                program.StandardInput.Close();
             await program.WaitForExitAsync(timeout.Token);
         }
         catch (OperationCanceledException)
         {
             program.Kill(entireProcessTree: true);
         }
-        return (program.HasExited && program.ExitCode == 0, await output, await error);
+        await program.WaitForExitAsync();
+        return (program.HasExited && program.ExitCode == 0, string.Join('\n', Printed()), await error);
+
+        string[] Printed()
+        {
+            lock (printed) return printed.ToArray();
+        }
     }
 }

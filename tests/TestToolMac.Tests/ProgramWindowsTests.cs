@@ -83,6 +83,8 @@ public class ProgramWindowsTests
             "click onMethodsPlusMinusAction:", "click 35", // light artist added
             "click MethodHelpAction:", "performClose:",
             "click editValue: 7", "performClose:",
+            "click onMethodsPlusMinusAction:", "click 26", "click editValue: 3", "performClose:", // gradient map
+            "[closed] Closing title:", // it closes once its preview has ended, its title saying so meanwhile
             "click onMethodsPlusMinusAction:", "click 45", "click editValue: 6", "performClose:", // colour isolation
             "click onMethodsPlusMinusAction:", "click 42", "click editValue: 1", "performClose:", // emotions
             "click onMethodsPlusMinusAction:", "click 39", "click EditPressed: 3", "click 0", // a neuro style picked
