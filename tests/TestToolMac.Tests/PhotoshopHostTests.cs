@@ -13,7 +13,7 @@ namespace TestToolMac.Tests;
 [Collection("Photoshop")]
 public class PhotoshopHostTests
 {
-    private static void WithPhotoshop(Action<Application> use)
+    internal static void WithPhotoshop(Action<Application> use)
     {
         var factory = new PhotoshopFactoryMac(() => false);
         var app = factory.CreateApplication();

@@ -42,7 +42,8 @@ public class ProgramWindowsTests
     }
 
     // A project whose PSD is gone, of two face photos carrying a face insertion (the first one's placed by a
-    // special position) beside a sticker; the methods are in the project, as the parser saves them
+    // special position) beside a sticker and a face-warp mesh (its layer parsed from Photoshop's stand-in); the
+    // methods are in the project, as the parser saves them
     static string ProjectWithFaces()
     {
         var path = Project(false, TemplateOrientation.Universal);
@@ -54,7 +55,15 @@ public class ProgramWindowsTests
         second.MethodsList.Add(new SQMethodFaceInsertion());
         var sticker = built.Sticker(7, "sprite_1");
         sticker.Bounds = new RectangleD(50, 40, 60, 50);
-        foreach (var layer in new TemplateLayerInfoBase[] { first, second, sticker, built[TemplateOrientation.Universal].BackgroundBasisLayer })
+        TemplateFaceWarpMeshInfo mesh = null!;
+        PhotoshopHostTests.WithPhotoshop(app =>
+        {
+            var doc = app.Documents.Add(400, 300, 72.0, "mesh");
+            mesh = built[TemplateOrientation.Universal].AddFaceWarpMeshLayer(8, doc.ArtLayers.Add());
+            mesh.LayerPersistentId = 8;
+            doc.Close(Photoshop.PsSaveOptions.psDoNotSaveChanges);
+        });
+        foreach (var layer in new TemplateLayerInfoBase[] { first, second, sticker, mesh, built[TemplateOrientation.Universal].BackgroundBasisLayer })
         {
             layer.LayerPngPath = Path.Combine(project.ResourcesPath, $"face{layer.Id}.png");
             using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
@@ -103,11 +112,13 @@ public class ProgramWindowsTests
             "OpenProject:", "2", Project(true, TemplateOrientation.Universal),
             "SplitOrientations:", "performClose:",
             "OpenProject:", "2", ProjectWithFaces(), "ContinueWithoutPsdAction:",
-            "set LayersArrayController.selectionIndex 1", "EditMethodsForCurrentLayer:", // the second face
+            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", // the second face
             "click editValue: 3", "performClose:", // its face insertion's position
             "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 0",
-            "click editValue: 2", "performClose:", "performClose:", // a sticker's position
-            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", // the first face
+            "click editValue: 2", "performClose:", // a sticker's position
+            "click EditPressed: 1", "click 0", // its sprite picked from the dropdown of the template's stickers
+            "click onMethodsPlusMinusAction:", "click 40", "click EditPressed: 1", "click 0", "performClose:", // a face warp's mesh
+            "set LayersArrayController.selectionIndex 3", "EditMethodsForCurrentLayer:", // the first face
             "click editValue: 3", "performClose:", "performClose:", // its special position
             "performClose:", "2", // the main window
         ];
