@@ -61,11 +61,11 @@ public class InsertOrientationWindowController : NSGaTrackedWindowController
 
             if (!value.IsEmpty)
             {
-                if (value.Orientation!.WrappedEnumItem == TemplateOrientation.Landscape)
+                if (value.Orientation!.WrappedEnumItem == TemplateOrientation.Universal)
                 {
                     var targetOrientation = SelectedDestination.Orientation?.WrappedEnumItem;
                     var list = ALL_ORIENTATIONS
-                        .Where(o => o != TemplateOrientation.Landscape && o != targetOrientation)
+                        .Where(o => o != TemplateOrientation.Universal && o != targetOrientation)
                         .Select(o => new NSComboItem(o))
                         .ToList();
                     list.Insert(0, NSComboItem.EMPTY);
@@ -94,7 +94,7 @@ public class InsertOrientationWindowController : NSGaTrackedWindowController
             var targetOrientation = SelectedRename.Orientation?.WrappedEnumItem;
 
             var list = ALL_ORIENTATIONS
-                .Where(o => o != TemplateOrientation.Landscape && o != value?.Orientation?.WrappedEnumItem)
+                .Where(o => o != TemplateOrientation.Universal && o != value?.Orientation?.WrappedEnumItem)
                 .Select(o => new NSComboItem(o))
                 .ToList();
             list.Insert(0, NSComboItem.EMPTY);
@@ -285,7 +285,7 @@ public class InsertOrientationWindowController : NSGaTrackedWindowController
         SourceArray = new NSMutableArray<NSComboItem>(list.ToArray());
 
         var list2 = ALL_ORIENTATIONS
-            .Where(o => !template.HasOrientation(o) && o != TemplateOrientation.Landscape)
+            .Where(o => !template.HasOrientation(o) && o != TemplateOrientation.Universal)
             .Select(o => new NSComboItem(o))
             .ToList();
         list2.Insert(0, NSComboItem.EMPTY);
@@ -328,7 +328,7 @@ public class InsertOrientationWindowController : NSGaTrackedWindowController
 
         RenameEnabled =
             hasOrientation1 &&
-            SelectedSource.Orientation?.WrappedEnumItem == TemplateOrientation.Landscape;
+            SelectedSource.Orientation?.WrappedEnumItem == TemplateOrientation.Universal;
 
         var fileName = helper.GetNewDocFileName(NewPsdName);
 
