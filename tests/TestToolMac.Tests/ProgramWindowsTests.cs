@@ -101,6 +101,7 @@ public class ProgramWindowsTests
             "click onMethodsPlusMinusAction:", "click 68", "click SelectMaskClick: 4", "performClose:", // a mask
             "performClose:",
             "ShowDynamicMaskApplyEditorForSelectedLayer:", "click OpenMaskPartsPopup: 0", "performClose:", "performClose:",
+            "ShowDynamicPositionEditorForSelectedLayer:", "performClose:", // the same editor, of its dynamic position
             "ShowDetectionSettingsEditorForCurrentLayer:", "performClose:",
             "ShowLayerDependenciesScheme:", "performClose:",
             "EditProject:", "EditPreprocessRulesAction:", "performClose:", "performClose:",
