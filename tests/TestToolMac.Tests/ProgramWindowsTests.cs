@@ -32,13 +32,17 @@ public class ProgramWindowsTests
         Directory.CreateDirectory(project.ResourcesPath);
         foreach (var orientation in orientations)
             foreach (var layer in new TemplateLayerInfoBase[] { built.UserImage(2, orientation: orientation), built[orientation].BackgroundBasisLayer })
-            {
-                layer.LayerPngPath = Path.Combine(project.ResourcesPath, $"layer{orientation}{layer.Id}.png");
-                using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
-                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(png, layer.LayerPngPath);
-            }
+                LayerPng(layer, Path.Combine(project.ResourcesPath, $"layer{orientation}{layer.Id}.png"));
         SerializableTemplateInfo.Serialize(built.Template, project);
         return path;
+    }
+
+    // The layer's image among the project's resources, as the parser exports it (blank here)
+    static void LayerPng(TemplateLayerInfoBase layer, string path)
+    {
+        layer.LayerPngPath = path;
+        using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
+        SixLabors.ImageSharp.ImageExtensions.SaveAsPng(png, path);
     }
 
     // A project whose PSD is gone, of two face photos carrying a face insertion (the first one's placed by a
@@ -64,11 +68,7 @@ public class ProgramWindowsTests
             doc.Close(Photoshop.PsSaveOptions.psDoNotSaveChanges);
         });
         foreach (var layer in new TemplateLayerInfoBase[] { first, second, sticker, mesh, built[TemplateOrientation.Universal].BackgroundBasisLayer })
-        {
-            layer.LayerPngPath = Path.Combine(project.ResourcesPath, $"face{layer.Id}.png");
-            using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
-            SixLabors.ImageSharp.ImageExtensions.SaveAsPng(png, layer.LayerPngPath);
-        }
+            LayerPng(layer, Path.Combine(project.ResourcesPath, $"face{layer.Id}.png"));
         new TemplateParser(null!).SaveToProject(built.Template.Frames[0], project);
         project.Save();
         SerializableTemplateInfo.Serialize(built.Template, project);
