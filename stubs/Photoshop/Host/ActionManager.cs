@@ -227,6 +227,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         desc ??= new ActionDescriptor();
         var reply = new ActionDescriptor();
         var ev = TypeIds.ToCharId(eventId) is { Length: 4 } c ? c : TypeIds.ToStringId(eventId);
+        if ((ExportPlugIn.Execute(app, ev, desc) ?? Timeline.Execute(app, ev, desc)) is { } answered) return answered;
         switch (ev)
         {
             case PsWrapper.PluginGuid:
@@ -349,6 +350,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         d.PutBoolean(Group, false);
         d.PutBoolean(Background, layer is ArtLayer { IsBackgroundLayer: true });
         d.PutEnumerated(LayerSection, LayerSectionType, TypeIds.StringId(layer is LayerSet ? "layerSectionStart" : "layerSectionContent"));
+        d.PutObject(TypeIds.StringId("animationProtection"), TypeIds.StringId("animationProtection"), Timeline.ProtectionOf(layer));
         return d;
     }
 

@@ -100,7 +100,7 @@ public sealed class Application
     public Preferences Preferences { get; }
     public Documents Documents => new(this, documents);
     public string SystemInformation =>
-        $"Adobe Photoshop Version: {Version}\nOperating System: {Environment.OSVersion}\nPlug-ins:\nJSX host plug-in ({PsWrapper.PluginGuid})\n";
+        $"Adobe Photoshop Version: {Version}\nOperating System: {Environment.OSVersion}\nPlug-ins:\nJSX host plug-in ({PsWrapper.PluginGuid})\n{ExportPlugIn.SystemInformationLine}";
 
     public Document ActiveDocument
     {
@@ -320,6 +320,7 @@ public sealed class Document : ILayerContainer
         var copy = new Document(app, name ?? Name + " copy", WidthPx, HeightPx, Resolution, Mode, BitsPerChannel);
         foreach (var l in Content)
             copy.Content.Add(l.CopyInto(copy, copy));
+        Timeline.Copy(this, copy);
         return app.AddDocument(copy);
     }
 

@@ -27,6 +27,7 @@ internal static class ExtendScript
         {
             o.Interop.TypeResolver = new TypeResolver { MemberNameCreator = CamelCase };
             o.CatchClrExceptions();
+            o.Interop.AllowGetType = true; // descriptors' getType(key)
             o.Culture = CultureInfo.InvariantCulture;
         });
         engine.SetValue("app", app);
