@@ -25,10 +25,10 @@ public class ProgramStartTests
         Assert.Contains(lines, line => line.StartsWith("[closed] Untitled - "));
     }
 
-    /// <summary>Runs the program as the README runs it with the input lines; whether it exited with 0, its output and errors.
+    /// <summary>Runs the program as the README runs it with the input lines (and the files it is launched with); whether it exited with 0, its output and errors.
     /// An input line that starts with a bracket is the beginning of a line the program prints ("[closed] …"): it is waited
     /// for, as a user waits to see it.</summary>
-    internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput)
+    internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput, params string[] arguments)
     {
         var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
         while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
@@ -44,6 +44,11 @@ public class ProgramStartTests
             RedirectStandardError = true,
         };
         foreach (var arg in new[] { "run", "--project", "TestToolMac.csproj", "--no-build", "-c", configuration })
+            start.ArgumentList.Add(arg);
+        // the files it is launched with, after the run command's "--"
+        if (arguments.Length > 0)
+            start.ArgumentList.Add("--");
+        foreach (var arg in arguments)
             start.ArgumentList.Add(arg);
         // Settings, recent files and app data go to a home of its own; the update feed is asked through a
         // proxy on this machine that answers nothing, so the check fails as it does with no network

@@ -15,7 +15,7 @@ public class ProgramWindowsTests
     // A project of one document per orientation, with the template parsed before cached beside it; its PSDs
     // are there or gone (the restore dialog's "continue without PSD" opens it from the cache, its photo layer
     // selected)
-    static string Project(bool withPsd, params TemplateOrientation[] orientations)
+    internal static string Project(bool withPsd, params TemplateOrientation[] orientations)
     {
         var dir = Directory.CreateTempSubdirectory("ttm-project").FullName;
         var project = Ptt2Project.Temporary();
@@ -48,7 +48,7 @@ public class ProgramWindowsTests
     // A project whose PSD is gone, of two face photos carrying a face insertion (the first one's placed by a
     // special position) beside a sticker and a face-warp mesh (its layer parsed from Photoshop's stand-in); the
     // methods are in the project, as the parser saves them
-    static string ProjectWithFaces()
+    internal static string ProjectWithFaces()
     {
         var path = Project(false, TemplateOrientation.Universal);
         var project = Ptt2Project.Open(path);

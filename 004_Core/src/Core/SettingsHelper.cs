@@ -155,14 +155,14 @@ namespace PhotoTestTool2
 				s.FavoritesPhotosPath = favoritesPath;
 			}
 
-			if (SessionSettings.Default.UseTestProcessingHost != ui.UseTestProcessingHost)
-			{
-				SessionSettings.Default.UseTestProcessingHost = ui.UseTestProcessingHost;
-			}
-
 			if (s.TestProcessingHost != testProcessingHost)
 			{
 				s.TestProcessingHost = testProcessingHost;
+			}
+
+			if (SessionSettings.Default.UseTestProcessingHost != ui.UseTestProcessingHost)
+			{
+				SessionSettings.Default.UseTestProcessingHost = ui.UseTestProcessingHost;
 			}
 
 			s.ZoomOptimizationEnabled = ui.ZoomOptimizationEnabled;

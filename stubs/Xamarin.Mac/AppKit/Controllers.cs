@@ -397,6 +397,7 @@ public class NSTableView : NSControl
     public bool AllowsMultipleSelection { get; set; }
     public bool AllowsEmptySelection { get; set; } = true;
     public nint ClickedRow { get; internal set; } = -1;
+    public override bool IsFlipped => true;
     public nint ClickedColumn { get; internal set; } = -1;
     public NSTableColumn[] TableColumns() => columns.ToArray();
     public void AddColumn(NSTableColumn tableColumn)
@@ -510,6 +511,24 @@ public class NSTableView : NSControl
         if (v is NSTableCellView cell && content is NSArray a && row < (nint)a.Count) cell.ObjectValue = a.GetItem<NSObject>((nuint)row);
         if (v is NSView made) cells.AddOrUpdate(made, row);
         return v as NSView;
+    }
+
+    /// <summary>A point of the table: rows lie their heights apart from the top, columns their widths apart from
+    /// the left; the cell there is made (with its row's frame) and the point goes on into it.</summary>
+    internal override NSView HitTestInside(CGPoint aPoint)
+    {
+        NFloat top = 0, left = 0, height = RowHeight;
+        var row = 0;
+        for (; row < RowCount; row++, top += height)
+        {
+            height = Delegate is NSObject d && Dispatch.TrySend(d, "tableView:heightOfRow:", out var h, this, (nint)row) && h is NFloat given ? given : RowHeight;
+            if (aPoint.Y < top + height) break;
+        }
+        var column = columns.FindIndex(c => (left += c.Width) > aPoint.X);
+        if (row >= RowCount || column < 0 || GetView(column, row, true) is not { } cell) return this;
+        left -= columns[column].Width;
+        cell.Frame = new CGRect(left, top, columns[column].Width, height);
+        return cell.HitTestInside(new CGPoint(aPoint.X - left, aPoint.Y - top));
     }
 
     public NSTableRowView? GetRowView(nint row, bool makeIfNecessary) => makeIfNecessary ? new NSTableRowView() : null;

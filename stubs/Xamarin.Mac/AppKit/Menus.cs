@@ -45,7 +45,8 @@ public class NSMenu : NSObject
     protected internal NSMenu(NativeHandle handle) : base(handle) { }
 
     public string Title { get; set; } = string.Empty;
-    public INSMenuDelegate? Delegate { get; set; }
+    public INSMenuDelegate? Delegate { get => WeakDelegate as INSMenuDelegate; set => WeakDelegate = value as NSObject; }
+    public NSObject? WeakDelegate { get; set; }
     public NSMenu? Supermenu { get; internal set; }
     public bool AutoEnablesItems { get; set; } = true;
     public NSMenuItem[] Items
@@ -96,7 +97,7 @@ public class NSMenu : NSObject
     /// and update each; then items are enabled by asking their targets' validateMenuItem:.</summary>
     public void Update()
     {
-        if (Delegate is NSObject d)
+        if (WeakDelegate is { } d)
         {
             Dispatch.Send(d, "menuNeedsUpdate:", this);
             if (Dispatch.TrySend(d, "numberOfItemsInMenu:", out var count, this) && count is nint n && n >= 0)

@@ -65,6 +65,7 @@ public class NSException : NSObject
 public class NSApplication : NSResponder
 {
     static NSApplication? shared;
+    static string[] launchFiles = [];
     readonly List<NSWindow> windows = [];
     readonly Stack<ModalSession> modalSessions = new();
     bool running;
@@ -114,6 +115,7 @@ public class NSApplication : NSResponder
     public static void Main(string[] args)
     {
         Init();
+        launchFiles = args;
         var types = Registrar.AllTypes().ToArray();
         var appType = types.Where(t => t.IsSubclassOf(typeof(NSApplication)) && !t.IsAbstract).ToArray() is [var single] ? single : typeof(NSApplication);
         SharedApplication = appType == typeof(NSApplication) ? new NSApplication() : (NSApplication)NibLoader.Instantiate(appType);
@@ -134,6 +136,10 @@ public class NSApplication : NSResponder
         var launch = new NSNotification("NSApplicationWillFinishLaunchingNotification", this, null);
         Send("applicationWillFinishLaunching:", launch);
         NSNotificationCenter.DefaultCenter.PostNotification(launch);
+        // The files the program was launched with, as macOS hands them to it: between will and did finish launching
+        foreach (var file in launchFiles)
+            if (Delegate is NSObject d)
+                Dispatch.Send(d, "application:openFile:", this, Path.GetFullPath(file));
         var launched = new NSNotification("NSApplicationDidFinishLaunchingNotification", this, null);
         Send("applicationDidFinishLaunching:", launched);
         NSNotificationCenter.DefaultCenter.PostNotification(launched);
@@ -301,7 +307,7 @@ public class NSApplication : NSResponder
         {
             if (word == "set" && rest is not null)
             {
-                var target = (NSObject?)KeyWindow?.WindowController ?? KeyWindow ?? Delegate as NSObject;
+                var target = KeyController();
                 var sp = rest.IndexOf(' ');
                 var path = sp < 0 ? rest : rest[..sp];
                 var value = sp < 0 ? null : new NSString(rest[(sp + 1)..]);
@@ -314,7 +320,29 @@ public class NSApplication : NSResponder
                 Click(rest);
                 return;
             }
-            var sender = new NSMenuItem(rest ?? word) { Action = new Selector(word), RepresentedObject = rest is null ? null : new NSString(rest) };
+            if (word == "mouse" && rest is not null)
+            {
+                Mouse(rest);
+                return;
+            }
+            if (word == "type" && rest is not null)
+            {
+                Type(rest);
+                return;
+            }
+            if (word == "select" && rest is not null)
+            {
+                Select(rest);
+                return;
+            }
+            if (rest is not null)
+            {
+                // The item the program put in its menus with that action and title, chosen
+                if (!ChooseMenuItem(word, rest))
+                    Headless.Print($"[no menu item] {line}");
+                return;
+            }
+            var sender = new NSMenuItem(word) { Action = new Selector(word) };
             // A main-menu item with a target sends its action there, as choosing it does; others go along the responder chain
             if (!SendAction(sender.Action, MenuTarget(MainMenu, sender.Action), sender))
                 Headless.Print($"[no responder] {word}");
@@ -366,6 +394,119 @@ public class NSApplication : NSResponder
             control = views.OfType<NSControl>().FirstOrDefault(c => c.Action?.Name == action) ?? new NSButton { Action = new Selector(action) };
         if (!control.Enabled) Headless.Print($"[disabled] {action}");
         else if (!control.SendAction(control.Action, control.Target)) Headless.Print($"[no responder] {action}");
+    }
+
+    /// <summary>What a key path of an input line starts from: the key window's controller (a popover's, its content
+    /// view's controller), else the key window, else the application's delegate.</summary>
+    NSObject? KeyController() => (NSObject?)KeyWindow?.WindowController ?? KeyWindow?.ContentView?.NextResponder as NSViewController
+        ?? (NSObject?)KeyWindow ?? Delegate as NSObject;
+
+    NSView? ViewAt(string keyPath)
+    {
+        if (KeyController()?.ValueForKeyPath((NSString)keyPath) is NSView view) return view;
+        Headless.Print($"[no view] {keyPath}");
+        return null;
+    }
+
+    /// <summary>Chooses a menu item with the action and title: in the main menu, each menu opened (its delegate told)
+    /// before its items are looked at; else in the context menu of a view of the key window, opened on its
+    /// table's selected row. The item is chosen as a click chooses it.</summary>
+    bool ChooseMenuItem(string action, string title)
+    {
+        var item = Find(MainMenu);
+        foreach (var view in item is null ? Views(KeyWindow?.ContentView).Where(v => v.Menu is not null) : [])
+        {
+            if (view is NSTableView table) table.ClickedRow = table.SelectedRow;
+            if ((item = Find(view.Menu)) is not null) break;
+        }
+        if (item is null) return false;
+        CurrentEvent = new NSEvent(NSEventType.LeftMouseUp);
+        if (!item.Enabled) Headless.Print($"[disabled] {action} {title}");
+        else item.PerformClick();
+        return true;
+
+        NSMenuItem? Find(NSMenu? menu)
+        {
+            if (menu is null) return null;
+            if (menu.WeakDelegate is { } d) Dispatch.Send(d, "menuWillOpen:", menu);
+            menu.Update();
+            foreach (var i in menu.Items)
+            {
+                if (i.Action?.Name == action && i.Title == title) return i;
+                if (i.Submenu is not null && Find(i.Submenu) is { } found) return found;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>`mouse &lt;key path of a view&gt; &lt;x&gt; &lt;y&gt; [cmd] [shift] [alt] [ctrl]`: a click at a point of the view (its
+    /// own coordinates) with those keys held. The deepest view there (a table's cell: rows are their heights apart
+    /// from the top, columns their widths) gets the mouse down, and the mouse up unless it is a control, which
+    /// tracks the click itself; an editable text field clicked becomes first responder.</summary>
+    void Mouse(string args)
+    {
+        var parts = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length < 3 || ViewAt(parts[0]) is not { } view) return;
+        var point = new CoreGraphics.CGPoint(double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture),
+            double.Parse(parts[2], System.Globalization.CultureInfo.InvariantCulture));
+        var keys = parts.Skip(3).Aggregate((NSEventModifierMask)0, (mask, key) => mask | key switch
+        {
+            "cmd" => NSEventModifierMask.CommandKeyMask,
+            "shift" => NSEventModifierMask.ShiftKeyMask,
+            "alt" => NSEventModifierMask.AlternateKeyMask,
+            "ctrl" => NSEventModifierMask.ControlKeyMask,
+            _ => throw new FormatException($"unknown key {key}"),
+        });
+        var hit = view.HitTestInside(point);
+        var location = view.ConvertPointToView(point, null);
+        var down = NSEvent.MouseEvent(NSEventType.LeftMouseDown, location, keys, 0, 0, null, 0, 1, 1);
+        CurrentEvent = down;
+        if (hit is NSTextField { Editable: true }) KeyWindow?.MakeFirstResponder(hit);
+        hit.MouseDown(down);
+        if (hit is NSControl) return;
+        CurrentEvent = NSEvent.MouseEvent(NSEventType.LeftMouseUp, location, keys, 0, 0, null, 0, 1, 0);
+        hit.MouseUp(CurrentEvent);
+    }
+
+    /// <summary>`type &lt;text&gt;`: the text typed into the key window's first responder, a text field, and Return
+    /// pressed: its value (and what its value binding holds) becomes the text, its delegate is told editing ended
+    /// and its action is sent.</summary>
+    void Type(string text)
+    {
+        if (KeyWindow?.FirstResponder is not NSTextField field)
+        {
+            Headless.Print("[no text field]");
+            return;
+        }
+        field.StringValue = text;
+        Binding.PushBack(field, "value", field.ObjectValue);
+        if (field.WeakDelegate is NSObject d)
+            Dispatch.Send(d, "controlTextDidEndEditing:", new NSNotification("NSControlTextDidEndEditingNotification", field, null));
+        field.EndEditing();
+        CurrentEvent = NSEvent.KeyEvent(NSEventType.KeyDown, default, 0, 0, 0, null, "\r", "\r", false, 36);
+        if (field.Action is not null) field.SendAction(field.Action, field.Target);
+    }
+
+    /// <summary>`select &lt;key path of a table&gt; &lt;row&gt;`: a click on the table's row: the row is the clicked one, is
+    /// selected unless the delegate refuses it (the delegate told the selection changed), and the table's action
+    /// is sent.</summary>
+    void Select(string args)
+    {
+        var parts = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length < 2 || ViewAt(parts[0]) is not { } view) return;
+        if (view is not NSTableView table)
+        {
+            Headless.Print($"[no table] {parts[0]}");
+            return;
+        }
+        var row = nint.Parse(parts[1]);
+        CurrentEvent = new NSEvent(NSEventType.LeftMouseDown);
+        KeyWindow?.MakeFirstResponder(table);
+        table.ClickedRow = row;
+        if (table.Delegate is not NSObject d || !Dispatch.TrySend(d, "tableView:shouldSelectRow:", out var may, table, row) || may is not false)
+            table.SelectRow(row, false);
+        CurrentEvent = new NSEvent(NSEventType.LeftMouseUp);
+        if (table.Action is not null) table.SendAction(table.Action, table.Target);
     }
 
     static IEnumerable<NSView> Views(NSView? view) => view is null ? [] : view.Subviews.SelectMany(Views).Prepend(view);

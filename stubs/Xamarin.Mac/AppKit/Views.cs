@@ -16,6 +16,8 @@ public class NSResponder : NSObject
     protected internal NSResponder(NativeHandle handle) : base(handle) { }
 
     public virtual NSResponder? NextResponder { get; set; }
+    /// <summary>The context menu.</summary>
+    public virtual NSMenu? Menu { get; set; }
     public virtual bool AcceptsFirstResponder() => true;
     public virtual bool BecomeFirstResponder() => true;
     public virtual bool ResignFirstResponder() => true;
@@ -177,6 +179,16 @@ public class NSView : NSResponder
         for (var i = subviews.Count - 1; i >= 0; i--)
             if (subviews[i].HitTest(local) is { } hit)
                 return hit;
+        return this;
+    }
+
+    /// <summary>The deepest visible view under a point given in this view's own coordinates; this view when no
+    /// subview is there.</summary>
+    internal virtual NSView HitTestInside(CGPoint aPoint)
+    {
+        for (var i = subviews.Count - 1; i >= 0; i--)
+            if (!subviews[i].Hidden && subviews[i].frame.Contains(aPoint))
+                return subviews[i].HitTestInside(new CGPoint(aPoint.X - subviews[i].frame.X + subviews[i].Bounds.X, aPoint.Y - subviews[i].frame.Y + subviews[i].Bounds.Y));
         return this;
     }
 
@@ -424,6 +436,9 @@ public class NSButton : NSControl
     public void SetButtonType(NSButtonType aType) => buttonType = aType;
 
     public override NSObject? ObjectValue { get => new NSNumber((long)State); set => State = value is NSNumber n ? (NSCellStateValue)n.Int64Value : NSCellStateValue.Off; }
+
+    /// <summary>A click on the button: the mouse tracked until it goes up inside, then the button is clicked.</summary>
+    public override void MouseDown(NSEvent theEvent) => PerformClick(this);
 
     public override void PerformClick(NSObject? sender)
     {
@@ -686,7 +701,7 @@ public class NSPopUpButton : NSButton
     protected internal NSPopUpButton(NativeHandle handle) : base(handle) { }
 
     public bool PullsDown { get; set; }
-    public NSMenu Menu => menu;
+    public new NSMenu Menu => menu;
     public NSMenuItem[] Items() => menu.Items;
     public nint ItemCount => menu.Count;
     public string[] ItemTitles => menu.Items.Select(i => i.Title).ToArray();

@@ -233,7 +233,7 @@ internal static class Kvc
         {
             if (target.IsEnum) return Enum.Parse(target, text, true);
             if (target == typeof(ObjCRuntime.Selector)) return new ObjCRuntime.Selector(text);
-            if (target == typeof(bool)) return text is "1" or "YES" or "yes" || bool.Parse(text);
+            if (target == typeof(bool)) return text is "1" or "YES" or "yes" || text is not ("0" or "NO" or "no") && bool.Parse(text);
             raw = double.Parse(text, CultureInfo.InvariantCulture);
         }
         if (target.IsEnum) return Enum.ToObject(target, Convert.ToInt64(raw, CultureInfo.InvariantCulture));

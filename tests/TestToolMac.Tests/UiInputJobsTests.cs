@@ -1,0 +1,99 @@
+using PhotoTestTool2.Entities;
+using PhotoTestTool2.Project;
+using PhotoTestTool2.TemplateExport;
+using Xunit;
+
+namespace TestToolMac.Tests;
+
+// The jobs that standard input reaches through the program's own menus and controls, in the running program as
+// the README runs it: each checked by its result (the project that opens, the project file saved, the windows shown).
+[Collection("Photoshop")]
+public class UiInputJobsTests
+{
+    // A project of one vertical document (its PSD there or gone), its template cached and its layers' data saved in
+    // its document's frame, as the parser leaves a project
+    static string SavedProject(bool withPsd)
+    {
+        var path = ProgramWindowsTests.Project(withPsd, TemplateOrientation.Vertical);
+        var project = Ptt2Project.Open(path);
+        var template = SerializableTemplateInfo.Deserialize(project)!.Template;
+        new TemplateParser(null!).SaveToProject(template.Frames[0], project);
+        project.Save();
+        SerializableTemplateInfo.Serialize(template, project);
+        return path;
+    }
+
+    static async Task<string[]> Run(string[] input, params string[] arguments)
+    {
+        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, arguments);
+        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
+        Assert.False(errors.Contains("Exception"), errors);
+        return printed.Split('\n', StringSplitOptions.TrimEntries);
+    }
+
+    [Fact]
+    public async Task OpenRecent_SecondEntry_OpensThatProject()
+    {
+        // two projects of one name: the recent menu titles them by their paths, the newest first
+        var first = SavedProject(false);
+        var lines = await Run([
+            "performClose:",
+            "OpenProject:", first, "ContinueWithoutPsdAction:",
+            "OpenProject:", SavedProject(true),
+            "OpenRecent: " + first, "ContinueWithoutPsdAction:", // its PSD is gone: the restore window asks again
+            "performClose:",
+        ]);
+
+        Assert.Equal(2, lines.Count(line => line == "[window] RestoreDocumentsWindow"));
+    }
+
+    [Fact]
+    public async Task Rasterization_AddedFromTheLayerMenu_IsSavedAndEdited()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        var lines = await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 0", // the sticker
+            "addRasterizationSelectedLayer: user_image_1", "click okButtonAction:", "performClose:",
+            "SaveProject:",
+            "editRasterizationAction: Rasterization sprite_1", "performClose:", "performClose:",
+            "performClose:",
+        ]);
+
+        Assert.Contains("<name>sticker</name>", File.ReadAllText(path));
+        Assert.Equal(2, lines.Count(line => line == "[window] Sprite form title: sprite_1"));
+    }
+
+    [Fact]
+    public async Task ProjectGivenAtLaunch_Opens()
+    {
+        var lines = await Run(["performClose:", "performClose:"], SavedProject(true));
+
+        Assert.Contains(lines, line => line.StartsWith("[window] card - "));
+        Assert.DoesNotContain(lines, line => line.StartsWith("[window] Untitled - "));
+    }
+
+    [Fact]
+    public async Task ProjectOpenedAndClosedUnchanged_AsksNothing()
+    {
+        var lines = await Run(["performClose:", "OpenProject:", SavedProject(true), "performClose:"]);
+
+        Assert.Contains(lines, line => line.StartsWith("[closed] card - "));
+        Assert.DoesNotContain(lines, line => line.StartsWith("[alert"));
+    }
+
+    [Fact]
+    public async Task Settings_TestServerTypedAndChosen_SaveInOneVisit()
+    {
+        // the test server cannot be reached here: its warning asks whether to go on (Yes)
+        var lines = await Run([
+            "performClose:",
+            "OpenPreferences:", "set testServerAddress https://test.example.com/", "set useDefaultProcessingServer 0",
+            "click OkClick:", "1",
+            "performClose:",
+        ]);
+
+        Assert.Contains("[closed] SettingsForm", lines);
+    }
+}
