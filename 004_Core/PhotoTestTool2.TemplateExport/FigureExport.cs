@@ -50,6 +50,8 @@ namespace PhotoTestTool2.TemplateExport
             }
 
             ArtLayer result = PhotoUtils.ConvertActiveLayerToSmartObject(app);
+            result.Name = layerName;
+            layer.Delete();
             PhotoUtils.FixPtt3052(result);
             return result;
         }

@@ -38,7 +38,7 @@ public class ProgramWindowsTests
     }
 
     // The layer's image among the project's resources, as the parser exports it (blank here)
-    static void LayerPng(TemplateLayerInfoBase layer, string path)
+    internal static void LayerPng(TemplateLayerInfoBase layer, string path)
     {
         layer.LayerPngPath = path;
         using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);

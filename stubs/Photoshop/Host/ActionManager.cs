@@ -220,7 +220,16 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         Density = TypeIds.CharId("#Rsl"), Percent = TypeIds.CharId("#Prc"), FileRef = TypeIds.CharId("FilR"), LayerCount = TypeIds.CharId("NmbL"),
         Opacity = TypeIds.CharId("Opct");
     static readonly int LayerSection = TypeIds.StringId("layerSection"), LayerSectionType = TypeIds.StringId("layerSectionType"),
-        Zoom = TypeIds.StringId("zoom"), HasBackgroundLayer = TypeIds.StringId("hasBackgroundLayer");
+        Zoom = TypeIds.StringId("zoom"), HasBackgroundLayer = TypeIds.StringId("hasBackgroundLayer"),
+        SmartObjectKey = TypeIds.StringId("smartObject"), SmartObjectMore = TypeIds.StringId("smartObjectMore"),
+        NonAffineTransform = TypeIds.StringId("nonAffineTransform"), Xmp = TypeIds.StringId("XMPMetadataAsUTF8"),
+        FillOpacity = TypeIds.StringId("fillOpacity"), LayerKind = TypeIds.StringId("layerKind"), ContentLayer = TypeIds.StringId("contentLayer"),
+        SelectionModifier = TypeIds.StringId("selectionModifier"), AddToSelection = TypeIds.StringId("addToSelection"),
+        TargetLayers = TypeIds.StringId("targetLayers"), BoundsKey = TypeIds.StringId("bounds"), BoundsNoEffects = TypeIds.StringId("boundsNoEffects");
+    static readonly int Top = TypeIds.CharId("Top "), Left = TypeIds.CharId("Left"), Bottom = TypeIds.CharId("Btom"), Right = TypeIds.CharId("Rght"),
+        Linked = TypeIds.CharId("Lnkd"), Identity = TypeIds.CharId("Idnt"), Color = TypeIds.CharId("Clr "), Type = TypeIds.CharId("Type"),
+        Shape = TypeIds.CharId("Shp "), Red = TypeIds.CharId("Rd  "), Green = TypeIds.CharId("Grn "), Blue = TypeIds.CharId("Bl  "),
+        Size = TypeIds.CharId("Sz  "), Channel = TypeIds.CharId("Chnl");
 
     public ActionDescriptor Execute(int eventId, ActionDescriptor? desc)
     {
@@ -231,17 +240,55 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         {
             case PsWrapper.PluginGuid:
                 return plugIn.Execute(desc);
+            case "Opn " when desc.Find(SmartObjectKey)?.Value is true:
+                reply.PutInteger(DocId, SmartObjects.OpenAsSmartObject(app, desc.GetPath(Null).FsName).Id);
+                return reply;
             case "Opn ":
                 reply.PutInteger(DocId, app.Open(desc.GetPath(Null)).Id);
+                return reply;
+            case "newPlacedLayer":
+                SmartObjects.Convert(app.ActiveDocument, ActiveArtLayer());
+                return reply;
+            case "placedLayerEditContents":
+                reply.PutInteger(DocId, SmartObjects.Edit(app, ActiveArtLayer()).Id);
+                return reply;
+            case "Plc ":
+                SmartObjects.Place(app.ActiveDocument, desc.GetPath(Null).FsName);
+                reply.PutInteger(LayerId, app.ActiveDocument.ActiveLayer!.Id);
+                return reply;
+            case "rasterizeLayer":
+                foreach (var layer in Layers(desc).OfType<ArtLayer>())
+                    layer.Rasterize();
+                return reply;
+            case "trim":
+                Trim(app.ActiveDocument);
+                return reply;
+            case "Crop":
+                CropDocument(app.ActiveDocument, desc);
+                return reply;
+            case "Mk  " when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == ContentLayer:
+                MakeContentLayer(desc);
                 return reply;
             case "save":
                 Save(desc);
                 return reply;
             case "getd":
                 return Get(desc.GetReference(Null));
+            case "slct" when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == Channel:
+                return reply;
             case "slct":
                 foreach (var layer in Layers(desc))
-                    layer.Doc.ActiveLayer = layer;
+                {
+                    if (desc.Find(SelectionModifier)?.Value is int modifier && modifier == AddToSelection)
+                        layer.Doc.AddToSelection(layer);
+                    else
+                        layer.Doc.ActiveLayer = layer;
+                    if (desc.Find(TypeIds.CharId("MkVs"))?.Value is true)
+                        layer.Visible = true;
+                }
+                return reply;
+            case "selectNoLayers":
+                app.ActiveDocument.ActiveLayer = null;
                 return reply;
             case "Shw " or "Hd  ":
                 foreach (var layer in Layers(desc))
@@ -251,7 +298,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
                 foreach (var layer in Layers(desc))
                     layer.Remove();
                 return reply;
-            case "setd" when desc.Find(Null)?.Value is ActionReference target && target.GetDesiredClass() == Layer && desc.Find(To)?.Value is ActionDescriptor values:
+            case "setd" when desc.Find(Null)?.Value is ActionReference target && target.Parts.Any(p => p.Class == Layer) && desc.Find(To)?.Value is ActionDescriptor values:
                 foreach (var layer in Layers(desc))
                     Set(layer, values);
                 return reply;
@@ -346,10 +393,93 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         d.PutInteger(LayerId, layer.Id);
         d.PutInteger(ItemIndex, ItemIndexes(layer.Doc).First(x => x.Layer == layer).Index);
         d.PutUnitDouble(Opacity, Percent, layer.Opacity);
+        d.PutUnitDouble(FillOpacity, Percent, layer.FillOpacity);
         d.PutBoolean(Group, false);
         d.PutBoolean(Background, layer is ArtLayer { IsBackgroundLayer: true });
         d.PutEnumerated(LayerSection, LayerSectionType, TypeIds.StringId(layer is LayerSet ? "layerSectionStart" : "layerSectionContent"));
+        d.PutInteger(LayerKind, layer switch { LayerSet => 7, ArtLayer { Smart: not null } => 5, ArtLayer { FillColor: not null } => 4, _ => 1 });
+        var bounds = Rectangle(layer.PixelBounds);
+        d.PutObject(BoundsKey, BoundsKey, bounds);
+        d.PutObject(BoundsNoEffects, BoundsKey, bounds);
+        if (layer.Xmp.Length > 0)
+            d.PutString(Xmp, layer.Xmp);
+        if (layer is ArtLayer { Smart: { } so })
+        {
+            var smart = new ActionDescriptor();
+            smart.PutString(DocId, so.DocumentId);
+            smart.PutString(FileRef, so.FileName);
+            smart.PutBoolean(Linked, false);
+            d.PutObject(SmartObjectKey, SmartObjectKey, smart);
+            var more = new ActionDescriptor();
+            more.PutString(Identity, so.Id);
+            more.PutString(DocId, so.DocumentId);
+            var transform = new ActionList();
+            foreach (var v in so.Transform)
+                transform.PutDouble(v);
+            more.PutList(NonAffineTransform, transform);
+            more.PutList(TypeIds.StringId("transform"), transform);
+            var size = new ActionDescriptor();
+            size.PutDouble(Width, so.Width);
+            size.PutDouble(Height, so.Height);
+            more.PutObject(Size, TypeIds.CharId("Pnt "), size);
+            d.PutObject(SmartObjectMore, SmartObjectMore, more);
+        }
         return d;
+    }
+
+    static ActionDescriptor Rectangle(double[] b)
+    {
+        var r = new ActionDescriptor();
+        r.PutUnitDouble(Top, Pixels, b[1]);
+        r.PutUnitDouble(Left, Pixels, b[0]);
+        r.PutUnitDouble(Bottom, Pixels, b[3]);
+        r.PutUnitDouble(Right, Pixels, b[2]);
+        r.PutUnitDouble(Width, Pixels, b[2] - b[0]);
+        r.PutUnitDouble(Height, Pixels, b[3] - b[1]);
+        return r;
+    }
+
+    ArtLayer ActiveArtLayer() =>
+        app.ActiveDocument.ActiveLayer as ArtLayer ?? throw PhotoshopError.NotAvailable("Convert to Smart Object");
+
+    /// <summary>trim: the canvas cut to what the layers cover.</summary>
+    static void Trim(Document doc)
+    {
+        var covered = doc.AllLayers().OfType<ArtLayer>().Where(l => !l.IsBackgroundLayer && !l.IsEmpty).Select(l => l.PixelBounds).ToList();
+        if (covered.Count == 0)
+            return;
+        doc.CropTo(covered.Min(b => b[0]), covered.Min(b => b[1]), covered.Max(b => b[2]), covered.Max(b => b[3]));
+    }
+
+    /// <summary>Crop: to the rectangle given (T), else to the selection.</summary>
+    static void CropDocument(Document doc, ActionDescriptor desc)
+    {
+        if (desc.Find(To)?.Value is ActionDescriptor rect)
+            doc.CropTo(rect.GetUnitDoubleValue(Left), rect.GetUnitDoubleValue(Top), rect.GetUnitDoubleValue(Right), rect.GetUnitDoubleValue(Bottom));
+        else if (doc.SelectionRect is { } s)
+            doc.CropTo(s[0], s[1], s[2], s[3]);
+        else
+            throw PhotoshopError.NotAvailable("Crop");
+    }
+
+    /// <summary>Mk contentLayer: a solid colour fill layer, covering its shape (a rectangle) or the whole canvas.</summary>
+    void MakeContentLayer(ActionDescriptor desc)
+    {
+        var doc = app.ActiveDocument;
+        var content = desc.Find(Using)?.Value as ActionDescriptor;
+        var container = doc.ActiveLayer?.Container ?? doc;
+        var at = doc.ActiveLayer is { } active ? Math.Max(container.Content.IndexOf(active), 0) : 0;
+        var layer = new ArtLayer(doc, container, content?.Find(Name)?.Value as string ?? "Color Fill " + doc.NextFillNumber())
+        { Kind = JsEnum.Get("LayerKind", "SOLIDFILL") };
+        var color = content?.Find(Type)?.Value is ActionDescriptor type && type.Find(Color)?.Value is ActionDescriptor rgb
+            ? new[] { Red, Green, Blue }.Select(k => rgb.Find(k)?.Value is double v ? v : 0).ToArray() : [0.0, 0, 0];
+        layer.FillColor = color;
+        if (content?.Find(Shape)?.Value is ActionDescriptor shape)
+            layer.Cover([shape.GetUnitDoubleValue(Left), shape.GetUnitDoubleValue(Top), shape.GetUnitDoubleValue(Right), shape.GetUnitDoubleValue(Bottom)]);
+        else
+            layer.Cover([0, 0, doc.WidthPx, doc.HeightPx]);
+        container.Content.Insert(at, layer);
+        doc.ActiveLayer = layer;
     }
 
     ActionDescriptor Describe(Document doc)
@@ -384,26 +514,32 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             if (key == Name) layer.Name = values.GetString(key);
             else if (key == Visible) layer.Visible = values.GetBoolean(key);
             else if (key == Opacity) layer.Opacity = values.GetUnitDoubleValue(key);
+            else if (key == FillOpacity) layer.FillOpacity = values.GetUnitDoubleValue(key);
+            else if (key == Xmp) layer.Xmp = values.GetString(key);
             else throw PhotoshopError.NotAvailable("Set");
         }
     }
 
-    /// <summary>Make: a layer set (from the target layer, which goes into it) or a new layer, named by `using`.</summary>
+    /// <summary>Make: a layer set (from the target layer, or every selected layer when the target is the selection,
+    /// which go into it) or a new layer, named by `using`.</summary>
     void Make(bool layerSet, ActionDescriptor desc)
     {
         var doc = app.ActiveDocument;
         var name = desc.Find(Using)?.Value is ActionDescriptor u && u.Find(Name)?.Value is string n ? n : null;
-        var from = desc.Find(TypeIds.CharId("From"))?.Value is ActionReference f ? ResolveLayer(f) : null;
-        var container = from?.Container ?? doc.ActiveLayer?.Container ?? doc;
-        var at = from is null ? 0 : container.Content.IndexOf(from);
+        var fromRef = desc.Find(TypeIds.CharId("From"))?.Value as ActionReference;
+        var from = fromRef is null ? [] : fromRef.Parts.FirstOrDefault(p => p.Class == Layer)?.Form == "ENUMERATED" ? doc.SelectedLayers() : [ResolveLayer(fromRef)];
+        var top = from.FirstOrDefault();
+        var container = top?.Container ?? doc.ActiveLayer?.Container ?? doc;
+        var at = top is null ? 0 : container.Content.IndexOf(top);
         Layer made = layerSet ? new LayerSet(doc, container, name ?? doc.NextGroupName()) : new ArtLayer(doc, container, name ?? doc.NextLayerName());
         container.Content.Insert(Math.Max(at, 0), made);
-        if (from is not null && made is LayerSet set)
-        {
-            container.Content.Remove(from);
-            from.Container = set;
-            set.Content.Add(from);
-        }
+        if (made is LayerSet set)
+            foreach (var layer in from)
+            {
+                layer.Container.Content.Remove(layer);
+                layer.Container = set;
+                set.Content.Add(layer);
+            }
         doc.ActiveLayer = made;
     }
 

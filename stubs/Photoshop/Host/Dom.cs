@@ -1,8 +1,9 @@
 // Stands in for Photoshop's scripting object model (the `app` that JSX scripts see): a plain model of the
-// application, its documents and their layers and layer sets. Nothing is drawn: layers have no pixels,
-// a document opened from a file has the size and resolution of the file's header and no layers read
-// from it, and saving writes a blank file of the right kind and size. Member names reach scripts in
-// camelCase (the engine's name creator), as the DOM spells them.
+// application, its documents and their layers and layer sets. Nothing is drawn: layers have no pixels, only
+// the bounds their content would cover (a filled selection, a placed smart object's transform, a shape);
+// a smart object keeps its contents as a file of their own. A document opened from a PSD/PSB has its
+// header's size and resolution and the layers of its layer records; saving writes them back (PsdFile.cs).
+// Member names reach scripts in camelCase (the engine's name creator), as the DOM spells them.
 using System.Globalization;
 using Jint;
 using Jint.Native;
@@ -137,18 +138,32 @@ public sealed class Application
             active = documents.LastOrDefault();
     }
 
-    /// <summary>Opens a PSD: its size, resolution and mode from the header; its layers are not read.</summary>
+    /// <summary>Opens a PSD or PSB: its size, resolution and mode from the header, its layers from the layer records;
+    /// another image (PNG, JPEG, BMP) as a flat document of its size.</summary>
     public Document Open(JsFile file, JsValue? asType = null, JsValue? asSmartObject = null)
     {
         if (documents.FirstOrDefault(d => d.FullPath == file.FsName) is { } open)
             return active = open;
         if (!File.Exists(file.FsName))
             throw new PhotoshopError($"File or folder does not exist: {file.FsName}");
-        var header = PsdFile.ReadHeader(file.FsName);
+        if (!PsdFile.IsPsd(file.FsName))
+        {
+            var info = SixLabors.ImageSharp.Image.Identify(file.FsName);
+            var image = new Document(this, Path.GetFileName(file.FsName), info.Width, info.Height,
+                info.Metadata.HorizontalResolution is > 1 and var res ? res : 72, JsEnum.Get("DocumentMode", "RGB"), JsEnum.Get("BitsPerChannelType", "EIGHT"))
+            { FullPath = file.FsName, Saved = true };
+            image.AddBackground();
+            return AddDocument(image);
+        }
+        var contents = PsdFile.Read(file.FsName);
+        var header = contents.Header;
         var doc = new Document(this, Path.GetFileName(file.FsName), header.Width, header.Height, header.Resolution, header.Mode, header.Depth)
         { FullPath = file.FsName, Saved = true };
+        doc.XmpMetadata.RawData = contents.Xmp ?? "";
         if (header.IsFlat)
             doc.AddBackground();
+        else
+            PsdLayers.Read(doc, contents);
         return AddDocument(doc);
     }
 
@@ -275,10 +290,38 @@ public sealed class Document : ILayerContainer
     public Layer? ActiveLayer
     {
         get => activeLayer is not null && AllLayers().Contains(activeLayer) ? activeLayer : AllLayers().FirstOrDefault();
-        set => activeLayer = value;
+        set
+        {
+            activeLayer = value;
+            selected.Clear();
+            if (value is not null)
+                selected.Add(value);
+        }
     }
 
+    readonly List<Layer> selected = [];
+
+    /// <summary>A layer added to the selected ones (slct with addToSelection); it becomes the active one.</summary>
+    internal void AddToSelection(Layer layer)
+    {
+        if (!selected.Contains(layer))
+            selected.Add(layer);
+        activeLayer = layer;
+    }
+
+    /// <summary>The selected layers, top first; the active one when no other is.</summary>
+    internal List<Layer> SelectedLayers()
+    {
+        var all = AllLayers().ToList();
+        var chosen = all.Where(selected.Contains).ToList();
+        return chosen.Count > 0 ? chosen : ActiveLayer is { } a ? [a] : [];
+    }
+
+    int lastFillNumber;
+    internal int NextFillNumber() => ++lastFillNumber;
+
     internal int NextLayerId() => ++lastLayerId;
+    internal void SeeLayerId(int id) => lastLayerId = Math.Max(lastLayerId, id);
     internal string NextLayerName() => "Layer " + ++lastLayerNumber;
     internal string NextGroupName() => "Group " + ++lastGroupNumber;
 
@@ -306,18 +349,25 @@ public sealed class Document : ILayerContainer
 
     internal void Write(string path, string kind, bool asCopy)
     {
-        PsdFile.WritePlaceholder(path, kind, (int)Math.Round(WidthPx), (int)Math.Round(HeightPx), Resolution);
+        PsdFile.Write(path, kind, PsdLayers.Contents(this));
         if (!asCopy && kind == "psd")
         {
             FullPath = path;
             Name = System.IO.Path.GetFileName(path);
             Saved = true;
         }
+        if (kind == "psd" && EditedFrom is { Smart: not null } layer && path == FullPath)
+            SmartObjects.Update(layer, File.ReadAllBytes(path), WidthPx, HeightPx);
     }
+
+    /// <summary>The smart object layer whose contents this document is, opened by placedLayerEditContents.</summary>
+    internal ArtLayer? EditedFrom { get; set; }
+    internal double[]? SelectionRect { get; set; }
 
     public Document Duplicate(string? name = null, bool mergeLayersOnly = false)
     {
         var copy = new Document(app, name ?? Name + " copy", WidthPx, HeightPx, Resolution, Mode, BitsPerChannel);
+        copy.XmpMetadata.RawData = XmpMetadata.RawData;
         foreach (var l in Content)
             copy.Content.Add(l.CopyInto(copy, copy));
         return app.AddDocument(copy);
@@ -338,7 +388,15 @@ public sealed class Document : ILayerContainer
     {
         var b = bounds.AsArray();
         double At(uint i) => app.ToPixels(b[i], Resolution, 0);
-        (WidthPx, HeightPx) = (At(2) - At(0), At(3) - At(1));
+        CropTo(At(0), At(1), At(2), At(3));
+    }
+
+    /// <summary>The canvas cut to a rectangle: layers keep their place on the page, counted from its new corner.</summary>
+    internal void CropTo(double left, double top, double right, double bottom)
+    {
+        foreach (var layer in AllLayers())
+            layer.Offset(-left, -top);
+        (WidthPx, HeightPx) = (right - left, bottom - top);
     }
 
     public void Flatten()
@@ -359,7 +417,7 @@ public sealed class Document : ILayerContainer
     public void RasterizeAllLayers()
     {
         foreach (var l in AllLayers().OfType<ArtLayer>())
-            l.Kind = JsEnum.Get("LayerKind", "NORMAL");
+            l.Rasterize();
     }
 
     public void RevealAll() { }
@@ -380,15 +438,47 @@ public abstract class Layer
     internal Document Doc { get; }
     internal ILayerContainer Container { get; set; }
     internal HashSet<Layer> Links { get; set; } = [];
+    /// <summary>What the layer's content covers, in pixels: left, top, right, bottom (all 0 when empty).</summary>
+    internal double Left, Top, Right, Bottom;
+    internal string Xmp { get; set; } = "";
 
-    public int Id { get; }
+    public int Id { get; internal set; }
     public string Name { get; set; }
     public bool Visible { get; set; } = true;
     public double Opacity { get; set; } = 100;
     public JsEnum BlendMode { get; set; } = JsEnum.Get("BlendMode", "NORMAL");
     public bool AllLocked { get; set; }
     public object Parent => Container;
-    public Bounds Bounds => new(new double[] { 0, 0, 0, 0 }.Select(v => Doc.Parent.FromPixels(v, Doc.Resolution)));
+    public double FillOpacity { get; set; } = 100;
+    public Bounds Bounds => new(PixelBounds.Select(v => Doc.Parent.FromPixels(v, Doc.Resolution)));
+    public Bounds BoundsNoEffects => Bounds;
+
+    /// <summary>The bounds in pixels; a layer set's are those of its content.</summary>
+    internal virtual double[] PixelBounds => [Left, Top, Right, Bottom];
+
+    internal bool IsEmpty => PixelBounds is var b && (b[2] <= b[0] || b[3] <= b[1]);
+
+    internal void Cover(double[] rect)
+    {
+        if (IsEmpty) (Left, Top, Right, Bottom) = (rect[0], rect[1], rect[2], rect[3]);
+        else (Left, Top, Right, Bottom) = (Math.Min(Left, rect[0]), Math.Min(Top, rect[1]), Math.Max(Right, rect[2]), Math.Max(Bottom, rect[3]));
+    }
+
+    internal virtual void Offset(double dx, double dy)
+    {
+        if (IsEmpty) return;
+        (Left, Top, Right, Bottom) = (Left + dx, Top + dy, Right + dx, Bottom + dy);
+    }
+
+    internal virtual void Scale(double sx, double sy, double ox, double oy) =>
+        (Left, Top, Right, Bottom) = (ox + (Left - ox) * sx, oy + (Top - oy) * sy, ox + (Right - ox) * sx, oy + (Bottom - oy) * sy);
+
+    protected T CopyCommon<T>(T copy) where T : Layer
+    {
+        (copy.Visible, copy.Opacity, copy.FillOpacity, copy.BlendMode, copy.Xmp) = (Visible, Opacity, FillOpacity, BlendMode, Xmp);
+        (copy.Left, copy.Top, copy.Right, copy.Bottom) = (Left, Top, Right, Bottom);
+        return copy;
+    }
     public Layers LinkedLayers => new(Doc, Links.ToList());
 
     internal abstract Layer CopyInto(Document doc, ILayerContainer parent);
@@ -402,10 +492,21 @@ public abstract class Layer
 
     public Layer Duplicate(JsValue? relativeObject = null, JsValue? insertionLocation = null)
     {
+        var rel = relativeObject?.ToObject();
+        var target = rel switch { Document d => d, Layer l => l.Doc, _ => Doc };
+        if (target != Doc)
+        {
+            // into another document: the same name, placed there
+            var moved = CopyInto(target, target);
+            target.Content.Insert(0, moved);
+            moved.MoveTo(rel, (insertionLocation?.ToObject() as JsEnum)?.Name);
+            target.ActiveLayer = moved;
+            return moved;
+        }
         var copy = CopyInto(Doc, Container);
         copy.Name = Name + " copy";
         Container.Content.Insert(Container.Content.IndexOf(this), copy);
-        if (relativeObject?.ToObject() is { } rel)
+        if (rel is not null)
             copy.MoveTo(rel, (insertionLocation?.ToObject() as JsEnum)?.Name);
         return copy;
     }
@@ -416,7 +517,7 @@ public abstract class Layer
     public void MoveToEnd(JsValue container) => MoveTo(container.ToObject(), "PLACEATEND");
 
     /// <summary>Moves the layer relative to a layer or into a layer set or document (ElementPlacement).</summary>
-    void MoveTo(object? rel, string? placement)
+    internal void MoveTo(object? rel, string? placement)
     {
         placement ??= "PLACEBEFORE";
         if (rel is ILayerContainer set && placement is "INSIDE" or "PLACEATBEGINNING" or "PLACEATEND")
@@ -457,21 +558,69 @@ public abstract class Layer
         return below;
     }
 
-    public void Translate(JsValue? deltaX = null, JsValue? deltaY = null) { }
-    public void Resize(JsValue? horizontal = null, JsValue? vertical = null, JsValue? anchor = null) { }
+    public void Translate(JsValue? deltaX = null, JsValue? deltaY = null) =>
+        Offset(Doc.Parent.ToPixels(deltaX, Doc.Resolution, 0), Doc.Parent.ToPixels(deltaY, Doc.Resolution, 0));
+
+    /// <summary>Scales the layer by percentages about its anchor (the centre by default).</summary>
+    public void Resize(JsValue? horizontal = null, JsValue? vertical = null, JsValue? anchor = null)
+    {
+        var b = PixelBounds;
+        var sx = horizontal is { } h && h.IsNumber() ? h.AsNumber() / 100 : 1;
+        var sy = vertical is { } v && v.IsNumber() ? v.AsNumber() / 100 : 1;
+        var name = (anchor?.ToObject() as JsEnum)?.Name ?? "MIDDLECENTER";
+        var ox = name.EndsWith("LEFT") ? b[0] : name.EndsWith("RIGHT") ? b[2] : (b[0] + b[2]) / 2;
+        var oy = name.StartsWith("TOP") ? b[1] : name.StartsWith("BOTTOM") ? b[3] : (b[1] + b[3]) / 2;
+        Scale(sx, sy, ox, oy);
+    }
+
+    public void Rotate(JsValue? angle = null, JsValue? anchor = null) { }
+}
+
+/// <summary>A smart object's contents: the id Photoshop gives them, the file name they open under, the file's bytes,
+/// and where they are placed (the corners of the placed contents, clockwise from top left).</summary>
+internal sealed record SmartObject(string Id, string FileName, byte[] Data, double[] Transform, double Width, double Height)
+{
+    public string DocumentId => "adobe:docid:photoshop:" + Id;
 }
 
 public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) : Layer(doc, parent, name)
 {
     public JsEnum Kind { get; set; } = JsEnum.Get("LayerKind", "NORMAL");
-    public double FillOpacity { get; set; } = 100;
     public bool IsBackgroundLayer { get; set; }
     public bool PositionLocked { get; set; }
+    public bool PixelsLocked { get; set; }
+    public bool TransparentPixelsLocked { get; set; }
+    public bool Grouped { get; set; }
+    internal SmartObject? Smart { get; set; }
+    /// <summary>A solid colour content layer's colour (red, green, blue).</summary>
+    internal double[]? FillColor { get; set; }
 
-    public void Rasterize(JsValue? target = null) => Kind = JsEnum.Get("LayerKind", "NORMAL");
+    public void Rasterize(JsValue? target = null)
+    {
+        Kind = JsEnum.Get("LayerKind", "NORMAL");
+        (Smart, FillColor) = (null, null);
+    }
+
+    internal override double[] PixelBounds => Smart is { Transform: var t }
+        ? [Math.Min(t[0], t[6]), Math.Min(t[1], t[3]), Math.Max(t[2], t[4]), Math.Max(t[5], t[7])]
+        : base.PixelBounds;
+
+    internal override void Offset(double dx, double dy)
+    {
+        base.Offset(dx, dy);
+        if (Smart is { } so)
+            Smart = so with { Transform = so.Transform.Select((v, i) => v + (i % 2 == 0 ? dx : dy)).ToArray() };
+    }
+
+    internal override void Scale(double sx, double sy, double ox, double oy)
+    {
+        base.Scale(sx, sy, ox, oy);
+        if (Smart is { } so)
+            Smart = so with { Transform = so.Transform.Select((v, i) => i % 2 == 0 ? ox + (v - ox) * sx : oy + (v - oy) * sy).ToArray() };
+    }
 
     internal override Layer CopyInto(Document doc, ILayerContainer parent) =>
-        new ArtLayer(doc, parent, Name) { Kind = Kind, FillOpacity = FillOpacity, Visible = Visible, Opacity = Opacity, BlendMode = BlendMode, IsBackgroundLayer = IsBackgroundLayer };
+        CopyCommon(new ArtLayer(doc, parent, Name) { Kind = Kind, IsBackgroundLayer = IsBackgroundLayer, Smart = Smart, FillColor = FillColor });
 
     public override string ToString() => "[ArtLayer " + Name + "]";
 }
@@ -486,9 +635,29 @@ public sealed class LayerSet(Document doc, ILayerContainer parent, string name) 
 
     internal override Layer CopyInto(Document doc, ILayerContainer parent)
     {
-        var copy = new LayerSet(doc, parent, Name) { Visible = Visible, Opacity = Opacity, BlendMode = BlendMode };
+        var copy = CopyCommon(new LayerSet(doc, parent, Name));
         copy.Content.AddRange(Content.Select(l => l.CopyInto(doc, copy)));
         return copy;
+    }
+
+    internal override double[] PixelBounds
+    {
+        get
+        {
+            var covered = Content.Where(l => !l.IsEmpty).Select(l => l.PixelBounds).ToList();
+            return covered.Count == 0 ? [0, 0, 0, 0]
+                : [covered.Min(b => b[0]), covered.Min(b => b[1]), covered.Max(b => b[2]), covered.Max(b => b[3])];
+        }
+    }
+
+    internal override void Offset(double dx, double dy)
+    {
+        foreach (var l in Content) l.Offset(dx, dy);
+    }
+
+    internal override void Scale(double sx, double sy, double ox, double oy)
+    {
+        foreach (var l in Content) l.Scale(sx, sy, ox, oy);
     }
 
     public override string ToString() => "[LayerSet " + Name + "]";
@@ -588,9 +757,36 @@ public sealed class Selection(Document doc)
 {
     public Document Parent => doc;
     public bool Solid => doc.HasSelection;
-    public void SelectAll() => doc.HasSelection = true;
-    public void Deselect() => doc.HasSelection = false;
-    public void Select(JsValue region, JsValue? type = null, JsValue? feather = null, JsValue? antiAlias = null) => doc.HasSelection = true;
-    public void Fill(JsValue fillType, JsValue? mode = null, JsValue? opacity = null, JsValue? preserveTransparency = null) { }
+    public Bounds Bounds => doc.SelectionRect is { } r
+        ? new(r.Select(v => doc.Parent.FromPixels(v, doc.Resolution)))
+        : throw new PhotoshopError("The property “bounds” is not currently available.");
+
+    public void SelectAll()
+    {
+        doc.HasSelection = true;
+        doc.SelectionRect = [0, 0, doc.WidthPx, doc.HeightPx];
+    }
+
+    public void Deselect()
+    {
+        doc.HasSelection = false;
+        doc.SelectionRect = null;
+    }
+
+    /// <summary>Selects a region given by its points: its bounding rectangle.</summary>
+    public void Select(JsValue region, JsValue? type = null, JsValue? feather = null, JsValue? antiAlias = null)
+    {
+        var points = region.AsArray().Select(p => p.AsArray()).Select(p => (X: doc.Parent.ToPixels(p[0], doc.Resolution, 0), Y: doc.Parent.ToPixels(p[1], doc.Resolution, 0))).ToList();
+        doc.HasSelection = true;
+        doc.SelectionRect = [points.Min(p => p.X), points.Min(p => p.Y), points.Max(p => p.X), points.Max(p => p.Y)];
+    }
+
+    /// <summary>Filling covers the selection on the active layer (no pixels are kept, only what they cover).</summary>
+    public void Fill(JsValue fillType, JsValue? mode = null, JsValue? opacity = null, JsValue? preserveTransparency = null)
+    {
+        if (doc.SelectionRect is { } r && doc.ActiveLayer is ArtLayer layer)
+            layer.Cover(r);
+    }
+
     public override string ToString() => "[Selection]";
 }

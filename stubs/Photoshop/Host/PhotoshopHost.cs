@@ -3,6 +3,7 @@
 // class). Its one scripting command the project sends, doJavascript, runs the script in Photoshop's own
 // engine (ExtendScript.cs) over the object model (Dom.cs), where the JSX plug-in (JsxHostPlugIn.cs) answers
 // the plug-in's event. It runs on the application's main thread, as the ScriptingBridge stand-in calls it.
+// At its launch it opens the documents named by PHOTOSHOP_OPEN, as Photoshop opens the files it is started with.
 using System.Runtime.InteropServices;
 using Foundation;
 using Jint;
@@ -20,6 +21,9 @@ public sealed class PhotoshopHost
         App = new Application();
         PlugIn = new JsxHostPlugIn(App);
         App.Actions = new ActionManager(App, PlugIn);
+        // Photoshop started with files opens them: here the paths of PHOTOSHOP_OPEN, separated by ':'
+        foreach (var path in (Environment.GetEnvironmentVariable("PHOTOSHOP_OPEN") ?? "").Split(':', StringSplitOptions.RemoveEmptyEntries))
+            App.Open(new JsFile(path));
     }
 
     internal Application App { get; }

@@ -1,0 +1,105 @@
+// Stands in for Photoshop's smart objects: a layer converted into one (newPlacedLayer) or a file placed or
+// opened as one keeps its contents as a file of their own (a PSB, or the placed file); editing the contents
+// (placedLayerEditContents) opens that file as a document, and saving it puts the file back into the layer.
+using SixLabors.ImageSharp;
+
+namespace Photoshop.Host;
+
+internal static class SmartObjects
+{
+    static string NewId() => Guid.NewGuid().ToString();
+
+    static double[] Corners(double left, double top, double right, double bottom) => [left, top, right, top, right, bottom, left, bottom];
+
+    /// <summary>newPlacedLayer: the layer's content moves into a document of its own (the layer's bounds, or the
+    /// canvas when it is empty); the layer becomes the smart object placing it.</summary>
+    public static void Convert(Document doc, ArtLayer layer)
+    {
+        if (layer.IsBackgroundLayer)
+            throw PhotoshopError.NotAvailable("Convert to Smart Object");
+        var b = layer.IsEmpty ? [0, 0, doc.WidthPx, doc.HeightPx] : layer.PixelBounds;
+        var contents = new Document(doc.Parent, layer.Name + ".psb", b[2] - b[0], b[3] - b[1], doc.Resolution, doc.Mode, doc.BitsPerChannel);
+        var inner = layer.CopyInto(contents, contents);
+        inner.Offset(-b[0], -b[1]);
+        contents.Content.Add(inner);
+        layer.Smart = new SmartObject(NewId(), contents.Name, PsdFile.Psb(PsdLayers.Contents(contents)), Corners(b[0], b[1], b[2], b[3]), contents.WidthPx, contents.HeightPx);
+        layer.FillColor = null;
+        layer.Kind = JsEnum.Get("LayerKind", "SMARTOBJECT");
+        (layer.Left, layer.Top, layer.Right, layer.Bottom) = (b[0], b[1], b[2], b[3]);
+    }
+
+    /// <summary>placedLayerEditContents: the contents open as a document from a file of their own.</summary>
+    public static Document Edit(Application app, ArtLayer layer)
+    {
+        var so = layer.Smart ?? throw PhotoshopError.NotAvailable("Edit Contents");
+        var path = Path.Combine(Path.GetTempPath(), "Photoshop Smart Objects", so.Id, so.FileName);
+        if (app.AllDocuments.FirstOrDefault(d => d.FullPath == path) is { } open)
+            return app.ActiveDocument = open;
+        Directory.CreateDirectory(Path.GetDirectoryName(path)!);
+        if (so.Data.Length > 0)
+            File.WriteAllBytes(path, so.Data);
+        else
+            new Document(app, so.FileName, so.Width, so.Height, layer.Doc.Resolution, layer.Doc.Mode, layer.Doc.BitsPerChannel).Write(path, "psd", true);
+        var doc = app.Open(new JsFile(path));
+        doc.EditedFrom = layer;
+        return doc;
+    }
+
+    /// <summary>The contents saved: the layer keeps the new file; a changed canvas scales the placement about its centre.</summary>
+    public static void Update(ArtLayer layer, byte[] data, double width, double height)
+    {
+        var so = layer.Smart!;
+        var t = so.Transform;
+        if (so.Width > 0 && so.Height > 0 && (width != so.Width || height != so.Height))
+        {
+            var (cx, cy) = ((t[0] + t[4]) / 2, (t[1] + t[5]) / 2);
+            var (sx, sy) = (width / so.Width, height / so.Height);
+            t = t.Select((v, i) => i % 2 == 0 ? cx + (v - cx) * sx : cy + (v - cy) * sy).ToArray();
+        }
+        layer.Smart = so with { Data = data, Transform = t, Width = width, Height = height };
+    }
+
+    /// <summary>Plc: the file placed into the document as a smart object over the active layer, centred and
+    /// scaled down to fit the canvas.</summary>
+    public static ArtLayer Place(Document doc, string path)
+    {
+        var (width, height) = Size(path);
+        var scale = Math.Min(1, Math.Min(doc.WidthPx / width, doc.HeightPx / height));
+        var (w, h) = (width * scale, height * scale);
+        var (left, top) = ((doc.WidthPx - w) / 2, (doc.HeightPx - h) / 2);
+        var container = doc.ActiveLayer?.Container ?? doc;
+        var at = doc.ActiveLayer is { } active ? Math.Max(container.Content.IndexOf(active), 0) : 0;
+        var layer = new ArtLayer(doc, container, Path.GetFileNameWithoutExtension(path))
+        {
+            Kind = JsEnum.Get("LayerKind", "SMARTOBJECT"),
+            Smart = new SmartObject(NewId(), Path.GetFileName(path), File.ReadAllBytes(path), Corners(left, top, left + w, top + h), width, height),
+        };
+        container.Content.Insert(at, layer);
+        doc.ActiveLayer = layer;
+        return layer;
+    }
+
+    /// <summary>Opn with smartObject: a document of the file's size holding the file as one smart object.</summary>
+    public static Document OpenAsSmartObject(Application app, string path)
+    {
+        if (!File.Exists(path))
+            throw new PhotoshopError($"File or folder does not exist: {path}");
+        var (width, height) = Size(path);
+        var resolution = PsdFile.IsPsd(path) ? PsdFile.ReadHeader(path).Resolution : 72;
+        var doc = new Document(app, Path.GetFileName(path), width, height, resolution, JsEnum.Get("DocumentMode", "RGB"), JsEnum.Get("BitsPerChannelType", "EIGHT"));
+        app.AddDocument(doc);
+        Place(doc, path);
+        return doc;
+    }
+
+    static (double Width, double Height) Size(string path)
+    {
+        if (PsdFile.IsPsd(path))
+        {
+            var header = PsdFile.ReadHeader(path);
+            return (header.Width, header.Height);
+        }
+        var info = Image.Identify(path);
+        return (info.Width, info.Height);
+    }
+}

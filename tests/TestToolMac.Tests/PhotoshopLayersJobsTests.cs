@@ -1,0 +1,178 @@
+using Photoshop;
+using Photoshop.Impl;
+using PhotoTestTool2;
+using PhotoTestTool2.Entities;
+using PhotoTestTool2.Project;
+using PhotoTestTool2.TemplateExport;
+using Xunit;
+
+namespace TestToolMac.Tests;
+
+// The jobs that make and change a template's layers in Photoshop, run in the program as the README runs it:
+// New project, the Insert menu, Save As, the project of the PSD open at launch. Each is checked by what it
+// leaves: the project and its PSDs, whose layers Photoshop reads back when it opens them again.
+[Collection("Photoshop")]
+public class PhotoshopLayersJobsTests
+{
+    // The layers of a PSD as Photoshop opens it: each one's path of names (a set's content under it), and its kind
+    // (null for a set)
+    internal static List<(string Path, PsLayerKind? Kind)> LayersOf(string psd)
+    {
+        var found = new List<(string, PsLayerKind?)>();
+        void Add(Photoshop.Layers layers, string under)
+        {
+            foreach (var layer in layers.Cast<object>())
+                if (layer is LayerSet set)
+                {
+                    found.Add((under + set.Name, null));
+                    Add(set.Layers, under + set.Name + "/");
+                }
+                else
+                    found.Add((under + ((ArtLayer)layer).Name, ((ArtLayer)layer).Kind));
+        }
+        PhotoshopHostTests.WithPhotoshop(app =>
+        {
+            var doc = ((JSApplication)app).Open(psd);
+            Add(doc.Layers, "");
+            doc.Close(PsSaveOptions.psDoNotSaveChanges);
+        });
+        return found;
+    }
+
+    // New project's input: the dialog, its orientations, OK, the project's path in the save panel
+    static string[] NewProject(string path, bool allOrientations = false) =>
+        ["performClose:", "CreateProject:", .. allOrientations ? new[] { "set UseUniversalPSD false" } : [], "OkButtonAction:", path];
+
+    static async Task<string> RunProgram(string[] input, IReadOnlyDictionary<string, string>? environment = null)
+    {
+        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, environment);
+        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
+        Assert.False(errors.Contains("Exception"), errors);
+        return printed;
+    }
+
+    // New project of four orientations writes the project and a PSD for each, each with its frame (a smart object)
+    // and its graphic layer sets, as a second opening reads them
+    [Fact]
+    public async Task NewProject_WritesTheProjectAndItsPsds_WhoseLayersAreReadBack()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        await RunProgram(NewProject(project, allOrientations: true));
+
+        Assert.True(File.Exists(project));
+        foreach (var suffix in new[] { "v", "h", "sq", "st" })
+        {
+            var layers = LayersOf(Path.ChangeExtension(project, null) + $"_{suffix}.psd");
+            // in the orientation's layer set
+            Assert.Contains(layers, l => l.Path.EndsWith($"/{UserImage.FrameDefaultName} (Blank template put here) [{suffix}]")
+                && l.Kind == PsLayerKind.psSmartObjectLayer);
+            Assert.Equal(3, layers.Count(l => l.Kind is null && l.Path.EndsWith($"[{suffix}]")));
+        }
+    }
+
+    // Each Insert menu item adds its layer (or layer set) with the name its dialog gave; Save As copies the
+    // project's PSD, where it is found again
+    [Theory]
+    [InlineData("InsertFrame:", "SQ Window", PsLayerKind.psSmartObjectLayer)]
+    [InlineData("InsertFigureWithoutCrop:", "FSQ Person", PsLayerKind.psSmartObjectLayer)]
+    [InlineData("InsertFigureCropped:", "FSQR Person", PsLayerKind.psSmartObjectLayer)]
+    [InlineData("InsertFaceWarpMeshLayer:", "FWM Smile", PsLayerKind.psSmartObjectLayer)]
+    [InlineData("InsertGraphicLayer:", "Clouds", null)]
+    public async Task InsertMenuItem_AddsItsLayerWithTheGivenName_KeptBySaveAs(string item, string name, PsLayerKind? kind)
+    {
+        var folder = Directory.CreateTempSubdirectory("ttm-layers").FullName;
+
+        await RunProgram([.. NewProject(Path.Combine(folder, "card.pttp2")), item, "set layerNameFieldText " + name, "OkClick:",
+            "SaveProjectAs:", Path.Combine(folder, "copy.pttp2")]);
+
+        Assert.Contains((name, kind), LayersOf(Path.Combine(folder, "copy.psd")));
+    }
+
+    // Photoshop started with a project's PSD: the program opens that project at its launch
+    [Fact]
+    public async Task ProjectOfThePsdOpenAtLaunch_IsOpened()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+        await RunProgram(NewProject(project));
+
+        var printed = await RunProgram([], new Dictionary<string, string> { ["PHOTOSHOP_OPEN"] = Path.ChangeExtension(project, ".psd") });
+
+        Assert.Contains("[window] card - ", printed);
+    }
+
+    // A project of one vertical PSD whose frame "SQ Window" (a smart object below a graphic layer set) its template,
+    // parsed before and cached beside it, has for its photo layer
+    static string FrameProject()
+    {
+        var dir = Directory.CreateTempSubdirectory("ttm-layers").FullName;
+        var psd = Path.Combine(dir, "card_v.psd");
+        PhotoshopHostTests.WithPhotoshop(app =>
+        {
+            var doc = app.Documents.Add(400, 300, 72.0, "card");
+            var frame = doc.ArtLayers.Add();
+            frame.Name = "SQ Window";
+            app.ExecuteAction(app.StringIDToTypeID("newPlacedLayer"), null, PsDialogModes.psDisplayNoDialogs);
+            doc.LayerSets.Add().Name = "Graphic";
+            doc.SaveAs(psd, System.Reflection.Missing.Value, false);
+            doc.Close(PsSaveOptions.psDoNotSaveChanges);
+        });
+        var project = Ptt2Project.Temporary();
+        project.SetDocumentByTypeAndPath(Ptt2Project.GetDocTypeByOrientation(TemplateOrientation.Vertical), psd);
+        var path = Path.Combine(dir, "card.pttp2");
+        project.SaveAs(path);
+        var built = new TemplateBuilder(1, TemplateOrientation.Vertical);
+        Directory.CreateDirectory(project.ResourcesPath);
+        foreach (var layer in new TemplateLayerInfoBase[] { built.UserImage(2, "SQ Window", orientation: TemplateOrientation.Vertical), built[TemplateOrientation.Vertical].BackgroundBasisLayer })
+            ProgramWindowsTests.LayerPng(layer, Path.Combine(project.ResourcesPath, $"layer{layer.Id}.png"));
+        SerializableTemplateInfo.Serialize(built.Template, project);
+        return path;
+    }
+
+    // The Layer menu's distortion and fixed-ratio items rename the selected photo layer's frame in its PSD with
+    // their prefix (the alert saying so answered), which Save As keeps
+    [Theory]
+    [InlineData("EnableDisplacementMap:")]
+    [InlineData("EnableFixedRatio:")]
+    public async Task DistortionAndFixedRatio_RenameTheFrameWithTheirPrefix(string item)
+    {
+        var project = FrameProject();
+
+        await RunProgram(["OpenProject:", project, item, "", "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
+
+        var renamed = item == "EnableFixedRatio:" ? UserImage.AddFixedRatioPrefix("SQ Window") : UserImage.AddDisplacementMapPrefix("SQ Window");
+        Assert.Contains((renamed, PsLayerKind.psSmartObjectLayer), LayersOf(Path.Combine(Path.GetDirectoryName(project)!, "copy_v.psd")));
+    }
+
+    // Select layer in Photoshop makes the selected photo layer's frame the PSD's target layer (its document had the
+    // graphic set targeted), which Save As keeps
+    [Fact]
+    public async Task SelectLayerInPhotoshop_TargetsTheFrame()
+    {
+        var project = FrameProject();
+
+        await RunProgram(["OpenProject:", project, "SelectLayerInPhotoshop:", "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
+
+        string? target = null;
+        PhotoshopHostTests.WithPhotoshop(app =>
+        {
+            var doc = ((JSApplication)app).Open(Path.Combine(Path.GetDirectoryName(project)!, "copy_v.psd"));
+            target = doc.ActiveLayerAsWrapper().Name;
+            doc.Close(PsSaveOptions.psDoNotSaveChanges);
+        });
+        Assert.Equal("SQ Window", target);
+    }
+
+    // Enable distortion for the active layer renames the PSD's active layer, a frame, with the distortion prefix
+    [Fact]
+    public async Task DistortionForTheActiveLayer_RenamesTheActiveFrame()
+    {
+        var project = FrameProject();
+
+        await RunProgram(["OpenProject:", project, "SelectLayerInPhotoshop:", "EnableDisplacementMapForActiveLayer:", "",
+            "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
+
+        Assert.Contains((UserImage.AddDisplacementMapPrefix("SQ Window"), PsLayerKind.psSmartObjectLayer),
+            LayersOf(Path.Combine(Path.GetDirectoryName(project)!, "copy_v.psd")));
+    }
+}
