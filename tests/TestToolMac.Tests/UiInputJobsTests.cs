@@ -25,7 +25,7 @@ public class UiInputJobsTests
 
     static async Task<string[]> Run(string[] input, params string[] arguments)
     {
-        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, arguments);
+        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, arguments: arguments);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
         Assert.False(errors.Contains("Exception"), errors);
         return printed.Split('\n', StringSplitOptions.TrimEntries);
