@@ -96,4 +96,38 @@ public class UiInputJobsTests
 
         Assert.Contains("[closed] SettingsForm", lines);
     }
+
+    [Fact]
+    public async Task FaceEditor_PositionModeChosenFromItsMenu()
+    {
+        await Run([
+            "performClose:",
+            "OpenProject:", ProgramWindowsTests.ProjectWithFaces(), "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", "click editValue: 3", // the second face's position
+            "PositionModeMenuAction: Refined face", "PositionModeMenuAction: Face",
+            "click cancelButtonAction:", "performClose:",
+            "performClose:",
+        ]);
+    }
+
+    [Fact]
+    public async Task InsertOrientation_OkIsDisabledWhileThereIsNoDestination()
+    {
+        var lines = await Run([
+            "performClose:",
+            "OpenProject:", SavedProject(false), "ContinueWithoutPsdAction:",
+            "InsertOrientation:", "click OkButtonAction:", "performClose:",
+            "performClose:",
+        ]);
+
+        Assert.Contains("[disabled] OkButtonAction:", lines);
+    }
+
+    [Fact]
+    public async Task MainWindow_FilterPopoverShowsTheFilterOptions()
+    {
+        var lines = await Run(["performClose:", "FilterParametersClick:", "performClose:", "performClose:"]);
+
+        Assert.Contains("[window] FilterOptionsViewController", lines);
+    }
 }
