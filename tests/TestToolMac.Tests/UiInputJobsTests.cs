@@ -130,4 +130,34 @@ public class UiInputJobsTests
 
         Assert.Contains("[window] FilterOptionsViewController", lines);
     }
+
+    [Fact]
+    public async Task LayerProperty_TypedIntoItsGridCell_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", // the second face
+            "mouse LayersPropertyGrid.PropertiesTableView 150 85", "type 3", // its photo index
+            "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Contains("image_index=\"3\"", File.ReadAllText(path));
+    }
+
+    [Fact]
+    public async Task DetectionSettings_EditedInTheirEditor_AreSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "ShowDetectionSettingsEditorForCurrentLayer:",
+            "set tabHeadersArrayController.selectionIndex 1", "mouse propertyGrid.PropertiesTableView 150 125", "type 0.55", // its erode size
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Contains("erode_size=0.55", File.ReadAllText(path));
+    }
 }

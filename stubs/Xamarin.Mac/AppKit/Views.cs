@@ -158,7 +158,23 @@ public class NSView : NSResponder
 
     public virtual void ViewDidMoveToSuperview() { }
     public virtual void ViewDidMoveToWindow() { }
-    public virtual void ResizeSubviewsWithOldSize(CGSize oldSize) { }
+    /// <summary>Subviews follow the change of size by their autoresizing masks: a sizable width or height grows
+    /// by it, else a flexible left or bottom margin.</summary>
+    public virtual void ResizeSubviewsWithOldSize(CGSize oldSize)
+    {
+        if (!AutoresizesSubviews) return;
+        var (width, height) = (frame.Width - oldSize.Width, frame.Height - oldSize.Height);
+        foreach (var view in subviews.Where(v => v.AutoresizingMask != NSViewResizingMask.NotSizable))
+        {
+            var mask = view.AutoresizingMask;
+            var f = view.frame;
+            view.Frame = new CGRect(
+                f.X + (!mask.HasFlag(NSViewResizingMask.WidthSizable) && mask.HasFlag(NSViewResizingMask.MinXMargin) ? width : 0),
+                f.Y + (!mask.HasFlag(NSViewResizingMask.HeightSizable) && mask.HasFlag(NSViewResizingMask.MinYMargin) ? height : 0),
+                f.Width + (mask.HasFlag(NSViewResizingMask.WidthSizable) ? width : 0),
+                f.Height + (mask.HasFlag(NSViewResizingMask.HeightSizable) ? height : 0));
+        }
+    }
     public virtual void DrawRect(CGRect dirtyRect) { }
     public virtual void Layout() { }
     public void Display() => NeedsDisplay = false;

@@ -233,6 +233,10 @@ internal static class Kvc
         {
             if (target.IsEnum) return Enum.Parse(target, text, true);
             if (target == typeof(ObjCRuntime.Selector)) return new ObjCRuntime.Selector(text);
+            // a rectangle as NSStringFromRect writes it: {{x, y}, {width, height}}
+            if (target == typeof(CGRect) && text.Split(['{', '}', ','], StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
+                    .Select(n => double.Parse(n, CultureInfo.InvariantCulture)).ToArray() is [var x, var y, var width, var height])
+                return new CGRect(x, y, width, height);
             if (target == typeof(bool)) return text is "1" or "YES" or "yes" || text is not ("0" or "NO" or "no") && bool.Parse(text);
             raw = double.Parse(text, CultureInfo.InvariantCulture);
         }

@@ -90,6 +90,7 @@ namespace TestToolMac.DynamicMaskEditors.MaskSettingsEditor
                 .ToArray();
 
             Value = DynamicMaskCreationInfo.CreateWithSettings(Target, detectionMethodsSettings);
+            DialogResult = UserResponse.Ok;
         }
 
         public override void ShowWindow(NSObject sender)
