@@ -375,6 +375,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
     {
         var d = new ActionDescriptor();
         d.PutString(Name, app.Name);
+        d.PutList(TypeIds.StringId("panelList"), Timeline.Panels(app));
         return d;
     }
 

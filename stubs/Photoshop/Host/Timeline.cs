@@ -6,8 +6,9 @@
 // deleted (deleteTimeline); each layer's animation options (animationProtection: propagate frame 1, unify
 // position, effects, visibility). The document's layers show the current frame: selecting another one keeps
 // their visibility in the frame left and shows the frame selected. The timeline goes with the document into
-// its duplicates and its PSD (an image resource of our own, read back on opening). Nothing else of a frame
-// (position, opacity, effects) is kept, and the video timeline is only the step between converting and deleting.
+// its duplicates and its PSD (an image resource of our own, read back on opening). Of the panels, the Timeline
+// panel alone is listed (panelList) and toggled. Nothing else of a frame (position, opacity, effects) is kept,
+// and the video timeline is only the step between converting and deleting.
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
@@ -43,6 +44,7 @@ internal sealed class Timeline
     static readonly ConditionalWeakTable<Document, Timeline> timelines = new();
     static readonly ConditionalWeakTable<Document, Dictionary<int, Protection>> protections = new();
     static List<Frame> clipboard = [];
+    static readonly ConditionalWeakTable<Application, StrongBox<bool>> panelShown = new();
 
     public List<Frame> Frames { get; set; } = [];
     public SortedSet<int> Selected { get; set; } = [];
@@ -80,6 +82,9 @@ internal sealed class Timeline
             case "deleteTimeline":
                 Existing(app.ActiveDocument, "Delete Timeline", video: true);
                 timelines.Remove(app.ActiveDocument);
+                return reply;
+            case "slct" when target!.Parts is [{ Form: "ENUMERATED", Value: int item }] && TypeIds.ToStringId(item) == "toggleAnimationPalette":
+                panelShown.GetOrCreateValue(app).Value ^= true;
                 return reply;
             case "slct" when targetClass == FrameClass:
                 Existing(app.ActiveDocument, "Select").Select(app.ActiveDocument, target!);
@@ -123,6 +128,19 @@ internal sealed class Timeline
                 return reply;
         }
         return null;
+    }
+
+    /// <summary>The application's panelList: the Timeline panel (the one panel kept), shown or not.</summary>
+    public static ActionList Panels(Application app)
+    {
+        var panel = new ActionDescriptor();
+        panel.PutString(TypeIds.CharId("Nm  "), "Timeline");
+        panel.PutString(TypeIds.CharId("Idnt"), "panelid.static.animation");
+        panel.PutBoolean(TypeIds.CharId("Vsbl"), panelShown.GetOrCreateValue(app).Value);
+        panel.PutBoolean(TypeIds.StringId("obscured"), false);
+        var list = new ActionList();
+        list.PutObject(TypeIds.StringId("panelList"), panel);
+        return list;
     }
 
     static Timeline Existing(Document doc, string command, bool video = false) =>
