@@ -50,6 +50,8 @@ public class ProgramStartTests
         start.Environment["HOME"] = home;
         start.Environment["DOTNET_CLI_HOME"] = home;
         start.Environment["HTTPS_PROXY"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";
+        // the browser is the stand-in that prints the links it is given
+        start.Environment["PATH"] = Path.Combine(root!, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
 
         using var program = Process.Start(start)!;
         var printed = new List<string>();
