@@ -49,7 +49,8 @@ public class DataJobsTests
         var lines = await Run(["OpenOnlineHelp:", "DownloadAdditionalPhotos:", "performClose:"]);
 
         var links = lines.Where(line => line.StartsWith("[browser] ")).Select(line => line["[browser] ".Length..]).ToArray();
-        Assert.Equal([StringResources.MainFormHelpMenuMainLink, StringResources.MainFormHelpMenuAdditinalPhotosLink], links);
+        // the two browsers run side by side: either may print first
+        Assert.Equal(new[] { StringResources.MainFormHelpMenuMainLink, StringResources.MainFormHelpMenuAdditinalPhotosLink }.Order(), links.Order());
         Assert.All(links, link => Assert.Equal(Uri.UriSchemeHttps, new Uri(link).Scheme));
     }
 
