@@ -45,13 +45,13 @@ public class ProgramStartTests
         };
         foreach (var arg in new[] { "run", "--project", "TestToolMac.csproj", "--no-build", "-c", configuration })
             start.ArgumentList.Add(arg);
+        // the browser is the stand-in that prints the links it is given
+        start.Environment["PATH"] = Path.Combine(root!, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
         // Settings, recent files and app data go to a home of its own; the update feed is asked through a
         // proxy on this machine that answers nothing, so the check fails as it does with no network
         start.Environment["HOME"] = home;
         start.Environment["DOTNET_CLI_HOME"] = home;
         start.Environment["HTTPS_PROXY"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";
-        // the browser is the stand-in that prints the links it is given
-        start.Environment["PATH"] = Path.Combine(root!, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
 
         using var program = Process.Start(start)!;
         var printed = new List<string>();
