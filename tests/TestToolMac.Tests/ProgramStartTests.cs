@@ -51,6 +51,8 @@ public class ProgramStartTests
             start.ArgumentList.Add("--");
         foreach (var arg in arguments)
             start.ArgumentList.Add(arg);
+        // the browser is the stand-in that prints the links it is given
+        start.Environment["PATH"] = Path.Combine(root!, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
         // Settings, recent files and app data go to a home of its own; the update feed is asked through a
         // proxy on this machine that answers nothing, so the check fails as it does with no network
         start.Environment["HOME"] = home;
