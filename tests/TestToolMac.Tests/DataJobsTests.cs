@@ -58,9 +58,9 @@ public class DataJobsTests
     public async Task FilterByOrientation_KeepsOnlyThePhotosOfThatOrientation()
     {
         // the default photos: two faces (vertical, horizontal), a square object, five vertical skeletons and a
-        // horizontal animal; the main window's orientation (its first segment, vertical) is the filter's. The
-        // filter is switched on through the main window's filter options, as its popover's check box does.
-        var lines = await Run(["set SelectedOrientationSegmentIndex 0", "set FilterOptions.filterEnabled 1",
+        // horizontal animal; the main window's orientation (its first segment, vertical) is the filter's, switched
+        // on in its popover
+        var lines = await Run(["set SelectedOrientationSegmentIndex 0", "FilterParametersClick:", "set filterEnabled 1", "performClose:",
             "click 5", "click 6", "performClose:"]);
 
         Assert.DoesNotContain("[no item] 5", lines);
