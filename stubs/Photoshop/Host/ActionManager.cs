@@ -266,6 +266,19 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             case "Crop":
                 CropDocument(app.ActiveDocument, desc);
                 return reply;
+            case "setd" when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == MoveTool && desc.Find(To)?.Value is ActionDescriptor options:
+                if (options.Find(TransformControls)?.Value is bool show)
+                    app.ShowTransformControls = show;
+                return reply;
+            case "Dplc" when desc.Find(Null)?.Value is ActionReference r && r.Parts.Any(p => p.Class == Layer):
+                foreach (var layer in Layers(desc))
+                    layer.Doc.ActiveLayer = desc.Find(To)?.Value is ActionReference to && to.GetDesiredClass() == Doc
+                        ? layer.DuplicateTo(ResolveDocument(to), "PLACEATBEGINNING")
+                        : layer.DuplicateTo(null, null);
+                return reply;
+            case "Mk  " when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == Doc && desc.Find(Using)?.Value is ActionReference from:
+                reply.PutInteger(DocId, DuplicateIntoNewDocument(ResolveLayer(from)).Id);
+                return reply;
             case "Mk  " when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == ContentLayer:
                 MakeContentLayer(desc);
                 return reply;
@@ -275,6 +288,8 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             case "getd":
                 return Get(desc.GetReference(Null));
             case "slct" when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == Channel:
+                // the target channel (the composite: no single channel) or another one, as a layer mask
+                ResolveDocument(r).SelectedChannel = r.Parts[0] is { Form: "ENUMERATED" } part && (int)part.Value! == Target ? -1 : 1;
                 return reply;
             case "slct":
                 foreach (var layer in Layers(desc))
@@ -376,6 +391,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         if (cls == Layer) all = Describe(ResolveLayer(target));
         else if (cls == Doc) all = Describe(ResolveDocument(target));
         else if (cls == App) all = DescribeApp();
+        else if (cls == Channel) (all = new ActionDescriptor()).PutInteger(ItemIndex, ResolveDocument(target).SelectedChannel);
         else throw PhotoshopError.NotAvailable("Get");
         if (property is not { } key)
             return all;
@@ -422,6 +438,10 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             size.PutDouble(Width, so.Width);
             size.PutDouble(Height, so.Height);
             more.PutObject(Size, TypeIds.CharId("Pnt "), size);
+            // placed without a warp
+            var warp = new ActionDescriptor();
+            warp.PutEnumerated(TypeIds.StringId("warpStyle"), TypeIds.StringId("warpStyle"), TypeIds.StringId("warpNone"));
+            more.PutObject(TypeIds.StringId("warp"), TypeIds.StringId("warp"), warp);
             d.PutObject(SmartObjectMore, SmartObjectMore, more);
         }
         return d;
@@ -437,6 +457,18 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         r.PutUnitDouble(Width, Pixels, b[2] - b[0]);
         r.PutUnitDouble(Height, Pixels, b[3] - b[1]);
         return r;
+    }
+
+    /// <summary>Mk Dcmn using a layer: a new document of the same canvas holding a copy of the layer (or set).</summary>
+    Document DuplicateIntoNewDocument(Layer layer)
+    {
+        var source = layer.Doc;
+        var doc = new Document(app, source.Name.Split('.')[0] + " copy", source.WidthPx, source.HeightPx, source.Resolution, source.Mode, source.BitsPerChannel);
+        var copy = layer.CopyInto(doc, doc);
+        doc.Content.Add(copy);
+        app.AddDocument(doc);
+        doc.ActiveLayer = copy;
+        return doc;
     }
 
     ArtLayer ActiveArtLayer() =>
@@ -503,8 +535,19 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
     {
         var d = new ActionDescriptor();
         d.PutString(Name, app.Name);
+        // colour settings as a new installation has them: RGB colours not blended with gamma
+        var colorSettings = new ActionDescriptor();
+        colorSettings.PutBoolean(TypeIds.StringId("RGBBlendGamma"), false);
+        d.PutObject(TypeIds.StringId("colorSettings"), TypeIds.StringId("colorSettings"), colorSettings);
+        // the current tool, the move tool, with its options (Abbx: show transform controls)
+        d.PutEnumerated(TypeIds.StringId("tool"), MoveTool, TypeIds.CharId("Mv  "));
+        var options = new ActionDescriptor();
+        options.PutBoolean(TransformControls, app.ShowTransformControls);
+        d.PutObject(TypeIds.CharId("CrnT"), TypeIds.CharId("CrnT"), options);
         return d;
     }
+
+    static readonly int MoveTool = TypeIds.StringId("moveTool"), TransformControls = TypeIds.CharId("Abbx");
 
     void Set(Layer layer, ActionDescriptor values)
     {

@@ -110,6 +110,8 @@ public sealed class Application
     }
 
     internal ActionManager? Actions { get; set; }
+    /// <summary>The move tool's option "show transform controls".</summary>
+    internal bool ShowTransformControls { get; set; }
 
     public ActionDescriptor ExecuteAction(int eventId, ActionDescriptor? descriptor = null, JsValue? displayDialogs = null) =>
         Actions!.Execute(eventId, descriptor);
@@ -363,6 +365,8 @@ public sealed class Document : ILayerContainer
     /// <summary>The smart object layer whose contents this document is, opened by placedLayerEditContents.</summary>
     internal ArtLayer? EditedFrom { get; set; }
     internal double[]? SelectionRect { get; set; }
+    /// <summary>The channel selected on its own (a layer mask, a colour channel), -1 when none is: the composite.</summary>
+    internal int SelectedChannel { get; set; } = -1;
 
     public Document Duplicate(string? name = null, bool mergeLayersOnly = false)
     {
@@ -470,8 +474,11 @@ public abstract class Layer
         (Left, Top, Right, Bottom) = (Left + dx, Top + dy, Right + dx, Bottom + dy);
     }
 
-    internal virtual void Scale(double sx, double sy, double ox, double oy) =>
+    internal virtual void Scale(double sx, double sy, double ox, double oy)
+    {
+        if (IsEmpty) return;
         (Left, Top, Right, Bottom) = (ox + (Left - ox) * sx, oy + (Top - oy) * sy, ox + (Right - ox) * sx, oy + (Bottom - oy) * sy);
+    }
 
     protected T CopyCommon<T>(T copy) where T : Layer
     {
@@ -490,16 +497,19 @@ public abstract class Layer
         foreach (var l in Links) l.Links.Remove(this);
     }
 
-    public Layer Duplicate(JsValue? relativeObject = null, JsValue? insertionLocation = null)
+    public Layer Duplicate(JsValue? relativeObject = null, JsValue? insertionLocation = null) =>
+        DuplicateTo(relativeObject?.ToObject(), (insertionLocation?.ToObject() as JsEnum)?.Name);
+
+    /// <summary>A copy above the layer, or placed relative to a layer, set or document (into another document, under the same name).</summary>
+    internal Layer DuplicateTo(object? rel, string? placement)
     {
-        var rel = relativeObject?.ToObject();
         var target = rel switch { Document d => d, Layer l => l.Doc, _ => Doc };
         if (target != Doc)
         {
             // into another document: the same name, placed there
             var moved = CopyInto(target, target);
             target.Content.Insert(0, moved);
-            moved.MoveTo(rel, (insertionLocation?.ToObject() as JsEnum)?.Name);
+            moved.MoveTo(rel, placement);
             target.ActiveLayer = moved;
             return moved;
         }
@@ -507,7 +517,7 @@ public abstract class Layer
         copy.Name = Name + " copy";
         Container.Content.Insert(Container.Content.IndexOf(this), copy);
         if (rel is not null)
-            copy.MoveTo(rel, (insertionLocation?.ToObject() as JsEnum)?.Name);
+            copy.MoveTo(rel, placement);
         return copy;
     }
 
@@ -552,6 +562,16 @@ public abstract class Layer
     public Layer Merge()
     {
         var i = Container.Content.IndexOf(this);
+        if (this is LayerSet set)
+        {
+            // a set merges into one layer of its name covering what its content covers
+            var merged = new ArtLayer(Doc, Container, Name) { Visible = Visible, Opacity = Opacity, BlendMode = JsEnum.Get("BlendMode", "NORMAL") };
+            var b = set.PixelBounds;
+            (merged.Left, merged.Top, merged.Right, merged.Bottom) = (b[0], b[1], b[2], b[3]);
+            Container.Content[i] = merged;
+            Doc.ActiveLayer = merged;
+            return merged;
+        }
         if (i + 1 >= Container.Content.Count || Container.Content[i + 1] is not ArtLayer below)
             throw PhotoshopError.NotAvailable("Merge Layers");
         Remove();
@@ -597,6 +617,8 @@ public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) 
 
     public void Rasterize(JsValue? target = null)
     {
+        var b = PixelBounds;
+        (Left, Top, Right, Bottom) = (b[0], b[1], b[2], b[3]);
         Kind = JsEnum.Get("LayerKind", "NORMAL");
         (Smart, FillColor) = (null, null);
     }
