@@ -380,9 +380,9 @@ internal sealed class Timeline
     }
 
     /// <summary>Reads back what ToResource wrote; any other resource of that id is not ours and is left.</summary>
-    public static void FromResource(Document doc, byte[] data)
+    public static void FromResource(Document doc, byte[]? data)
     {
-        if (data.Length < 4 || Encoding.ASCII.GetString(data, 0, 4) != Signature)
+        if (data is null || data.Length < 4 || Encoding.ASCII.GetString(data, 0, 4) != Signature)
             return;
         var saved = JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!;
         if (saved.Timeline is { } timeline)
