@@ -236,7 +236,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         desc ??= new ActionDescriptor();
         var reply = new ActionDescriptor();
         var ev = TypeIds.ToCharId(eventId) is { Length: 4 } c ? c : TypeIds.ToStringId(eventId);
-        if ((ExportPlugIn.Execute(app, ev, desc) ?? Timeline.Execute(app, ev, desc)) is { } answered) return answered;
+        if ((ExportPlugIn.Execute(app, ev, desc) ?? SaveForWeb.Execute(app, ev, desc) ?? Timeline.Execute(app, ev, desc)) is { } answered) return answered;
         switch (ev)
         {
             case PsWrapper.PluginGuid:
@@ -414,7 +414,6 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         d.PutBoolean(Group, false);
         d.PutBoolean(Background, layer is ArtLayer { IsBackgroundLayer: true });
         d.PutEnumerated(LayerSection, LayerSectionType, TypeIds.StringId(layer is LayerSet ? "layerSectionStart" : "layerSectionContent"));
-        d.PutObject(TypeIds.StringId("animationProtection"), TypeIds.StringId("animationProtection"), Timeline.ProtectionOf(layer));
         d.PutInteger(LayerKind, layer switch { LayerSet => 7, ArtLayer { Smart: not null } => 5, ArtLayer { FillColor: not null } => 4, _ => 1 });
         var bounds = Rectangle(layer.PixelBounds);
         d.PutObject(BoundsKey, BoundsKey, bounds);
@@ -446,6 +445,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             more.PutObject(TypeIds.StringId("warp"), TypeIds.StringId("warp"), warp);
             d.PutObject(SmartObjectMore, SmartObjectMore, more);
         }
+        d.PutObject(TypeIds.StringId("animationProtection"), TypeIds.StringId("animationProtection"), Timeline.ProtectionOf(layer));
         return d;
     }
 
@@ -537,7 +537,6 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
     {
         var d = new ActionDescriptor();
         d.PutString(Name, app.Name);
-        d.PutList(TypeIds.StringId("panelList"), Timeline.Panels(app));
         // colour settings as a new installation has them: RGB colours not blended with gamma
         var colorSettings = new ActionDescriptor();
         colorSettings.PutBoolean(TypeIds.StringId("RGBBlendGamma"), false);
@@ -547,6 +546,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         var options = new ActionDescriptor();
         options.PutBoolean(TransformControls, app.ShowTransformControls);
         d.PutObject(TypeIds.CharId("CrnT"), TypeIds.CharId("CrnT"), options);
+        d.PutList(TypeIds.StringId("panelList"), Timeline.Panels(app));
         return d;
     }
 

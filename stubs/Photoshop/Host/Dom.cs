@@ -166,6 +166,7 @@ public sealed class Application
             doc.AddBackground();
         else
             PsdLayers.Read(doc, contents);
+        Timeline.FromResource(doc, contents.Animation);
         return AddDocument(doc);
     }
 
@@ -285,6 +286,7 @@ public sealed class Document : ILayerContainer
     public ArtLayers ArtLayers => new(this);
     public LayerSets LayerSets => new(this);
     public Layers Layers => new(this);
+    public Layers PathItems => new(this, []); // no paths are kept
     public XmpMetadata XmpMetadata { get; } = new();
     public Selection Selection => new(this);
     internal bool HasSelection { get; set; }

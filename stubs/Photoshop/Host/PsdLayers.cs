@@ -60,7 +60,7 @@ internal static class PsdLayers
         }
         Add(doc.Content);
         return new PsdFile.Contents(new PsdFile.Header((int)Math.Round(doc.WidthPx), (int)Math.Round(doc.HeightPx), doc.Resolution, doc.Mode, doc.BitsPerChannel, records.Count == 0),
-            doc.XmpMetadata.RawData, records, linked.Values.ToList(), target);
+            doc.XmpMetadata.RawData, records, linked.Values.ToList(), target, Timeline.ToResource(doc));
     }
 
     /// <summary>The document's layers from the records (bottom first): a divider opens a set, the set's record closes it.</summary>
