@@ -366,7 +366,7 @@ namespace PhotoTestTool2
         {
             if (!project.IsAnimated)
             {
-                return ResultFormat.None;
+                return ResultFormat.Jpeg;
             }
 
             return project.AnimationInfo.ResultType switch
