@@ -87,7 +87,7 @@ namespace PhotoTestTool2.Properties {
 
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://worker.ws.example/")]
         public string TestProcessingHost {
             get {
                 return ((string)(this["TestProcessingHost"]));
