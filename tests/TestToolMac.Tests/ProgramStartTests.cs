@@ -27,8 +27,9 @@ public class ProgramStartTests
 
     /// <summary>Runs the program as the README runs it with the input lines; whether it exited with 0, its output and errors.
     /// An input line that starts with a bracket is the beginning of a line the program prints ("[closed] …"): it is waited
-    /// for, as a user waits to see it.</summary>
-    internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput)
+    /// for, as a user waits to see it. The environment given is set last (the servers' stand-in's proxy and certificate).</summary>
+    internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput,
+        IReadOnlyDictionary<string, string>? environment = null)
     {
         var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
         while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
@@ -50,6 +51,8 @@ public class ProgramStartTests
         start.Environment["HOME"] = home;
         start.Environment["DOTNET_CLI_HOME"] = home;
         start.Environment["HTTPS_PROXY"] = start.Environment["HTTP_PROXY"] = "http://127.0.0.1:9";
+        foreach (var (name, value) in environment ?? new Dictionary<string, string>())
+            start.Environment[name] = value;
 
         using var program = Process.Start(start)!;
         var printed = new List<string>();

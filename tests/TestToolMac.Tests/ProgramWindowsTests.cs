@@ -15,7 +15,7 @@ public class ProgramWindowsTests
     // A project of one document per orientation, with the template parsed before cached beside it; its PSDs
     // are there or gone (the restore dialog's "continue without PSD" opens it from the cache, its photo layer
     // selected)
-    static string Project(bool withPsd, params TemplateOrientation[] orientations)
+    internal static string Project(bool withPsd, params TemplateOrientation[] orientations)
     {
         var dir = Directory.CreateTempSubdirectory("ttm-project").FullName;
         var project = Ptt2Project.Temporary();
