@@ -38,7 +38,7 @@ public class ProgramWindowsTests
     }
 
     // The layer's image among the project's resources, as the parser exports it (blank here)
-    static void LayerPng(TemplateLayerInfoBase layer, string path)
+    internal static void LayerPng(TemplateLayerInfoBase layer, string path)
     {
         layer.LayerPngPath = path;
         using var png = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(200, 150);
@@ -48,7 +48,7 @@ public class ProgramWindowsTests
     // A project whose PSD is gone, of two face photos carrying a face insertion (the first one's placed by a
     // special position) beside a sticker and a face-warp mesh (its layer parsed from Photoshop's stand-in); the
     // methods are in the project, as the parser saves them
-    static string ProjectWithFaces()
+    internal static string ProjectWithFaces()
     {
         var path = Project(false, TemplateOrientation.Universal);
         var project = Ptt2Project.Open(path);
