@@ -160,4 +160,36 @@ public class UiInputJobsTests
 
         Assert.Contains("erode_size=0.55", File.ReadAllText(path));
     }
+
+    [Fact]
+    public async Task ApplyMask_DuplicatedMask_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "ShowDynamicMaskApplyEditorForSelectedLayer:",
+            "select tableView 0", "set MaskInfoArrayController.selection.IsSelected 1", // the first mask, ticked
+            "click DuplicateAction:", "click OkButton_Click:",
+            "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Equal(2, File.ReadAllText(path).Split("<dynamic_mask_info ").Length - 1);
+    }
+
+    [Fact]
+    public async Task MaskDropdown_KindPickedInItsList_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
+            "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 68", // colours generate
+            "click SelectMaskClick: 4", "select MaskListView 3", // its source mask: the fourth kind, the figure
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Contains("PRJ_source_mask_kind=FIGURE", File.ReadAllText(path));
+    }
 }
