@@ -192,4 +192,20 @@ public class UiInputJobsTests
 
         Assert.Contains("PRJ_source_mask_kind=FIGURE", File.ReadAllText(path));
     }
+
+    [Fact]
+    public async Task LightArtist_SourceAddedWithItsAddControl_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
+            "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 35", // light artist
+            "click editValue: 7", "mouse window.contentView 10 10", "click OkClick:", // its add segment: a third light
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Equal(3, File.ReadAllText(path).Split("type = ").Length - 1);
+    }
 }

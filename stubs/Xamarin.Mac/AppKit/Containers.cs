@@ -263,6 +263,20 @@ public class NSSegmentedControl : NSControl
 
     public override NSObject? ObjectValue { get => new NSNumber(SelectedSegment); set => SelectedSegment = value is NSNumber n ? n.NIntValue : -1; }
 
+    /// <summary>A click on the segment under the mouse (segments of no width of their own share the rest).</summary>
+    public override void MouseDown(NSEvent theEvent)
+    {
+        var x = ConvertPointFromView(theEvent.LocationInWindow, null).X;
+        var free = segments.Count(s => s.Width <= 0);
+        var share = free == 0 ? 0 : (Frame.Width - segments.Sum(s => s.Width > 0 ? (double)s.Width : 0)) / free;
+        for (var i = 0; i < segments.Count; i++)
+            if ((x -= segments[i].Width > 0 ? segments[i].Width : (NFloat)share) < 0 || i == segments.Count - 1)
+            {
+                PerformClick(i);
+                return;
+            }
+    }
+
     /// <summary>Clicks a segment: an enabled one is selected (momentary tracking selects it only while the
     /// action is sent), then the action goes to the target.</summary>
     public void PerformClick(nint segment)
