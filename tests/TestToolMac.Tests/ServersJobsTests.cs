@@ -62,7 +62,7 @@ public class ServersJobsTests
             foreach (var line in OpenProject()) yield return line;
             yield return "AddClicked:"; yield return photo;
             // the photo strip's filter looked at once the photo is in; then the photo's file is no image any more
-            yield return "FilterParametersClick:"; yield return "[window] NSPopover"; yield return "performClose:";
+            yield return "FilterParametersClick:"; yield return "[window] FilterOptionsViewController"; yield return "performClose:";
             File.WriteAllText(photo, "not an image");
             yield return "OnProcessAllClick:";
             yield return "[window] AccumulatingMessageAlert";
@@ -86,7 +86,7 @@ public class ServersJobsTests
             foreach (var line in OpenProject()) yield return line;
             yield return "OnProcessAllClick:"; yield return "click CancelClicked:";
             // the photo strip's filter looked at once the cancel is taken
-            yield return "click FilterParametersClick:"; yield return "[window] NSPopover"; yield return "performClose:";
+            yield return "click FilterParametersClick:"; yield return "[window] FilterOptionsViewController"; yield return "performClose:";
             Settle();
             // the run has ended: a new one is taken
             yield return "OnProcessAllClick:";
