@@ -236,6 +236,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         desc ??= new ActionDescriptor();
         var reply = new ActionDescriptor();
         var ev = TypeIds.ToCharId(eventId) is { Length: 4 } c ? c : TypeIds.ToStringId(eventId);
+        if ((ExportPlugIn.Execute(app, ev, desc) ?? Timeline.Execute(app, ev, desc)) is { } answered) return answered;
         switch (ev)
         {
             case PsWrapper.PluginGuid:
@@ -269,6 +270,9 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             case "setd" when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == MoveTool && desc.Find(To)?.Value is ActionDescriptor options:
                 if (options.Find(TransformControls)?.Value is bool show)
                     app.ShowTransformControls = show;
+                return reply;
+            case "Expr" when desc.Find(Using) is { Type: "OBJECTTYPE", Value: ActionDescriptor web } used && used.Id == TypeIds.StringId("SaveForWeb"):
+                SaveForWeb(app.ActiveDocument, web);
                 return reply;
             case "Dplc" when desc.Find(Null)?.Value is ActionReference r && r.Parts.Any(p => p.Class == Layer):
                 foreach (var layer in Layers(desc))
@@ -413,6 +417,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         d.PutBoolean(Group, false);
         d.PutBoolean(Background, layer is ArtLayer { IsBackgroundLayer: true });
         d.PutEnumerated(LayerSection, LayerSectionType, TypeIds.StringId(layer is LayerSet ? "layerSectionStart" : "layerSectionContent"));
+        d.PutObject(TypeIds.StringId("animationProtection"), TypeIds.StringId("animationProtection"), Timeline.ProtectionOf(layer));
         d.PutInteger(LayerKind, layer switch { LayerSet => 7, ArtLayer { Smart: not null } => 5, ArtLayer { FillColor: not null } => 4, _ => 1 });
         var bounds = Rectangle(layer.PixelBounds);
         d.PutObject(BoundsKey, BoundsKey, bounds);
@@ -469,6 +474,16 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         app.AddDocument(doc);
         doc.ActiveLayer = copy;
         return doc;
+    }
+
+    /// <summary>Export, Save for Web as PNG-24: the document's blank image (transparent, or white), scaled by HScl/VScl, into `In`.</summary>
+    static void SaveForWeb(Document doc, ActionDescriptor options)
+    {
+        if (options.Find(TypeIds.CharId("Fmt "))?.Value is int format && format != TypeIds.CharId("PN24"))
+            throw PhotoshopError.NotAvailable("Export");
+        var (sx, sy) = (options.Find(TypeIds.CharId("HScl"))?.Value is double h ? h / 100 : 1, options.Find(TypeIds.CharId("VScl"))?.Value is double v ? v / 100 : 1);
+        PsdFile.WriteBlankPng(options.GetPath(In).FsName, (int)Math.Round(doc.WidthPx * sx), (int)Math.Round(doc.HeightPx * sy),
+            options.Find(TypeIds.CharId("Trns"))?.Value is true, doc.Resolution);
     }
 
     ArtLayer ActiveArtLayer() =>
@@ -544,6 +559,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         var options = new ActionDescriptor();
         options.PutBoolean(TransformControls, app.ShowTransformControls);
         d.PutObject(TypeIds.CharId("CrnT"), TypeIds.CharId("CrnT"), options);
+        d.PutList(TypeIds.StringId("panelList"), Timeline.Panels(app));
         return d;
     }
 

@@ -101,7 +101,7 @@ public sealed class Application
     public Preferences Preferences { get; }
     public Documents Documents => new(this, documents);
     public string SystemInformation =>
-        $"Adobe Photoshop Version: {Version}\nOperating System: {Environment.OSVersion}\nPlug-ins:\nJSX host plug-in ({PsWrapper.PluginGuid})\n";
+        $"Adobe Photoshop Version: {Version}\nOperating System: {Environment.OSVersion}\nPlug-ins:\nJSX host plug-in ({PsWrapper.PluginGuid})\n{ExportPlugIn.SystemInformationLine}";
 
     public Document ActiveDocument
     {
@@ -287,6 +287,7 @@ public sealed class Document : ILayerContainer
     public Layers Layers => new(this);
     public XmpMetadata XmpMetadata { get; } = new();
     public Selection Selection => new(this);
+    public PathItems PathItems => new(this);
     internal bool HasSelection { get; set; }
 
     public Layer? ActiveLayer
@@ -374,6 +375,7 @@ public sealed class Document : ILayerContainer
         copy.XmpMetadata.RawData = XmpMetadata.RawData;
         foreach (var l in Content)
             copy.Content.Add(l.CopyInto(copy, copy));
+        Timeline.Copy(this, copy);
         return app.AddDocument(copy);
     }
 
@@ -574,7 +576,12 @@ public abstract class Layer
         }
         if (i + 1 >= Container.Content.Count || Container.Content[i + 1] is not ArtLayer below)
             throw PhotoshopError.NotAvailable("Merge Layers");
+        // merged down: the layer below, a plain layer now, covers what both covered
+        var covered = IsEmpty ? null : PixelBounds;
         Remove();
+        below.Rasterize();
+        if (covered is not null)
+            below.Cover(covered);
         return below;
     }
 
@@ -772,6 +779,16 @@ public sealed class XmpMetadata
 {
     public string RawData { get; set; } = "";
     public override string ToString() => "[XMPMetadata]";
+}
+
+/// <summary>A document's paths: none is ever drawn here, so there are none.</summary>
+public sealed class PathItems(Document doc)
+{
+    public Document Parent => doc;
+    public int Length => 0;
+    public object? this[int index] => null;
+    public object GetByName(string name) => throw PhotoshopError.NoSuchElement();
+    public override string ToString() => "[PathItems]";
 }
 
 /// <summary>A document's selection: selecting keeps nothing to draw with, and filling has no pixels to change.</summary>

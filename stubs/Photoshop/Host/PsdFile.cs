@@ -341,6 +341,14 @@ internal static class PsdFile
         return w.ToArray();
     }
 
+    /// <summary>A blank PNG-24 (with transparency: transparent, else white), as Save for Web exports it.</summary>
+    public static void WriteBlankPng(string path, int width, int height, bool transparent, double resolution)
+    {
+        using var image = new Image<Rgba32>(Math.Max(width, 1), Math.Max(height, 1), transparent ? new Rgba32(0, 0, 0, 0) : new Rgba32(255, 255, 255, 255));
+        image.Metadata.HorizontalResolution = image.Metadata.VerticalResolution = resolution;
+        image.SaveAsPng(path);
+    }
+
     /// <summary>The document as a PSB's bytes (a smart object's contents).</summary>
     public static byte[] Psb(Contents contents) => Bytes("contents.psb", "psd", contents);
 
