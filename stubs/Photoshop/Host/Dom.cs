@@ -289,6 +289,7 @@ public sealed class Document : ILayerContainer
     public Layers PathItems => new(this, []); // no paths are kept
     public XmpMetadata XmpMetadata { get; } = new();
     public Selection Selection => new(this);
+    public PathItems PathItems => new(this);
     internal bool HasSelection { get; set; }
 
     public Layer? ActiveLayer
@@ -577,7 +578,12 @@ public abstract class Layer
         }
         if (i + 1 >= Container.Content.Count || Container.Content[i + 1] is not ArtLayer below)
             throw PhotoshopError.NotAvailable("Merge Layers");
+        // merged down: the layer below, a plain layer now, covers what both covered
+        var covered = IsEmpty ? null : PixelBounds;
         Remove();
+        below.Rasterize();
+        if (covered is not null)
+            below.Cover(covered);
         return below;
     }
 
@@ -775,6 +781,16 @@ public sealed class XmpMetadata
 {
     public string RawData { get; set; } = "";
     public override string ToString() => "[XMPMetadata]";
+}
+
+/// <summary>A document's paths: none is ever drawn here, so there are none.</summary>
+public sealed class PathItems(Document doc)
+{
+    public Document Parent => doc;
+    public int Length => 0;
+    public object? this[int index] => null;
+    public object GetByName(string name) => throw PhotoshopError.NoSuchElement();
+    public override string ToString() => "[PathItems]";
 }
 
 /// <summary>A document's selection: selecting keeps nothing to draw with, and filling has no pixels to change.</summary>
