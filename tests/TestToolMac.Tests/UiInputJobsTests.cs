@@ -208,4 +208,19 @@ public class UiInputJobsTests
 
         Assert.Equal(3, File.ReadAllText(path).Split("type = ").Length - 1);
     }
+
+    [Fact]
+    public async Task FaceEditor_FeaturePointClicked_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", "click editValue: 3", // the second face's position
+            "mouse facePositionView.facePointsView 150 200", "click okButtonAction:", // the point there, the nose's
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Contains("PRJ_FacePointsAttraction=((28,", File.ReadAllText(path));
+    }
 }
