@@ -223,4 +223,19 @@ public class UiInputJobsTests
 
         Assert.Contains("PRJ_FacePointsAttraction=((28,", File.ReadAllText(path));
     }
+
+    [Fact]
+    public async Task PopUpInATableCell_ItemPicked_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            "performClose:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            "set LayersArrayController.selectionIndex 2", "ShowDetectionSettingsEditorForCurrentLayer:",
+            "set tabHeadersArrayController.selectionIndex 1", "mouse propertyGrid.PropertiesTableView 150 185", "type Gauss", // its smooth method
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Contains("smooth_method=gauss", File.ReadAllText(path));
+    }
 }

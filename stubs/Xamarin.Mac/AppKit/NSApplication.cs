@@ -66,6 +66,8 @@ public class NSApplication : NSResponder
 {
     static NSApplication? shared;
     static string[] launchFiles = [];
+    /// <summary>The pop-up button whose menu a mouse down opened, until an item is chosen.</summary>
+    internal NSPopUpButton? OpenPopUp { get; set; }
     readonly List<NSWindow> windows = [];
     readonly Stack<ModalSession> modalSessions = new();
     bool running;
@@ -468,11 +470,20 @@ public class NSApplication : NSResponder
         hit.MouseUp(CurrentEvent);
     }
 
-    /// <summary>`type &lt;text&gt;`: the text typed into the key window's first responder, a text field, and Return
-    /// pressed: its value (and what its value binding holds) becomes the text, its delegate is told editing ended
+    /// <summary>`type &lt;text&gt;`: in a pop-up button's open menu, the item of that title chosen; else the text typed
+    /// into the key window's first responder, a text field, and Return pressed: its value (and what its value binding holds) becomes the text, its delegate is told editing ended
     /// and its action is sent.</summary>
     void Type(string text)
     {
+        // A pop-up button's open menu: typing an item's title selects it, Return chooses it
+        if (OpenPopUp is { } popUp)
+        {
+            OpenPopUp = null;
+            var index = popUp.ItemTitles.ToList().IndexOf(text);
+            if (index < 0) Headless.Print($"[no item] {text}");
+            else popUp.Choose(index);
+            return;
+        }
         if (KeyWindow?.FirstResponder is not NSTextField field)
         {
             Headless.Print("[no text field]");

@@ -732,4 +732,41 @@ public class NSPopUpButton : NSButton
     public void SelectItemWithTitle(string title) => SelectItem(title);
     public NSMenuItem? ItemAtIndex(nint index) => menu.ItemAt(index);
     public override NSObject? ObjectValue { get => new NSNumber(selected); set => selected = value is NSNumber n ? n.NIntValue : -1; }
+
+    /// <summary>The "content" binding: an item for each object, titled by it.</summary>
+    [Export("content")]
+    NSObject? Content
+    {
+        get => NSArray.FromObjects(menu.Items.Select(i => i.RepresentedObject).ToArray());
+        set
+        {
+            var title = TitleOfSelectedItem;
+            menu.RemoveAllItems();
+            if (value is NSArray objects)
+                for (nuint i = 0; i < objects.Count; i++)
+                    menu.AddItem(new NSMenuItem(objects.GetItem<NSObject>(i)?.ToString() ?? string.Empty) { RepresentedObject = objects.GetItem<NSObject>(i) });
+            SelectItem(title ?? string.Empty);
+        }
+    }
+
+    /// <summary>The "selectedValue" binding: the title of the selected item.</summary>
+    [Export("selectedValue")]
+    NSObject? SelectedValue { get => TitleOfSelectedItem is { } title ? new NSString(title) : null; set => SelectItem(value?.ToString() ?? string.Empty); }
+
+    /// <summary>The "selectedObject" binding: the object of the selected item.</summary>
+    [Export("selectedObject")]
+    NSObject? SelectedObject { get => SelectedItem?.RepresentedObject; set => selected = menu.Items.ToList().FindIndex(i => Equals(i.RepresentedObject, value)); }
+
+    /// <summary>A mouse down opens the menu, in which an item is then chosen (see NSApplication's `type`).</summary>
+    public override void MouseDown(NSEvent theEvent) => NSApplication.SharedApplication.OpenPopUp = this;
+
+    /// <summary>An item chosen in the open menu: it is selected, the bindings are told and the action is sent.</summary>
+    internal void Choose(nint index)
+    {
+        SelectItem(index);
+        Binding.PushBack(this, "selectedValue", SelectedValue);
+        Binding.PushBack(this, "selectedObject", SelectedObject);
+        Binding.PushBack(this, "selectedIndex", new NSNumber(index));
+        SendAction(Action, Target);
+    }
 }
