@@ -271,9 +271,6 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
                 if (options.Find(TransformControls)?.Value is bool show)
                     app.ShowTransformControls = show;
                 return reply;
-            case "Expr" when desc.Find(Using) is { Type: "OBJECTTYPE", Value: ActionDescriptor web } used && used.Id == TypeIds.StringId("SaveForWeb"):
-                SaveForWeb(app.ActiveDocument, web);
-                return reply;
             case "Dplc" when desc.Find(Null)?.Value is ActionReference r && r.Parts.Any(p => p.Class == Layer):
                 foreach (var layer in Layers(desc))
                     layer.Doc.ActiveLayer = desc.Find(To)?.Value is ActionReference to && to.GetDesiredClass() == Doc
@@ -474,16 +471,6 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         app.AddDocument(doc);
         doc.ActiveLayer = copy;
         return doc;
-    }
-
-    /// <summary>Export, Save for Web as PNG-24: the document's blank image (transparent, or white), scaled by HScl/VScl, into `In`.</summary>
-    static void SaveForWeb(Document doc, ActionDescriptor options)
-    {
-        if (options.Find(TypeIds.CharId("Fmt "))?.Value is int format && format != TypeIds.CharId("PN24"))
-            throw PhotoshopError.NotAvailable("Export");
-        var (sx, sy) = (options.Find(TypeIds.CharId("HScl"))?.Value is double h ? h / 100 : 1, options.Find(TypeIds.CharId("VScl"))?.Value is double v ? v / 100 : 1);
-        PsdFile.WriteBlankPng(options.GetPath(In).FsName, (int)Math.Round(doc.WidthPx * sx), (int)Math.Round(doc.HeightPx * sy),
-            options.Find(TypeIds.CharId("Trns"))?.Value is true, doc.Resolution);
     }
 
     ArtLayer ActiveArtLayer() =>

@@ -286,7 +286,6 @@ public sealed class Document : ILayerContainer
     public ArtLayers ArtLayers => new(this);
     public LayerSets LayerSets => new(this);
     public Layers Layers => new(this);
-    public Layers PathItems => new(this, []); // no paths are kept
     public XmpMetadata XmpMetadata { get; } = new();
     public Selection Selection => new(this);
     public PathItems PathItems => new(this);

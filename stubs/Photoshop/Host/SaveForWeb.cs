@@ -1,6 +1,6 @@
 // Stands in for Photoshop's Save for Web export (the Export event using SaveForWeb), as the project's scripts
 // send it: the active document written to `In` as PNG-24 or JPEG (Fmt), scaled by HScl/VScl percent. There
-// are no pixels: the image is the document's blank white, of the size asked for.
+// are no pixels: the image is the document's blank white (or transparent, Trns), of the size asked for.
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
 
@@ -9,7 +9,7 @@ namespace Photoshop.Host;
 internal static class SaveForWeb
 {
     static readonly int Using = TypeIds.CharId("Usng"), In = TypeIds.CharId("In  "), Format = TypeIds.CharId("Fmt "),
-        HorizontalScale = TypeIds.CharId("HScl"), VerticalScale = TypeIds.CharId("VScl");
+        HorizontalScale = TypeIds.CharId("HScl"), VerticalScale = TypeIds.CharId("VScl"), Transparency = TypeIds.CharId("Trns");
 
     /// <summary>The answer to an Export event using SaveForWeb, else null.</summary>
     public static ActionDescriptor? Execute(Application app, string ev, ActionDescriptor? desc)
@@ -22,11 +22,13 @@ internal static class SaveForWeb
         var width = Math.Max(1, (int)Math.Round(doc.WidthPx * Scale(HorizontalScale)));
         var height = Math.Max(1, (int)Math.Round(doc.HeightPx * Scale(VerticalScale)));
         var path = options.GetPath(In).FsName;
-        using var image = new Image<Rgb24>(width, height, new Rgb24(255, 255, 255));
         if (options.Find(Format) is { Type: "ENUMERATEDTYPE", Value: int format } && TypeIds.ToCharId(format) == "JPEG")
+        {
+            using var image = new Image<Rgb24>(width, height, new Rgb24(255, 255, 255));
             image.SaveAsJpeg(path);
+        }
         else
-            image.SaveAsPng(path);
+            PsdFile.WriteBlankPng(path, width, height, options.Find(Transparency)?.Value is true, doc.Resolution);
         return new ActionDescriptor();
     }
 }
