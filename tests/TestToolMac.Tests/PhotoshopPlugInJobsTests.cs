@@ -1,42 +1,158 @@
+using Photoshop;
+using Photoshop.Impl;
+using PhotoshopInterop;
+using PhotoTestTool2;
+using PhotoTestTool2.PhotoshopInterop;
+using PhotoTestTool2.PhotoshopInterop.DataStructs;
 using PhotoTestTool2.Project;
-using PhotoTestTool2.TemplateExport;
 using Xunit;
 
 namespace TestToolMac.Tests;
 
-// The jobs that go through Photoshop's export plug-in and its animation timeline, in the running program as the
-// README runs it, each checked by what it leaves: the project's file, its resources, the template.
+// The jobs that go through Photoshop's export plug-in and its animation timeline, run in the program as the README
+// runs it on a project made by New project with a frame inserted by the Insert menu, each checked by what it leaves:
+// the project's resources (the layers' PNGs, the template's XML), the project's file, the PSD Photoshop reads back.
 [Collection("Photoshop")]
 public class PhotoshopPlugInJobsTests
 {
-    // A universal project of one PSD
-    static string Project()
-    {
-        var dir = Directory.CreateTempSubdirectory("ttm-plugin").FullName;
-        var project = Ptt2Project.Temporary();
-        var psd = Path.Combine(dir, "card.psd");
-        project.SetDocumentByTypeAndPath(Ptt2Project.GetDocTypeByOrientation(TemplateOrientation.Universal), psd);
-        File.WriteAllBytes(psd, PhotoshopHostTests.Psd(400, 300, 72));
-        var path = Path.Combine(dir, "card.pttp2");
-        project.SaveAs(path);
-        return path;
-    }
+    // New project (animated or not) with the frame "SQ Window" inserted, parsed (Parse PSD, its "done" alert answered)
+    static string[] ParsedProject(string path, bool animated) =>
+        ["performClose:", "CreateProject:", .. animated ? new[] { "set UseAnimation true" } : [], "OkButtonAction:", path,
+            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", "ReparsePsd:", ""];
 
-    static async Task<string> Run(params string[] input)
+    static async Task Run(params string[] input)
     {
-        var (exited, printed, errors) = await ProgramStartTests.Run(["performClose:", .. input, "QuitApplication:", "2"], endInput: true);
+        var (exited, printed, errors) = await ProgramStartTests.Run([.. input, "SaveProject:", "QuitApplication:"], endInput: true);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
         Assert.False(errors.Contains("Exception"), errors);
-        return printed;
+        Assert.DoesNotContain("[alert critical]", printed);
     }
 
-    // Edit project's animation switch on: the plug-in is found, the PSD gets its frame animation, the project is animated
-    [Fact]
-    public async Task EditProject_SwitchesAnimationOn()
+    // Photoshop in this process, the core's helpers (TimelineUtils) reaching it as the program's do
+    static void WithPhotoshop(Action<Application> use)
     {
-        var path = Project();
-        await Run("OpenProject:", path, "EditProject:", "set UseAnimation true", "OkButtonAction:", "SaveProject:");
+        var factory = new PhotoshopFactoryMac(() => false);
+        PS.InitFactory(factory);
+        var app = factory.CreateApplication();
+        try
+        {
+            use(app);
+        }
+        finally
+        {
+            factory.TeardownApplication(app);
+        }
+    }
 
-        Assert.True(Ptt2Project.Open(path).IsAnimated);
+    static string NewPath() => Path.Combine(Directory.CreateTempSubdirectory("ttm-plugin").FullName, "card.pttp2");
+
+    static string Resources(string project) => Ptt2Project.Open(project).ResourcesPath;
+
+    // The layers' PNGs among the project's resources, the last written first
+    static string[] PngsNewestFirst(string project) =>
+        new DirectoryInfo(Resources(project)).GetFiles("*.png").OrderByDescending(f => f.LastWriteTimeUtc).Select(f => f.Name).ToArray();
+
+    // Parse PSD: the plug-in is found, each layer's PNG is exported into the project's resources and the template's
+    // XML names the inserted frame
+    [Fact]
+    public async Task ParsePsd_ExportsTheLayers_AndWritesTheTemplate()
+    {
+        var project = NewPath();
+
+        await Run(ParsedProject(project, animated: false));
+
+        Assert.Contains("comment=\"User image: SQ Window\"", File.ReadAllText(Path.Combine(Resources(project), "inserttemplate.xml")));
+        Assert.Contains("frame0_image_0_uv.png", PngsNewestFirst(project));
+        Assert.Contains("frame0_basis_0_uv.png", PngsNewestFirst(project));
+    }
+
+    // Reload layer exports the selected layer's PNG again, and no other
+    [Fact]
+    public async Task ReloadLayer_ExportsThatLayerAgain()
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: false), "set LayersArrayController.selectionIndex 1", "ParseLayer:", ""]);
+
+        Assert.Equal("frame0_layer_2_uv.png", PngsNewestFirst(project)[0]);
+    }
+
+    // On an animated project, duplicate frame adds a frame to the PSD's timeline and to the project, its PNGs copied
+    [Fact]
+    public async Task DuplicateFrame_AddsAFrame()
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: true), "DuplicateFrame:"]);
+
+        Assert.Equal(2, Ptt2Project.Open(project).GetAllDocuments().Single().FrameDict.Count);
+        Assert.Contains("frame1_image_0_uv.png", PngsNewestFirst(project));
+    }
+
+    // Tween frames opens its dialog and adds the frames asked for between the selected frame and the next
+    [Fact]
+    public async Task TweenFrames_AddsTheFramesAskedFor()
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: true), "DuplicateFrame:", "TweenFrames:", "set FramesCount 2", "OkButtonAction:"]);
+
+        Assert.Equal(4, Ptt2Project.Open(project).GetAllDocuments().Single().FrameDict.Count);
+    }
+
+    // Reload layer in all frames exports the layer of each frame again; in the current frame, of that frame only
+    [Theory]
+    [InlineData("ParseLayerInAllFrames:", new[] { "frame0_layer_2_uv.png", "frame1_layer_2_uv.png" })]
+    [InlineData("ParseLayerInCurrentFrame:", new[] { "frame0_layer_2_uv.png" })]
+    public async Task ReloadLayerInFrames_ExportsThatLayerOfTheFramesNamed(string item, string[] refreshed)
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: true), "DuplicateFrame:", "set LayersArrayController.selectionIndex 1", item, ""]);
+
+        Assert.Equal(refreshed.Order(), PngsNewestFirst(project).Take(refreshed.Length).Order());
+    }
+
+    // Reload frame delays reads the delays the PSD's timeline has now (changed in Photoshop) into the template
+    [Fact]
+    public async Task ReloadFrameDelays_ReadsTheTimelinesDelays()
+    {
+        var first = NewPath();
+        var project = Path.Combine(Path.GetDirectoryName(first)!, "copy.pttp2");
+        await Run([.. ParsedProject(first, animated: true), "SaveProjectAs:", project]);
+        WithPhotoshop(app =>
+        {
+            var doc = ((JSApplication)app).Open(Path.ChangeExtension(project, ".psd"));
+            TimelineUtils.SetFrameDelay(app, 500, 0);
+            doc.Close(PsSaveOptions.psSaveChanges);
+        });
+
+        await Run("performClose:", "OpenProject:", project, "ReparseFrameDelays:", "");
+
+        Assert.Contains("<DELAY>500</DELAY>", File.ReadAllText(Path.Combine(Resources(project), "animationtemplate.xml")));
+    }
+
+    // Edit project switches animation on: the PSD gets its frame animation; off (its question answered): the PSD's
+    // timeline is deleted; the project says so each time, and Save As keeps the PSD as it is
+    [Theory]
+    [InlineData(false, "true", TimelineType.FRAME_ANIMATION)]
+    [InlineData(true, "false", TimelineType.NONE)]
+    public async Task EditProject_SwitchesAnimationOnAndOff(bool animated, string useAnimation, TimelineType timeline)
+    {
+        var first = NewPath();
+        var project = Path.Combine(Path.GetDirectoryName(first)!, "copy.pttp2");
+
+        await Run([.. ParsedProject(first, animated), "EditProject:", "set UseAnimation " + useAnimation, "OkButtonAction:",
+            .. animated ? new[] { "1" } : [], "SaveProjectAs:", project]);
+
+        Assert.Equal(!animated, Ptt2Project.Open(project).IsAnimated);
+        var found = TimelineType.VIDEO_TIMELINE;
+        WithPhotoshop(app =>
+        {
+            var doc = ((JSApplication)app).Open(Path.ChangeExtension(project, ".psd"));
+            found = TimelineUtils.GetTimelineType(app);
+            doc.Close(PsSaveOptions.psDoNotSaveChanges);
+        });
+        Assert.Equal(timeline, found);
     }
 }
