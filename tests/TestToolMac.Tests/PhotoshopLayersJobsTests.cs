@@ -175,4 +175,18 @@ public class PhotoshopLayersJobsTests
         Assert.Contains((UserImage.AddDisplacementMapPrefix("SQ Window"), PsLayerKind.psSmartObjectLayer),
             LayersOf(Path.Combine(Path.GetDirectoryName(project)!, "copy_v.psd")));
     }
+
+    // Change layer type to figure renames the selected photo layer's frame with the figure's prefix (the done message
+    // answered), which Save As keeps
+    [Fact]
+    public async Task ChangeLayerType_RenamesTheFrameAsAFigure()
+    {
+        var project = FrameProject();
+
+        await RunProgram(["OpenProject:", project, "ChangeLayerType: Change user photo region type to figure", "",
+            "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
+
+        Assert.Contains((UserImage.GetPrefix(UserImage.UserImageType.FIGURE) + UserImage.GetUnprefixedLayerName("SQ Window"), PsLayerKind.psSmartObjectLayer),
+            LayersOf(Path.Combine(Path.GetDirectoryName(project)!, "copy_v.psd")));
+    }
 }
