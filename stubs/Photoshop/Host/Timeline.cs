@@ -83,7 +83,7 @@ internal sealed class Timeline
                 Existing(app.ActiveDocument, "Delete Timeline", video: true);
                 timelines.Remove(app.ActiveDocument);
                 return reply;
-            case "slct" when target!.Parts is [{ Form: "ENUMERATED", Value: int item }] && TypeIds.ToStringId(item) == "toggleAnimationPalette":
+            case "slct" when target?.Parts is [{ Form: "ENUMERATED", Value: int item }] && TypeIds.ToStringId(item) == "toggleAnimationPalette":
                 panelShown.GetOrCreateValue(app).Value ^= true;
                 return reply;
             case "slct" when targetClass == FrameClass:
