@@ -79,6 +79,9 @@ public class PhotoshopLayersJobsTests
     [InlineData("InsertFigureCropped:", "FSQR Person", PsLayerKind.psSmartObjectLayer)]
     [InlineData("InsertFaceWarpMeshLayer:", "FWM Smile", PsLayerKind.psSmartObjectLayer)]
     [InlineData("InsertGraphicLayer:", "Clouds", null)]
+    [InlineData("InsertFace:", "Face Region Smile", PsLayerKind.psSmartObjectLayer)]
+    [InlineData("InsertImage:", "Image Sky", null)]
+    [InlineData("InsertSticker:", "Sticker Star", null)]
     public async Task InsertMenuItem_AddsItsLayerWithTheGivenName_KeptBySaveAs(string item, string name, PsLayerKind? kind)
     {
         var folder = Directory.CreateTempSubdirectory("ttm-layers").FullName;
