@@ -27,9 +27,6 @@ public class ServersJobsTests
         IEnumerable<string> Input()
         {
             foreach (var line in OpenProject()) yield return line;
-            // the default photos hold the one Skeleton placeholder twice (its folder's first three and last two),
-            // which export can't name apart: the second goes
-            yield return "click 4"; yield return "DeleteClicked:"; yield return "1";
             yield return "click 0"; yield return "OnProcessButtonClick:";
             servers.WaitFor("/results/", 1);
             Settle();
@@ -55,14 +52,14 @@ public class ServersJobsTests
     {
         using var servers = new StandIn();
         var photo = Path.Combine(Directory.CreateTempSubdirectory("ttm-photo").FullName, "photo.jpg");
-        var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgb24>(40, 30);
-        SixLabors.ImageSharp.ImageExtensions.SaveAsJpeg(image, photo);
+        using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgb24>(40, 30))
+            SixLabors.ImageSharp.ImageExtensions.SaveAsJpeg(image, photo);
         IEnumerable<string> Input()
         {
             foreach (var line in OpenProject()) yield return line;
             yield return "AddClicked:"; yield return photo;
             // the photo strip's filter looked at once the photo is in; then the photo's file is no image any more
-            yield return "FilterParametersClick:"; yield return "[window] NSPopover"; yield return "performClose:";
+            yield return "FilterParametersClick:"; yield return "[window] FilterOptionsViewController"; yield return "performClose:";
             File.WriteAllText(photo, "not an image");
             yield return "OnProcessAllClick:";
             yield return "[window] AccumulatingMessageAlert";
@@ -86,7 +83,7 @@ public class ServersJobsTests
             foreach (var line in OpenProject()) yield return line;
             yield return "OnProcessAllClick:"; yield return "click CancelClicked:";
             // the photo strip's filter looked at once the cancel is taken
-            yield return "click FilterParametersClick:"; yield return "[window] NSPopover"; yield return "performClose:";
+            yield return "click FilterParametersClick:"; yield return "[window] FilterOptionsViewController"; yield return "performClose:";
             Settle();
             // the run has ended: a new one is taken
             yield return "OnProcessAllClick:";
@@ -119,7 +116,7 @@ public class ServersJobsTests
         Assert.Equal("JPEG", SixLabors.ImageSharp.Image.DetectFormat(result).Name);
     }
 
-    [Fact(Skip = "The gradient map's preview is made from the program's Data/GradientMapPalette.png, which its resources lack")]
+    [Fact]
     public async Task GradientMapPreview_Completes()
     {
         using var servers = new StandIn();
@@ -182,7 +179,7 @@ public class ServersJobsTests
         Assert.Contains($"[servers] POST {host}/template_process.php 200", log);
     }
 
-    [Fact(Skip = "Export ZIP's default preview is made from the program's Data/previewSrc.jpg, which [data] ships")]
+    [Fact]
     public async Task ExportZipWithDefaultPreviews_PutsThePreviewsMadeFromTheProcessedPhotoInIt()
     {
         using var servers = new StandIn();
