@@ -141,17 +141,19 @@ public class ServersJobsTests
     }
 
     [Fact]
-    public async Task UpdateFeedNamingANewerVersion_OpensTheUpdateDialogAtLaunch()
+    public async Task UpdateFeedNamingANewerVersion_OpensTheUpdateDialogAtLaunch_WhichOpensTheUpdatePage()
     {
         using var servers = new StandIn();
         Directory.CreateDirectory(Path.Combine(servers.Folder, "updates"));
         File.WriteAllText(Path.Combine(servers.Folder, "updates", "template_creator.xml"),
             "<updates><version number=\"99.0.0.0\"><url platform=\"mac\">https://updates.example/download</url><details>What is new</details></version></updates>");
-        string[] input = ["[window] UpdateDialog", "RemindLater:", "performClose:", "QuitApplication:"];
+        string[] input = ["[window] UpdateDialog", "OpenUpdatePage:", "performClose:", "QuitApplication:"];
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, servers.Environment);
 
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
-        Assert.Contains("[closed] UpdateDialog", printed.Split('\n'));
+        var lines = printed.Split('\n');
+        Assert.Contains("[closed] UpdateDialog", lines);
+        Assert.Contains("[browser] https://updates.example/download", lines);
     }
 
     [Fact]
@@ -221,7 +223,12 @@ public class ServersJobsTests
                 start.ArgumentList.Add(arg);
             process = Process.Start(start)!;
             // its first line names the proxy's address
-            string first = process.StandardOutput.ReadLine() ?? throw new InvalidOperationException("the servers' stand-in did not start");
+            string? first = process.StandardOutput.ReadLine();
+            if (first is null)
+            {
+                Dispose();
+                throw new InvalidOperationException("the servers' stand-in did not start");
+            }
             string proxy = first.Split(' ').Single(word => word.StartsWith("http://"));
             Task.Run(() =>
             {
