@@ -36,7 +36,7 @@ internal static class PsdFile
     internal sealed record LinkedFile(string Id, string Name, byte[] Data);
 
     /// <summary>What a file holds; Target is the index of the target (selected) layer's record, as resource 0x0400 keeps it.</summary>
-    internal sealed record Contents(Header Header, string? Xmp, List<Record> Records, List<LinkedFile> Linked, int? Target = null);
+    internal sealed record Contents(Header Header, string? Xmp, List<Record> Records, List<LinkedFile> Linked, int? Target = null, byte[]? Animation = null);
 
     public static Header ReadHeader(string path) => Read(path).Header;
 
@@ -68,6 +68,7 @@ internal static class PsdFile
         var resolution = 72.0;
         string? xmp = null;
         int? target = null;
+        byte[]? animation = null;
         var resourcesEnd = r.UInt32() + r.Position;
         while (r.Position + 12 <= resourcesEnd)
         {
@@ -83,6 +84,8 @@ internal static class PsdFile
                 xmp = Encoding.UTF8.GetString(data, 0, size);
             if (id == 0x0400 && size >= 2)
                 target = data[0] << 8 | data[1];
+            if (id == Timeline.ResourceId)
+                animation = data[..size];
         }
         r.Position = resourcesEnd;
         var records = new List<Record>();
@@ -113,7 +116,7 @@ internal static class PsdFile
         return new Contents(new Header(width, height, resolution,
             JsEnum.Get("DocumentMode", mode switch { 0 => "BITMAP", 1 => "GRAYSCALE", 2 => "INDEXEDCOLOR", 4 => "CMYK", 7 => "MULTICHANNEL", 8 => "DUOTONE", 9 => "LAB", _ => "RGB" }),
             JsEnum.Get("BitsPerChannelType", depth switch { 1 => "ONE", 16 => "SIXTEEN", 32 => "THIRTYTWO", _ => "EIGHT" }),
-            records.Count == 0), xmp, records, linked, target);
+            records.Count == 0), xmp, records, linked, target, animation);
     }
 
     // Additional information whose length is 8 bytes in a PSB
@@ -282,6 +285,15 @@ internal static class PsdFile
                 w.U16(0);
                 w.U32(2);
                 w.U16(target);
+            }
+            if (contents.Animation is { } animation)
+            {
+                w.Ascii("8BIM");
+                w.U16(Timeline.ResourceId);
+                w.U16(0);
+                w.U32(animation.Length);
+                w.Bytes(animation);
+                w.Bytes(new byte[animation.Length % 2]);
             }
             if (!string.IsNullOrEmpty(contents.Xmp))
             {
