@@ -27,9 +27,6 @@ public class ServersJobsTests
         IEnumerable<string> Input()
         {
             foreach (var line in OpenProject()) yield return line;
-            // the default photos hold the one Skeleton placeholder twice (its folder's first three and last two),
-            // which export can't name apart: the second goes
-            yield return "click 4"; yield return "DeleteClicked:"; yield return "1";
             yield return "click 0"; yield return "OnProcessButtonClick:";
             servers.WaitFor("/results/", 1);
             Settle();
@@ -55,8 +52,8 @@ public class ServersJobsTests
     {
         using var servers = new StandIn();
         var photo = Path.Combine(Directory.CreateTempSubdirectory("ttm-photo").FullName, "photo.jpg");
-        var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgb24>(40, 30);
-        SixLabors.ImageSharp.ImageExtensions.SaveAsJpeg(image, photo);
+        using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgb24>(40, 30))
+            SixLabors.ImageSharp.ImageExtensions.SaveAsJpeg(image, photo);
         IEnumerable<string> Input()
         {
             foreach (var line in OpenProject()) yield return line;
@@ -119,7 +116,7 @@ public class ServersJobsTests
         Assert.Equal("JPEG", SixLabors.ImageSharp.Image.DetectFormat(result).Name);
     }
 
-    [Fact(Skip = "The gradient map's preview is made from the program's Data/GradientMapPalette.png, which its resources lack")]
+    [Fact]
     public async Task GradientMapPreview_Completes()
     {
         using var servers = new StandIn();
@@ -144,17 +141,19 @@ public class ServersJobsTests
     }
 
     [Fact]
-    public async Task UpdateFeedNamingANewerVersion_OpensTheUpdateDialogAtLaunch()
+    public async Task UpdateFeedNamingANewerVersion_OpensTheUpdateDialogAtLaunch_WhichOpensTheUpdatePage()
     {
         using var servers = new StandIn();
         Directory.CreateDirectory(Path.Combine(servers.Folder, "updates"));
         File.WriteAllText(Path.Combine(servers.Folder, "updates", "template_creator.xml"),
             "<updates><version number=\"99.0.0.0\"><url platform=\"mac\">https://updates.example/download</url><details>What is new</details></version></updates>");
-        string[] input = ["[window] UpdateDialog", "RemindLater:", "performClose:", "QuitApplication:"];
+        string[] input = ["[window] UpdateDialog", "OpenUpdatePage:", "performClose:", "QuitApplication:"];
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, servers.Environment);
 
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
-        Assert.Contains("[closed] UpdateDialog", printed.Split('\n'));
+        var lines = printed.Split('\n');
+        Assert.Contains("[closed] UpdateDialog", lines);
+        Assert.Contains("[browser] https://updates.example/download", lines);
     }
 
     [Fact]
@@ -182,7 +181,7 @@ public class ServersJobsTests
         Assert.Contains($"[servers] POST {host}/template_process.php 200", log);
     }
 
-    [Fact(Skip = "Export ZIP's default preview is made from the program's Data/previewSrc.jpg, which [data] ships")]
+    [Fact]
     public async Task ExportZipWithDefaultPreviews_PutsThePreviewsMadeFromTheProcessedPhotoInIt()
     {
         using var servers = new StandIn();
@@ -224,7 +223,12 @@ public class ServersJobsTests
                 start.ArgumentList.Add(arg);
             process = Process.Start(start)!;
             // its first line names the proxy's address
-            string first = process.StandardOutput.ReadLine() ?? throw new InvalidOperationException("the servers' stand-in did not start");
+            string? first = process.StandardOutput.ReadLine();
+            if (first is null)
+            {
+                Dispose();
+                throw new InvalidOperationException("the servers' stand-in did not start");
+            }
             string proxy = first.Split(' ').Single(word => word.StartsWith("http://"));
             Task.Run(() =>
             {
