@@ -238,4 +238,28 @@ public class UiInputJobsTests
 
         Assert.Contains("smooth_method=gauss", File.ReadAllText(path));
     }
+
+    [Fact]
+    public async Task NewProject_FromTheOpenDocuments_NamesThemByTheirOrientations()
+    {
+        // two documents open in Photoshop, each given its orientation in the dialog's table
+        var folder = Directory.CreateTempSubdirectory("ttm-open").FullName;
+        var (vertical, horizontal) = (Path.Combine(folder, "tall.psd"), Path.Combine(folder, "wide.psd"));
+        File.WriteAllBytes(vertical, PhotoshopHostTests.Psd(300, 400, 72));
+        File.WriteAllBytes(horizontal, PhotoshopHostTests.Psd(400, 300, 72));
+        var path = Path.Combine(folder, "card.pttp2");
+        var (exited, printed, errors) = await ProgramStartTests.Run([
+            "performClose:",
+            "CreateProject:", "set UseNewPSD 0",
+            "mouse psdSelectionView.tableView 150 5", "type VERTICAL", "mouse psdSelectionView.tableView 150 22", "type HORIZONTAL",
+            "OkButtonAction:", path,
+            "performClose:",
+        ], endInput: true, new Dictionary<string, string> { ["PHOTOSHOP_OPEN"] = vertical + ":" + horizontal });
+        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
+        Assert.False(errors.Contains("Exception"), errors);
+
+        var saved = File.ReadAllText(path);
+        Assert.Matches(@"<vrt_doc>\s*<path>tall.psd</path>", saved);
+        Assert.Matches(@"<hrz_doc>\s*<path>wide.psd</path>", saved);
+    }
 }

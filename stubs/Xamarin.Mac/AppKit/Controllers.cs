@@ -311,6 +311,8 @@ public class NSTableColumn : NSObject
     public bool Hidden { get; set; }
     public bool Editable { get; set; } = true;
     public NSTableView? TableView { get; internal set; }
+    /// <summary>File's Owner of the nib that holds the column (its prototype cell's owner), if a nib added it.</summary>
+    internal NSObject? PrototypeOwner { get; set; }
 }
 
 public class NSTableCellView : NSView
@@ -495,14 +497,15 @@ public class NSTableView : NSControl
     }
 
     /// <summary>The cell of a column and row, made through the delegate (a group row's one cell with no
-    /// column), or with no delegate from the column's prototype (the cell nib named by its identifier); a
+    /// column), or with no delegate from the column's prototype (the cell nib named by its identifier, owned by
+    /// the owner of the nib that holds the column, so its bindings reach that nib's objects); a
     /// table whose content is bound gives a cell view its row's object.</summary>
     public NSView? GetView(nint column, nint row, bool makeIfNecessary)
     {
         if (!makeIfNecessary || column >= columns.Count) return null;
         object? v;
         if (Delegate is not NSObject d)
-            v = MakeView(columns[(int)column].Identifier, null);
+            v = MakeView(columns[(int)column].Identifier, columns[(int)column].PrototypeOwner);
         else
         {
             var group = Dispatch.TrySend(d, "tableView:isGroupRow:", out var g, this, row) && g is true;

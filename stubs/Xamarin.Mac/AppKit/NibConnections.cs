@@ -11,7 +11,7 @@
 //   set <path> <text>                            a value, converted as key-value coding converts it
 //   bind <path> <binding> <path> <key path>      a binding, as Bind makes it
 //   add <path> <path>                            an item into a menu, a view into a view, a tab into a tab view,
-//                                                a column into a table
+//                                                a column into a table (its prototype cell owned by File's Owner)
 using Foundation;
 using ObjCRuntime;
 
@@ -91,7 +91,7 @@ internal sealed class NibConnections
                     case (NSMenu menu, NSMenuItem item): menu.AddItem(item); break;
                     case (NSTabView tabs, NSTabViewItem tab): tabs.Add(tab); break;
                     case (NSStackView stack, NSView view): stack.AddArrangedSubview(view); break;
-                    case (NSTableView table, NSTableColumn column): table.AddColumn(column); break;
+                    case (NSTableView table, NSTableColumn column): table.AddColumn(column); column.PrototypeOwner = owner; break;
                     case (NSView view, NSView sub): view.AddSubview(sub); break;
                     default: throw new FormatException($"{file}:{number}: cannot add {a[1]} to {a[0]}");
                 }
