@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Mac's CoreGraphics: the geometry structs with their maths, and colours, colour
-// spaces, patterns, images and contexts as plain values (nothing is drawn).
+// spaces, patterns, images and contexts as plain values (nothing is drawn); the display's physical size, which
+// the code asks the framework's library for by P/Invoke, for the one screen.
 using System.Runtime.InteropServices;
 
 namespace CoreGraphics;
@@ -225,4 +226,77 @@ public class CGContext : IDisposable
     public void TranslateCTM(NFloat tx, NFloat ty) { }
     public void ScaleCTM(NFloat sx, NFloat sy) { }
     public void Dispose() { }
+}
+
+/// <summary>CoreGraphics' display functions, which the code calls by P/Invoke from the framework's path
+/// ("/System/Library/Frameworks/CoreGraphics.framework/CoreGraphics"): CGDisplayScreenSize gives the physical
+/// size (millimetres) of the one screen, NSScreen's 1920 x 1080 points at its 72 dpi. No such library is on this
+/// system, so when the runtime cannot find it, a small shared library of this one function (it returns that size)
+/// is written to the temp folder and loaded in its place.</summary>
+static class CGDisplay
+{
+    const string FrameworkPath = "/System/Library/Frameworks/CoreGraphics.framework/CoreGraphics";
+
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void ResolveFramework() =>
+        System.Runtime.Loader.AssemblyLoadContext.Default.ResolvingUnmanagedDll += (_, name) => name == FrameworkPath ? Library.Value : IntPtr.Zero;
+
+    static readonly Lazy<IntPtr> Library = new(() =>
+    {
+        var path = Path.Combine(Path.GetTempPath(), $"CoreGraphics-{Environment.ProcessId}.so");
+        File.WriteAllBytes(path, ScreenSizeLibrary(AppKit.NSScreen.MainScreen.Frame.Size.Width * 25.4 / 72, AppKit.NSScreen.MainScreen.Frame.Size.Height * 25.4 / 72));
+        var handle = NativeLibrary.Load(path);
+        File.Delete(path);
+        return handle;
+    });
+
+    /// <summary>An ELF shared library for this machine exporting CGDisplayScreenSize, which returns the given size
+    /// (a struct of two doubles: in xmm0 and xmm1 on x86-64, d0 and d1 on Arm64), whatever display it is asked for.</summary>
+    static byte[] ScreenSizeLibrary(double width, double height)
+    {
+        var arm = RuntimeInformation.ProcessArchitecture == Architecture.Arm64;
+        // the code, its two doubles 24 bytes after its start: movsd xmm0, [rip+16]; movsd xmm1, [rip+16]; ret, or
+        // ldr d0, +24; ldr d1, +28; ret
+        byte[] code = arm
+            ? [0xC0, 0x00, 0x00, 0x5C, 0xE1, 0x00, 0x00, 0x5C, 0xC0, 0x03, 0x5F, 0xD6]
+            : [0xF2, 0x0F, 0x10, 0x05, 16, 0, 0, 0, 0xF2, 0x0F, 0x10, 0x0D, 16, 0, 0, 0, 0xC3];
+        const int hash = 0x120, symbols = 0x140, strings = 0x170, text = 0x200, dynamic = 0x10000, page = 0x10000;
+        var name = "\0CGDisplayScreenSize\0"u8.ToArray();
+        var file = new byte[dynamic + 6 * 16];
+        using var w = new BinaryWriter(new MemoryStream(file));
+        void At(int offset) => w.Seek(offset, SeekOrigin.Begin);
+        // the ELF header: 64-bit, little-endian, a shared object of this machine, 4 program headers after it
+        w.Write(new byte[] { 0x7F, (byte)'E', (byte)'L', (byte)'F', 2, 1, 1 });
+        At(16);
+        w.Write((ushort)3); w.Write((ushort)(arm ? 183 : 62)); w.Write(1u); w.Write(0UL); w.Write(64UL); w.Write(0UL);
+        w.Write(0u); w.Write((ushort)64); w.Write((ushort)56); w.Write((ushort)4); w.Write((ushort)64); w.Write((ushort)0); w.Write((ushort)0);
+        void Segment(uint type, uint flags, long offset, long size, long align)
+        {
+            w.Write(type); w.Write(flags); w.Write((ulong)offset); w.Write((ulong)offset); w.Write((ulong)offset);
+            w.Write((ulong)size); w.Write((ulong)size); w.Write((ulong)align);
+        }
+        Segment(1, 5, 0, text + 40, page);            // PT_LOAD, read and execute: headers, tables, code
+        Segment(1, 6, dynamic, 6 * 16, page);         // PT_LOAD, read and write: the dynamic section
+        Segment(2, 6, dynamic, 6 * 16, 8);            // PT_DYNAMIC
+        Segment(0x6474E551, 6, 0, 0, 16);             // PT_GNU_STACK: no executable stack
+        // the symbol hash table: one bucket, holding symbol 1
+        At(hash);
+        w.Write(1u); w.Write(2u); w.Write(1u); w.Write(0u); w.Write(0u);
+        // the symbols: none, then CGDisplayScreenSize, a global function at the code
+        At(symbols + 24);
+        w.Write(1u); w.Write((byte)0x12); w.Write((byte)0); w.Write((ushort)1); w.Write((ulong)text); w.Write(24UL);
+        At(strings);
+        w.Write(name);
+        At(text);
+        w.Write(code);
+        At(text + 24);
+        w.Write(width); w.Write(height);
+        // the dynamic section: the hash table, the strings, the symbols, their sizes
+        At(dynamic);
+        foreach (var (tag, value) in new (long, long)[] { (4, hash), (5, strings), (6, symbols), (10, name.Length), (11, 24), (0, 0) })
+        {
+            w.Write(tag); w.Write(value);
+        }
+        return file;
+    }
 }

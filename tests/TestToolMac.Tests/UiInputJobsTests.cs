@@ -23,6 +23,13 @@ public class UiInputJobsTests
         return path;
     }
 
+    // The project opened, the method editor of its second face, a method added: its item in the add dropdown's list
+    static string[] MethodAddedToTheSecondFace(string path, int item) => [
+        "performClose:",
+        "OpenProject:", path, "ContinueWithoutPsdAction:",
+        "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
+        "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", $"click {item}"];
+
     static async Task<string[]> Run(string[] input, params string[] arguments)
     {
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, arguments: arguments);
@@ -182,10 +189,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
-            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
-            "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 68", // colours generate
+            .. MethodAddedToTheSecondFace(path, 68), // colours generate
             "click SelectMaskClick: 4", "select MaskListView 3", // its source mask: the fourth kind, the figure
             "performClose:", "SaveProject:", "performClose:",
         ]);
@@ -198,10 +202,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
-            "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
-            "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 35", // light artist
+            .. MethodAddedToTheSecondFace(path, 35), // light artist
             "click editValue: 7", "mouse window.contentView 10 10", "click OkClick:", // its add segment: a third light
             "performClose:", "SaveProject:", "performClose:",
         ]);
@@ -261,5 +262,18 @@ public class UiInputJobsTests
         var saved = File.ReadAllText(path);
         Assert.Matches(@"<vrt_doc>\s*<path>tall.psd</path>", saved);
         Assert.Matches(@"<hrz_doc>\s*<path>wide.psd</path>", saved);
+    }
+
+    [Fact]
+    public async Task MethodValue_TypedIntoItsGridCell_IsSaved()
+    {
+        var path = ProgramWindowsTests.ProjectWithFaces();
+        await Run([
+            .. MethodAddedToTheSecondFace(path, 35), // light artist
+            "mouse PropertyGridView.PropertiesTableView 150 103", "type 77", // its ambient intensity
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Contains("ambient_intensity=77;", File.ReadAllText(path));
     }
 }
