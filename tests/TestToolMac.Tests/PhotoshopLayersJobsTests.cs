@@ -92,6 +92,55 @@ public class PhotoshopLayersJobsTests
         Assert.Contains((name, kind), LayersOf(Path.Combine(folder, "copy.psd")));
     }
 
+    // New project of the given orientations (one PSD for them all, or one each), parsed (its "done" alert answered)
+    static string[] ParsedProject(string path, bool onePsd, params string[] orientations) =>
+        ["performClose:", "CreateProject:", "set UseUniversalPSD false", .. onePsd ? new[] { "set UseMultiplePSD false" } : [],
+            .. new[] { "Horizontal", "Square", "Stories" }.Except(orientations).Select(o => $"set {o}OrientationSelected false"),
+            "OkButtonAction:", path, "ReparsePsd:", ""];
+
+    // The orientations' layer sets at the top of a PSD
+    static IEnumerable<string> TopSets(string psd) => LayersOf(psd).Where(l => l.Kind is null && !l.Path.Contains('/')).Select(l => l.Path);
+
+    // Split of a project of one PSD holding four orientations writes a PSD for each, holding its orientation's set
+    // (the reparse asked for and its "done" alert answered)
+    [Fact]
+    public async Task SplitOrientations_WritesAPsdForEachOrientation()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        await RunProgram([.. ParsedProject(project, onePsd: true, "Vertical", "Horizontal", "Square", "Stories"),
+            "SplitOrientations:", "click OkAction:", "", "", "SaveProject:"]);
+
+        foreach (var (suffix, orientation) in new[] { ("v", "Vertical"), ("h", "Horizontal"), ("sq", "Square"), ("st", "Stories") })
+            Assert.Equal([orientation], TopSets(Path.ChangeExtension(project, null) + $"_{suffix}.psd"));
+    }
+
+    // Join of a project of four PSDs writes one PSD holding the four orientations' sets (the warning on their sizes,
+    // the reparse and its "done" alert answered)
+    [Fact]
+    public async Task JoinOrientations_WritesOnePsdOfThemAll()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        await RunProgram([.. ParsedProject(project, onePsd: false, "Vertical", "Horizontal", "Square", "Stories"),
+            "MergeOrientations:", "", "click OkAction:", "", "", "SaveProject:"]);
+
+        Assert.Equal(["Horizontal", "Square", "Stories", "Vertical"], TopSets(Path.ChangeExtension(project, ".psd")).Order());
+    }
+
+    // Insert orientation copies the vertical orientation of a project into a new PSD as the horizontal one chosen
+    // among the destinations (after the empty choice and the empty orientation)
+    [Fact]
+    public async Task InsertOrientation_WritesTheNewOrientationsPsd()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        await RunProgram([.. ParsedProject(project, onePsd: false, "Vertical"),
+            "InsertOrientation:", "set destinationsArrayController.selectionIndex 2", "click OkButtonAction:", "", "", "SaveProject:"]);
+
+        Assert.Equal(["Horizontal"], TopSets(Path.ChangeExtension(project, null) + "_h.psd"));
+    }
+
     // Photoshop started with a project's PSD: the program opens that project at its launch
     [Fact]
     public async Task ProjectOfThePsdOpenAtLaunch_IsOpened()

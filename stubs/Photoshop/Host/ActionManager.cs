@@ -75,9 +75,9 @@ public abstract class ActionValues<TKey> where TKey : notnull
     internal T Read<T>(TKey key, string type)
     {
         var v = Get(key);
-        if (v.Type != type && !(type == "DOUBLETYPE" && v.Type == "UNITDOUBLE"))
+        if (v.Type != type && !(type == "DOUBLETYPE" && v.Type is "UNITDOUBLE" or "INTEGERTYPE"))
             throw new PhotoshopError("Illegal argument - argument 1\n- Expected a value of type " + type);
-        return (T)v.Value!;
+        return type == "DOUBLETYPE" ? (T)(object)Convert.ToDouble(v.Value) : (T)v.Value!;
     }
 
     public JsEnum GetType(TKey key) => JsEnum.Get("DescValueType", Get(key).Type);
@@ -409,8 +409,9 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         d.PutBoolean(Visible, layer.Visible);
         d.PutInteger(LayerId, layer.Id);
         d.PutInteger(ItemIndex, ItemIndexes(layer.Doc).First(x => x.Layer == layer).Index);
-        d.PutUnitDouble(Opacity, Percent, layer.Opacity);
-        d.PutUnitDouble(FillOpacity, Percent, layer.FillOpacity);
+        // as Photoshop answers them: 0-255
+        d.PutInteger(Opacity, (int)Math.Round(layer.Opacity * 2.55));
+        d.PutInteger(FillOpacity, (int)Math.Round(layer.FillOpacity * 2.55));
         d.PutBoolean(Group, false);
         d.PutBoolean(Background, layer is ArtLayer { IsBackgroundLayer: true });
         d.PutEnumerated(LayerSection, LayerSectionType, TypeIds.StringId(layer is LayerSet ? "layerSectionStart" : "layerSectionContent"));
