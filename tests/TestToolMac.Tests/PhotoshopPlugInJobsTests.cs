@@ -100,6 +100,23 @@ public class PhotoshopPlugInJobsTests
         Assert.Equal(4, Ptt2Project.Open(project).GetAllDocuments().Single().FrameDict.Count);
     }
 
+    // Reload frame, after a duplicate frame, exports the first frame's layers again as that frame shows them: the photo and
+    // the graphic layers are the layers', none the placeholder of a layer hidden in the frame
+    [Fact]
+    public async Task ReloadFrame_ExportsTheFramesLayersAgain()
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: true), "DuplicateFrame:", "ReparseCurrentFrame:", ""]);
+
+        var written = PngsNewestFirst(project);
+        var frame = written.Where(name => name.StartsWith("frame0_")).ToArray();
+        Assert.Equal(frame, written.Take(frame.Length));
+        Assert.Contains("frame0_image_0_uv.png", frame);
+        var placeholder = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Data", "Placeholder_ru.png"));
+        Assert.All(frame, name => Assert.NotEqual(placeholder, File.ReadAllBytes(Path.Combine(Resources(project), name))));
+    }
+
     // Reload layer in all frames exports the layer of each frame again; in the current frame, of that frame only
     [Theory]
     [InlineData("ParseLayerInAllFrames:", new[] { "frame0_layer_2_uv.png", "frame1_layer_2_uv.png" })]

@@ -328,10 +328,20 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
     /// <summary>The layers an event's `null` names: one reference, or a list of them.</summary>
     IEnumerable<Layer> Layers(ActionDescriptor desc) => desc.Find(Null)?.Value switch
     {
-        ActionReference r => [ResolveLayer(r)],
-        ActionList l => l.Items.Select(v => ResolveLayer((ActionReference)v.Value!)).ToList(),
+        ActionReference r => Named(r),
+        ActionList l => l.Items.SelectMany(v => Named((ActionReference)v.Value!)).ToList(),
         _ => throw new PhotoshopError("Illegal argument - argument 2"),
     };
+
+    /// <summary>The layers a reference names: each of its layers' parts, put one after another, names one (layers hidden,
+    /// shown or selected together).</summary>
+    List<Layer> Named(ActionReference r) => r.Parts.Count(p => p.Class == Layer) < 2 ? [ResolveLayer(r)]
+        : r.Parts.Where(p => p.Class == Layer).Select(p =>
+        {
+            var one = new ActionReference();
+            one.Parts.AddRange([p, .. r.Parts.Where(q => q.Class != Layer)]);
+            return ResolveLayer(one);
+        }).ToList();
 
     Document ResolveDocument(ActionReference r)
     {
