@@ -1,5 +1,6 @@
 using Photoshop;
 using Photoshop.Impl;
+using PhotoshopInterop;
 using PhotoTestTool2;
 using PhotoTestTool2.Entities;
 using PhotoTestTool2.Project;
@@ -139,6 +140,41 @@ public class PhotoshopLayersJobsTests
             "InsertOrientation:", "set destinationsArrayController.selectionIndex 2", "click OkButtonAction:", "", "", "SaveProject:"]);
 
         Assert.Equal(["Horizontal"], TopSets(Path.ChangeExtension(project, null) + "_h.psd"));
+    }
+
+    // Parse PSD of a face whose correction colour its user filled (a solid colour layer in the face's smart object)
+    // reads that colour, through a colour sampler, into the face's insertion method
+    [Fact]
+    public async Task ParsePsd_ReadsTheFacesCorrectionColour()
+    {
+        var folder = Directory.CreateTempSubdirectory("ttm-layers").FullName;
+        var project = Path.Combine(folder, "copy.pttp2");
+        await RunProgram([.. NewProject(Path.Combine(folder, "card.pttp2")), "InsertFace:", "set layerNameFieldText Face Region Smile", "OkClick:",
+            "SaveProjectAs:", project]);
+        var factory = new PhotoshopFactoryMac(() => false);
+        PS.InitFactory(factory);
+        var app = factory.CreateApplication();
+        try
+        {
+            var doc = ((JSApplication)app).Open(Path.ChangeExtension(project, ".psd"));
+            doc.ActiveLayer = doc.ArtLayers["Face Region Smile"];
+            using (var face = new SmartObjectEditor(app))
+            {
+                face.doc.ArtLayers.Cast<ArtLayer>().Single(l => l.Name is UserImage.faceCorrectionColorName or UserImage.faceCorrectionColorNameEn).Delete();
+                PhotoUtils.DrawRectangle(app, 0, 0, face.doc.Width, face.doc.Height, 200, 100, 50);
+                face.doc.ActiveLayerAsArtLayer().Name = UserImage.FaceCorrectionColorDefaultName;
+            }
+            doc.Save();
+            doc.Close(PsSaveOptions.psDoNotSaveChanges);
+        }
+        finally
+        {
+            factory.TeardownApplication(app);
+        }
+
+        await RunProgram(["OpenProject:", project, "ReparsePsd:", "", "SaveProject:"]);
+
+        Assert.Contains("correction_color=(200,100,50)", File.ReadAllText(project));
     }
 
     // Photoshop started with a project's PSD: the program opens that project at its launch

@@ -289,6 +289,8 @@ public sealed class Document : ILayerContainer
     public XmpMetadata XmpMetadata { get; } = new();
     public Selection Selection => new(this);
     public PathItems PathItems => new(this);
+    public ColorSamplers ColorSamplers => new(this);
+    internal List<ColorSampler> Samplers { get; } = [];
     internal bool HasSelection { get; set; }
 
     public Layer? ActiveLayer
@@ -790,6 +792,62 @@ public sealed class PathItems(Document doc)
     public object? this[int index] => null;
     public object GetByName(string name) => throw PhotoshopError.NoSuchElement();
     public override string ToString() => "[PathItems]";
+}
+
+/// <summary>A document's colour samplers, each at a point, in the order they were added.</summary>
+public sealed class ColorSamplers(Document doc)
+{
+    public Document Parent => doc;
+    public int Length => doc.Samplers.Count;
+    public ColorSampler? this[int index] => index >= 0 && index < doc.Samplers.Count ? doc.Samplers[index] : null;
+
+    /// <summary>A sampler at a point given in ruler units (or unit values).</summary>
+    public ColorSampler Add(JsValue position)
+    {
+        var sampler = new ColorSampler(doc);
+        sampler.Move(position);
+        doc.Samplers.Add(sampler);
+        return sampler;
+    }
+
+    public void RemoveAll() => doc.Samplers.Clear();
+    public override string ToString() => "[ColorSamplers]";
+}
+
+/// <summary>A colour sampler: the colour at its point is that of the topmost visible layer there that has one, a solid
+/// colour layer or the white Background (the pixels of other layers are blank, transparent).</summary>
+public sealed class ColorSampler(Document doc)
+{
+    double x, y;
+
+    public Document Parent => doc;
+    public Bounds Position => new([doc.Parent.FromPixels(x, doc.Resolution), doc.Parent.FromPixels(y, doc.Resolution)]);
+
+    public SolidColor Color
+    {
+        get
+        {
+            static bool Shown(Layer l) => l.Visible && (l.Container is not LayerSet set || Shown(set));
+            var rgb = doc.AllLayers().OfType<ArtLayer>().Where(Shown).Select(l => l switch
+            {
+                { IsBackgroundLayer: true } => new double[] { 255, 255, 255 },
+                { FillColor: { } c } when l.PixelBounds is var b && x >= b[0] && x < b[2] && y >= b[1] && y < b[3] => c,
+                _ => (double[]?)null,
+            }).FirstOrDefault(c => c is not null)
+                // no colour under it: transparent pixels, which have none
+                ?? throw new PhotoshopError("The color sampler is over transparent pixels: the command “Get” is not currently available.");
+            return new SolidColor { Rgb = new RGBColor { Red = rgb[0], Green = rgb[1], Blue = rgb[2] } };
+        }
+    }
+
+    public void Move(JsValue position)
+    {
+        var p = position.AsArray();
+        (x, y) = (doc.Parent.ToPixels(p[0], doc.Resolution, 0), doc.Parent.ToPixels(p[1], doc.Resolution, 0));
+    }
+
+    public void Remove() => doc.Samplers.Remove(this);
+    public override string ToString() => "[ColorSampler]";
 }
 
 /// <summary>A document's selection: selecting keeps nothing to draw with, and filling has no pixels to change.</summary>
