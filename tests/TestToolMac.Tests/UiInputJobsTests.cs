@@ -105,16 +105,19 @@ public class UiInputJobsTests
     }
 
     [Fact]
-    public async Task FaceEditor_PositionModeChosenFromItsMenu()
+    public async Task FaceEditor_PositionModeChosenFromItsMenu_IsSaved()
     {
+        var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
             "performClose:",
-            "OpenProject:", ProgramWindowsTests.ProjectWithFaces(), "ContinueWithoutPsdAction:",
+            "OpenProject:", path, "ContinueWithoutPsdAction:",
             "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", "click editValue: 3", // the second face's position
-            "PositionModeMenuAction: Refined face", "PositionModeMenuAction: Face",
-            "click cancelButtonAction:", "performClose:",
-            "performClose:",
+            "PositionModeMenuAction: Refined face", // its view shows the refined points, two of which it needs
+            "mouse refinedFacePositionView.facePointsView 150 200", "mouse refinedFacePositionView.facePointsView 150 219",
+            "click okButtonAction:", "performClose:", "SaveProject:", "performClose:",
         ]);
+
+        Assert.Contains("PRJ_PositionMode=RefinedFace", File.ReadAllText(path));
     }
 
     [Fact]
