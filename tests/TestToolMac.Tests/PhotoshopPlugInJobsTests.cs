@@ -5,6 +5,7 @@ using PhotoTestTool2;
 using PhotoTestTool2.PhotoshopInterop;
 using PhotoTestTool2.PhotoshopInterop.DataStructs;
 using PhotoTestTool2.Project;
+using PhotoTestTool2.TemplateExport;
 using Xunit;
 
 namespace TestToolMac.Tests;
@@ -15,10 +16,11 @@ namespace TestToolMac.Tests;
 [Collection("Photoshop")]
 public class PhotoshopPlugInJobsTests
 {
-    // New project (animated or not) with the frame "SQ Window" inserted, parsed (Parse PSD, its "done" alert answered)
-    static string[] ParsedProject(string path, bool animated) =>
+    // New project (animated or not) with the frame "SQ Window" inserted (and the Insert menu's other items given), parsed
+    // (Parse PSD, its "done" alert answered)
+    static string[] ParsedProject(string path, bool animated, params string[] inserting) =>
         ["performClose:", "CreateProject:", .. animated ? new[] { "set UseAnimation true" } : [], "OkButtonAction:", path,
-            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", "ReparsePsd:", ""];
+            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", .. inserting, "ReparsePsd:", ""];
 
     static async Task Run(params string[] input)
     {
@@ -52,16 +54,20 @@ public class PhotoshopPlugInJobsTests
     static string[] PngsNewestFirst(string project) =>
         new DirectoryInfo(Resources(project)).GetFiles("*.png").OrderByDescending(f => f.LastWriteTimeUtc).Select(f => f.Name).ToArray();
 
-    // Parse PSD: the plug-in is found, each layer's PNG is exported into the project's resources and the template's
-    // XML names the inserted frame
+    // Parse PSD: the plug-in is found, each layer's PNG is exported into the project's resources, the template's XML
+    // names the inserted frame (the empty graphic layer above it dropped) and the parse the layer list is loaded from
+    // holds each inserted layer
     [Fact]
     public async Task ParsePsd_ExportsTheLayers_AndWritesTheTemplate()
     {
         var project = NewPath();
 
-        await Run(ParsedProject(project, animated: false));
+        await Run(ParsedProject(project, animated: false, "InsertGraphicLayer:", "set layerNameFieldText Clouds", "OkClick:",
+            "InsertImage:", "set layerNameFieldText Image Sky", "OkClick:", "InsertSticker:", "set layerNameFieldText Sticker Star", "OkClick:"));
 
         Assert.Contains("comment=\"User image: SQ Window\"", File.ReadAllText(Path.Combine(Resources(project), "inserttemplate.xml")));
+        var parsed = SerializableTemplateInfo.Deserialize(Ptt2Project.Open(project))!.Template.Frames[0].orientations.Values.Single();
+        Assert.Subset(parsed.EnumerateAllLayers().Select(l => l.Name).ToHashSet(), new HashSet<string> { "SQ Window", "Clouds", "Image Sky", "Sticker Star" });
         Assert.Contains("frame0_image_0_uv.png", PngsNewestFirst(project));
         Assert.Contains("frame0_basis_0_uv.png", PngsNewestFirst(project));
     }

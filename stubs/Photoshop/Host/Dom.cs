@@ -355,7 +355,12 @@ public sealed class Document : ILayerContainer
 
     internal void Write(string path, string kind, bool asCopy)
     {
-        PsdFile.Write(path, kind, PsdLayers.Contents(this));
+        static bool Shown(Layer l) => l.Visible && (l.Container is not LayerSet set || Shown(set));
+        // a PNG of layers that cover nothing shown (no background, each shown layer empty) is transparent
+        if (kind == "png" && Content.Count > 0 && !AllLayers().OfType<ArtLayer>().Any(l => Shown(l) && (l.IsBackgroundLayer || !l.IsEmpty)))
+            PsdFile.WriteBlankPng(path, (int)Math.Round(WidthPx), (int)Math.Round(HeightPx), true, Resolution);
+        else
+            PsdFile.Write(path, kind, PsdLayers.Contents(this));
         if (!asCopy && kind == "psd")
         {
             FullPath = path;
