@@ -10,11 +10,11 @@ namespace TestToolMac.Tests;
 [Collection("Photoshop")]
 public class UiInputJobsTests
 {
-    // A project of one vertical document (its PSD there or gone), its template cached and its layers' data saved in
-    // its document's frame, as the parser leaves a project
-    static string SavedProject(bool withPsd)
+    // A project of one vertical document (or of the orientation given; its PSD there or gone), its template cached and
+    // its layers' data saved in its document's frame, as the parser leaves a project
+    internal static string SavedProject(bool withPsd, TemplateOrientation orientation = TemplateOrientation.Vertical)
     {
-        var path = ProgramWindowsTests.Project(withPsd, TemplateOrientation.Vertical);
+        var path = ProgramWindowsTests.Project(withPsd, orientation);
         var project = Ptt2Project.Open(path);
         var template = SerializableTemplateInfo.Deserialize(project)!.Template;
         new TemplateParser(null!).SaveToProject(template.Frames[0], project);
@@ -30,7 +30,7 @@ public class UiInputJobsTests
         "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
         "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", $"click {item}"];
 
-    static async Task<string[]> Run(string[] input, params string[] arguments)
+    internal static async Task<string[]> Run(string[] input, params string[] arguments)
     {
         var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, arguments: arguments);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
@@ -131,14 +131,6 @@ public class UiInputJobsTests
         ]);
 
         Assert.Contains("[disabled] OkButtonAction:", lines);
-    }
-
-    [Fact]
-    public async Task MainWindow_FilterPopoverShowsTheFilterOptions()
-    {
-        var lines = await Run(["performClose:", "FilterParametersClick:", "performClose:", "performClose:"]);
-
-        Assert.Contains("[window] FilterOptionsViewController", lines);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Mac's AppKit container views and controls that the Mac UI's nibs hold: boxes, stack
 // and grid views, tab views, segmented controls, steppers, progress indicators and popovers. They keep their
-// state; a popover that is shown prints itself on standard output as windows do; nothing is drawn.
+// state; a popover that is shown prints itself on standard output as windows do, and so does a shown window's
+// tab view the tab it changes to; nothing is drawn.
 using System.Runtime.InteropServices;
 using CoreGraphics;
 using Foundation;
@@ -105,7 +106,8 @@ public class NSTabViewItemEventArgs(NSTabViewItem item) : EventArgs
 
 public delegate bool NSTabViewPredicate(NSTabView tabView, NSTabViewItem item);
 
-/// <summary>A tab view: its items and the selected one; selecting tells the delegate and the events.</summary>
+/// <summary>A tab view: its items and the selected one; selecting tells the delegate and the events, and in a
+/// shown window prints the tab's label on standard output.</summary>
 public class NSTabView : NSView
 {
     readonly List<NSTabViewItem> items = [];
@@ -161,6 +163,8 @@ public class NSTabView : NSView
         var args = new NSTabViewItemEventArgs(tabViewItem);
         WillSelect?.Invoke(this, args);
         selected = tabViewItem;
+        // a tab view of a shown window shows its newly selected tab
+        if (Window is { IsVisible: true }) Headless.Print($"[tab] {tabViewItem.Label}");
         DidSelect?.Invoke(this, args);
     }
 
