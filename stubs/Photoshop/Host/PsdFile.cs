@@ -101,17 +101,9 @@ internal static class PsdFile
             r.Position = layerInfoEnd;
             if (r.Position + 4 <= sectionEnd)
                 r.Skip(r.UInt32()); // global layer mask info
-            while (r.Position + 12 <= sectionEnd)
-            {
-                if (r.Ascii(4) is not ("8BIM" or "8B64"))
-                    break;
-                var key = r.Ascii(4);
-                var length = psb && LongKeys.Contains(key) ? (long)r.UInt64() : r.UInt32();
-                var end = r.Position + length;
+            foreach (var (key, length) in AdditionalInformation(r, psb, sectionEnd))
                 if (key is "lnk2" or "lnkD" or "lnk3")
-                    linked.AddRange(ReadLinkedFiles(r, end));
-                r.Position = end;
-            }
+                    linked.AddRange(ReadLinkedFiles(r, r.Position + length));
         }
         return new Contents(new Header(width, height, resolution,
             JsEnum.Get("DocumentMode", mode switch { 0 => "BITMAP", 1 => "GRAYSCALE", 2 => "INDEXEDCOLOR", 4 => "CMYK", 7 => "MULTICHANNEL", 8 => "DUOTONE", 9 => "LAB", _ => "RGB" }),
@@ -121,6 +113,22 @@ internal static class PsdFile
 
     // Additional information whose length is 8 bytes in a PSB
     static readonly HashSet<string> LongKeys = ["LMsk", "Lr16", "Lr32", "Layr", "Mt16", "Mt32", "Mtrn", "Alph", "FMsk", "lnk2", "FEid", "FXid", "PxSD"];
+
+    /// <summary>The additional information blocks up to end: each one's key and length, the reader at its data
+    /// while it is looked at, then past it.</summary>
+    static IEnumerable<(string Key, long Length)> AdditionalInformation(BigEndianReader r, bool psb, long end)
+    {
+        while (r.Position + 12 <= end)
+        {
+            if (r.Ascii(4) is not ("8BIM" or "8B64"))
+                yield break;
+            var key = r.Ascii(4);
+            var length = psb && LongKeys.Contains(key) ? (long)r.UInt64() : r.UInt32();
+            var blockEnd = r.Position + length;
+            yield return (key, length);
+            r.Position = blockEnd;
+        }
+    }
 
     /// <summary>The layer records, bottom first as the file has them.</summary>
     static List<Record> ReadRecords(BigEndianReader r, bool psb, int count)
@@ -145,13 +153,8 @@ internal static class PsdFile
             var nameLength = r.Bytes(1)[0];
             rec.Name = Encoding.Latin1.GetString(r.Bytes(nameLength));
             r.Position += (4 - (nameLength + 1) % 4) % 4;
-            while (r.Position + 12 <= extraEnd)
+            foreach (var (key, length) in AdditionalInformation(r, psb, extraEnd))
             {
-                if (r.Ascii(4) is not ("8BIM" or "8B64"))
-                    break;
-                var key = r.Ascii(4);
-                var length = psb && LongKeys.Contains(key) ? (long)r.UInt64() : r.UInt32();
-                var end = r.Position + length;
                 switch (key)
                 {
                     case "luni":
@@ -189,7 +192,6 @@ internal static class PsdFile
                             ? new[] { "Rd  ", "Grn ", "Bl  " }.Select(k => Convert.ToDouble(c.GetValueOrDefault(k) ?? 0.0)).ToArray() : null;
                         break;
                 }
-                r.Position = end;
             }
             r.Position = extraEnd;
             records.Add(rec);
@@ -272,39 +274,17 @@ internal static class PsdFile
         w.U32(0); // colour mode data
         w.Block(4, () =>
         {
-            w.Ascii("8BIM");
-            w.U16(0x03ED);
-            w.U16(0); // empty name
-            w.U32(16);
+            var resolutionInfo = new BigEndianWriter();
             var fixedRes = (long)Math.Round(resolution * 65536);
-            w.U32(fixedRes); w.U16(1); w.U16(1); w.U32(fixedRes); w.U16(1); w.U16(1);
+            resolutionInfo.U32(fixedRes); resolutionInfo.U16(1); resolutionInfo.U16(1);
+            resolutionInfo.U32(fixedRes); resolutionInfo.U16(1); resolutionInfo.U16(1);
+            Resource(w, 0x03ED, resolutionInfo.ToArray());
             if (contents.Target is { } target)
-            {
-                w.Ascii("8BIM");
-                w.U16(0x0400);
-                w.U16(0);
-                w.U32(2);
-                w.U16(target);
-            }
+                Resource(w, 0x0400, [(byte)(target >> 8), (byte)target]);
             if (contents.Animation is { } animation)
-            {
-                w.Ascii("8BIM");
-                w.U16(Timeline.ResourceId);
-                w.U16(0);
-                w.U32(animation.Length);
-                w.Bytes(animation);
-                w.Bytes(new byte[animation.Length % 2]);
-            }
+                Resource(w, Timeline.ResourceId, animation);
             if (!string.IsNullOrEmpty(contents.Xmp))
-            {
-                var xmp = Encoding.UTF8.GetBytes(contents.Xmp);
-                w.Ascii("8BIM");
-                w.U16(0x0424);
-                w.U16(0);
-                w.U32(xmp.Length);
-                w.Bytes(xmp);
-                w.Bytes(new byte[xmp.Length % 2]);
-            }
+                Resource(w, 0x0424, Encoding.UTF8.GetBytes(contents.Xmp));
         });
         w.Block(psb ? 8 : 4, () =>
         {
@@ -429,6 +409,17 @@ internal static class PsdFile
                     Descriptor.Write(w, "null", [("Clr ", new Dictionary<string, object?> { ["Rd  "] = c[0], ["Grn "] = c[1], ["Bl  "] = c[2] })]);
                 });
         });
+    }
+
+    /// <summary>An image resource, with an empty name.</summary>
+    static void Resource(BigEndianWriter w, int id, byte[] data)
+    {
+        w.Ascii("8BIM");
+        w.U16(id);
+        w.U16(0);
+        w.U32(data.Length);
+        w.Bytes(data);
+        w.Bytes(new byte[data.Length % 2]);
     }
 
     static void Info(BigEndianWriter w, string key, Action data)
