@@ -188,23 +188,16 @@ public class NSView : NSResponder
     public void RemoveTrackingArea(NSTrackingArea trackingArea) { }
 
     /// <summary>The deepest visible view under a point given in the superview's coordinates.</summary>
-    public virtual NSView? HitTest(CGPoint aPoint)
-    {
-        if (Hidden || !frame.Contains(aPoint)) return null;
-        var local = new CGPoint(aPoint.X - frame.X + Bounds.X, aPoint.Y - frame.Y + Bounds.Y);
-        for (var i = subviews.Count - 1; i >= 0; i--)
-            if (subviews[i].HitTest(local) is { } hit)
-                return hit;
-        return this;
-    }
+    public virtual NSView? HitTest(CGPoint aPoint) => Hidden || !frame.Contains(aPoint) ? null
+        : HitTestInside(new CGPoint(aPoint.X - frame.X + Bounds.X, aPoint.Y - frame.Y + Bounds.Y));
 
     /// <summary>The deepest visible view under a point given in this view's own coordinates; this view when no
     /// subview is there.</summary>
     internal virtual NSView HitTestInside(CGPoint aPoint)
     {
         for (var i = subviews.Count - 1; i >= 0; i--)
-            if (!subviews[i].Hidden && subviews[i].frame.Contains(aPoint))
-                return subviews[i].HitTestInside(new CGPoint(aPoint.X - subviews[i].frame.X + subviews[i].Bounds.X, aPoint.Y - subviews[i].frame.Y + subviews[i].Bounds.Y));
+            if (subviews[i].HitTest(aPoint) is { } hit)
+                return hit;
         return this;
     }
 
