@@ -140,8 +140,7 @@ public class NSApplication : NSResponder
         NSNotificationCenter.DefaultCenter.PostNotification(launch);
         // The files the program was launched with, as macOS hands them to it: between will and did finish launching
         foreach (var file in launchFiles)
-            if (Delegate is NSObject d)
-                Dispatch.Send(d, "application:openFile:", this, Path.GetFullPath(file));
+            Send("application:openFile:", this, Path.GetFullPath(file));
         var launched = new NSNotification("NSApplicationDidFinishLaunchingNotification", this, null);
         Send("applicationDidFinishLaunching:", launched);
         NSNotificationCenter.DefaultCenter.PostNotification(launched);
@@ -169,10 +168,10 @@ public class NSApplication : NSResponder
     public virtual void ReportException(NSException exception) =>
         Console.Error.WriteLine($"{exception.Name}: {exception.Reason}");
 
-    void Send(string selector, NSObject argument)
+    void Send(string selector, params object?[] arguments)
     {
         if (Delegate is NSObject d)
-            Dispatch.Send(d, selector, argument);
+            Dispatch.Send(d, selector, arguments);
     }
 
     // Modal sessions
@@ -307,35 +306,28 @@ public class NSApplication : NSResponder
         var rest = space < 0 ? null : line[(space + 1)..].Trim();
         try
         {
-            if (word == "set" && rest is not null)
+            switch (word)
             {
-                var target = KeyController();
-                var sp = rest.IndexOf(' ');
-                var path = sp < 0 ? rest : rest[..sp];
-                var value = sp < 0 ? null : new NSString(rest[(sp + 1)..]);
-                if (target is null) Headless.Print("[no window]");
-                else target.SetValueForKeyPath(value, (NSString)path);
-                return;
-            }
-            if (word == "click" && rest is not null)
-            {
-                Click(rest);
-                return;
-            }
-            if (word == "mouse" && rest is not null)
-            {
-                Mouse(rest);
-                return;
-            }
-            if (word == "type" && rest is not null)
-            {
-                Type(rest);
-                return;
-            }
-            if (word == "select" && rest is not null)
-            {
-                Select(rest);
-                return;
+                case "set" when rest is not null:
+                    var target = KeyController();
+                    var sp = rest.IndexOf(' ');
+                    var path = sp < 0 ? rest : rest[..sp];
+                    var value = sp < 0 ? null : new NSString(rest[(sp + 1)..]);
+                    if (target is null) Headless.Print("[no window]");
+                    else target.SetValueForKeyPath(value, (NSString)path);
+                    return;
+                case "click" when rest is not null:
+                    Click(rest);
+                    return;
+                case "mouse" when rest is not null:
+                    Mouse(rest);
+                    return;
+                case "type" when rest is not null:
+                    Type(rest);
+                    return;
+                case "select" when rest is not null:
+                    Select(rest);
+                    return;
             }
             if (rest is not null)
             {
