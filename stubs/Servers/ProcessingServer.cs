@@ -55,6 +55,7 @@ sealed class ProcessingServer(string folder)
             ".jpg" or ".jpeg" => "image/jpeg",
             ".gif" => "image/gif",
             ".png" => "image/png",
+            ".xml" => "application/xml",
             _ => "application/octet-stream",
         };
         return File.Exists(path) ? Results.File(path, type) : Results.NotFound();

@@ -55,11 +55,7 @@ app.MapGet("/results/{name}", (string name) => processing.Serve("results", name)
 // the clock check reads the answer's Date header, which every answer carries
 app.MapMethods("/robots.txt", ["GET", "HEAD"], () => Results.Text("User-agent: *\nDisallow:\n"));
 // the update feed: the one the user puts in <folder>/updates, if any
-app.MapGet("/updates/template_creator.xml", () =>
-{
-    string feed = Path.Combine(folder, "updates", "template_creator.xml");
-    return File.Exists(feed) ? Results.File(feed, "application/xml") : Results.NotFound();
-});
+app.MapGet("/updates/template_creator.xml", () => processing.Serve("updates", "template_creator.xml"));
 
 await app.StartAsync();
 Console.WriteLine($"[servers] proxy http://127.0.0.1:{((IPEndPoint)proxy.EndPoint).Port}/ certificate authority {certificates.AuthorityPath}");
