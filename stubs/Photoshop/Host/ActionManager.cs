@@ -316,7 +316,8 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
                 return reply;
             case "setd" when desc.Find(Null)?.Value is ActionReference target && target.Parts.Any(p => p.Class == Layer) && desc.Find(To)?.Value is ActionDescriptor values:
                 foreach (var layer in Layers(desc))
-                    Set(layer, values);
+                    if (Timeline.IsProtection(values)) Timeline.SetProtection(layer, values);
+                    else Set(layer, values);
                 return reply;
             case "Mk  " when desc.Find(Null)?.Value is ActionReference r && (r.GetDesiredClass() == LayerSection || r.GetDesiredClass() == Layer):
                 Make(r.GetDesiredClass() == LayerSection, desc);

@@ -56,7 +56,7 @@ internal sealed class Timeline
 
     static Dictionary<int, Protection> ProtectionsOf(Document doc) => protections.GetOrCreateValue(doc);
 
-    static readonly int Null = TypeIds.CharId("null"), To = TypeIds.CharId("T   "), LayerClass = TypeIds.CharId("Lyr "),
+    static readonly int Null = TypeIds.CharId("null"), To = TypeIds.CharId("T   "),
         FrameClass = TypeIds.StringId("animationFrameClass"), TimelineClass = TypeIds.StringId("timeline"),
         FrameCount = TypeIds.StringId("frameCount"), FrameDelay = TypeIds.StringId("animationFrameDelay"),
         FrameReplace = TypeIds.StringId("animationFrameReplace"), ToFrame = TypeIds.StringId("animationToFrame"),
@@ -113,9 +113,6 @@ internal sealed class Timeline
                         else if (key == FrameReplace) frame.Dispose = TypeIds.ToStringId(values.GetEnumerationValue(key));
                         else throw PhotoshopError.NotAvailable("Set");
                     }
-                return reply;
-            case "setd" when targetClass == LayerClass && desc!.Find(To)?.Value is ActionDescriptor values && IsProtection(values):
-                SetProtection(TargetLayer(app, target!), values);
                 return reply;
             case "getd" when target?.Parts is [{ Form: "PROPERTY" } property, ..] && property.Value is int key && (key == FrameCount || key == FrameDelay):
                 var timeline = Existing(app.ActiveDocument, "Get", video: true);
@@ -303,24 +300,11 @@ internal sealed class Timeline
                 layer.Visible = visible;
     }
 
-    static bool IsProtection(ActionDescriptor values) =>
+    internal static bool IsProtection(ActionDescriptor values) =>
         values.Count > 0 && Enumerable.Range(0, values.Count).Select(values.GetKey)
             .All(k => k == Propagate || k == UnifyPosition || k == UnifyEffects || k == UnifyVisibility);
 
-    static Layer TargetLayer(Application app, ActionReference r)
-    {
-        var doc = app.ActiveDocument;
-        var part = r.Parts.First(p => p.Class == LayerClass);
-        return part.Form switch
-        {
-            "ENUMERATED" => doc.ActiveLayer,
-            "IDENTIFIER" => doc.AllLayers().FirstOrDefault(l => l.Id == (int)part.Value!),
-            "NAME" => doc.AllLayers().FirstOrDefault(l => l.Name == (string)part.Value!),
-            _ => null,
-        } ?? throw PhotoshopError.NoSuchElement();
-    }
-
-    static void SetProtection(Layer layer, ActionDescriptor values)
+    internal static void SetProtection(Layer layer, ActionDescriptor values)
     {
         if (layer is ArtLayer { IsBackgroundLayer: true })
             throw PhotoshopError.NotAvailable("Set");
