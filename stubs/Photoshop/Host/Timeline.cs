@@ -334,24 +334,21 @@ internal sealed class Timeline
         return d;
     }
 
-    /// <summary>A duplicate of the document has its timeline and its layers' options, layer for layer.</summary>
+    /// <summary>A duplicate of the document has its timeline and its layers' options, layer for layer: what ToResource
+    /// saves of the original, its layer ids those of the duplicate's layers, loaded as FromResource loads it.</summary>
     public static void Copy(Document from, Document to)
     {
+        if (ToResource(from) is not { } data)
+            return;
         var ids = from.AllLayers().Zip(to.AllLayers(), (a, b) => (a.Id, b.Id)).ToDictionary(x => x.Item1, x => x.Item2);
-        if (Of(from) is { } timeline)
-        {
-            if (!timeline.IsVideo)
-                timeline.Capture(from);
-            var copy = Read(Write(timeline, []))!;
-            foreach (var frame in copy.Frames)
-                frame.Visible = frame.Visible.Where(v => ids.ContainsKey(v.Key)).ToDictionary(v => ids[v.Key], v => v.Value);
-            timelines.AddOrUpdate(to, copy);
-        }
-        var options = ProtectionsOf(to);
-        foreach (var (id, o) in ProtectionsOf(from))
-            if (ids.TryGetValue(id, out var newId))
-                options[newId] = o;
+        var saved = JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!;
+        foreach (var frame in saved.Timeline?.Frames ?? [])
+            frame.Visible = Remap(frame.Visible, ids);
+        Load(to, saved with { Options = Remap(saved.Options, ids) });
     }
+
+    static Dictionary<int, T> Remap<T>(Dictionary<int, T> byLayer, Dictionary<int, int> ids) =>
+        byLayer.Where(v => ids.ContainsKey(v.Key)).ToDictionary(v => ids[v.Key], v => v.Value);
 
     /// <summary>The image resource the document's timeline and its layers' options are saved in; null when it has neither.</summary>
     public static byte[]? ToResource(Document doc)
@@ -368,7 +365,11 @@ internal sealed class Timeline
     {
         if (data is null || data.Length < 4 || Encoding.ASCII.GetString(data, 0, 4) != Signature)
             return;
-        var saved = JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!;
+        Load(doc, JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!);
+    }
+
+    static void Load(Document doc, Saved saved)
+    {
         if (saved.Timeline is { } timeline)
         {
             timelines.AddOrUpdate(doc, timeline);
@@ -385,6 +386,4 @@ internal sealed class Timeline
 
     static byte[] Write(Timeline? timeline, Dictionary<int, Protection> options) =>
         [.. Encoding.ASCII.GetBytes(Signature), .. JsonSerializer.SerializeToUtf8Bytes(new Saved(timeline, options))];
-
-    static Timeline? Read(byte[] data) => JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!.Timeline;
 }
