@@ -355,9 +355,8 @@ public sealed class Document : ILayerContainer
 
     internal void Write(string path, string kind, bool asCopy)
     {
-        static bool Shown(Layer l) => l.Visible && (l.Container is not LayerSet set || Shown(set));
         // a PNG of layers that cover nothing shown (no background, each shown layer empty) is transparent
-        if (kind == "png" && Content.Count > 0 && !AllLayers().OfType<ArtLayer>().Any(l => Shown(l) && (l.IsBackgroundLayer || !l.IsEmpty)))
+        if (kind == "png" && Content.Count > 0 && !AllLayers().OfType<ArtLayer>().Any(l => l.Shown && (l.IsBackgroundLayer || !l.IsEmpty)))
             PsdFile.WriteBlankPng(path, (int)Math.Round(WidthPx), (int)Math.Round(HeightPx), true, Resolution);
         else
             PsdFile.Write(path, kind, PsdLayers.Contents(this));
@@ -459,6 +458,8 @@ public abstract class Layer
     public int Id { get; internal set; }
     public string Name { get; set; }
     public bool Visible { get; set; } = true;
+    /// <summary>The layer is shown: it and every layer set it is in are visible.</summary>
+    internal bool Shown => Visible && (Container is not LayerSet set || set.Shown);
     public double Opacity { get; set; } = 100;
     public JsEnum BlendMode { get; set; } = JsEnum.Get("BlendMode", "NORMAL");
     public bool AllLocked { get; set; }
@@ -832,8 +833,7 @@ public sealed class ColorSampler(Document doc)
     {
         get
         {
-            static bool Shown(Layer l) => l.Visible && (l.Container is not LayerSet set || Shown(set));
-            var rgb = doc.AllLayers().OfType<ArtLayer>().Where(Shown).Select(l => l switch
+            var rgb = doc.AllLayers().OfType<ArtLayer>().Where(l => l.Shown).Select(l => l switch
             {
                 { IsBackgroundLayer: true } => new double[] { 255, 255, 255 },
                 { FillColor: { } c } when l.PixelBounds is var b && x >= b[0] && x < b[2] && y >= b[1] && y < b[3] => c,
