@@ -513,9 +513,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
     {
         var doc = app.ActiveDocument;
         var content = desc.Find(Using)?.Value as ActionDescriptor;
-        var container = doc.ActiveLayer?.Container ?? doc;
-        var at = doc.ActiveLayer is { } active ? Math.Max(container.Content.IndexOf(active), 0) : 0;
-        var layer = new ArtLayer(doc, container, content?.Find(Name)?.Value as string ?? "Color Fill " + doc.NextFillNumber())
+        var layer = new ArtLayer(doc, doc.ActiveContainer, content?.Find(Name)?.Value as string ?? "Color Fill " + doc.NextFillNumber())
         { Kind = JsEnum.Get("LayerKind", "SOLIDFILL") };
         var color = content?.Find(Type)?.Value is ActionDescriptor type && type.Find(Color)?.Value is ActionDescriptor rgb
             ? new[] { Red, Green, Blue }.Select(k => rgb.Find(k)?.Value is double v ? v : 0).ToArray() : [0.0, 0, 0];
@@ -524,8 +522,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             layer.Cover([shape.GetUnitDoubleValue(Left), shape.GetUnitDoubleValue(Top), shape.GetUnitDoubleValue(Right), shape.GetUnitDoubleValue(Bottom)]);
         else
             layer.Cover([0, 0, doc.WidthPx, doc.HeightPx]);
-        container.Content.Insert(at, layer);
-        doc.ActiveLayer = layer;
+        doc.InsertOverActive(layer);
     }
 
     ActionDescriptor Describe(Document doc)

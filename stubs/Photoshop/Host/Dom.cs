@@ -305,6 +305,16 @@ public sealed class Document : ILayerContainer
         }
     }
 
+    /// <summary>Where a new layer over the active one goes: the active layer's container, the document when none is.</summary>
+    internal ILayerContainer ActiveContainer => ActiveLayer?.Container ?? this;
+
+    /// <summary>A new layer made in ActiveContainer, put over the active layer (at the top when none is) and made the active one.</summary>
+    internal void InsertOverActive(Layer layer)
+    {
+        layer.Container.Content.Insert(ActiveLayer is { } active ? Math.Max(layer.Container.Content.IndexOf(active), 0) : 0, layer);
+        ActiveLayer = layer;
+    }
+
     readonly List<Layer> selected = [];
 
     /// <summary>A layer added to the selected ones (slct with addToSelection); it becomes the active one.</summary>

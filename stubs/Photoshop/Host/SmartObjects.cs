@@ -67,15 +67,12 @@ internal static class SmartObjects
         var scale = Math.Min(1, Math.Min(doc.WidthPx / width, doc.HeightPx / height));
         var (w, h) = (width * scale, height * scale);
         var (left, top) = ((doc.WidthPx - w) / 2, (doc.HeightPx - h) / 2);
-        var container = doc.ActiveLayer?.Container ?? doc;
-        var at = doc.ActiveLayer is { } active ? Math.Max(container.Content.IndexOf(active), 0) : 0;
-        var layer = new ArtLayer(doc, container, Path.GetFileNameWithoutExtension(path))
+        var layer = new ArtLayer(doc, doc.ActiveContainer, Path.GetFileNameWithoutExtension(path))
         {
             Kind = JsEnum.Get("LayerKind", "SMARTOBJECT"),
             Smart = new SmartObject(NewId(), Path.GetFileName(path), File.ReadAllBytes(path), Corners(left, top, left + w, top + h), width, height),
         };
-        container.Content.Insert(at, layer);
-        doc.ActiveLayer = layer;
+        doc.InsertOverActive(layer);
         return layer;
     }
 
