@@ -627,6 +627,13 @@ public abstract class Layer
 internal sealed record SmartObject(string Id, string FileName, byte[] Data, double[] Transform, double Width, double Height)
 {
     public string DocumentId => "adobe:docid:photoshop:" + Id;
+
+    /// <summary>The corners of a rectangle, clockwise from top left: contents placed unturned over it.</summary>
+    internal static double[] Corners(double left, double top, double right, double bottom) => [left, top, right, top, right, bottom, left, bottom];
+
+    /// <summary>The corners scaled by sx, sy about (ox, oy).</summary>
+    internal double[] Scaled(double sx, double sy, double ox, double oy) =>
+        Transform.Select((v, i) => i % 2 == 0 ? ox + (v - ox) * sx : oy + (v - oy) * sy).ToArray();
 }
 
 public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) : Layer(doc, parent, name)
@@ -664,7 +671,7 @@ public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) 
     {
         base.Scale(sx, sy, ox, oy);
         if (Smart is { } so)
-            Smart = so with { Transform = so.Transform.Select((v, i) => i % 2 == 0 ? ox + (v - ox) * sx : oy + (v - oy) * sy).ToArray() };
+            Smart = so with { Transform = so.Scaled(sx, sy, ox, oy) };
     }
 
     internal override Layer CopyInto(Document doc, ILayerContainer parent) =>

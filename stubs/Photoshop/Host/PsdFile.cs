@@ -397,7 +397,7 @@ internal static class PsdFile
                     w.Ascii("soLD");
                     w.U32(4);
                     w.U32(16);
-                    var t = rec.Transform ?? [rec.Left, rec.Top, rec.Right, rec.Top, rec.Right, rec.Bottom, rec.Left, rec.Bottom];
+                    var t = rec.Transform ?? SmartObject.Corners(rec.Left, rec.Top, rec.Right, rec.Bottom);
                     Descriptor.Write(w, "null", [("Idnt", id), ("placed", id), ("PgNm", 1), ("totalPages", 1), ("Type", 2),
                         ("Trnf", t.Cast<object>().ToList()), ("nonAffineTransform", t.Cast<object>().ToList())]);
                 });

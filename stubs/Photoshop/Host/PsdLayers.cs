@@ -100,7 +100,7 @@ internal static class PsdLayers
                     var file = linked.GetValueOrDefault(id);
                     var size = file is not null && PsdFile.IsPsd(file.Data) ? PsdFile.Read(new MemoryStream(file.Data), file.Name).Header : null;
                     art.Smart = new SmartObject(id, file?.Name ?? rec.Name + ".psb", file?.Data ?? [],
-                        rec.Transform is { Length: 8 } t ? t : [rec.Left, rec.Top, rec.Right, rec.Top, rec.Right, rec.Bottom, rec.Left, rec.Bottom],
+                        rec.Transform is { Length: 8 } t ? t : SmartObject.Corners(rec.Left, rec.Top, rec.Right, rec.Bottom),
                         size?.Width ?? rec.Right - rec.Left, size?.Height ?? rec.Bottom - rec.Top);
                     art.Kind = JsEnum.Get("LayerKind", "SMARTOBJECT");
                 }

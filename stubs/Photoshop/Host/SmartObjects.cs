@@ -9,8 +9,6 @@ internal static class SmartObjects
 {
     static string NewId() => Guid.NewGuid().ToString();
 
-    static double[] Corners(double left, double top, double right, double bottom) => [left, top, right, top, right, bottom, left, bottom];
-
     /// <summary>newPlacedLayer: the layer's content moves into a document of its own (the layer's bounds, or the
     /// canvas when it is empty); the layer becomes the smart object placing it.</summary>
     public static void Convert(Document doc, ArtLayer layer)
@@ -22,7 +20,7 @@ internal static class SmartObjects
         var inner = layer.CopyInto(contents, contents);
         inner.Offset(-b[0], -b[1]);
         contents.Content.Add(inner);
-        layer.Smart = new SmartObject(NewId(), contents.Name, PsdFile.Psb(PsdLayers.Contents(contents)), Corners(b[0], b[1], b[2], b[3]), contents.WidthPx, contents.HeightPx);
+        layer.Smart = new SmartObject(NewId(), contents.Name, PsdFile.Psb(PsdLayers.Contents(contents)), SmartObject.Corners(b[0], b[1], b[2], b[3]), contents.WidthPx, contents.HeightPx);
         layer.FillColor = null;
         layer.Kind = JsEnum.Get("LayerKind", "SMARTOBJECT");
         (layer.Left, layer.Top, layer.Right, layer.Bottom) = (b[0], b[1], b[2], b[3]);
@@ -51,11 +49,7 @@ internal static class SmartObjects
         var so = layer.Smart!;
         var t = so.Transform;
         if (so.Width > 0 && so.Height > 0 && (width != so.Width || height != so.Height))
-        {
-            var (cx, cy) = ((t[0] + t[4]) / 2, (t[1] + t[5]) / 2);
-            var (sx, sy) = (width / so.Width, height / so.Height);
-            t = t.Select((v, i) => i % 2 == 0 ? cx + (v - cx) * sx : cy + (v - cy) * sy).ToArray();
-        }
+            t = so.Scaled(width / so.Width, height / so.Height, (t[0] + t[4]) / 2, (t[1] + t[5]) / 2);
         layer.Smart = so with { Data = data, Transform = t, Width = width, Height = height };
     }
 
@@ -70,7 +64,7 @@ internal static class SmartObjects
         var layer = new ArtLayer(doc, doc.ActiveContainer, Path.GetFileNameWithoutExtension(path))
         {
             Kind = JsEnum.Get("LayerKind", "SMARTOBJECT"),
-            Smart = new SmartObject(NewId(), Path.GetFileName(path), File.ReadAllBytes(path), Corners(left, top, left + w, top + h), width, height),
+            Smart = new SmartObject(NewId(), Path.GetFileName(path), File.ReadAllBytes(path), SmartObject.Corners(left, top, left + w, top + h), width, height),
         };
         doc.InsertOverActive(layer);
         return layer;
