@@ -38,7 +38,7 @@ internal static class PsdFile
     /// <summary>What a file holds; Target is the index of the target (selected) layer's record, as resource 0x0400 keeps it.</summary>
     internal sealed record Contents(Header Header, string? Xmp, List<Record> Records, List<LinkedFile> Linked, int? Target = null, byte[]? Animation = null);
 
-    public static Header ReadHeader(string path) => Read(path).Header;
+    public static Header ReadHeader(byte[] data, string path) => Read(new MemoryStream(data), path).Header;
 
     public static bool IsPsd(string path)
     {

@@ -98,7 +98,7 @@ internal static class PsdLayers
                 if (rec.SmartObjectId is { } id)
                 {
                     var file = linked.GetValueOrDefault(id);
-                    var size = file is not null && PsdFile.IsPsd(file.Data) ? PsdFile.Read(new MemoryStream(file.Data), file.Name).Header : null;
+                    var size = file is not null && PsdFile.IsPsd(file.Data) ? PsdFile.ReadHeader(file.Data, file.Name) : null;
                     art.Smart = new SmartObject(id, file?.Name ?? rec.Name + ".psb", file?.Data ?? [],
                         rec.Transform is { Length: 8 } t ? t : SmartObject.Corners(rec.Left, rec.Top, rec.Right, rec.Bottom),
                         size?.Width ?? rec.Right - rec.Left, size?.Height ?? rec.Bottom - rec.Top);

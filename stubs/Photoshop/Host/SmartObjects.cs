@@ -55,16 +55,18 @@ internal static class SmartObjects
 
     /// <summary>Plc: the file placed into the document as a smart object over the active layer, centred and
     /// scaled down to fit the canvas.</summary>
-    public static ArtLayer Place(Document doc, string path)
+    public static ArtLayer Place(Document doc, string path) => Place(doc, path, File.ReadAllBytes(path));
+
+    static ArtLayer Place(Document doc, string path, byte[] data)
     {
-        var (width, height) = Size(path);
+        var (width, height, _) = Size(data, path);
         var scale = Math.Min(1, Math.Min(doc.WidthPx / width, doc.HeightPx / height));
         var (w, h) = (width * scale, height * scale);
         var (left, top) = ((doc.WidthPx - w) / 2, (doc.HeightPx - h) / 2);
         var layer = new ArtLayer(doc, doc.ActiveContainer, Path.GetFileNameWithoutExtension(path))
         {
             Kind = JsEnum.Get("LayerKind", "SMARTOBJECT"),
-            Smart = new SmartObject(NewId(), Path.GetFileName(path), File.ReadAllBytes(path), SmartObject.Corners(left, top, left + w, top + h), width, height),
+            Smart = new SmartObject(NewId(), Path.GetFileName(path), data, SmartObject.Corners(left, top, left + w, top + h), width, height),
         };
         doc.InsertOverActive(layer);
         return layer;
@@ -75,22 +77,23 @@ internal static class SmartObjects
     {
         if (!File.Exists(path))
             throw new PhotoshopError($"File or folder does not exist: {path}");
-        var (width, height) = Size(path);
-        var resolution = PsdFile.IsPsd(path) ? PsdFile.ReadHeader(path).Resolution : 72;
+        var data = File.ReadAllBytes(path);
+        var (width, height, resolution) = Size(data, path);
         var doc = new Document(app, Path.GetFileName(path), width, height, resolution, JsEnum.Get("DocumentMode", "RGB"), JsEnum.Get("BitsPerChannelType", "EIGHT"));
         app.AddDocument(doc);
-        Place(doc, path);
+        Place(doc, path, data);
         return doc;
     }
 
-    static (double Width, double Height) Size(string path)
+    /// <summary>A file's size in pixels and its resolution: a PSD's own, 72 for an image of another kind.</summary>
+    static (double Width, double Height, double Resolution) Size(byte[] data, string path)
     {
-        if (PsdFile.IsPsd(path))
+        if (PsdFile.IsPsd(data))
         {
-            var header = PsdFile.ReadHeader(path);
-            return (header.Width, header.Height);
+            var header = PsdFile.ReadHeader(data, path);
+            return (header.Width, header.Height, header.Resolution);
         }
-        var info = Image.Identify(path);
-        return (info.Width, info.Height);
+        var info = Image.Identify(data);
+        return (info.Width, info.Height, 72);
     }
 }
