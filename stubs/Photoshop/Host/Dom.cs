@@ -305,6 +305,16 @@ public sealed class Document : ILayerContainer
         }
     }
 
+    /// <summary>Where a new layer over the active one goes: the active layer's container, the document when none is.</summary>
+    internal ILayerContainer ActiveContainer => ActiveLayer?.Container ?? this;
+
+    /// <summary>A new layer made in ActiveContainer, put over the active layer (at the top when none is) and made the active one.</summary>
+    internal void InsertOverActive(Layer layer)
+    {
+        layer.Container.Content.Insert(ActiveLayer is { } active ? Math.Max(layer.Container.Content.IndexOf(active), 0) : 0, layer);
+        ActiveLayer = layer;
+    }
+
     readonly List<Layer> selected = [];
 
     /// <summary>A layer added to the selected ones (slct with addToSelection); it becomes the active one.</summary>
@@ -355,9 +365,8 @@ public sealed class Document : ILayerContainer
 
     internal void Write(string path, string kind, bool asCopy)
     {
-        static bool Shown(Layer l) => l.Visible && (l.Container is not LayerSet set || Shown(set));
         // a PNG of layers that cover nothing shown (no background, each shown layer empty) is transparent
-        if (kind == "png" && Content.Count > 0 && !AllLayers().OfType<ArtLayer>().Any(l => Shown(l) && (l.IsBackgroundLayer || !l.IsEmpty)))
+        if (kind == "png" && Content.Count > 0 && !AllLayers().OfType<ArtLayer>().Any(l => l.Shown && (l.IsBackgroundLayer || !l.IsEmpty)))
             PsdFile.WriteBlankPng(path, (int)Math.Round(WidthPx), (int)Math.Round(HeightPx), true, Resolution);
         else
             PsdFile.Write(path, kind, PsdLayers.Contents(this));
@@ -459,6 +468,8 @@ public abstract class Layer
     public int Id { get; internal set; }
     public string Name { get; set; }
     public bool Visible { get; set; } = true;
+    /// <summary>The layer is shown: it and every layer set it is in are visible.</summary>
+    internal bool Shown => Visible && (Container is not LayerSet set || set.Shown);
     public double Opacity { get; set; } = 100;
     public JsEnum BlendMode { get; set; } = JsEnum.Get("BlendMode", "NORMAL");
     public bool AllLocked { get; set; }
@@ -616,6 +627,13 @@ public abstract class Layer
 internal sealed record SmartObject(string Id, string FileName, byte[] Data, double[] Transform, double Width, double Height)
 {
     public string DocumentId => "adobe:docid:photoshop:" + Id;
+
+    /// <summary>The corners of a rectangle, clockwise from top left: contents placed unturned over it.</summary>
+    internal static double[] Corners(double left, double top, double right, double bottom) => [left, top, right, top, right, bottom, left, bottom];
+
+    /// <summary>The corners scaled by sx, sy about (ox, oy).</summary>
+    internal double[] Scaled(double sx, double sy, double ox, double oy) =>
+        Transform.Select((v, i) => i % 2 == 0 ? ox + (v - ox) * sx : oy + (v - oy) * sy).ToArray();
 }
 
 public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) : Layer(doc, parent, name)
@@ -653,7 +671,7 @@ public sealed class ArtLayer(Document doc, ILayerContainer parent, string name) 
     {
         base.Scale(sx, sy, ox, oy);
         if (Smart is { } so)
-            Smart = so with { Transform = so.Transform.Select((v, i) => i % 2 == 0 ? ox + (v - ox) * sx : oy + (v - oy) * sy).ToArray() };
+            Smart = so with { Transform = so.Scaled(sx, sy, ox, oy) };
     }
 
     internal override Layer CopyInto(Document doc, ILayerContainer parent) =>
@@ -832,8 +850,7 @@ public sealed class ColorSampler(Document doc)
     {
         get
         {
-            static bool Shown(Layer l) => l.Visible && (l.Container is not LayerSet set || Shown(set));
-            var rgb = doc.AllLayers().OfType<ArtLayer>().Where(Shown).Select(l => l switch
+            var rgb = doc.AllLayers().OfType<ArtLayer>().Where(l => l.Shown).Select(l => l switch
             {
                 { IsBackgroundLayer: true } => new double[] { 255, 255, 255 },
                 { FillColor: { } c } when l.PixelBounds is var b && x >= b[0] && x < b[2] && y >= b[1] && y < b[3] => c,

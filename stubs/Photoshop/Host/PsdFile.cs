@@ -38,7 +38,7 @@ internal static class PsdFile
     /// <summary>What a file holds; Target is the index of the target (selected) layer's record, as resource 0x0400 keeps it.</summary>
     internal sealed record Contents(Header Header, string? Xmp, List<Record> Records, List<LinkedFile> Linked, int? Target = null, byte[]? Animation = null);
 
-    public static Header ReadHeader(string path) => Read(path).Header;
+    public static Header ReadHeader(byte[] data, string path) => Read(new MemoryStream(data), path).Header;
 
     public static bool IsPsd(string path)
     {
@@ -397,7 +397,7 @@ internal static class PsdFile
                     w.Ascii("soLD");
                     w.U32(4);
                     w.U32(16);
-                    var t = rec.Transform ?? [rec.Left, rec.Top, rec.Right, rec.Top, rec.Right, rec.Bottom, rec.Left, rec.Bottom];
+                    var t = rec.Transform ?? SmartObject.Corners(rec.Left, rec.Top, rec.Right, rec.Bottom);
                     Descriptor.Write(w, "null", [("Idnt", id), ("placed", id), ("PgNm", 1), ("totalPages", 1), ("Type", 2),
                         ("Trnf", t.Cast<object>().ToList()), ("nonAffineTransform", t.Cast<object>().ToList())]);
                 });

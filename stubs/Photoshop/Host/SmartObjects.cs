@@ -9,8 +9,6 @@ internal static class SmartObjects
 {
     static string NewId() => Guid.NewGuid().ToString();
 
-    static double[] Corners(double left, double top, double right, double bottom) => [left, top, right, top, right, bottom, left, bottom];
-
     /// <summary>newPlacedLayer: the layer's content moves into a document of its own (the layer's bounds, or the
     /// canvas when it is empty); the layer becomes the smart object placing it.</summary>
     public static void Convert(Document doc, ArtLayer layer)
@@ -22,7 +20,7 @@ internal static class SmartObjects
         var inner = layer.CopyInto(contents, contents);
         inner.Offset(-b[0], -b[1]);
         contents.Content.Add(inner);
-        layer.Smart = new SmartObject(NewId(), contents.Name, PsdFile.Psb(PsdLayers.Contents(contents)), Corners(b[0], b[1], b[2], b[3]), contents.WidthPx, contents.HeightPx);
+        layer.Smart = new SmartObject(NewId(), contents.Name, PsdFile.Psb(PsdLayers.Contents(contents)), SmartObject.Corners(b[0], b[1], b[2], b[3]), contents.WidthPx, contents.HeightPx);
         layer.FillColor = null;
         layer.Kind = JsEnum.Get("LayerKind", "SMARTOBJECT");
         (layer.Left, layer.Top, layer.Right, layer.Bottom) = (b[0], b[1], b[2], b[3]);
@@ -51,31 +49,26 @@ internal static class SmartObjects
         var so = layer.Smart!;
         var t = so.Transform;
         if (so.Width > 0 && so.Height > 0 && (width != so.Width || height != so.Height))
-        {
-            var (cx, cy) = ((t[0] + t[4]) / 2, (t[1] + t[5]) / 2);
-            var (sx, sy) = (width / so.Width, height / so.Height);
-            t = t.Select((v, i) => i % 2 == 0 ? cx + (v - cx) * sx : cy + (v - cy) * sy).ToArray();
-        }
+            t = so.Scaled(width / so.Width, height / so.Height, (t[0] + t[4]) / 2, (t[1] + t[5]) / 2);
         layer.Smart = so with { Data = data, Transform = t, Width = width, Height = height };
     }
 
     /// <summary>Plc: the file placed into the document as a smart object over the active layer, centred and
     /// scaled down to fit the canvas.</summary>
-    public static ArtLayer Place(Document doc, string path)
+    public static ArtLayer Place(Document doc, string path) => Place(doc, path, File.ReadAllBytes(path));
+
+    static ArtLayer Place(Document doc, string path, byte[] data)
     {
-        var (width, height) = Size(path);
+        var (width, height, _) = Size(data, path);
         var scale = Math.Min(1, Math.Min(doc.WidthPx / width, doc.HeightPx / height));
         var (w, h) = (width * scale, height * scale);
         var (left, top) = ((doc.WidthPx - w) / 2, (doc.HeightPx - h) / 2);
-        var container = doc.ActiveLayer?.Container ?? doc;
-        var at = doc.ActiveLayer is { } active ? Math.Max(container.Content.IndexOf(active), 0) : 0;
-        var layer = new ArtLayer(doc, container, Path.GetFileNameWithoutExtension(path))
+        var layer = new ArtLayer(doc, doc.ActiveContainer, Path.GetFileNameWithoutExtension(path))
         {
             Kind = JsEnum.Get("LayerKind", "SMARTOBJECT"),
-            Smart = new SmartObject(NewId(), Path.GetFileName(path), File.ReadAllBytes(path), Corners(left, top, left + w, top + h), width, height),
+            Smart = new SmartObject(NewId(), Path.GetFileName(path), data, SmartObject.Corners(left, top, left + w, top + h), width, height),
         };
-        container.Content.Insert(at, layer);
-        doc.ActiveLayer = layer;
+        doc.InsertOverActive(layer);
         return layer;
     }
 
@@ -84,22 +77,23 @@ internal static class SmartObjects
     {
         if (!File.Exists(path))
             throw new PhotoshopError($"File or folder does not exist: {path}");
-        var (width, height) = Size(path);
-        var resolution = PsdFile.IsPsd(path) ? PsdFile.ReadHeader(path).Resolution : 72;
+        var data = File.ReadAllBytes(path);
+        var (width, height, resolution) = Size(data, path);
         var doc = new Document(app, Path.GetFileName(path), width, height, resolution, JsEnum.Get("DocumentMode", "RGB"), JsEnum.Get("BitsPerChannelType", "EIGHT"));
         app.AddDocument(doc);
-        Place(doc, path);
+        Place(doc, path, data);
         return doc;
     }
 
-    static (double Width, double Height) Size(string path)
+    /// <summary>A file's size in pixels and its resolution: a PSD's own, 72 for an image of another kind.</summary>
+    static (double Width, double Height, double Resolution) Size(byte[] data, string path)
     {
-        if (PsdFile.IsPsd(path))
+        if (PsdFile.IsPsd(data))
         {
-            var header = PsdFile.ReadHeader(path);
-            return (header.Width, header.Height);
+            var header = PsdFile.ReadHeader(data, path);
+            return (header.Width, header.Height, header.Resolution);
         }
-        var info = Image.Identify(path);
-        return (info.Width, info.Height);
+        var info = Image.Identify(data);
+        return (info.Width, info.Height, 72);
     }
 }

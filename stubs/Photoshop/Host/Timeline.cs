@@ -56,7 +56,7 @@ internal sealed class Timeline
 
     static Dictionary<int, Protection> ProtectionsOf(Document doc) => protections.GetOrCreateValue(doc);
 
-    static readonly int Null = TypeIds.CharId("null"), To = TypeIds.CharId("T   "), LayerClass = TypeIds.CharId("Lyr "),
+    static readonly int Null = TypeIds.CharId("null"), To = TypeIds.CharId("T   "),
         FrameClass = TypeIds.StringId("animationFrameClass"), TimelineClass = TypeIds.StringId("timeline"),
         FrameCount = TypeIds.StringId("frameCount"), FrameDelay = TypeIds.StringId("animationFrameDelay"),
         FrameReplace = TypeIds.StringId("animationFrameReplace"), ToFrame = TypeIds.StringId("animationToFrame"),
@@ -113,9 +113,6 @@ internal sealed class Timeline
                         else if (key == FrameReplace) frame.Dispose = TypeIds.ToStringId(values.GetEnumerationValue(key));
                         else throw PhotoshopError.NotAvailable("Set");
                     }
-                return reply;
-            case "setd" when targetClass == LayerClass && desc!.Find(To)?.Value is ActionDescriptor values && IsProtection(values):
-                SetProtection(TargetLayer(app, target!), values);
                 return reply;
             case "getd" when target?.Parts is [{ Form: "PROPERTY" } property, ..] && property.Value is int key && (key == FrameCount || key == FrameDelay):
                 var timeline = Existing(app.ActiveDocument, "Get", video: true);
@@ -303,24 +300,11 @@ internal sealed class Timeline
                 layer.Visible = visible;
     }
 
-    static bool IsProtection(ActionDescriptor values) =>
+    internal static bool IsProtection(ActionDescriptor values) =>
         values.Count > 0 && Enumerable.Range(0, values.Count).Select(values.GetKey)
             .All(k => k == Propagate || k == UnifyPosition || k == UnifyEffects || k == UnifyVisibility);
 
-    static Layer TargetLayer(Application app, ActionReference r)
-    {
-        var doc = app.ActiveDocument;
-        var part = r.Parts.First(p => p.Class == LayerClass);
-        return part.Form switch
-        {
-            "ENUMERATED" => doc.ActiveLayer,
-            "IDENTIFIER" => doc.AllLayers().FirstOrDefault(l => l.Id == (int)part.Value!),
-            "NAME" => doc.AllLayers().FirstOrDefault(l => l.Name == (string)part.Value!),
-            _ => null,
-        } ?? throw PhotoshopError.NoSuchElement();
-    }
-
-    static void SetProtection(Layer layer, ActionDescriptor values)
+    internal static void SetProtection(Layer layer, ActionDescriptor values)
     {
         if (layer is ArtLayer { IsBackgroundLayer: true })
             throw PhotoshopError.NotAvailable("Set");
@@ -350,24 +334,21 @@ internal sealed class Timeline
         return d;
     }
 
-    /// <summary>A duplicate of the document has its timeline and its layers' options, layer for layer.</summary>
+    /// <summary>A duplicate of the document has its timeline and its layers' options, layer for layer: what ToResource
+    /// saves of the original, its layer ids those of the duplicate's layers, loaded as FromResource loads it.</summary>
     public static void Copy(Document from, Document to)
     {
+        if (ToResource(from) is not { } data)
+            return;
         var ids = from.AllLayers().Zip(to.AllLayers(), (a, b) => (a.Id, b.Id)).ToDictionary(x => x.Item1, x => x.Item2);
-        if (Of(from) is { } timeline)
-        {
-            if (!timeline.IsVideo)
-                timeline.Capture(from);
-            var copy = Read(Write(timeline, []))!;
-            foreach (var frame in copy.Frames)
-                frame.Visible = frame.Visible.Where(v => ids.ContainsKey(v.Key)).ToDictionary(v => ids[v.Key], v => v.Value);
-            timelines.AddOrUpdate(to, copy);
-        }
-        var options = ProtectionsOf(to);
-        foreach (var (id, o) in ProtectionsOf(from))
-            if (ids.TryGetValue(id, out var newId))
-                options[newId] = o;
+        var saved = JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!;
+        foreach (var frame in saved.Timeline?.Frames ?? [])
+            frame.Visible = Remap(frame.Visible, ids);
+        Load(to, saved with { Options = Remap(saved.Options, ids) });
     }
+
+    static Dictionary<int, T> Remap<T>(Dictionary<int, T> byLayer, Dictionary<int, int> ids) =>
+        byLayer.Where(v => ids.ContainsKey(v.Key)).ToDictionary(v => ids[v.Key], v => v.Value);
 
     /// <summary>The image resource the document's timeline and its layers' options are saved in; null when it has neither.</summary>
     public static byte[]? ToResource(Document doc)
@@ -384,7 +365,11 @@ internal sealed class Timeline
     {
         if (data is null || data.Length < 4 || Encoding.ASCII.GetString(data, 0, 4) != Signature)
             return;
-        var saved = JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!;
+        Load(doc, JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!);
+    }
+
+    static void Load(Document doc, Saved saved)
+    {
         if (saved.Timeline is { } timeline)
         {
             timelines.AddOrUpdate(doc, timeline);
@@ -401,6 +386,4 @@ internal sealed class Timeline
 
     static byte[] Write(Timeline? timeline, Dictionary<int, Protection> options) =>
         [.. Encoding.ASCII.GetBytes(Signature), .. JsonSerializer.SerializeToUtf8Bytes(new Saved(timeline, options))];
-
-    static Timeline? Read(byte[] data) => JsonSerializer.Deserialize<Saved>(data.AsSpan(4))!.Timeline;
 }
