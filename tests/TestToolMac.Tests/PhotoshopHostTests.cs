@@ -3,6 +3,7 @@ using Photoshop;
 using Photoshop.Impl;
 using Photoshop.PhotoshopInterop;
 using PhotoshopInterop;
+using PhotoTestTool2;
 using PSWrapper;
 using Xunit;
 
@@ -13,9 +14,11 @@ namespace TestToolMac.Tests;
 [Collection("Photoshop")]
 public class PhotoshopHostTests
 {
+    // Photoshop in this process, the core's helpers (PS, as TimelineUtils and PhotoUtils use it) reaching it as the program's do
     internal static void WithPhotoshop(Action<Application> use)
     {
         var factory = new PhotoshopFactoryMac(() => false);
+        PS.InitFactory(factory);
         var app = factory.CreateApplication();
         try
         {

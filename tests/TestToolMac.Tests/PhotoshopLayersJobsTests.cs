@@ -44,14 +44,6 @@ public class PhotoshopLayersJobsTests
     static string[] NewProject(string path, bool allOrientations = false) =>
         ["performClose:", "CreateProject:", .. allOrientations ? new[] { "set UseUniversalPSD false" } : [], "OkButtonAction:", path];
 
-    static async Task<string> RunProgram(string[] input, IReadOnlyDictionary<string, string>? environment = null)
-    {
-        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, environment);
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
-        Assert.False(errors.Contains("Exception"), errors);
-        return printed;
-    }
-
     // New project of four orientations writes the project and a PSD for each, each with its frame (a smart object)
     // and its graphic layer sets, as a second opening reads them
     [Fact]
@@ -59,7 +51,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
 
-        await RunProgram(NewProject(project, allOrientations: true));
+        await UiInputJobsTests.Run(NewProject(project, allOrientations: true));
 
         Assert.True(File.Exists(project));
         foreach (var suffix in new[] { "v", "h", "sq", "st" })
@@ -87,7 +79,7 @@ public class PhotoshopLayersJobsTests
     {
         var folder = Directory.CreateTempSubdirectory("ttm-layers").FullName;
 
-        await RunProgram([.. NewProject(Path.Combine(folder, "card.pttp2")), item, "set layerNameFieldText " + name, "OkClick:",
+        await UiInputJobsTests.Run([.. NewProject(Path.Combine(folder, "card.pttp2")), item, "set layerNameFieldText " + name, "OkClick:",
             "SaveProjectAs:", Path.Combine(folder, "copy.pttp2")]);
 
         Assert.Contains((name, kind), LayersOf(Path.Combine(folder, "copy.psd")));
@@ -109,7 +101,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
 
-        await RunProgram([.. ParsedProject(project, onePsd: true, "Vertical", "Horizontal", "Square", "Stories"),
+        await UiInputJobsTests.Run([.. ParsedProject(project, onePsd: true, "Vertical", "Horizontal", "Square", "Stories"),
             "SplitOrientations:", "click OkAction:", "", "", "SaveProject:"]);
 
         foreach (var (suffix, orientation) in new[] { ("v", "Vertical"), ("h", "Horizontal"), ("sq", "Square"), ("st", "Stories") })
@@ -123,7 +115,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
 
-        await RunProgram([.. ParsedProject(project, onePsd: false, "Vertical", "Horizontal", "Square", "Stories"),
+        await UiInputJobsTests.Run([.. ParsedProject(project, onePsd: false, "Vertical", "Horizontal", "Square", "Stories"),
             "MergeOrientations:", "", "click OkAction:", "", "", "SaveProject:"]);
 
         Assert.Equal(["Horizontal", "Square", "Stories", "Vertical"], TopSets(Path.ChangeExtension(project, ".psd")).Order());
@@ -136,7 +128,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
 
-        await RunProgram([.. ParsedProject(project, onePsd: false, "Vertical"),
+        await UiInputJobsTests.Run([.. ParsedProject(project, onePsd: false, "Vertical"),
             "InsertOrientation:", "set destinationsArrayController.selectionIndex 2", "click OkButtonAction:", "", "", "SaveProject:"]);
 
         Assert.Equal(["Horizontal"], TopSets(Path.ChangeExtension(project, null) + "_h.psd"));
@@ -149,12 +141,9 @@ public class PhotoshopLayersJobsTests
     {
         var folder = Directory.CreateTempSubdirectory("ttm-layers").FullName;
         var project = Path.Combine(folder, "copy.pttp2");
-        await RunProgram([.. NewProject(Path.Combine(folder, "card.pttp2")), "InsertFace:", "set layerNameFieldText Face Region Smile", "OkClick:",
+        await UiInputJobsTests.Run([.. NewProject(Path.Combine(folder, "card.pttp2")), "InsertFace:", "set layerNameFieldText Face Region Smile", "OkClick:",
             "SaveProjectAs:", project]);
-        var factory = new PhotoshopFactoryMac(() => false);
-        PS.InitFactory(factory);
-        var app = factory.CreateApplication();
-        try
+        PhotoshopHostTests.WithPhotoshop(app =>
         {
             var doc = ((JSApplication)app).Open(Path.ChangeExtension(project, ".psd"));
             doc.ActiveLayer = doc.ArtLayers["Face Region Smile"];
@@ -166,13 +155,9 @@ public class PhotoshopLayersJobsTests
             }
             doc.Save();
             doc.Close(PsSaveOptions.psDoNotSaveChanges);
-        }
-        finally
-        {
-            factory.TeardownApplication(app);
-        }
+        });
 
-        await RunProgram(["OpenProject:", project, "ReparsePsd:", "", "SaveProject:"]);
+        await UiInputJobsTests.Run(["OpenProject:", project, "ReparsePsd:", "", "SaveProject:"]);
 
         Assert.Contains("correction_color=(200,100,50)", File.ReadAllText(project));
     }
@@ -182,11 +167,11 @@ public class PhotoshopLayersJobsTests
     public async Task ProjectOfThePsdOpenAtLaunch_IsOpened()
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
-        await RunProgram(NewProject(project));
+        await UiInputJobsTests.Run(NewProject(project));
 
-        var printed = await RunProgram([], new Dictionary<string, string> { ["PHOTOSHOP_OPEN"] = Path.ChangeExtension(project, ".psd") });
+        var lines = await UiInputJobsTests.Run([], new Dictionary<string, string> { ["PHOTOSHOP_OPEN"] = Path.ChangeExtension(project, ".psd") });
 
-        Assert.Contains("[window] card - ", printed);
+        Assert.Contains(lines, line => line.Contains("[window] card - "));
     }
 
     // A project of one vertical PSD whose frame "SQ Window" (a smart object below a graphic layer set) its template,
@@ -226,7 +211,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = FrameProject();
 
-        await RunProgram(["OpenProject:", project, item, "", "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
+        await UiInputJobsTests.Run(["OpenProject:", project, item, "", "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
 
         var renamed = item == "EnableFixedRatio:" ? UserImage.AddFixedRatioPrefix("SQ Window") : UserImage.AddDisplacementMapPrefix("SQ Window");
         Assert.Contains((renamed, PsLayerKind.psSmartObjectLayer), LayersOf(Path.Combine(Path.GetDirectoryName(project)!, "copy_v.psd")));
@@ -239,7 +224,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = FrameProject();
 
-        await RunProgram(["OpenProject:", project, "SelectLayerInPhotoshop:", "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
+        await UiInputJobsTests.Run(["OpenProject:", project, "SelectLayerInPhotoshop:", "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
 
         string? target = null;
         PhotoshopHostTests.WithPhotoshop(app =>
@@ -257,7 +242,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = FrameProject();
 
-        await RunProgram(["OpenProject:", project, "SelectLayerInPhotoshop:", "EnableDisplacementMapForActiveLayer:", "",
+        await UiInputJobsTests.Run(["OpenProject:", project, "SelectLayerInPhotoshop:", "EnableDisplacementMapForActiveLayer:", "",
             "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
 
         Assert.Contains((UserImage.AddDisplacementMapPrefix("SQ Window"), PsLayerKind.psSmartObjectLayer),
@@ -271,7 +256,7 @@ public class PhotoshopLayersJobsTests
     {
         var project = FrameProject();
 
-        await RunProgram(["OpenProject:", project, "ChangeLayerType: Change user photo region type to figure", "",
+        await UiInputJobsTests.Run(["OpenProject:", project, "ChangeLayerType: Change user photo region type to figure", "",
             "SaveProjectAs:", Path.Combine(Path.GetDirectoryName(project)!, "copy.pttp2")]);
 
         Assert.Contains((UserImage.GetPrefix(UserImage.UserImageType.FIGURE) + UserImage.GetUnprefixedLayerName("SQ Window"), PsLayerKind.psSmartObjectLayer),

@@ -24,26 +24,8 @@ public class PhotoshopPlugInJobsTests
 
     static async Task Run(params string[] input)
     {
-        var (exited, printed, errors) = await ProgramStartTests.Run([.. input, "SaveProject:", "QuitApplication:"], endInput: true);
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
-        Assert.False(errors.Contains("Exception"), errors);
-        Assert.DoesNotContain("[alert critical]", printed);
-    }
-
-    // Photoshop in this process, the core's helpers (TimelineUtils) reaching it as the program's do
-    static void WithPhotoshop(Action<Application> use)
-    {
-        var factory = new PhotoshopFactoryMac(() => false);
-        PS.InitFactory(factory);
-        var app = factory.CreateApplication();
-        try
-        {
-            use(app);
-        }
-        finally
-        {
-            factory.TeardownApplication(app);
-        }
+        var lines = await UiInputJobsTests.Run([.. input, "SaveProject:", "QuitApplication:"]);
+        Assert.DoesNotContain(lines, line => line.Contains("[alert critical]"));
     }
 
     static string NewPath() => Path.Combine(Directory.CreateTempSubdirectory("ttm-plugin").FullName, "card.pttp2");
@@ -143,7 +125,7 @@ public class PhotoshopPlugInJobsTests
         var first = NewPath();
         var project = Path.Combine(Path.GetDirectoryName(first)!, "copy.pttp2");
         await Run([.. ParsedProject(first, animated: true), "SaveProjectAs:", project]);
-        WithPhotoshop(app =>
+        PhotoshopHostTests.WithPhotoshop(app =>
         {
             var doc = ((JSApplication)app).Open(Path.ChangeExtension(project, ".psd"));
             TimelineUtils.SetFrameDelay(app, 500, 0);
@@ -170,7 +152,7 @@ public class PhotoshopPlugInJobsTests
 
         Assert.Equal(!animated, Ptt2Project.Open(project).IsAnimated);
         var found = TimelineType.VIDEO_TIMELINE;
-        WithPhotoshop(app =>
+        PhotoshopHostTests.WithPhotoshop(app =>
         {
             var doc = ((JSApplication)app).Open(Path.ChangeExtension(project, ".psd"));
             found = TimelineUtils.GetTimelineType(app);

@@ -25,26 +25,41 @@ public class ProgramStartTests
         Assert.Contains(lines, line => line.StartsWith("[closed] Untitled - "));
     }
 
+    /// <summary>The repository's folder: the one above these tests that holds TestToolMac.csproj.</summary>
+    internal static string Root
+    {
+        get
+        {
+            var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
+            while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
+                root = Path.GetDirectoryName(root);
+            return root!;
+        }
+    }
+
+    /// <summary>The build configuration these tests (and the program beside them) were built in.</summary>
+    internal static string Configuration =>
+        typeof(ProgramStartTests).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>()!.Configuration;
+
+    /// <summary>The dotnet host that runs these tests, which runs the program and the stand-ins.</summary>
+    internal static string DotnetHost => Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet";
+
     /// <summary>Runs the program as the README runs it with the input lines (and the files it is launched with); whether it exited with 0, its output and errors.
     /// An input line that starts with a bracket is the beginning of a line the program prints ("[closed] …"): it is waited
     /// for, as a user waits to see it.</summary>
     internal static async Task<(bool exitedCleanly, string output, string errors)> Run(IEnumerable<string> input, bool endInput,
         IReadOnlyDictionary<string, string>? environment = null, params string[] arguments)
     {
-        var root = Path.GetDirectoryName(typeof(ProgramStartTests).Assembly.Location);
-        while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
-            root = Path.GetDirectoryName(root);
-        var configuration = typeof(ProgramStartTests).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>()!.Configuration;
         var home = Directory.CreateTempSubdirectory("ttm-home").FullName;
 
-        var start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+        var start = new ProcessStartInfo(DotnetHost)
         {
-            WorkingDirectory = root,
+            WorkingDirectory = Root,
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
         };
-        foreach (var arg in new[] { "run", "--project", "TestToolMac.csproj", "--no-build", "-c", configuration })
+        foreach (var arg in new[] { "run", "--project", "TestToolMac.csproj", "--no-build", "-c", Configuration })
             start.ArgumentList.Add(arg);
         // the files it is launched with, after the run command's "--"
         if (arguments.Length > 0)
@@ -52,7 +67,7 @@ public class ProgramStartTests
         foreach (var arg in arguments)
             start.ArgumentList.Add(arg);
         // the browser is the stand-in that prints the links it is given
-        start.Environment["PATH"] = Path.Combine(root!, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
+        start.Environment["PATH"] = Path.Combine(Root, "stubs") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
         // Settings, recent files and app data go to a home of its own; the update feed is asked through a
         // proxy on this machine that answers nothing, so the check fails as it does with no network
         start.Environment["HOME"] = home;

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Reflection;
 using PhotoTestTool2.TemplateExport;
 using Xunit;
 
@@ -19,6 +18,14 @@ public class ServersJobsTests
     // well within this
     static void Settle() => Thread.Sleep(2000);
 
+    // The program run with the input, pointed at the servers' stand-in: it quit cleanly; what it printed, its errors
+    static async Task<(string output, string errors)> Run(IEnumerable<string> input, StandIn servers)
+    {
+        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, servers.Environment);
+        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
+        return (printed, errors);
+    }
+
     [Fact]
     public async Task ProcessingOnePhotoAndAll_ShowsAResultForEach_AndExportCopiesThem()
     {
@@ -36,9 +43,8 @@ public class ServersJobsTests
             yield return "OnExportButtonClick:"; yield return exported; yield return "[open] " + exported;
             yield return "performClose:"; yield return "2";
         }
-        var (exited, printed, errors) = await ProgramStartTests.Run(Input(), endInput: true, servers.Environment);
+        await Run(Input(), servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         int processed = servers.Count("/results/");
         Assert.True(processed >= 2, servers.Log);
         Assert.Equal(servers.Count("upload.php"), processed);
@@ -67,9 +73,8 @@ public class ServersJobsTests
             Settle();
             yield return "performClose:"; yield return "2";
         }
-        var (exited, printed, errors) = await ProgramStartTests.Run(Input(), endInput: true, servers.Environment);
+        var (printed, _) = await Run(Input(), servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         Assert.Contains("[window] AccumulatingMessageAlert", printed.Split('\n'));
         Assert.Contains("[servers] POST worker.ws.example/template_process.php 400", servers.Log.Split('\n'));
     }
@@ -91,9 +96,8 @@ public class ServersJobsTests
             Settle();
             yield return "performClose:"; yield return "2";
         }
-        var (exited, printed, errors) = await ProgramStartTests.Run(Input(), endInput: true, servers.Environment);
+        var (printed, errors) = await Run(Input(), servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         Assert.False(printed.Contains("[disabled] OnProcessAllClick:"), $"{printed}\n{errors}\n{servers.Log}");
         // the cancelled run sent no photo; the second processed each
         var log = servers.Log.Split('\n');
@@ -109,9 +113,8 @@ public class ServersJobsTests
         var result = Path.Combine(Directory.CreateTempSubdirectory("ttm-results").FullName, "collage.jpg");
         string[] input = [.. OpenProject(), "click 0", "ProcessMultiPhoto:", "click ProcessClick:", "click ExportClick:", result,
             "performClose:", "performClose:", "2"];
-        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, servers.Environment);
+        var (printed, _) = await Run(input, servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         Assert.Contains("[window] MultiPhotoForm", printed.Split('\n'));
         Assert.Equal("JPEG", SixLabors.ImageSharp.Image.DetectFormat(result).Name);
     }
@@ -130,9 +133,8 @@ public class ServersJobsTests
             yield return "performClose:"; yield return "performClose:";
             yield return "performClose:"; yield return "2";
         }
-        var (exited, printed, errors) = await ProgramStartTests.Run(Input(), endInput: true, servers.Environment);
+        var (printed, _) = await Run(Input(), servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         var lines = printed.Split('\n');
         Assert.Contains(lines, line => line.StartsWith("[closed] ") && line.Contains("Gradient"));
         // the preview had ended when the editor was closed
@@ -148,9 +150,8 @@ public class ServersJobsTests
         File.WriteAllText(Path.Combine(servers.Folder, "updates", "template_creator.xml"),
             "<updates><version number=\"99.0.0.0\"><url platform=\"mac\">https://updates.example/download</url><details>What is new</details></version></updates>");
         string[] input = ["[window] UpdateDialog", "OpenUpdatePage:", "performClose:", "QuitApplication:"];
-        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, servers.Environment);
+        var (printed, _) = await Run(input, servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         var lines = printed.Split('\n');
         Assert.Contains("[closed] UpdateDialog", lines);
         Assert.Contains("[browser] https://updates.example/download", lines);
@@ -173,9 +174,8 @@ public class ServersJobsTests
             Settle();
             yield return "performClose:"; yield return "2";
         }
-        var (exited, printed, errors) = await ProgramStartTests.Run(Input(), endInput: true, servers.Environment);
+        await Run(Input(), servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         var log = servers.Log.Split('\n');
         Assert.Contains($"[servers] HEAD {host}/template_upload_3.php 200", log);
         Assert.Contains($"[servers] POST {host}/template_process.php 200", log);
@@ -188,9 +188,8 @@ public class ServersJobsTests
         var zip = Path.Combine(Directory.CreateTempSubdirectory("ttm-zip").FullName, "card.zip");
         string[] input = ["performClose:", "OpenProject:", ProgramWindowsTests.Project(true, TemplateOrientation.Vertical),
             "ExportZip:", zip, "[reveal] " + zip, "performClose:", "2"];
-        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, servers.Environment);
+        await Run(input, servers);
 
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}\n{servers.Log}");
         using var archive = System.IO.Compression.ZipFile.OpenRead(zip);
         Assert.Equal(["preview.jpg", "preview120.jpg", "preview168.jpg", "preview500.jpg"],
             archive.Entries.Select(entry => entry.Name).Where(name => name.StartsWith("preview")).Order());
@@ -210,16 +209,12 @@ public class ServersJobsTests
 
         public StandIn()
         {
-            var root = Path.GetDirectoryName(typeof(StandIn).Assembly.Location);
-            while (!File.Exists(Path.Combine(root!, "TestToolMac.csproj")))
-                root = Path.GetDirectoryName(root);
-            var configuration = typeof(StandIn).Assembly.GetCustomAttribute<AssemblyConfigurationAttribute>()!.Configuration;
-            var start = new ProcessStartInfo(System.Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet")
+            var start = new ProcessStartInfo(ProgramStartTests.DotnetHost)
             {
-                WorkingDirectory = root,
+                WorkingDirectory = ProgramStartTests.Root,
                 RedirectStandardOutput = true,
             };
-            foreach (var arg in new[] { "run", "--project", "stubs/Servers", "--no-build", "-c", configuration, "--", "0", Folder })
+            foreach (var arg in new[] { "run", "--project", "stubs/Servers", "--no-build", "-c", ProgramStartTests.Configuration, "--", "0", Folder })
                 start.ArgumentList.Add(arg);
             process = Process.Start(start)!;
             // its first line names the proxy's address

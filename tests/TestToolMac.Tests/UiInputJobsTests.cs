@@ -23,16 +23,18 @@ public class UiInputJobsTests
         return path;
     }
 
+    // The greetings form closed, the project opened, its PSD's absence accepted in the restore window
+    internal static string[] Opened(string path) => ["performClose:", "OpenProject:", path, "ContinueWithoutPsdAction:"];
+
     // The project opened, the method editor of its second face, a method added: its item in the add dropdown's list
     static string[] MethodAddedToTheSecondFace(string path, int item) => [
-        "performClose:",
-        "OpenProject:", path, "ContinueWithoutPsdAction:",
+        .. Opened(path),
         "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:",
         "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", $"click {item}"];
 
-    internal static async Task<string[]> Run(string[] input, params string[] arguments)
+    internal static async Task<string[]> Run(string[] input, IReadOnlyDictionary<string, string>? environment = null, params string[] arguments)
     {
-        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, arguments: arguments);
+        var (exited, printed, errors) = await ProgramStartTests.Run(input, endInput: true, environment, arguments);
         Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
         Assert.False(errors.Contains("Exception"), errors);
         return printed.Split('\n', StringSplitOptions.TrimEntries);
@@ -44,8 +46,7 @@ public class UiInputJobsTests
         // two projects of one name: the recent menu titles them by their paths, the newest first
         var first = SavedProject(false);
         var lines = await Run([
-            "performClose:",
-            "OpenProject:", first, "ContinueWithoutPsdAction:",
+            .. Opened(first),
             "OpenProject:", SavedProject(true),
             "OpenRecent: " + first, "ContinueWithoutPsdAction:", // its PSD is gone: the restore window asks again
             "performClose:",
@@ -59,8 +60,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         var lines = await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 0", // the sticker
             "addRasterizationSelectedLayer: user_image_1", "click okButtonAction:", "performClose:",
             "SaveProject:",
@@ -75,7 +75,7 @@ public class UiInputJobsTests
     [Fact]
     public async Task ProjectGivenAtLaunch_Opens()
     {
-        var lines = await Run(["performClose:", "performClose:"], SavedProject(true));
+        var lines = await Run(["performClose:", "performClose:"], arguments: [SavedProject(true)]);
 
         Assert.Contains(lines, line => line.StartsWith("[window] card - "));
         Assert.DoesNotContain(lines, line => line.StartsWith("[window] Untitled - "));
@@ -109,8 +109,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", "click editValue: 3", // the second face's position
             "PositionModeMenuAction: Refined face", // its view shows the refined points, two of which it needs
             "mouse refinedFacePositionView.facePointsView 150 200", "mouse refinedFacePositionView.facePointsView 150 219",
@@ -124,8 +123,7 @@ public class UiInputJobsTests
     public async Task InsertOrientation_OkIsDisabledWhileThereIsNoDestination()
     {
         var lines = await Run([
-            "performClose:",
-            "OpenProject:", SavedProject(false), "ContinueWithoutPsdAction:",
+            .. Opened(SavedProject(false)),
             "InsertOrientation:", "click OkButtonAction:", "performClose:",
             "performClose:",
         ]);
@@ -138,8 +136,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 2", // the second face
             "mouse LayersPropertyGrid.PropertiesTableView 150 85", "type 3", // its photo index
             "SaveProject:", "performClose:",
@@ -153,8 +150,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 2", "ShowDetectionSettingsEditorForCurrentLayer:",
             "set tabHeadersArrayController.selectionIndex 1", "mouse propertyGrid.PropertiesTableView 150 125", "type 0.55", // its erode size
             "performClose:", "SaveProject:", "performClose:",
@@ -168,8 +164,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 2", "ShowDynamicMaskApplyEditorForSelectedLayer:",
             "select tableView 0", "set MaskInfoArrayController.selection.IsSelected 1", // the first mask, ticked
             "click DuplicateAction:", "click OkButton_Click:",
@@ -210,8 +205,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 2", "EditMethodsForCurrentLayer:", "click editValue: 3", // the second face's position
             "mouse facePositionView.facePointsView 150 200", "click okButtonAction:", // the point there, the nose's
             "performClose:", "SaveProject:", "performClose:",
@@ -225,8 +219,7 @@ public class UiInputJobsTests
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
         await Run([
-            "performClose:",
-            "OpenProject:", path, "ContinueWithoutPsdAction:",
+            .. Opened(path),
             "set LayersArrayController.selectionIndex 2", "ShowDetectionSettingsEditorForCurrentLayer:",
             "set tabHeadersArrayController.selectionIndex 1", "mouse propertyGrid.PropertiesTableView 150 185", "type Gauss", // its smooth method
             "performClose:", "SaveProject:", "performClose:",
@@ -244,15 +237,13 @@ public class UiInputJobsTests
         File.WriteAllBytes(vertical, PhotoshopHostTests.Psd(300, 400, 72));
         File.WriteAllBytes(horizontal, PhotoshopHostTests.Psd(400, 300, 72));
         var path = Path.Combine(folder, "card.pttp2");
-        var (exited, printed, errors) = await ProgramStartTests.Run([
+        await Run([
             "performClose:",
             "CreateProject:", "set UseNewPSD 0",
             "mouse psdSelectionView.tableView 150 5", "type VERTICAL", "mouse psdSelectionView.tableView 150 22", "type HORIZONTAL",
             "OkButtonAction:", path,
             "performClose:",
-        ], endInput: true, new Dictionary<string, string> { ["PHOTOSHOP_OPEN"] = vertical + ":" + horizontal });
-        Assert.True(exited, $"the program did not quit cleanly\n{printed}\n{errors}");
-        Assert.False(errors.Contains("Exception"), errors);
+        ], new Dictionary<string, string> { ["PHOTOSHOP_OPEN"] = vertical + ":" + horizontal });
 
         var saved = File.ReadAllText(path);
         Assert.Matches(@"<vrt_doc>\s*<path>tall.psd</path>", saved);

@@ -17,8 +17,7 @@ public class UiInputViewsTests
     {
         // a stories template: the popover filters by its orientation, which none of the default test photos has
         var lines = await UiInputJobsTests.Run([
-            "performClose:",
-            "OpenProject:", UiInputJobsTests.SavedProject(false, TemplateOrientation.Stories), "ContinueWithoutPsdAction:",
+            .. UiInputJobsTests.Opened(UiInputJobsTests.SavedProject(false, TemplateOrientation.Stories)),
             "FilterParametersClick:", "set filterEnabled 1", "performClose:",
             "OnProcessAllClick:", "",
             "performClose:",
@@ -32,8 +31,7 @@ public class UiInputViewsTests
     public async Task CentreTabs_SwitchedByATestPhotoTheResultViewsAndTheLayersTable()
     {
         var lines = await UiInputJobsTests.Run([
-            "performClose:",
-            "OpenProject:", UiInputJobsTests.SavedProject(false), "ContinueWithoutPsdAction:",
+            .. UiInputJobsTests.Opened(UiInputJobsTests.SavedProject(false)),
             "click 0", // a test photo, over the layer's tab
             "mouse resultImageView 5 5 cmd", "mouse previousResultImageView 5 5 cmd", // the results compared
             "mouse resultImageView 5 5", // a plain click on a result switches nothing
