@@ -56,6 +56,17 @@ public class UiInputJobsTests
     }
 
     [Fact]
+    public async Task GreetingsForm_RecentProjectClicked_OpensIt()
+    {
+        // a first run leaves the project among its user's recent ones, which the next run's greetings form lists
+        var user = new Dictionary<string, string> { ["HOME"] = Directory.CreateTempSubdirectory("ttm-home").FullName };
+        await Run(["performClose:", "OpenProject:", SavedProject(true), "performClose:"], user);
+        var lines = await Run(["click 0", "performClose:"], user); // the form closed, the main window then
+
+        Assert.Contains(lines, line => line.StartsWith("[closed] card - "));
+    }
+
+    [Fact]
     public async Task Rasterization_AddedFromTheLayerMenu_IsSavedAndEdited()
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
