@@ -143,7 +143,7 @@ public class ServersJobsTests
     }
 
     [Fact]
-    public async Task UpdateFeedNamingANewerVersion_OpensTheUpdateDialogAtLaunch_WhichOpensTheUpdatePage()
+    public async Task UpdateFeedNamingANewerVersion_OpensTheUpdateDialogWithItsTextAtLaunch_WhichOpensTheUpdatePage()
     {
         using var servers = new StandIn();
         Directory.CreateDirectory(Path.Combine(servers.Folder, "updates"));
@@ -153,6 +153,7 @@ public class ServersJobsTests
         var (printed, _) = await Run(input, servers);
 
         var lines = printed.Split('\n');
+        Assert.Contains("[text] What is new", lines);
         Assert.Contains("[closed] UpdateDialog", lines);
         Assert.Contains("[browser] https://updates.example/download", lines);
     }

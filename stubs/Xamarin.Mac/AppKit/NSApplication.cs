@@ -512,7 +512,7 @@ public class NSApplication : NSResponder
         if (table.Action is not null) table.SendAction(table.Action, table.Target);
     }
 
-    static IEnumerable<NSView> Views(NSView? view) => view is null ? [] : view.Subviews.SelectMany(Views).Prepend(view);
+    internal static IEnumerable<NSView> Views(NSView? view) => view is null ? [] : view.Subviews.SelectMany(Views).Prepend(view);
 
     static NSObject? MenuTarget(NSMenu? menu, Selector action) =>
         menu?.Items.Select(i => i.Action?.Name == action.Name && i.Target is not null ? i.Target : MenuTarget(i.Submenu, action)).FirstOrDefault(t => t is not null);

@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Mac's AppKit windows and their controllers, and the nib loader that takes the
 // missing nibs' place: a nib's registered window or view class is made, null [Outlet]s get new instances
 // of their declared types, then AwakeFromNib, WindowDidLoad and ViewDidLoad run as AppKit runs them.
-// A window that appears prints its title on standard output.
+// A window that appears prints its title on standard output, and the text its text views hold.
 using System.Reflection;
 using System.Runtime.InteropServices;
 using CoreGraphics;
@@ -142,7 +142,11 @@ public class NSWindow : NSResponder
     public virtual void OrderFront(NSObject? sender)
     {
         if (!IsVisible)
+        {
             Headless.Print($"[window] {(Title.Length > 0 ? Title : GetType().Name)}");
+            foreach (var text in NSApplication.Views(ContentView).OfType<NSTextView>().Where(t => t.Value.Length > 0))
+                Headless.Print($"[text] {text.Value}");
+        }
         IsVisible = true;
         NSApplication.SharedApplication.WindowOrderedIn(this);
     }
