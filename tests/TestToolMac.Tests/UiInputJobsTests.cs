@@ -66,6 +66,21 @@ public class UiInputJobsTests
         Assert.Contains(lines, line => line.StartsWith("[closed] card - "));
     }
 
+    [Theory]
+    [InlineData(false, ".pttp2")] // on the greetings form
+    [InlineData(true, ".pttp2")] // on the main window, the form closed
+    [InlineData(true, ".txt")]
+    public async Task FileDropped_OpensAProjectOnly(bool onTheMainWindow, string kind)
+    {
+        // the .txt is the project itself under another name: only its kind refuses it
+        var path = SavedProject(true);
+        if (kind == ".txt") File.Copy(path, path = Path.ChangeExtension(path, kind));
+        string[] formClosed = onTheMainWindow ? ["performClose:"] : [];
+        var lines = await Run([.. formClosed, "drop WindowView " + path, "performClose:"]);
+
+        Assert.Equal(kind == ".pttp2", lines.Any(line => line.StartsWith("[closed] card - ")));
+    }
+
     [Fact]
     public async Task Rasterization_AddedFromTheLayerMenu_IsSavedAndEdited()
     {

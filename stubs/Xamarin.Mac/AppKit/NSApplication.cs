@@ -328,6 +328,9 @@ public class NSApplication : NSResponder
                 case "select" when rest is not null:
                     Select(rest);
                     return;
+                case "drop" when rest is not null:
+                    Drop(rest);
+                    return;
             }
             if (rest is not null)
             {
@@ -510,6 +513,27 @@ public class NSApplication : NSResponder
             table.SelectRow(row, false);
         CurrentEvent = new NSEvent(NSEventType.LeftMouseUp);
         if (table.Action is not null) table.SendAction(table.Action, table.Target);
+    }
+
+    sealed class DraggingInfo(NSPasteboard pasteboard) : NSObject, INSDraggingInfo
+    {
+        public NSPasteboard DraggingPasteboard => pasteboard;
+    }
+
+    /// <summary>`drop &lt;key path of a view&gt; &lt;path&gt;`: the file dragged onto the view and dropped, the dragging pasteboard
+    /// holding its URL: a view registered for file URLs is asked with draggingEntered:, and when it accepts the drop
+    /// (an operation other than None) with prepareForDragOperation: and performDragOperation:; else it is refused.</summary>
+    void Drop(string args)
+    {
+        var parts = args.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+        if (parts.Length < 2 || ViewAt(parts[0]) is not { } view) return;
+        var pasteboard = new NSPasteboard();
+        pasteboard.WriteObjects([NSUrl.FromFilename(parts[1])]);
+        var info = new DraggingInfo(pasteboard);
+        if (!view.RegisteredDraggedTypes.Contains((string?)NSPasteboardType.FileUrl.GetConstant()) || view.DraggingEntered(info) == NSDragOperation.None)
+            Headless.Print($"[refused] {parts[1]}");
+        else if (view.PrepareForDragOperation(info))
+            view.PerformDragOperation(info);
     }
 
     internal static IEnumerable<NSView> Views(NSView? view) => view is null ? [] : view.Subviews.SelectMany(Views).Prepend(view);
