@@ -82,6 +82,20 @@ public class UiInputJobsTests
     }
 
     [Fact]
+    public async Task MethodEditor_LastMethodCut_LeavesNoneAndIsSaved()
+    {
+        var path = SavedProject(false);
+        await Run([
+            .. Opened(path),
+            "EditMethodsForCurrentLayer:", "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 35", // light artist, the layer's one method
+            "select methodNamesTableView 0", "cut:",
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.DoesNotContain("ambient_intensity", File.ReadAllText(path));
+    }
+
+    [Fact]
     public async Task Rasterization_AddedFromTheLayerMenu_IsSavedAndEdited()
     {
         var path = ProgramWindowsTests.ProjectWithFaces();

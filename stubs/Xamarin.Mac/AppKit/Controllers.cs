@@ -286,14 +286,14 @@ public class NSArrayController : NSObjectController
             if (selection.Count == 0 && AvoidsEmptySelection && arranged.Length > 0)
                 selection.Add(0);
         }
-        foreach (var k in keys.Reverse()) DidChangeValue(k);
         // The selection bindings go both ways: the model's index follows the controller's selection, which
-        // new content sets again
+        // new content sets again, before the controller's observers (a table bound to it) hear of it
         if (content || !selection.SequenceEqual(selectedBefore))
         {
             Binding.PushBack(this, "selectionIndexes", SelectionIndexes);
             Binding.PushBack(this, "selectionIndex", new NSNumber((ulong)SelectionIndex));
         }
+        foreach (var k in keys.Reverse()) DidChangeValue(k);
     }
 }
 
