@@ -122,14 +122,14 @@ public class PhotoshopLayersJobsTests
     }
 
     // Insert orientation copies the vertical orientation of a project into a new PSD as the horizontal one chosen
-    // among the destinations (after the empty choice and the empty orientation)
+    // among the destinations (after the empty choice)
     [Fact]
     public async Task InsertOrientation_WritesTheNewOrientationsPsd()
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
 
         await UiInputJobsTests.Run([.. ParsedProject(project, onePsd: false, "Vertical"),
-            "InsertOrientation:", "set destinationsArrayController.selectionIndex 2", "click OkButtonAction:", "", "", "SaveProject:"]);
+            "InsertOrientation:", "set destinationsArrayController.selectionIndex 1", "click OkButtonAction:", "", "", "SaveProject:"]);
 
         Assert.Equal(["Horizontal"], TopSets(Path.ChangeExtension(project, null) + "_h.psd"));
     }

@@ -20,7 +20,7 @@ public class InsertOrientationWindowController : NSGaTrackedWindowController
 {
     private static TemplateOrientation[] ALL_ORIENTATIONS =
         Enum.GetValues<TemplateOrientation>()
-        .Distinct().ToArray();
+        .Distinct().Where(o => o != TemplateOrientation.Empty).ToArray();
 
     readonly NSWinDelegate winDelegate = new NSWinDelegate();
 
