@@ -87,7 +87,8 @@ public class UiInputJobsTests
         var path = SavedProject(false);
         await Run([
             .. Opened(path),
-            "EditMethodsForCurrentLayer:", "set methodsPlusMinusControl.selectedSegment 0", "click onMethodsPlusMinusAction:", "click 35", // light artist, the layer's one method
+            "EditMethodsForCurrentLayer:", "set methodsPlusMinusControl.selectedSegment 0",
+            "click onMethodsPlusMinusAction:", "click 35", // light artist, the layer's one method
             "select methodNamesTableView 0", "cut:",
             "performClose:", "SaveProject:", "performClose:",
         ]);
