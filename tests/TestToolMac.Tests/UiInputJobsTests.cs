@@ -56,6 +56,47 @@ public class UiInputJobsTests
     }
 
     [Fact]
+    public async Task GreetingsForm_RecentProjectClicked_OpensIt()
+    {
+        // a first run leaves the project among its user's recent ones, which the next run's greetings form lists
+        var user = new Dictionary<string, string> { ["HOME"] = Directory.CreateTempSubdirectory("ttm-home").FullName };
+        await Run(["performClose:", "OpenProject:", SavedProject(true), "performClose:"], user);
+        var lines = await Run(["click 0", "performClose:"], user); // the form closed, the main window then
+
+        Assert.Contains(lines, line => line.StartsWith("[closed] card - "));
+    }
+
+    [Theory]
+    [InlineData(false, ".pttp2")] // on the greetings form
+    [InlineData(true, ".pttp2")] // on the main window, the form closed
+    [InlineData(true, ".txt")]
+    public async Task FileDropped_OpensAProjectOnly(bool onTheMainWindow, string kind)
+    {
+        // the .txt is the project itself under another name: only its kind refuses it
+        var path = SavedProject(true);
+        if (kind == ".txt") File.Copy(path, path = Path.ChangeExtension(path, kind));
+        string[] formClosed = onTheMainWindow ? ["performClose:"] : [];
+        var lines = await Run([.. formClosed, "drop WindowView " + path, "performClose:"]);
+
+        Assert.Equal(kind == ".pttp2", lines.Any(line => line.StartsWith("[closed] card - ")));
+    }
+
+    [Fact]
+    public async Task MethodEditor_LastMethodCut_LeavesNoneAndIsSaved()
+    {
+        var path = SavedProject(false);
+        await Run([
+            .. Opened(path),
+            "EditMethodsForCurrentLayer:", "set methodsPlusMinusControl.selectedSegment 0",
+            "click onMethodsPlusMinusAction:", "click 35", // light artist, the layer's one method
+            "select methodNamesTableView 0", "cut:",
+            "performClose:", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.DoesNotContain("ambient_intensity", File.ReadAllText(path));
+    }
+
+    [Fact]
     public async Task Rasterization_AddedFromTheLayerMenu_IsSavedAndEdited()
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
@@ -129,6 +170,21 @@ public class UiInputJobsTests
         ]);
 
         Assert.Contains("[disabled] OkButtonAction:", lines);
+    }
+
+    [Fact]
+    public async Task InsertOrientation_FirstDestinationAndNameOffered_AreRealOrientations()
+    {
+        // a parsed project of one universal PSD: the universal orientation is copied to the first destination offered
+        // and renamed to the first name offered; the reparse's alerts answered
+        var path = Path.Combine(Directory.CreateTempSubdirectory("ttm-insert").FullName, "card.pttp2");
+        await Run([
+            "performClose:", "CreateProject:", "set UseUniversalPSD true", "OkButtonAction:", path, "ReparsePsd:", "",
+            "InsertOrientation:", "set destinationsArrayController.selectionIndex 1", "set renameArrayController.selectionIndex 1",
+            "click OkButtonAction:", "", "", "", "SaveProject:", "performClose:",
+        ]);
+
+        Assert.Matches(@"<vrt_doc>[\s\S]*<hrz_doc>", File.ReadAllText(path));
     }
 
     [Fact]
