@@ -162,6 +162,22 @@ public class PhotoshopLayersJobsTests
         Assert.Contains("correction_color=(200,100,50)", File.ReadAllText(project));
     }
 
+    // Parse PSD after inserting a face and a sticker asks to save the changed PSD (OK, then its "done" alert answered),
+    // which holds them when opened again
+    [Fact]
+    public async Task ParsePsd_AfterInserting_SavesTheChangedPsd()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        var lines = await UiInputJobsTests.Run([.. NewProject(project), "InsertFace:", "set layerNameFieldText Face Region Smile", "OkClick:",
+            "InsertSticker:", "set layerNameFieldText Sticker Star", "OkClick:", "ReparsePsd:", "", ""]);
+
+        Assert.Contains("[alert warning] Save", lines);
+        var layers = LayersOf(Path.ChangeExtension(project, ".psd"));
+        Assert.Contains(("Face Region Smile", PsLayerKind.psSmartObjectLayer), layers);
+        Assert.Contains(("Sticker Star", null), layers);
+    }
+
     // Photoshop started with a project's PSD: the program opens that project at its launch
     [Fact]
     public async Task ProjectOfThePsdOpenAtLaunch_IsOpened()

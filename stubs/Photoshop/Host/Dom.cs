@@ -5,6 +5,7 @@
 // header's size and resolution and the layers of its layer records; saving writes them back (PsdFile.cs).
 // Member names reach scripts in camelCase (the engine's name creator), as the DOM spells them.
 using System.Globalization;
+using System.Text.Json;
 using Jint;
 using Jint.Native;
 
@@ -153,20 +154,22 @@ public sealed class Application
             var info = SixLabors.ImageSharp.Image.Identify(file.FsName);
             var image = new Document(this, Path.GetFileName(file.FsName), info.Width, info.Height,
                 info.Metadata.HorizontalResolution is > 1 and var res ? res : 72, JsEnum.Get("DocumentMode", "RGB"), JsEnum.Get("BitsPerChannelType", "EIGHT"))
-            { FullPath = file.FsName, Saved = true };
+            { FullPath = file.FsName };
             image.AddBackground();
+            image.MarkSaved();
             return AddDocument(image);
         }
         var contents = PsdFile.Read(file.FsName);
         var header = contents.Header;
         var doc = new Document(this, Path.GetFileName(file.FsName), header.Width, header.Height, header.Resolution, header.Mode, header.Depth)
-        { FullPath = file.FsName, Saved = true };
+        { FullPath = file.FsName };
         doc.XmpMetadata.RawData = contents.Xmp ?? "";
         if (header.IsFlat)
             doc.AddBackground();
         else
             PsdLayers.Read(doc, contents);
         Timeline.FromResource(doc, contents.Animation);
+        doc.MarkSaved();
         return AddDocument(doc);
     }
 
@@ -275,7 +278,12 @@ public sealed class Document : ILayerContainer
     public double Resolution { get; private set; }
     public JsEnum Mode { get; set; }
     public JsEnum BitsPerChannel { get; set; }
-    public bool Saved { get; set; }
+    /// <summary>Unsaved once changed: what the document would write (its target layer aside: selecting changes nothing)
+    /// differs from what it was opened from or last saved as, whichever change got it there.</summary>
+    public bool Saved => savedState is not null && savedState == State();
+    string? savedState;
+    string State() => JsonSerializer.Serialize(PsdLayers.Contents(this) with { Target = null }, new JsonSerializerOptions { IncludeFields = true });
+    internal void MarkSaved() => savedState = State();
     public bool Managed => false;
     public bool CloudDocument => false;
     public bool QuickMaskMode { get; set; }
@@ -374,7 +382,7 @@ public sealed class Document : ILayerContainer
         {
             FullPath = path;
             Name = System.IO.Path.GetFileName(path);
-            Saved = true;
+            MarkSaved();
         }
         if (kind == "psd" && EditedFrom is { Smart: not null } layer && path == FullPath)
             SmartObjects.Update(layer, File.ReadAllBytes(path), WidthPx, HeightPx);
