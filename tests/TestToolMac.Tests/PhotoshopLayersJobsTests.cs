@@ -85,11 +85,12 @@ public class PhotoshopLayersJobsTests
         Assert.Contains((name, kind), LayersOf(Path.Combine(folder, "copy.psd")));
     }
 
-    // New project of the given orientations (one PSD for them all, or one each), parsed (its "done" alert answered)
+    // New project of the given orientations (one PSD for them all, or one each), parsed (its offer to save the PSD it
+    // changed and its "done" alert answered)
     static string[] ParsedProject(string path, bool onePsd, params string[] orientations) =>
         ["performClose:", "CreateProject:", "set UseUniversalPSD false", .. onePsd ? new[] { "set UseMultiplePSD false" } : [],
             .. new[] { "Horizontal", "Square", "Stories" }.Except(orientations).Select(o => $"set {o}OrientationSelected false"),
-            "OkButtonAction:", path, "ReparsePsd:", ""];
+            "OkButtonAction:", path, "ReparsePsd:", "", ""];
 
     // The orientations' layer sets at the top of a PSD
     static IEnumerable<string> TopSets(string psd) => LayersOf(psd).Where(l => l.Kind is null && !l.Path.Contains('/')).Select(l => l.Path);

@@ -17,10 +17,10 @@ namespace TestToolMac.Tests;
 public class PhotoshopPlugInJobsTests
 {
     // New project (animated or not) with the frame "SQ Window" inserted (and the Insert menu's other items given), parsed
-    // (Parse PSD, its "done" alert answered)
+    // (Parse PSD, its offer to save the PSD it changed and its "done" alert answered)
     static string[] ParsedProject(string path, bool animated, params string[] inserting) =>
         ["performClose:", "CreateProject:", .. animated ? new[] { "set UseAnimation true" } : [], "OkButtonAction:", path,
-            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", .. inserting, "ReparsePsd:", ""];
+            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", .. inserting, "ReparsePsd:", "", ""];
 
     static async Task Run(params string[] input)
     {
