@@ -135,6 +135,22 @@ public class PhotoshopLayersJobsTests
         Assert.Equal(["Horizontal"], TopSets(Path.ChangeExtension(project, null) + "_h.psd"));
     }
 
+    // Insert orientation copies a parsed universal project's orientation as the vertical one and renames it horizontal
+    // (each chosen after the empty choice and the empty orientation); the parse it asks for (its "done" alert answered)
+    // puts both into the template, which Save keeps
+    [Fact]
+    public async Task InsertOrientation_FromUniversal_IsParsed()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        var lines = await UiInputJobsTests.Run([.. NewProject(project), "ReparsePsd:", "", "", "InsertOrientation:",
+            "set destinationsArrayController.selectionIndex 2", "set renameArrayController.selectionIndex 2", "click OkButtonAction:", "", "", "SaveProject:"]);
+
+        Assert.Equal(2, lines.Count(line => line == "Parse PSD done"));
+        Assert.Equal([TemplateOrientation.Vertical, TemplateOrientation.Horizontal],
+            SerializableTemplateInfo.Deserialize(Ptt2Project.Open(project))!.Template.Frames[0].orientations.Keys.Order());
+    }
+
     // Parse PSD of a face whose correction colour its user filled (a solid colour layer in the face's smart object)
     // reads that colour, through a colour sampler, into the face's insertion method
     [Fact]

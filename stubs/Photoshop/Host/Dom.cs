@@ -464,6 +464,8 @@ public abstract class Layer
         Container = parent;
         Name = name;
         Id = doc.NextLayerId();
+        // a new layer set passes through
+        BlendMode = JsEnum.Get("BlendMode", this is LayerSet ? "PASSTHROUGH" : "NORMAL");
     }
 
     internal Document Doc { get; }
@@ -479,7 +481,7 @@ public abstract class Layer
     /// <summary>The layer is shown: it and every layer set it is in are visible.</summary>
     internal bool Shown => Visible && (Container is not LayerSet set || set.Shown);
     public double Opacity { get; set; } = 100;
-    public JsEnum BlendMode { get; set; } = JsEnum.Get("BlendMode", "NORMAL");
+    public JsEnum BlendMode { get; set; }
     public bool AllLocked { get; set; }
     public object Parent => Container;
     public double FillOpacity { get; set; } = 100;
