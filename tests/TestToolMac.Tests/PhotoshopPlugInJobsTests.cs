@@ -54,6 +54,18 @@ public class PhotoshopPlugInJobsTests
         Assert.Contains("frame0_basis_0_uv.png", PngsNewestFirst(project));
     }
 
+    // Parse PSD of the frame put in distortion mode (the Layer menu's item on the selected frame, its alert answered)
+    // writes it into the template's XML with its displacement map
+    [Fact]
+    public async Task ParsePsd_OfAFrameInDistortionMode_WritesItsDisplacementMap()
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: false), "set LayersArrayController.selectionIndex 0", "EnableDisplacementMap:", "", "ReparsePsd:", ""]);
+
+        Assert.Matches("displacement_map=\"frame0_dm_\\d+_uv.png\" comment=\"User image: SQ_DM Window\"", File.ReadAllText(Path.Combine(Resources(project), "inserttemplate.xml")));
+    }
+
     // Reload layer exports the selected layer's PNG again, and no other
     [Fact]
     public async Task ReloadLayer_ExportsThatLayerAgain()

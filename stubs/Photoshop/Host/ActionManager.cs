@@ -267,9 +267,16 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
             case "Crop":
                 CropDocument(app.ActiveDocument, desc);
                 return reply;
+            case "Grdn" when app.ActiveDocument is var doc && doc.ActiveLayer is ArtLayer { Smart: null } layer:
+                // a gradient fills the selection, else the canvas
+                layer.Cover(doc.SelectionRect ?? [0, 0, doc.WidthPx, doc.HeightPx]);
+                return reply;
             case "setd" when desc.Find(Null)?.Value is ActionReference r && r.GetDesiredClass() == MoveTool && desc.Find(To)?.Value is ActionDescriptor options:
                 if (options.Find(TransformControls)?.Value is bool show)
                     app.ShowTransformControls = show;
+                return reply;
+            case "setd" when desc.Find(To)?.Value is ActionDescriptor settings && settings.Find(PolicyRgb)?.Value is int policy:
+                app.RgbPolicy = policy;
                 return reply;
             case "Dplc" when desc.Find(Null)?.Value is ActionReference r && r.Parts.Any(p => p.Class == Layer):
                 foreach (var layer in Layers(desc))
@@ -546,9 +553,10 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
     {
         var d = new ActionDescriptor();
         d.PutString(Name, app.Name);
-        // colour settings as a new installation has them: RGB colours not blended with gamma
+        // colour settings: RGB colours not blended with gamma, as a new installation has them; the RGB policy set
         var colorSettings = new ActionDescriptor();
         colorSettings.PutBoolean(TypeIds.StringId("RGBBlendGamma"), false);
+        colorSettings.PutEnumerated(PolicyRgb, TypeIds.StringId("policy"), app.RgbPolicy);
         d.PutObject(TypeIds.StringId("colorSettings"), TypeIds.StringId("colorSettings"), colorSettings);
         // the current tool, the move tool, with its options (Abbx: show transform controls)
         d.PutEnumerated(TypeIds.StringId("tool"), MoveTool, TypeIds.CharId("Mv  "));
@@ -559,7 +567,7 @@ internal sealed class ActionManager(Application app, JsxHostPlugIn plugIn)
         return d;
     }
 
-    static readonly int MoveTool = TypeIds.StringId("moveTool"), TransformControls = TypeIds.CharId("Abbx");
+    static readonly int MoveTool = TypeIds.StringId("moveTool"), TransformControls = TypeIds.CharId("Abbx"), PolicyRgb = TypeIds.StringId("policyRGB");
 
     void Set(Layer layer, ActionDescriptor values)
     {

@@ -113,6 +113,8 @@ public sealed class Application
     internal ActionManager? Actions { get; set; }
     /// <summary>The move tool's option "show transform controls".</summary>
     internal bool ShowTransformControls { get; set; }
+    /// <summary>The colour settings' policy for RGB documents' profiles: preserve embedded profiles, as installed.</summary>
+    internal int RgbPolicy { get; set; } = TypeIds.StringId("preserve");
 
     public ActionDescriptor ExecuteAction(int eventId, ActionDescriptor? descriptor = null, JsValue? displayDialogs = null) =>
         Actions!.Execute(eventId, descriptor);
