@@ -85,11 +85,12 @@ public class PhotoshopLayersJobsTests
         Assert.Contains((name, kind), LayersOf(Path.Combine(folder, "copy.psd")));
     }
 
-    // New project of the given orientations (one PSD for them all, or one each), parsed (its "done" alert answered)
+    // New project of the given orientations (one PSD for them all, or one each), parsed (its offer to save the PSD it
+    // changed and its "done" alert answered)
     static string[] ParsedProject(string path, bool onePsd, params string[] orientations) =>
         ["performClose:", "CreateProject:", "set UseUniversalPSD false", .. onePsd ? new[] { "set UseMultiplePSD false" } : [],
             .. new[] { "Horizontal", "Square", "Stories" }.Except(orientations).Select(o => $"set {o}OrientationSelected false"),
-            "OkButtonAction:", path, "ReparsePsd:", ""];
+            "OkButtonAction:", path, "ReparsePsd:", "", ""];
 
     // The orientations' layer sets at the top of a PSD
     static IEnumerable<string> TopSets(string psd) => LayersOf(psd).Where(l => l.Kind is null && !l.Path.Contains('/')).Select(l => l.Path);
@@ -134,6 +135,22 @@ public class PhotoshopLayersJobsTests
         Assert.Equal(["Horizontal"], TopSets(Path.ChangeExtension(project, null) + "_h.psd"));
     }
 
+    // Insert orientation copies a parsed universal project's orientation as the vertical one and renames it horizontal
+    // (each chosen after the empty choice and the empty orientation); the parse it asks for (its "done" alert answered)
+    // puts both into the template, which Save keeps
+    [Fact]
+    public async Task InsertOrientation_FromUniversal_IsParsed()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        var lines = await UiInputJobsTests.Run([.. NewProject(project), "ReparsePsd:", "", "", "InsertOrientation:",
+            "set destinationsArrayController.selectionIndex 2", "set renameArrayController.selectionIndex 2", "click OkButtonAction:", "", "", "SaveProject:"]);
+
+        Assert.Equal(2, lines.Count(line => line == "Parse PSD done"));
+        Assert.Equal([TemplateOrientation.Vertical, TemplateOrientation.Horizontal],
+            SerializableTemplateInfo.Deserialize(Ptt2Project.Open(project))!.Template.Frames[0].orientations.Keys.Order());
+    }
+
     // Parse PSD of a face whose correction colour its user filled (a solid colour layer in the face's smart object)
     // reads that colour, through a colour sampler, into the face's insertion method
     [Fact]
@@ -160,6 +177,22 @@ public class PhotoshopLayersJobsTests
         await UiInputJobsTests.Run(["OpenProject:", project, "ReparsePsd:", "", "SaveProject:"]);
 
         Assert.Contains("correction_color=(200,100,50)", File.ReadAllText(project));
+    }
+
+    // Parse PSD after inserting a face and a sticker asks to save the changed PSD (OK, then its "done" alert answered),
+    // which holds them when opened again
+    [Fact]
+    public async Task ParsePsd_AfterInserting_SavesTheChangedPsd()
+    {
+        var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
+
+        var lines = await UiInputJobsTests.Run([.. NewProject(project), "InsertFace:", "set layerNameFieldText Face Region Smile", "OkClick:",
+            "InsertSticker:", "set layerNameFieldText Sticker Star", "OkClick:", "ReparsePsd:", "", ""]);
+
+        Assert.Contains("[alert warning] Save", lines);
+        var layers = LayersOf(Path.ChangeExtension(project, ".psd"));
+        Assert.Contains(("Face Region Smile", PsLayerKind.psSmartObjectLayer), layers);
+        Assert.Contains(("Sticker Star", null), layers);
     }
 
     // Photoshop started with a project's PSD: the program opens that project at its launch

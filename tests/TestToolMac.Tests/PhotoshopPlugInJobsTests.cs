@@ -17,10 +17,10 @@ namespace TestToolMac.Tests;
 public class PhotoshopPlugInJobsTests
 {
     // New project (animated or not) with the frame "SQ Window" inserted (and the Insert menu's other items given), parsed
-    // (Parse PSD, its "done" alert answered)
+    // (Parse PSD, its offer to save the PSD it changed and its "done" alert answered)
     static string[] ParsedProject(string path, bool animated, params string[] inserting) =>
         ["performClose:", "CreateProject:", .. animated ? new[] { "set UseAnimation true" } : [], "OkButtonAction:", path,
-            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", .. inserting, "ReparsePsd:", ""];
+            "InsertFrame:", "set layerNameFieldText SQ Window", "OkClick:", .. inserting, "ReparsePsd:", "", ""];
 
     static async Task Run(params string[] input)
     {
@@ -52,6 +52,18 @@ public class PhotoshopPlugInJobsTests
         Assert.Subset(parsed.EnumerateAllLayers().Select(l => l.Name).ToHashSet(), new HashSet<string> { "SQ Window", "Clouds", "Image Sky", "Sticker Star" });
         Assert.Contains("frame0_image_0_uv.png", PngsNewestFirst(project));
         Assert.Contains("frame0_basis_0_uv.png", PngsNewestFirst(project));
+    }
+
+    // Parse PSD of the frame put in distortion mode (the Layer menu's item on the selected frame, its alert answered)
+    // writes it into the template's XML with its displacement map
+    [Fact]
+    public async Task ParsePsd_OfAFrameInDistortionMode_WritesItsDisplacementMap()
+    {
+        var project = NewPath();
+
+        await Run([.. ParsedProject(project, animated: false), "set LayersArrayController.selectionIndex 0", "EnableDisplacementMap:", "", "ReparsePsd:", ""]);
+
+        Assert.Matches("displacement_map=\"frame0_dm_\\d+_uv.png\" comment=\"User image: SQ_DM Window\"", File.ReadAllText(Path.Combine(Resources(project), "inserttemplate.xml")));
     }
 
     // Reload layer exports the selected layer's PNG again, and no other
