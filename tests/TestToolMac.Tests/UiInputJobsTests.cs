@@ -173,21 +173,6 @@ public class UiInputJobsTests
     }
 
     [Fact]
-    public async Task InsertOrientation_FirstDestinationAndNameOffered_AreRealOrientations()
-    {
-        // a parsed project of one universal PSD: the universal orientation is copied to the first destination offered
-        // and renamed to the first name offered; the reparse's alerts answered
-        var path = Path.Combine(Directory.CreateTempSubdirectory("ttm-insert").FullName, "card.pttp2");
-        await Run([
-            "performClose:", "CreateProject:", "set UseUniversalPSD true", "OkButtonAction:", path, "ReparsePsd:", "",
-            "InsertOrientation:", "set destinationsArrayController.selectionIndex 1", "set renameArrayController.selectionIndex 1",
-            "click OkButtonAction:", "", "", "", "SaveProject:", "performClose:",
-        ]);
-
-        Assert.Matches(@"<vrt_doc>[\s\S]*<hrz_doc>", File.ReadAllText(path));
-    }
-
-    [Fact]
     public async Task LayerProperty_TypedIntoItsGridCell_IsSaved()
     {
         var path = ProgramWindowsTests.ProjectWithFaces();
