@@ -137,14 +137,14 @@ public class PhotoshopLayersJobsTests
 
     // Insert orientation copies a parsed universal project's orientation as the vertical one and renames it horizontal
     // (each the first orientation offered, after the empty choice); the parse it asks for (its "done" alert answered)
-    // puts both into the template, which Save keeps
+    // puts both into the template, which quitting saves (the end of input answering its question with the default, Yes)
     [Fact]
     public async Task InsertOrientation_FromUniversal_IsParsed()
     {
         var project = Path.Combine(Directory.CreateTempSubdirectory("ttm-layers").FullName, "card.pttp2");
 
         var lines = await UiInputJobsTests.Run([.. NewProject(project), "ReparsePsd:", "", "", "InsertOrientation:",
-            "set destinationsArrayController.selectionIndex 1", "set renameArrayController.selectionIndex 1", "click OkButtonAction:", "", "", "SaveProject:"]);
+            "set destinationsArrayController.selectionIndex 1", "set renameArrayController.selectionIndex 1", "click OkButtonAction:", "", ""]);
 
         Assert.Equal(2, lines.Count(line => line == "Parse PSD done"));
         Assert.Equal([TemplateOrientation.Vertical, TemplateOrientation.Horizontal],

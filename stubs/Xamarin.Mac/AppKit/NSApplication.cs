@@ -288,6 +288,8 @@ public class NSApplication : NSResponder
                 SharedApplication.DispatchLine(line);
                 break;
             case Headless.EndOfInput:
+                // the alerts that quitting asks get no more answers
+                Headless.InputEnded = true;
                 SharedApplication.Terminate(SharedApplication);
                 break;
         }
@@ -553,6 +555,7 @@ internal static class Headless
 {
     internal sealed class EndOfInput;
     static bool started;
+    internal static bool InputEnded;
 
     /// <summary>Once the application runs, a reader thread puts each input line on the main thread's input queue.</summary>
     internal static void StartReader()
@@ -573,7 +576,7 @@ internal static class Headless
     internal static string? ReadAnswer()
     {
         if (!started) return Console.In.ReadLine();
-        while (true)
+        while (!InputEnded)
         {
             switch (MainQueue.Next())
             {
@@ -584,6 +587,7 @@ internal static class Headless
                     return null;
             }
         }
+        return null;
     }
 
     internal static void SendDelegate(NSWindow window, string selector, NSObject argument)
