@@ -389,7 +389,7 @@ public class CollectionEditor : MacTypeEditor
             get => _editor.GetItems(EditValue);
             set
             {
-                bool commitChange = false;
+                bool commitChange = Context == null;
                 try
                 {
                     if (Context != null)
@@ -408,7 +408,7 @@ public class CollectionEditor : MacTypeEditor
                     {
                         EditValue = val;
                     }
-                    Context.OnComponentChanged();
+                    Context?.OnComponentChanged();
                 }
             }
         }
