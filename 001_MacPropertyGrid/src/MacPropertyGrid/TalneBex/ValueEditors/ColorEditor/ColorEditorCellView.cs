@@ -127,7 +127,7 @@ public class ColorEditorCellView : NSTableCellView
                         ComponentToByte(value.BlueComponent)
                     );
                 }
-                catch (ObjCException)
+                catch (Exception)
                 {
                     new NSAlert()
                     {
