@@ -21,7 +21,7 @@ namespace ControlLibraryMac.PanAndZoomImageUI
 
         private const int KPatternWidth = 16;
         private const int KPatternHeight = 16;
-        private static readonly CGColor backgroundPatternColor = CreateBackgroundPatternColor();
+        private readonly CGColor backgroundPatternColor = CreateBackgroundPatternColor();
 
         [DllImport("/System/Library/Frameworks/CoreGraphics.framework/CoreGraphics", EntryPoint = "CGDisplayScreenSize")]
         private static extern CGSize CGDisplayScreenSize(uint display);
