@@ -28,8 +28,14 @@ namespace PhotoTestTool2.Serialization
         public override Type ResolveName(string typeName, string typeNamespace, Type declaredType,
             DataContractResolver knownTypeResolver)
         {
-            return knownTypeResolver.ResolveName(typeName, typeNamespace, declaredType, null)
-                   ?? Type.GetType(typeName + ", " + typeNamespace);
+            var knownType = knownTypeResolver.ResolveName(typeName, typeNamespace, declaredType, null);
+            if (knownType != null)
+            {
+                return knownType;
+            }
+
+            var type = Type.GetType(typeName + ", " + typeNamespace);
+            return type != null && declaredType != null && declaredType.IsAssignableFrom(type) ? type : null;
         }
     }
 }
