@@ -36,15 +36,15 @@ public class GraphRenderer
 #pragma warning disable CA1416
         if (OperatingSystem.IsMacOS())
         {
-            SystemFonts.TryGet("Songti TC", out fallbackFontFamily);
+            if (SystemFonts.TryGet("Songti TC", out var macFamily)) fallbackFontFamily = macFamily;
         }
         else if (OperatingSystem.IsWindows())
         {
-            SystemFonts.TryGet("cambria", out fallbackFontFamily);
+            if (SystemFonts.TryGet("cambria", out var windowsFamily)) fallbackFontFamily = windowsFamily;
         }
         else if (OperatingSystem.IsLinux())
         {
-            SystemFonts.TryGet("DejaVu Serif", out fallbackFontFamily);
+            if (SystemFonts.TryGet("DejaVu Serif", out var linuxFamily)) fallbackFontFamily = linuxFamily;
         }
 #pragma warning restore CA1416
     }
@@ -125,7 +125,7 @@ public class GraphRenderer
         var color = (Color)e.Color;
         DrawEdgeArrow(e.Curve, FromMsPoint(e.EdgeGeometry.TargetArrowhead.TipPosition), e.LineWidth, color, image);
 
-        var caption = (string)e.AlgorithmData;
+        var caption = (string)e.AlgorithmData ?? string.Empty;
         var captionBox = new RectangleF
         {
             X = (float)e.Curve.BoundingBox.Left,
