@@ -281,9 +281,9 @@ namespace PhotoTestTool2.Parallelism
             initBlock.LinkTo(processingBlock, linkOptionstWithPropagation);
             processingBlock.LinkTo(displayBlock, linkOptionstWithPropagation);
 
-            // `finishing` completes once the init and processing blocks have completed, on normal
+            // `finishing` completes once the init, processing and display blocks have completed, on normal
             // completion, cancellation and fault alike; its continuation puts the pipeline back into the Ready state.
-            this.finishing = Task.WhenAll(initBlock.Completion, processingBlock.Completion).ContinueWith((_) =>
+            this.finishing = Task.WhenAll(initBlock.Completion, processingBlock.Completion, displayBlock.Completion).ContinueWith((_) =>
             {
                 using var runScope = CoreLog.BeginPropertiesScope(Log, ("RunId", runId));
 
@@ -368,10 +368,11 @@ namespace PhotoTestTool2.Parallelism
                 return false;
             }
 
+            Interlocked.Increment(ref totalCount);
             var posted = initBlock!.Post(data);
-            if (posted)
+            if (!posted)
             {
-                ++totalCount;
+                Interlocked.Decrement(ref totalCount);
             }
             Log.LogDebug("[Run {RunId}] Add: posted={Posted}, TotalCount={TotalCount}", currentRunId, posted, totalCount);
             return posted;
