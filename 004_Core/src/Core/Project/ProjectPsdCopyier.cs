@@ -30,6 +30,7 @@ namespace PhotoTestTool2.Project
             Dictionary<Document.TYPE, string> oldPaths = new(project.DocumentsCount);
             Dictionary<Document.TYPE, string> newPaths = new(project.DocumentsCount);
             List<string> existingPsdPaths = new();
+            List<string> copiedPsdPaths = new();
 
             foreach (Document doc in project.GetAllDocuments())
             {
@@ -93,6 +94,7 @@ namespace PhotoTestTool2.Project
                         }
 
                         doc.SaveAs(newPath, Missing.Value, true);
+                        copiedPsdPaths.Add(newPath);
 
                         if (openCopiedPSDs)
                         {
@@ -112,7 +114,7 @@ namespace PhotoTestTool2.Project
             catch (Exception)
             {
                 // Удаляем скопированные файлы 
-                foreach (string path in newPaths.Values)
+                foreach (string path in copiedPsdPaths)
                 {
                     FilesystemUtils.DeleteFile(path, false);
                 }
