@@ -73,8 +73,20 @@ namespace PhotoTestTool2
                 {
                     PhotoshopIpcLock.ExecuteWithLock(() =>
                     {
+                        cleanupNeeded = instance == null;
                         locInstance = Instance;
-                        callback(locInstance);
+                        try
+                        {
+                            callback(locInstance);
+                        }
+                        finally
+                        {
+                            if (cleanupNeeded)
+                            {
+                                TeardownInstance(locInstance);
+                            }
+                            locInstance = null;
+                        }
                     });
                 }
             }
@@ -100,18 +112,23 @@ namespace PhotoTestTool2
             {
                 if (locInstance != null && cleanupNeeded)
                 {
-                    try
-                    {
-                        if (PS.TeardownApplication(locInstance))
-                        {
-                            instance = null;
-                        }
-                    }
-                    catch (Exception)
-                    {
-                        instance = null;
-                    }
+                    TeardownInstance(locInstance);
                 }
+            }
+        }
+
+        private static void TeardownInstance(Photoshop.Application app)
+        {
+            try
+            {
+                if (PS.TeardownApplication(app))
+                {
+                    instance = null;
+                }
+            }
+            catch (Exception)
+            {
+                instance = null;
             }
         }
 
