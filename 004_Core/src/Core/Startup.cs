@@ -68,7 +68,7 @@ namespace PhotoTestTool2
 
 					if (File.Exists(file.FullName))
 					{
-						watcher.WaitForChanged(WatcherChangeTypes.Deleted); // ждём удаления
+						watcher.WaitForChanged(WatcherChangeTypes.Deleted, 5000); // ждём удаления, но не дольше 5 секунд
 					}
 				}
 			}
