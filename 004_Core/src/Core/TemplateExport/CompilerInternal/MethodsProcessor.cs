@@ -125,7 +125,8 @@ internal static class MethodsProcessor {
         List<SQMethodBase> maskControlMethods = retVal.Where(x => x is SQMethodMasksControl or SQMethodMaskContour).ToList();
         List<(SQMethodMaskContour?, SQMethodMasksControl)> maskTasks = [];
         for (int i = maskControlMethods.Count - 1; i >= 0; i--) {
-            var m = (SQMethodMasksControl)maskControlMethods[i];
+            if (maskControlMethods[i] is not SQMethodMasksControl m)
+                continue;
             SQMethodMaskContour? c = null;
             if (i - 1 >= 0) {
                 c = maskControlMethods[i - 1] as SQMethodMaskContour;
