@@ -77,16 +77,21 @@ public class PhotoshopPlugInJobsTests
         Assert.Equal("frame0_layer_2_uv.png", PngsNewestFirst(project)[0]);
     }
 
-    // On an animated project, duplicate frame adds a frame to the PSD's timeline and to the project, its PNGs copied
-    [Fact]
-    public async Task DuplicateFrame_AddsAFrame()
+    // On an animated project (of one PSD, or of a vertical and a horizontal one, whose frames have the same ids),
+    // duplicate frame adds a frame to each PSD's timeline and to the project, its PNGs copied
+    [Theory]
+    [InlineData(false, new[] { "frame1_image_0_uv.png" })]
+    [InlineData(true, new[] { "frame1_image_0_v.png", "frame1_image_0_h.png" })]
+    public async Task DuplicateFrame_AddsAFrame(bool twoPsds, string[] copied)
     {
         var project = NewPath();
+        string[] twoOrientations = ["set UseUniversalPSD false", "set SquareOrientationSelected false", "set StoriesOrientationSelected false"];
 
-        await Run([.. ParsedProject(project, animated: true), "DuplicateFrame:"]);
+        await Run([.. ParsedProject(project, animated: true).Take(2), .. twoPsds ? twoOrientations : [],
+            .. ParsedProject(project, animated: true).Skip(2), "DuplicateFrame:"]);
 
-        Assert.Equal(2, Ptt2Project.Open(project).GetAllDocuments().Single().FrameDict.Count);
-        Assert.Contains("frame1_image_0_uv.png", PngsNewestFirst(project));
+        Assert.Equal(twoPsds ? [2, 2] : [2], Ptt2Project.Open(project).GetAllDocuments().Select(doc => doc.FrameDict.Count));
+        Assert.All(copied, png => Assert.Contains(png, PngsNewestFirst(project)));
     }
 
     // Tween frames opens its dialog and adds the frames asked for between the selected frame and the next

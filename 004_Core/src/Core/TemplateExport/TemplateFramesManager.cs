@@ -111,7 +111,7 @@ namespace PhotoTestTool2.TemplateExport
                 throw new ArgumentOutOfRangeException(nameof(index));
             }
 
-            Dictionary<int, NewFrameInfo> copiedFramesIds = new Dictionary<int, NewFrameInfo>();
+            Dictionary<Document.TYPE, NewFrameInfo> copiedFramesIds = new Dictionary<Document.TYPE, NewFrameInfo>();
 
             foreach (var doc in project.GetAllDocuments())
             {
@@ -170,13 +170,13 @@ namespace PhotoTestTool2.TemplateExport
                     int resultFrameId = newIds[0];
                     int resultFrameIndex = animation.ByID[resultFrameId].index;
 
-                    copiedFramesIds[currFrameId] = new NewFrameInfo(resultFrameId, resultFrameIndex, doc.Type);
+                    copiedFramesIds[doc.Type] = new NewFrameInfo(resultFrameId, resultFrameIndex, doc.Type);
                 }
             }
 
             foreach (var pair in copiedFramesIds)
             {
-                int oldId = pair.Key;
+                int oldId = template.Frames[index].docType2ID[pair.Key];
                 int newId = pair.Value.Id;
                 Document.TYPE docType = pair.Value.DocType;
                 var doc = project.GetDocument(docType);
