@@ -810,6 +810,12 @@ namespace PhotoTestTool2
             return DocumentStructureValidationResult.OK;
         }
 
+        private static string GetOrientationNameForDocType(OrientationStats orientationStats, Project.Xml.Document.TYPE docType)
+        {
+            TemplateOrientation orientation = Ptt2Project.GetOrientationByDocType(docType);
+            return orientationStats.orientationNames.TryGetValue(orientation, out string name) ? name : orientation.GetFriendlyName();
+        }
+
         public static IEnumerable<DocumentValidationInfo> ValidateProjectStructure(Photoshop.Application app, Ptt2Project project)
         {
             bool pluginIsOK = true;
@@ -886,7 +892,7 @@ namespace PhotoTestTool2
                 {
                     Project.Xml.Document modeDocInfo = docStats.documents[docMode.Key];
                     string modeOrientationName = docMode.Key != Project.Xml.Document.TYPE.AllInOne
-                        ? orientationStats.orientationNames[Ptt2Project.GetOrientationByDocType(docMode.Key)]
+                        ? GetOrientationNameForDocType(orientationStats, docMode.Key)
                         : string.Empty;
                     yield return new DocumentValidationInfo { docInfo = modeDocInfo, orientationName = modeOrientationName, result = DocumentStructureValidationResult.UnsupportedColorMode };
                 }
@@ -898,7 +904,7 @@ namespace PhotoTestTool2
                 {
                     Project.Xml.Document depthDocInfo = docStats.documents[docDepth.Key];
                     string depthOrientationName = docDepth.Key != Project.Xml.Document.TYPE.AllInOne
-                        ? orientationStats.orientationNames[Ptt2Project.GetOrientationByDocType(docDepth.Key)]
+                        ? GetOrientationNameForDocType(orientationStats, docDepth.Key)
                         : string.Empty;
                     yield return new DocumentValidationInfo { docInfo = depthDocInfo, orientationName = depthOrientationName, result = DocumentStructureValidationResult.UnsupportedColorDepth };
                 }
