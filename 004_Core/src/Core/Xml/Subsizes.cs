@@ -99,6 +99,7 @@ namespace PhotoTestTool2.Xml
                     this.Enabled = true;
                 }
             }
+            reader.Skip();
         }
 
         public void WriteXml(System.Xml.XmlWriter writer)
