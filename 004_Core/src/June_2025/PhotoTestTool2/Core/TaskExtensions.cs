@@ -33,6 +33,11 @@ namespace PhotoTestTool2
                         logger.LogError(ex, message, args);
                 }
             }
+            catch (Exception ex)
+            {
+                if (logger is not null)
+                    logger.LogError(ex, message, args);
+            }
         }
     }
 }
