@@ -646,6 +646,7 @@ namespace PhotoTestTool2.Methods
             {
                 EditableParamsHack = this.EditableParamsHack,
                 Enabled = this.Enabled,
+                UseRotation = this.UseRotation,
                 allowBlendingOverride = this.allowBlendingOverride
             };
             ((IRasterizationBlendingOverride)renderer).BlendingOverride = ((IRasterizationBlendingOverride)this).BlendingOverride;
