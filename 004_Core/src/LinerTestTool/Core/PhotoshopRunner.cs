@@ -138,6 +138,7 @@ namespace PhotoTestTool2.Core
             catch (PhotoshopLockedException e)
             {
                 ShowErrorMessageBox(e.Message);
+                error = e;
             }
             catch (PhotoshopCustomInteropException e)
             {
