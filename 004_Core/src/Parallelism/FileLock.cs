@@ -105,7 +105,7 @@ namespace PhotoTestTool2.Parallelism {
 				return;
 			}
 
-			if (disposing) {
+			if (disposing && locked) {
 				this.Unlock();
 			}
 
