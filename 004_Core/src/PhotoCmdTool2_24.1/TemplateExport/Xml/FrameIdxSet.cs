@@ -153,13 +153,36 @@ namespace PhotoTestTool2.TemplateExport.Xml
         
         public override int GetHashCode()
         {
-            return bitArray.GetHashCode();  //consider it as okay for a mutable structure
+            var hash = 17;
+            for (var i = 0; i < bitArray.Length; i++)
+            {
+                if (bitArray.Get(i))
+                {
+                    hash = unchecked(hash * 31 + i);
+                }
+            }
+
+            return hash;  //consider it as okay for a mutable structure
         }
         
         public override bool Equals( object obj )
         {
             return obj != null && obj.GetType() == GetType() && 
-                   ((FrameIdxSet)obj).bitArray == bitArray;
+                   SameBits(((FrameIdxSet)obj).bitArray, bitArray);
+        }
+
+        private static bool SameBits(BitArray a, BitArray b)
+        {
+            var length = Math.Max(a.Length, b.Length);
+            for (var i = 0; i < length; i++)
+            {
+                if ((i < a.Length && a.Get(i)) != (i < b.Length && b.Get(i)))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         public FrameIdxSet Clone()
