@@ -332,7 +332,7 @@ public static class LayerUtils
         var app = layer.Application;
         var doc = layer.GetParentDocument();
 
-        var cidGrup = app.StringIDToTypeID("Grup");
+        var cidGrup = app.CharIDToTypeID("Grup");
 
         ActionReference reference = PS.CreateActionReference();
         reference.PutProperty(app.CharIDToTypeID("Prpr"), cidGrup);
