@@ -185,7 +185,8 @@ public class PhotoshopHelpersTests
         engine.Keys[engine.StringId("smartObject")] = ("OBJECTTYPE", "0");
         engine.Keys[Id("DocI")] = ("STRINGTYPE", "xmp.did:1234");
         engine.Keys[Id("FilR")] = ("STRINGTYPE", file);
-        engine.Keys[Id("Lnkd")] = (linkType, linkType == "BOOLEANTYPE" ? "false" : "true");
+        engine.Keys[Id("Lnkd")] = ("BOOLEANTYPE", linkType == "BOOLEANTYPE" ? "false" : "true");
+        if (linkType != "BOOLEANTYPE") engine.Keys[engine.StringId("link")] = (linkType, "");
 
         var ex = Record.Exception(() => new SmartObjectEditor(app).Dispose());
 

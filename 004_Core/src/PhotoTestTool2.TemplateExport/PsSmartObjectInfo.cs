@@ -24,6 +24,7 @@ public class PsSmartObjectInfo {
         var keyDocumentId = app.CharIDToTypeID("DocI");
         var keyFileReference = app.CharIDToTypeID("FilR");
         var keyLinked = app.CharIDToTypeID("Lnkd");
+        var keyLink = app.StringIDToTypeID("link");
         var keySmartObjectMore = app.StringIDToTypeID("smartObjectMore");
         var keyContentsId = app.CharIDToTypeID("Idnt");
         
@@ -39,7 +40,7 @@ public class PsSmartObjectInfo {
             FileReference = InvalidContentDocumentId;
 
         if (smartObject.HasKey(keyLinked) && smartObject.GetBoolean(keyLinked)) {
-            linkType = smartObject.GetType(keyLinked) == PsDescValueType.psAliasType
+            linkType = smartObject.HasKey(keyLink) && smartObject.GetType(keyLink) == PsDescValueType.psAliasType
                 ? SmartObjectLinkType.LocalLinked
                 : SmartObjectLinkType.CloudLinked;
         } else {
