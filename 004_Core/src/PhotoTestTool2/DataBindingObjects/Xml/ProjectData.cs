@@ -271,7 +271,7 @@ namespace PhotoTestTool2.Project.Xml
             Subsizes.SearializeEnabled = true;
             AutoResize.SearializeEnabled = true;
             foreach (var (detectorKind, versionSetting) in DefaultProjectDetectorsSettings)
-                detectorsSettings.Add(detectorKind, versionSetting);
+                detectorsSettings.Add(detectorKind, new DetectorVersionElement(detectorKind, versionSetting.Version) { AdditionalSettings = versionSetting.AdditionalSettings?.Clone() });
         }
         public ProjectData()
         {
@@ -283,6 +283,13 @@ namespace PhotoTestTool2.Project.Xml
         {
             documents = docs;
             Init();
+            foreach (var (docType, doc) in docs)
+            {
+                if (doc is null)
+                    continue;
+                doc.PropertyChanged += handlers[docType];
+                doc.Type = docType;
+            }
         }
 
         public bool ValidateDocuments()
