@@ -23,6 +23,11 @@ namespace PhotoTestTool2.Methods.Reflection.Converters
         protected override Dictionary<TKey, TValue> ParseValueInternal(string stringValue, ParamConverterParseOptions options)
         {
             string changedStringValue = stringValue.Trim();
+            if (changedStringValue.Length == 0)
+            {
+                return new Dictionary<TKey, TValue>();
+            }
+
             methodStringParser.EnsureBracketsSymbols(stringValue);
             var words = methodStringParser.SplitItem(changedStringValue, false);
             methodStringParser.EnsureSeparatedValues(words);
