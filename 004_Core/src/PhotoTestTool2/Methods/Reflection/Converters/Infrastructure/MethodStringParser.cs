@@ -40,8 +40,8 @@ public class MethodStringParser(ParamConverterSeparators separators)
             }
             else if (c == Separators.EndObject || Separators.AdditionalBracketsInverted.ContainsKey(c))
             {
-                char openBracket =
-                    Separators.AdditionalBracketsInverted.GetValueOrDefault(c, Separators.StartObject!.Value);
+                char openBracket = Separators.AdditionalBracketsInverted.TryGetValue(c, out char mappedBracket)
+                    ? mappedBracket : Separators.StartObject!.Value;
                 if(!brackets.TryPop(out char stackBracket) || stackBracket != openBracket)
                     ThrowHelper.Throw();
             }
