@@ -145,6 +145,10 @@ public class ParallelTasks
         Boolean cancelOnException)
     {
         var cts = CancellationTokenSource.CreateLinkedTokenSource(token);
+        if (!cancellactions.TryAdd(taskName, cts))
+        {
+            throw new ArgumentException(Properties.StringResources.ParalleltaskExKeyAlreadyExists, "taskName");
+        }
         var fromCollection = collections[fromCollectionName];
         var toCollection = collections[toCollectionName];
         var task = taskFactory.StartNew(() =>
@@ -172,6 +176,11 @@ public class ParallelTasks
         {
             throw new ArgumentException(Properties.StringResources.ParalleltaskExKeyAlreadyExists, "taskName");
         }
+        task.ContinueWith((t) =>
+        {
+            tasks.TryRemove(taskName, out _);
+            cancellactions.TryRemove(taskName, out _);
+        });
     }
 
     public void WaitForTask(string name)
