@@ -32,10 +32,10 @@ namespace PhotoTestTool2.Processing.Xml
             }
             set
             {
-                var pairs = value.Split(';');
+                var pairs = value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 foreach(var pair in pairs)
                 {
-                    var keyValue = pair.Split('=');
+                    var keyValue = pair.Split(new[] { '=' }, 2);
                     this.ParamsDict[keyValue[0]] = keyValue[1];
                 }
             }
