@@ -117,7 +117,7 @@ namespace PhotoTestTool2.TemplateExport.CompilerInternal
                 }
                 foreach (var (fromEnd, blur) in idAndBlurFromEnd)
                 {
-                    var line = inputFilesList[fromEnd];
+                    var line = fromEnd >= 0 ? inputFilesList[fromEnd] : (index: ImageIndexExternal, filename: string.Empty);
                     if (blur)
                     {
                         line = line with { index = ImageIndexRandom };
