@@ -298,7 +298,9 @@ public static class PhotoUtils
 
     public static string EscapeFilename(string filename, char replacement = '_')
     {
-        return HttpUtility.UrlPathEncode(filename).Replace("%", "");
+        char[] invalidChars = Path.GetInvalidFileNameChars();
+        return new string(HttpUtility.UrlPathEncode(filename).Replace("%", "")
+            .Select(c => invalidChars.Contains(c) ? replacement : c).ToArray());
     }
 
     /// <summary>
@@ -880,7 +882,7 @@ public static class PhotoUtils
             bool noColorProfile = image.Metadata.IccProfile == null;
             IccProfile? profile  = image.Metadata.IccProfile;
 
-            OpenCorrected(app, filepath);
+            Document convertedDoc = OpenCorrected(app, filepath);
 
             if (noColorProfile)
             {
@@ -890,6 +892,7 @@ public static class PhotoUtils
             string fileTempFile = Path.Combine(tempDir, Path.GetFileName(Path.ChangeExtension(filepath, ".psd")));
             app.ActiveDocument.SaveAs(fileTempFile);
             Document result = CreateSmartObjectDocument(app, fileTempFile);
+            convertedDoc.Close(PsSaveOptions.psDoNotSaveChanges);
             try
             {
                 Directory.Delete(tempDir, true);
