@@ -58,7 +58,7 @@ namespace PhotoTestTool2.Processing.RemoteProcessingInternals
             {
                 Log.LogWarning( "Processing response check failed. HttpStatus={HttpStatus}, ResponseStatus={ResponseStatus}, Error={Error}",
                     (int)response.StatusCode, response.ResponseStatus, ErrorMessage );
-                if (response.StatusCode != HttpStatusCode.BadRequest)
+                if (response.StatusCode != HttpStatusCode.BadRequest || response.Data == null)
                 {
                     return;
                 }
