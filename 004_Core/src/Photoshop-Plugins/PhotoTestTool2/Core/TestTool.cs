@@ -1717,7 +1717,9 @@ namespace PhotoTestTool2.Core {
 
 		public void ConvertUserImageType(TemplateUserImageInfo ui, UserImage.UserImageType newType) {
 			ExecuteWithPsApplication(app => {
-				ActivateProjectDocument(app, Project);
+				if(!ActivateProjectDocument(app, Project)) {
+					return;
+				}
 
 				bool wasDisplacementEnabled = UserImage.IsDisplacementMapType(ui.UserImageType);
 				bool wasFixedRatioEnabled = UserImage.IsFixedRatioType(ui.UserImageType);
