@@ -41,6 +41,7 @@ namespace PhotoTestTool2.PhotoshopInterop.DataStructs {
 				FillOpacity.Equals(obj.FillOpacity) &&
 				Opacity.Equals(obj.Opacity) &&
 				Styles.Equals(obj.Styles);
+			result.equals = result.canCopyImage = result.canCopyImageIgnoringMask;
 			return result;
 		}
 
