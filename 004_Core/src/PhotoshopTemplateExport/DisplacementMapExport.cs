@@ -26,9 +26,9 @@ namespace PhotoTestTool2.TemplateExport
             var app        = innerDoc.Application;
             var activeLayerIface = innerDoc.ActiveLayer;
             var activeLayer = activeLayerIface as ArtLayer;
-            if (activeLayer.Kind != PsLayerKind.psSmartObjectLayer)
+            if (activeLayer == null || activeLayer.Kind != PsLayerKind.psSmartObjectLayer)
             {
-                throw new PsExportWrongLayerTypeException(Properties.StringResources.DMExportExWrongLayerTypeFmt1, activeLayer.Kind);
+                throw new PsExportWrongLayerTypeException(Properties.StringResources.DMExportExWrongLayerTypeFmt1, activeLayer?.Kind);
             }
 
             using var state = new RestorableState(activeLayer);
