@@ -36,7 +36,7 @@ public class ProcessingResultsHistoryStore : IDisposable, IEnumerable<Processing
             var x = storedValues.Last();
             // should delete an extra file before actually losing an item from store
             storedValues.RemoveAt(storedValues.Count - 1);
-            RemoveFile(x!.Path);
+            RemoveFile(x?.Path!);
         }
 
         var copiedFilePath = CopyFile(newResult, isVideo);
@@ -51,7 +51,7 @@ public class ProcessingResultsHistoryStore : IDisposable, IEnumerable<Processing
     {
         foreach (var path in storedValues)
         {
-            RemoveFile(path!.Path);
+            RemoveFile(path?.Path!);
         }
 
         storedValues.Clear();
@@ -134,6 +134,8 @@ public class ProcessingResultsHistoryStore : IDisposable, IEnumerable<Processing
             var actualValue = value with { Path = copiedFilePath };
             if (storedValues.Count < 2)
             {
+                if (storedValues.Count < 1)
+                    storedValues.Add(null);
                 storedValues.Add(actualValue);
             }
             else
