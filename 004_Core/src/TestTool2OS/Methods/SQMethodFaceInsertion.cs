@@ -257,6 +257,7 @@ namespace PhotoTestTool2.Methods
             method.PositionMode = PositionMode;
             method.FacePointsAttraction.Clear();
             method.FacePointsAttraction.AddRange(FacePointsAttraction);
+            method.InnerRectPoint = InnerRectPoint;
             method.CorrectionColor = CorrectionColor;
             method.MaskFace = MaskFace;
             method.KeepOldImage = KeepOldImage;
