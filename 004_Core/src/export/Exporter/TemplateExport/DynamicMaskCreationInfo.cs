@@ -76,6 +76,7 @@ public class DynamicMaskCreationInfo {
 			var realInstance = instance.GetMaskControlByKind((DynamicMaskType)xmlMask.Key);
 			try {
 				MethodFactory.ParseParametersList(realInstance, xmlMask.Value);
+				instance.filters[((DynamicMaskType)xmlMask.Key).MaskKind] = realInstance;
 			}
 			catch (Exception e) {
 				throw new ProjectMethodSaver.MethodRestoreException(e);
