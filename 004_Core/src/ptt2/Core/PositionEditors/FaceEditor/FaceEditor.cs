@@ -505,14 +505,14 @@ namespace PhotoTestTool2.PositionEditors.FaceEditor
                     new PredefinedPosition(StringResources.SpriteSettingsPositionCustom),
                     defaultPosition[FacePositionMode.Face],
 
-                    new PredefinedPosition(new[] { FacePoint.MouthUpperlip, FacePoint.MouthJawshut}, new Point(26900, 38264), null, null, StringResources.FaceEditorPredefinedPositionEyesOnly)
+                    new PredefinedPosition(new[] { FacePoint.EyeLeftShadedWhiteCenter, FacePoint.EyeRightShadedWhiteCenter}, new Point(26900, 38264), null, null, StringResources.FaceEditorPredefinedPositionEyesOnly)
                 },
                 [FacePositionMode.RefinedFace] = new List<PredefinedPosition>
                 {
                     new PredefinedPosition(StringResources.SpriteSettingsPositionCustom),
                     defaultPosition[FacePositionMode.RefinedFace],
 
-                    new PredefinedPosition(new[] { FacePoint.RefinedMouthUpperlip, FacePoint.RefinedMouthJawshut}, new Point(21300, 32608), null, null, StringResources.FaceEditorPredefinedPositionEyesOnly)
+                    new PredefinedPosition(new[] { FacePoint.RefinedEyeLeftShadedWhiteCenter, FacePoint.RefinedEyeRightShadedWhiteCenter}, new Point(21300, 32608), null, null, StringResources.FaceEditorPredefinedPositionEyesOnly)
                 }
             };
         }
