@@ -53,8 +53,13 @@ public static partial class FilesystemUtils
         }
 
         if (sourceDirInfo.Root.Name.Equals(destDirInfo.Root.Name, StringComparison.InvariantCultureIgnoreCase)) {
-            Directory.Move(sourceDirName, destDirName);
-            return;
+            try {
+                Directory.Move(sourceDirName, destDirName);
+                return;
+            }
+            catch (IOException) when (!OperatingSystem.IsWindows()) {
+                // a single root can span several volumes here; copy instead
+            }
         }
 
         // Create the destination directory
