@@ -75,7 +75,7 @@ namespace CoreUI
         [Export("isEqual:")]
         public override bool IsEqual(NSObject anObject)
         {
-            return base.Equals(anObject);
+            return Equals(anObject);
         }
 
         public override int GetHashCode()
