@@ -449,13 +449,13 @@ namespace TestToolMac.PositionEditors.Internals
                 (int)Math.Round(AimRelativePosition.Y * HEIGHT));
             set
             {
-                var from = AimPositionF;
+                var from = new Point2D(AimPositionF.X / WIDTH, AimPositionF.Y / HEIGHT);
                 if (UseSliding) from = new Point2D(-1, -1);
                 if (AimPosition.X == value.X && AimPosition.Y == value.Y) return;
 
                 var inside = SpriteLib.ConvexHull.InsideConvexHull(convexHullRelative, 
                     new Point2D((double)value.X / WIDTH, (double)value.Y / HEIGHT), 
-                    new Point2D(from.X / WIDTH, from.Y / HEIGHT));
+                    from);
                 AimRelativePosition = inside;
             }
         }
