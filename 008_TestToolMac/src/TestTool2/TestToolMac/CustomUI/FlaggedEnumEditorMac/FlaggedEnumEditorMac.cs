@@ -71,7 +71,9 @@ public class FlaggedEnumEditorMacPopoverController : NSViewController
 
 	private void FillItems()
 	{
+		refreshing = true;
 		var items = helper.Items.Select(x => new ListItem(x, this) { Checked = x.IsChecked }).ToArray();
+		refreshing = false;
 		this.WillChangeValue(x => x.Items);
 		Items.RemoveAllObjects();
 		Items.AddObjects(items);
