@@ -44,7 +44,7 @@ namespace TestToolMac.CustomUI
 					ShortName = x.Name,
 					ImagePath = x.LayerPngPath,
 					WrappedValue = new ZalsaRia<PhotoTestTool2.TemplateExport.TemplateFaceWarpMeshInfo>(x)
-				}).ToArray());
+				}).ToArray() ?? System.Array.Empty<VDDropdownListInternals.VDDropdownListItemInfo>());
 			}
 			else
 			{
