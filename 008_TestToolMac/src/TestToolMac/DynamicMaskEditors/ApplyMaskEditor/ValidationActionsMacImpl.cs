@@ -22,12 +22,10 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
 
         private void ShowDependenciesGraph(NSObject sender, TemplateLayerInfoBase layer, DynamicMaskGeometry result, List<TemplateLayerInfoBase> cycleFound)
         {
-            using (var graphForm = MaskDependenciesGraphController.CreatePositionDependencyGraphVisualizationForm(layer.Parent, layer, result, cycleFound))
+            var graphForm = MaskDependenciesGraphController.CreatePositionDependencyGraphVisualizationForm(layer.Parent, layer, result, cycleFound);
+            if (graphForm.GraphCreated)
             {
-                if (graphForm.GraphCreated)
-                {
-                    graphForm.ShowWindow(sender);
-                }
+                graphForm.ShowWindow(sender);
             }
         }
 
@@ -39,7 +37,7 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 alert.InformativeText = message;
                 alert.AddButton(StringResources.ShowDependencyGraph);
                 alert.Buttons[0].Tag = (nint)1;
-                alert.Buttons[0].Activated += (s, e) => ShowDependenciesGraph((NSObject)s, layer, result, cycleFound);
+                alert.Buttons[0].Activated += (s, e) => { NSApplication.SharedApplication.StopModalWithCode(1); ShowDependenciesGraph((NSObject)s, layer, result, cycleFound); };
                 alert.AddButton(StringResources.ButtonCancel);
                 alert.Buttons[1].Tag = (nint)3;
                 alert.RunModal();
