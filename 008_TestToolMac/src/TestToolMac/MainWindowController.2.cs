@@ -76,7 +76,7 @@ namespace TestToolMac
         {
             if (TestTool.ValidationIsFailed(ValidateTemplateBeforeProcessing())) return;
 
-            using var multiPhotoFormController = new MultiPhotoFormController(Tool,
+            var multiPhotoFormController = new MultiPhotoFormController(Tool,
                 testPhotos,
                 testPhotosCollectionView.SelectionIndexes.Select(i => FilteredTestPhotos.AsEnumerable().ElementAt((int) i)),
                 FilterOptions,
