@@ -161,6 +161,10 @@ namespace TestToolMac
             for (nint i = 0; i < (nint)FilteredTestPhotos.Count; i++)
             {
                 var collectionViewItem = testPhotosCollectionView.GetItem(i) as TestPhotoCollectionViewItem;
+                if (collectionViewItem == null)
+                {
+                    continue;
+                }
                 collectionViewItem.AfterMouseDown += (_, _) =>
                 {
                     if (centerTabView.IndexOf(centerTabView.Selected) == LayerTabNumber)
