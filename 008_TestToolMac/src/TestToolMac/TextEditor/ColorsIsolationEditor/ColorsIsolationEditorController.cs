@@ -356,12 +356,15 @@ namespace TestToolMac.ColorsIsolationEditor
 			var state = args.State;
 			var selectedIndex = (nuint)rangeListArrayController.SelectionIndex;
 
-			this.WillChangeValue(x => x.RangeList);
-			var item = RangeList[selectedIndex];
-			item.State = state;
-			item.Image.Dispose();
-			item.Image = MakeStateTile(state);
-			this.DidChangeValue(x => x.RangeList);
+			if (selectedIndex < RangeList.Count)
+			{
+				this.WillChangeValue(x => x.RangeList);
+				var item = RangeList[selectedIndex];
+				item.State = state;
+				item.Image.Dispose();
+				item.Image = MakeStateTile(state);
+				this.DidChangeValue(x => x.RangeList);
+			}
 			
 			colorPreview.Colors = Range(0, 360)
 				.Select(h =>
