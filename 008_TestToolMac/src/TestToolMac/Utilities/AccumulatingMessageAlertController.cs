@@ -102,7 +102,7 @@ namespace TestToolMac.Utilities
                                                  {
 													 bool showWindow = alertController == null || alertController.IsClosed;
 
-													 if (alertController == null)
+													 if (showWindow)
 													 {
 														 alertController = new AccumulatingMessageAlertController();
 													 }
