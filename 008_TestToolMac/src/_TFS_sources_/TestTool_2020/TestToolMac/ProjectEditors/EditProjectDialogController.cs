@@ -250,7 +250,7 @@ namespace TestToolMac.ProjectEditors
 			{
 				if (value == useSubsizes) return;
 
-				if (subsizes.Count == 0 && useSubsizes)
+				if (subsizes.Count == 0 && value)
 				{
 					int minDim;
 					if (TryGetMinMaxDimOfSelectedDocs(out minDim))
