@@ -206,7 +206,7 @@ namespace Photoshop.PhotoshopInterop {
         }
 
         public static string MakeArgument(double argument) {
-            return argument.ToString(FloatNumberFormat);
+            return argument.ToString(CultureInfo.InvariantCulture);
         }
 
         public static string MakeArgument(JSObject argument) {
