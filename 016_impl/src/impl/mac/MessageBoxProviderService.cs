@@ -119,6 +119,10 @@ public class MessageBoxProviderService : NSObject, IMessageBoxProvider
             MessageDefaultButton.Button3 => 2,
             _ => 0,
         };
+        if (index >= alert.Buttons.Length)
+        {
+            index = 0;
+        }
 
         // for all defaut keys
         foreach (var item in alert.Buttons)
