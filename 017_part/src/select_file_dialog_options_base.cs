@@ -90,7 +90,7 @@ public class SelectFileOptionsBase(
         string groupingText = string.Join(", ", extensions);
         string extensionText = string.Join(";", extensions.Select(ext => NormalizeExtension(ext)));
 
-        string filter = groupingText + "|" + extensionText;
+        string filter = extensions.Length == 0 ? string.Empty : groupingText + "|" + extensionText;
         if (includeAllFiles)
         {
             string spacer = extensions.Length == 0 ? string.Empty : "|";
