@@ -338,6 +338,7 @@ public class JSXPluginActionExecuter: IActionExecuter
             try
             {
                 process.Start();
+                process.BeginOutputReadLine();
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
@@ -394,6 +395,8 @@ public class JSXPluginActionExecuter: IActionExecuter
             try
             {
                 process?.Kill();
+                // the output's end is read once the helper is gone, before the executer may start anew
+                process?.WaitForExit();
             }
             catch (System.ComponentModel.Win32Exception ex)
             {
