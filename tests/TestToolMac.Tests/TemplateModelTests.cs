@@ -77,7 +77,6 @@ public class ProjectFileTests
     // Saving a project as TestTool.SaveProject does (the parser's data savers put what the user set on the
     // layers into each orientation's document, then the .pttp2 is written) and opening it again gives back
     // its documents, its settings and the layers' data (here the stickers' bounds the sticker editor sets).
-    // (User images and methods are kept through the methods' parameter converters, which come with chunk 6.)
     [Fact]
     public void SavedProject_OpensWithItsDocumentsLayersAndSettings()
     {
