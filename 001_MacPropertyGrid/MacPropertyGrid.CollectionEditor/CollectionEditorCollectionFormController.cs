@@ -17,7 +17,7 @@ public class CollectionEditorCollectionFormController : CollectionEditor.Collect
     private const ushort ReturnKeyCode = 36;
     private const ushort EscapeKeyCode = 53;
 
-    private readonly NSMutableArray<ZalsaRia> itemsArray = new();
+    private readonly NSMutableArray<ObjectWrapper> itemsArray = new();
     private System.IDisposable selectionObserver;
 
     public CollectionEditorCollectionFormController(NativeHandle handle) : base(handle) { }
@@ -34,14 +34,14 @@ public class CollectionEditorCollectionFormController : CollectionEditor.Collect
     private VDPropertyGridView propertyGridView { get; set; }
 
     [Export("itemsArray")]
-    public NSMutableArray<ZalsaRia> ItemsArray => itemsArray;
+    public NSMutableArray<ObjectWrapper> ItemsArray => itemsArray;
 
     public override void WindowDidLoad()
     {
         base.WindowDidLoad();
         itemsArrayController.Bind((NSString)"contentArray", this, this.GetExportName(x => x.ItemsArray), null);
         selectionObserver = itemsArrayController.AddObserver("selectionIndexes", NSKeyValueObservingOptions.Initial | NSKeyValueObservingOptions.New,
-            _ => propertyGridView.SelectedObject = itemsArrayController.SelectedObjects.FirstOrDefault() as ZalsaRia);
+            _ => propertyGridView.SelectedObject = itemsArrayController.SelectedObjects.FirstOrDefault() as ObjectWrapper);
     }
 
     protected override void OnEditValueChanged()
@@ -51,7 +51,7 @@ public class CollectionEditorCollectionFormController : CollectionEditor.Collect
         if (EditValue != null)
         {
             foreach (var item in Items)
-                itemsArray.Add(ZalsaRia.Create(item));
+                itemsArray.Add(ObjectWrapper.Create(item));
         }
         this.DidChangeValue(x => x.ItemsArray);
     }
@@ -63,7 +63,7 @@ public class CollectionEditorCollectionFormController : CollectionEditor.Collect
             return;
         var item = CreateInstance(NewItemTypes[0]);
         this.WillChangeValue(x => x.ItemsArray);
-        itemsArray.Add(ZalsaRia.Create(item));
+        itemsArray.Add(ObjectWrapper.Create(item));
         this.DidChangeValue(x => x.ItemsArray);
         itemsArrayController.SetSelectionIndex(itemsArray.Count - 1);
     }
@@ -74,7 +74,7 @@ public class CollectionEditorCollectionFormController : CollectionEditor.Collect
         if (!CollectionEditable)
             return;
         this.WillChangeValue(x => x.ItemsArray);
-        foreach (var item in itemsArrayController.SelectedObjects.OfType<ZalsaRia>().Where(x => CanRemoveInstance(x.WrappedObject)))
+        foreach (var item in itemsArrayController.SelectedObjects.OfType<ObjectWrapper>().Where(x => CanRemoveInstance(x.WrappedObject)))
             itemsArray.Remove(item);
         this.DidChangeValue(x => x.ItemsArray);
     }

@@ -9,7 +9,7 @@ namespace MacPropertyGrid
     {
         private bool _showHelpPanel;
         private bool _enabled;
-        private ZalsaRia _selectedObject;
+        private ObjectWrapper _selectedObject;
         private NSMutableArray<NSObject> _contents;
         private IDisposable nibContent;
 

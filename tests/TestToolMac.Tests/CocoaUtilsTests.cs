@@ -55,7 +55,7 @@ public class CocoaUtilsTests
     public void PropertyGrid_DisablesItsPropertiesThroughBindings()
     {
         var grid = new VDPropertyGridView(new CGRect(0, 0, 200, 300));
-        grid.SelectedObject = MacPropertyGrid.ZalsaRia.Create(new Settings());
+        grid.SelectedObject = MacPropertyGrid.ObjectWrapper.Create(new Settings());
         var properties = ((NSArray)grid.ValueForKey((NSString)"contents")).OfType<VDPropertyWrapper>().ToArray();
         Assert.Equal(["Name", "Quality"], properties.Select(p => p.Name).Order());
 

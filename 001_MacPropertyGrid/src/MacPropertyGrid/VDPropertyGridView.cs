@@ -104,7 +104,7 @@ namespace MacPropertyGrid
         /// The object to edit in the grid.
         /// </summary>
         [Export("selectedObject")]
-        public ZalsaRia SelectedObject
+        public ObjectWrapper SelectedObject
         {
             get => _selectedObject;
             set
@@ -165,7 +165,7 @@ namespace MacPropertyGrid
             if (value == null || value is NSNull)
                 return null;
 
-            if (!(value is ZalsaRia objectWrapper))
+            if (!(value is ObjectWrapper objectWrapper))
                 throw new ArgumentException("Unexpected type", nameof(value));
 
             if (objectWrapper.WrappedObject == null)

@@ -97,7 +97,7 @@ namespace TestToolMac.LightArtistEditor
                 Name = x.Name,
                 ShortName = x.Name,
                 ImagePath = x.LayerPngPath,
-                WrappedValue = ZalsaRia.Create(x)
+                WrappedValue = ObjectWrapper.Create(x)
             }).ToArray();
             NSMutableArray<VDDropdownListItemInfo> items = new(allImages);
             ReflectionDropdown.AvailableValues = items;

@@ -6,7 +6,7 @@ using MacPropertyGrid;
 namespace TestToolMac.MethodEditor
 {
     [Register("NSMethodInfo")]
-    public class NSMethodInfo : ZalsaRia<SQMethodBase>
+    public class NSMethodInfo : ObjectWrapper<SQMethodBase>
     {
         readonly PhotoTestTool2.CustomUI.CollectionEditor.IItemDescriptor<SQMethodBase> methodDescriptor;
         readonly NSString name;

@@ -11,7 +11,7 @@ using System.Diagnostics.CodeAnalysis;
 namespace TestToolMac
 {
 	[Register("NSLayerInfo")]
-	public class NSLayerInfo : ZalsaRia<TemplateLayerInfoBase>
+	public class NSLayerInfo : ObjectWrapper<TemplateLayerInfoBase>
 	{
 		readonly NSString fName;
 		readonly NSImage fPreview;

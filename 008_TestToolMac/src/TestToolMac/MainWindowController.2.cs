@@ -196,7 +196,7 @@ namespace TestToolMac
 
         void AddRasterization(NSMenuItem sender, NSLayerInfo targetLayer)
         {
-            var imageInfo = (sender.RepresentedObject as ZalsaRia<TemplateUserImageInfo>).WrappedObject;
+            var imageInfo = (sender.RepresentedObject as ObjectWrapper<TemplateUserImageInfo>).WrappedObject;
             if (targetLayer.WrappedObject is TemplateSpriteInfo sprite && imageInfo != null)
             {
                 var layer = imageInfo;
@@ -235,7 +235,7 @@ namespace TestToolMac
                 {
                     Target = this,
                     Image = layer.LayerInfo.Preview,
-                    RepresentedObject = new ZalsaRia<TemplateUserImageInfo>(layer.LayerInfo.TemplateLayer as TemplateUserImageInfo),
+                    RepresentedObject = new ObjectWrapper<TemplateUserImageInfo>(layer.LayerInfo.TemplateLayer as TemplateUserImageInfo),
                     Action = new Selector(selectorName)
                 });
             }

@@ -13,7 +13,7 @@ using System.Linq;
 using TestToolMac.CocoaUtils;
 
 namespace CoreUI.PreprocessRulesEditor;
-public class NSInImageModel : ZalsaRia<InImageModel>
+public class NSInImageModel : ObjectWrapper<InImageModel>
 {
 	private readonly IReadOnlyDictionary<string, string> propMap;
 

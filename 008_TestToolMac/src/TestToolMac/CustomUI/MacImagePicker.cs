@@ -86,7 +86,7 @@ namespace TestToolMac.CustomUI
                 Name = x.Name,
                 ShortName = x.Name,
                 ImagePath = x.LayerPngPath,
-                WrappedValue = MacPropertyGrid.ZalsaRia.Create(x)
+                WrappedValue = MacPropertyGrid.ObjectWrapper.Create(x)
             }).ToArray();
 
             dropDownItems = new NSMutableArray<VDDropdownListInternals.VDDropdownListItemInfo>(items);
@@ -94,7 +94,7 @@ namespace TestToolMac.CustomUI
 
         }
 
-        protected override VDDropdownListInternals.VDDropdownListItemInfo DropdownItemByWrappedObject(MacPropertyGrid.ZalsaRia objectWrapper)
+        protected override VDDropdownListInternals.VDDropdownListItemInfo DropdownItemByWrappedObject(MacPropertyGrid.ObjectWrapper objectWrapper)
         {
             return objectWrapper == null ? null : dropDownItems.AsEnumerable().FirstOrDefault(x => (object)x.WrappedValue.WrappedObject == (object)objectWrapper.WrappedObject);
         }

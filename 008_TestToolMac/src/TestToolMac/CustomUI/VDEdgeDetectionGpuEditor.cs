@@ -44,7 +44,7 @@ public class VDEdgeDetectionGpuEditorCellView : DropDownEditorCellViewBase
 	}
 
 	protected override VDDropdownListInternals.VDDropdownListItemInfo DropdownItemByWrappedObject(
-		ZalsaRia objectWrapper)
+		ObjectWrapper objectWrapper)
 	{
 		return dropdownItems.Value.AsEnumerable().FirstOrDefault(x => (x.WrappedValue?.WrappedObject).Equals(objectWrapper?.WrappedObject));
 	}
@@ -55,7 +55,7 @@ public class VDEdgeDetectionGpuEditorCellView : DropDownEditorCellViewBase
 			.Select(i => new VDDropdownListInternals.VDDropdownListItemInfo
 			{
 				Name = i.ToString(), ImagePath = FileResourcesPathResolver.Resolve("Data", "EdgeDetectionGpuThumbs", $"{i}.jpg"),
-				WrappedValue = new ZalsaRia(i)
+				WrappedValue = new ObjectWrapper(i)
 			}).ToArray());
 		return dropDownItems;
 	}

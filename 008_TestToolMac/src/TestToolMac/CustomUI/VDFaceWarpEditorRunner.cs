@@ -43,7 +43,7 @@ namespace TestToolMac.CustomUI
 					Name = x.Name,
 					ShortName = x.Name,
 					ImagePath = x.LayerPngPath,
-					WrappedValue = new ZalsaRia<PhotoTestTool2.TemplateExport.TemplateFaceWarpMeshInfo>(x)
+					WrappedValue = new ObjectWrapper<PhotoTestTool2.TemplateExport.TemplateFaceWarpMeshInfo>(x)
 				}).ToArray() ?? System.Array.Empty<VDDropdownListInternals.VDDropdownListItemInfo>());
 			}
 			else
@@ -55,7 +55,7 @@ namespace TestToolMac.CustomUI
 		}
 
 		protected override VDDropdownListInternals.VDDropdownListItemInfo? DropdownItemByWrappedObject(
-		ZalsaRia objectWrapper)
+		ObjectWrapper objectWrapper)
 		{
 			return dropDownItems.AsEnumerable().FirstOrDefault(x => ReferenceEquals(x.WrappedValue!.WrappedObject, objectWrapper.WrappedObject));
 		}

@@ -43,7 +43,7 @@ namespace TestToolMac.CustomUI
             return dropdownItems.Value;
         }
 
-        protected override VDDropdownListItemInfo DropdownItemByWrappedObject(ZalsaRia objectWrapper)
+        protected override VDDropdownListItemInfo DropdownItemByWrappedObject(ObjectWrapper objectWrapper)
         {
             var enumWrapper = (VDEnumWrapper)objectWrapper;
             return dropdownItems.Value.AsEnumerable().FirstOrDefault(x => (VDEnumWrapper)x.WrappedValue == enumWrapper);

@@ -48,7 +48,7 @@ namespace TestToolMac.CustomUI
                     Name = x.GetNameWithBlending(),
                     ShortName = x.Name,
                     ImagePath = x.LayerPngPath,
-                    WrappedValue = ZalsaRia.Create(x),
+                    WrappedValue = ObjectWrapper.Create(x),
                 }).ToArray();
                 dropDownItems = new NSMutableArray<VDDropdownListItemInfo>(spritesData);
             }
@@ -59,7 +59,7 @@ namespace TestToolMac.CustomUI
             return dropDownItems;
         }
 
-        protected override VDDropdownListItemInfo DropdownItemByWrappedObject(ZalsaRia objectWrapper)
+        protected override VDDropdownListItemInfo DropdownItemByWrappedObject(ObjectWrapper objectWrapper)
         {
             return dropDownItems.AsEnumerable().FirstOrDefault(x => x.WrappedValue.WrappedObject == objectWrapper.WrappedObject);
         }

@@ -14,7 +14,7 @@ public abstract class DropDownEditorCellViewBase : NSTableCellView
 {
     protected abstract DropDownImageEditorCellContent GetDropdownEditorView ();
     protected abstract NSMutableArray<VDDropdownListItemInfo>? GetDropdownItems();
-    protected abstract VDDropdownListItemInfo? DropdownItemByWrappedObject(ZalsaRia? objectWrapper);
+    protected abstract VDDropdownListItemInfo? DropdownItemByWrappedObject(ObjectWrapper? objectWrapper);
     public DropDownEditorCellViewBase()
     {
     }

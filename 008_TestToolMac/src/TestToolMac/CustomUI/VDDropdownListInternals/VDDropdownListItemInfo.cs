@@ -5,8 +5,8 @@ namespace TestToolMac.CustomUI.VDDropdownListInternals
 {
 	public class VDDropdownListItemInfo : NSObject
 	{
-		ZalsaRia _mybacking_field_wrappedValue;
-		[Export ("wrappedValue")] public ZalsaRia WrappedValue { get { return _mybacking_field_wrappedValue; } set { _mybacking_field_wrappedValue = value; } }
+		ObjectWrapper _mybacking_field_wrappedValue;
+		[Export ("wrappedValue")] public ObjectWrapper WrappedValue { get { return _mybacking_field_wrappedValue; } set { _mybacking_field_wrappedValue = value; } }
 
 		string _mybacking_field_name;
 		[Export ("name")] public string Name { get { return _mybacking_field_name; } set { _mybacking_field_name = value; } }

@@ -80,7 +80,7 @@ namespace TestToolMac.CustomUI
 
 			if (this.ObjectValue is not MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper w) return;
 			
-			w.Value = new MacPropertyGrid.ZalsaRia(this.maskListDropdownController.Mask);
+			w.Value = new MacPropertyGrid.ObjectWrapper(this.maskListDropdownController.Mask);
 			
 		}
 	}

@@ -3,7 +3,7 @@ using Foundation;
 namespace MacPropertyGrid.TalneBex.Wrappers
 {
 	[Register ("VDEnumWrapper")]
-	public class VDEnumWrapper : ZalsaRia<System.Enum>
+	public class VDEnumWrapper : ObjectWrapper<System.Enum>
 	{
 		public VDEnumWrapper (System.Enum obj) : base (obj)
 		{

@@ -24,7 +24,7 @@ public class DynamicMaskDetectionEditorModel: NSObject {
     [Export("InUseTooltip")]
     public string InUseTooltip => StringResources.DynamicMaskDetectionUIEditorFormGreenMarkTooltip;
     [Export("NSMasksControl")]
-    public ZalsaRia<SQMethodMasksControl> NSMasksControl {
+    public ObjectWrapper<SQMethodMasksControl> NSMasksControl {
         get; set;
     }
     [Export("MaskIsUsed")]
@@ -49,7 +49,7 @@ public class DynamicMaskDetectionEditorModel: NSObject {
     [SetsRequiredMembers]
     public DynamicMaskDetectionEditorModel(DynamicMaskType maskType, SQMethodMasksControl masksControl) : this() {
         MaskKind = maskType.MaskKind;
-        NSMasksControl = new ZalsaRia<SQMethodMasksControl>(masksControl);
+        NSMasksControl = new ObjectWrapper<SQMethodMasksControl>(masksControl);
     }
     DynamicMaskKind _maskKind;
     public DynamicMaskKind MaskKind {

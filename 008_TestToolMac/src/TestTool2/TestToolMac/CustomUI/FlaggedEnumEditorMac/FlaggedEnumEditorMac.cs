@@ -94,7 +94,7 @@ public class FlaggedEnumEditorMacPopoverController : NSViewController
 		if (refreshing)
 			return;
 		helper.OnItemCheck(sender.Item, isChecked);
-		PropertyWrapper.Value = ZalsaRia.Create(helper.EnumValue);
+		PropertyWrapper.Value = ObjectWrapper.Create(helper.EnumValue);
 		RefreshCheckboxes();
 	}
 

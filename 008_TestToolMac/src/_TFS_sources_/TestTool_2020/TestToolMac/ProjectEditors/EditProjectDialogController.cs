@@ -420,7 +420,7 @@ namespace TestToolMac.ProjectEditors
 		internal class NSDetectorVersionDisplayInfo : NSObject
 		{
 			private readonly DetectorVersionDisplayInfo info;
-			private ZalsaRia<DetectorVersionDisplayInfo.AdditionalSettings> additionalSettings;
+			private ObjectWrapper<DetectorVersionDisplayInfo.AdditionalSettings> additionalSettings;
 			private readonly NSMutableArray<NSVersionInfo> availableVersions;
 
 			public TemplateExport.DynamicMaskKind MaskKind => info.MaskKind;
@@ -440,12 +440,12 @@ namespace TestToolMac.ProjectEditors
 					info.Version = info.AvailableVersions.First(x => x.Version == value);
 					this.DidChangeValue("Version");
 
-					AdditionalSettings = ZalsaRia.Create(info.Version.AdditionalSettings);
+					AdditionalSettings = ObjectWrapper.Create(info.Version.AdditionalSettings);
 				}
 			}
 
 			[Export("AdditionalSettings")]
-			public ZalsaRia<DetectorVersionDisplayInfo.AdditionalSettings> AdditionalSettings { get => additionalSettings; set => this.SetProperty(ref additionalSettings, value); }
+			public ObjectWrapper<DetectorVersionDisplayInfo.AdditionalSettings> AdditionalSettings { get => additionalSettings; set => this.SetProperty(ref additionalSettings, value); }
 
 			[Export("AvailableVersions")]
 			public NSMutableArray<NSVersionInfo> AvailableVersions => availableVersions;
@@ -454,7 +454,7 @@ namespace TestToolMac.ProjectEditors
 			{
 				this.info = info;
 				availableVersions = new NSMutableArray<NSVersionInfo>(info.AvailableVersions.Select(x => new NSVersionInfo(x)).ToArray());
-				AdditionalSettings = ZalsaRia.Create(info.Version.AdditionalSettings);
+				AdditionalSettings = ObjectWrapper.Create(info.Version.AdditionalSettings);
 			}
 
 			public class NSVersionInfo : NSObject

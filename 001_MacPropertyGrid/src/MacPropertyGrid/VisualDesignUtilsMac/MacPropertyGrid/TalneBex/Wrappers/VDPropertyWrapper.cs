@@ -11,7 +11,7 @@ using MacPropertyGrid.Properties;
 namespace MacPropertyGrid.TalneBex.Wrappers
 {
     [Register("VDPropertyWrapper")]
-    public class VDPropertyWrapper : ZalsaRia<PropertyInfo>, ITypeDescriptorContext, IComponent
+    public class VDPropertyWrapper : ObjectWrapper<PropertyInfo>, ITypeDescriptorContext, IComponent
     {
         private readonly bool forceReadonly;
 
@@ -35,7 +35,7 @@ namespace MacPropertyGrid.TalneBex.Wrappers
             {
                 if (!ReferenceEquals(newValue, oldValue))
                 {
-                    Value = ZalsaRia.Create(newValue);
+                    Value = ObjectWrapper.Create(newValue);
                 }
             }
             catch (Exception e)
@@ -189,7 +189,7 @@ namespace MacPropertyGrid.TalneBex.Wrappers
         }
 
         [Export("value")]
-        public ZalsaRia? Value
+        public ObjectWrapper? Value
         {
             get
             {

@@ -35,7 +35,7 @@ namespace TestToolMac.PositionEditors.Internals
 
 		public static void MenuItemAction(this NSMenuItem sender)
 		{
-			var wrapper = sender.RepresentedObject as ZalsaRia<MenuItemDescriptor>;
+			var wrapper = sender.RepresentedObject as ObjectWrapper<MenuItemDescriptor>;
 			if (wrapper is not null)
 			{
 				var item = wrapper.WrappedObject;
@@ -138,7 +138,7 @@ namespace TestToolMac.PositionEditors.Internals
 					{
 						if (mi.Enabled && !separator)
 						{
-							menuItem.RepresentedObject = new ZalsaRia<MenuItemDescriptor>(mi);
+							menuItem.RepresentedObject = new ObjectWrapper<MenuItemDescriptor>(mi);
 							menuItem.Target = null;
 							menuItem.Action = selector;
 						}

@@ -22,7 +22,7 @@ namespace TestToolMac.PositionEditors.SpecialFacePosition
 
 		private PhotoTestTool2.PositionEditors.FaceEditor.SpecialPositionEditorHelper helper;
 
-		private ZalsaRia valueWrapper;
+		private ObjectWrapper valueWrapper;
 
 		private readonly NSWinDelegate winDelegate = new NSWinDelegate();
 
@@ -44,7 +44,7 @@ namespace TestToolMac.PositionEditors.SpecialFacePosition
 				throw new ArgumentException($"This editor can only edit values of type {nameof(SQMethodFaceInsertion.EditableParams)}");
 			}
 			var initialCopy = par.Clone();
-			valueWrapper = new ZalsaRia(initialCopy);
+			valueWrapper = new ObjectWrapper(initialCopy);
 		}
 
 		#endregion Public Methods
