@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using Foundation;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
 namespace MacPropertyGrid
 {

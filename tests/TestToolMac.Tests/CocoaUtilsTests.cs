@@ -5,7 +5,7 @@ using ControlLibraryMac.PanAndZoomImageUI;
 using CoreGraphics;
 using Foundation;
 using MacPropertyGrid;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using TestToolMac.CocoaUtils;
 using Xunit;
 

@@ -8,8 +8,8 @@ using ObjCRuntime;
 using CocoaUtils;
 using TestToolMac.CocoaUtils;
 using MacPropertyGrid.Properties;
-using MacPropertyGrid.TalneBex;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
 namespace MacPropertyGrid
 {

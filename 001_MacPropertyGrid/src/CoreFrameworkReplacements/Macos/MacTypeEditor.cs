@@ -6,7 +6,7 @@ using AppKit;
 
 using Foundation;
 
-using MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+using MacPropertyGrid.VisualDesign.ValueEditors.ColorEditor;
 
 namespace MacPropertyGrid;
 

@@ -4,9 +4,9 @@ using static TestToolMac.CocoaUtils.NSObjectExtensions;
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
-namespace MacPropertyGrid.TalneBex;
+namespace MacPropertyGrid.VisualDesign;
 
 [Register("VDPropertyGridPopupButtonCellView")]
 public class VDPropertyGridPopupButtonCellView : NSTableCellView

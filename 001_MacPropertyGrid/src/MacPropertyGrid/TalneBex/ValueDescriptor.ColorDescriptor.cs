@@ -4,7 +4,7 @@ using CoreGraphics;
 using Foundation;
 using System.Drawing;
 
-namespace MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+namespace MacPropertyGrid.VisualDesign.ValueEditors.ColorEditor;
 
 [Register("NullableColorWell")]
 public class NullableColorWell : NSColorWell

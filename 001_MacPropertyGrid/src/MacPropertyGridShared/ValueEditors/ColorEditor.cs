@@ -6,7 +6,7 @@ using AppKit;
 using CoreGraphics;
 using OneOf;
 
-namespace MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+namespace MacPropertyGrid.VisualDesign.ValueEditors.ColorEditor;
 
 [AttributeUsage(AttributeTargets.Property)]
 public class ColorEditorSettingsAttribute(bool nullAllowed) : Attribute

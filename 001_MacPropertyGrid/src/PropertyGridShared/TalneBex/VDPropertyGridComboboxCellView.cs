@@ -3,10 +3,10 @@ using Foundation;
 using AppKit;
 using ObjCRuntime;
 
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using TestToolMac.CocoaUtils;
 
-namespace MacPropertyGrid.TalneBex
+namespace MacPropertyGrid.VisualDesign
 {
 	[Register ("VDPropertyGridComboboxCellView")]
 	public class VDPropertyGridComboboxCellView : NSTableCellView {

@@ -43,7 +43,7 @@ namespace TestToolMac.CustomUI
         {
         }
 
-        static ImagePickerSettingsAttribute GetEditorSettings(MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper propertyWrapper)
+        static ImagePickerSettingsAttribute GetEditorSettings(MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper propertyWrapper)
         {
             return (ImagePickerSettingsAttribute)propertyWrapper?.PropertyDescriptor?.Attributes[typeof(ImagePickerSettingsAttribute)] ??
                 new ImagePickerSettingsAttribute();
@@ -54,7 +54,7 @@ namespace TestToolMac.CustomUI
             get => base.ObjectValue;
             set {
                 base.ObjectValue = value;
-                settings = GetEditorSettings(ObjectValue as MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper);
+                settings = GetEditorSettings(ObjectValue as MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper);
             }
         }
 

@@ -5,7 +5,7 @@ using AppKit;
 using ObjCRuntime;
 using MacPropertyGrid;
 using CocoaUtils;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using PhotoTestTool2;
 using TestToolMac.CustomUI.VDDropdownListInternals;
 

@@ -6,7 +6,7 @@ using System.IO;
 using MacPropertyGrid;
 using CocoaUtils;
 using TestToolMac.CustomUI.VDDropdownListInternals;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using PhotoTestTool2;
 using PhotoTestTool2.TemplateExport;
 using PhotoTestTool2.Methods;

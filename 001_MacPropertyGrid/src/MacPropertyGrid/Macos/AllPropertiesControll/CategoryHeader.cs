@@ -1,6 +1,6 @@
 using Foundation;
 
-namespace MacPropertyGrid.TalneBex;
+namespace MacPropertyGrid.VisualDesign;
 
 public class CategoryHeader (string category) : NSObject
 {

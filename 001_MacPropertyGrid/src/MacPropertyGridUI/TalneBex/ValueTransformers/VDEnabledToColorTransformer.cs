@@ -1,9 +1,9 @@
 using System;
 using AppKit;
 using Foundation;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
-namespace MacPropertyGrid.TalneBex.ValueTransformers;
+namespace MacPropertyGrid.VisualDesign.ValueTransformers;
 
 [Register("VDEnabledToColorTransformer")]
 public class VDEnabledToColorTransformer : NSValueTransformer

@@ -1,6 +1,6 @@
 using Foundation;
 
-namespace MacPropertyGrid.TalneBex.ValueTransformers;
+namespace MacPropertyGrid.VisualDesign.ValueTransformers;
 
 [Register("VDUnknownValueTransformer")]
 public class VDUnknownValueTransformer : NSValueTransformer

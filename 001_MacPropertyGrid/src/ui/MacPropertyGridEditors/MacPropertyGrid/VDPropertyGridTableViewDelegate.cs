@@ -5,9 +5,9 @@ using System.Runtime.InteropServices;
 using AppKit;
 using Foundation;
 using ObjCRuntime;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
-namespace MacPropertyGrid.TalneBex
+namespace MacPropertyGrid.VisualDesign
 {
 	[Register ("VDPropertyGridTableViewDelegate")]
 	public class VDPropertyGridTableViewDelegate : NSTableViewDelegate

@@ -70,14 +70,14 @@ public abstract class DropDownEditorCellViewBase : NSTableCellView
 
     protected IServiceProvider? ServiceProvider
     {
-        get { return (ObjectValue as MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper); }
+        get { return (ObjectValue as MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper); }
     }
 
     protected object? ContextInstance
     {
         get
         {
-            var objectProperty = (ObjectValue as MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper);
+            var objectProperty = (ObjectValue as MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper);
             return objectProperty?.Owner;
         }
     }
@@ -97,7 +97,7 @@ public abstract class DropDownEditorCellViewBase : NSTableCellView
     {
         get
         {
-            var tmp = (ObjectValue as MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper)?.Value;
+            var tmp = (ObjectValue as MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper)?.Value;
             return DropdownItemByWrappedObject(tmp);
         }
         set
@@ -111,7 +111,7 @@ public abstract class DropDownEditorCellViewBase : NSTableCellView
             }
 
             NSObjectExtensions.WillChangeValue(this, nameof(Value));
-	        (this.ObjectValue as MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper)!.Value = DropdownEditorView.Value?.WrappedValue;
+	        (this.ObjectValue as MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper)!.Value = DropdownEditorView.Value?.WrappedValue;
             NSObjectExtensions.DidChangeValue(this, nameof(Value));
         }
     }

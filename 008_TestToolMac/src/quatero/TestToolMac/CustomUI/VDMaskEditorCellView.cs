@@ -38,7 +38,7 @@ namespace TestToolMac.CustomUI
 		private void RestoreValue() {
 			if (this.ObjectValue == null) return;
 			
-			DynamicMaskType value = ((this.ObjectValue as MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper)?.Value?.WrappedObject as DynamicMaskType?) ?? DynamicMaskType.None;
+			DynamicMaskType value = ((this.ObjectValue as MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper)?.Value?.WrappedObject as DynamicMaskType?) ?? DynamicMaskType.None;
 			this.maskListDropdownController.SetMaskTypeAndUpdateParts(value);
 			UpdateButtonTitle();
 		}
@@ -78,7 +78,7 @@ namespace TestToolMac.CustomUI
 		void MaskListDropdownController_ValueChanged (object sender, EventArgs e) {
 			UpdateButtonTitle();
 
-			if (this.ObjectValue is not MacPropertyGrid.TalneBex.Wrappers.VDPropertyWrapper w) return;
+			if (this.ObjectValue is not MacPropertyGrid.VisualDesign.Wrappers.VDPropertyWrapper w) return;
 			
 			w.Value = new MacPropertyGrid.ObjectWrapper(this.maskListDropdownController.Mask);
 			

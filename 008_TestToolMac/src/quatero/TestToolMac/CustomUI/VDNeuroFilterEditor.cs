@@ -1,6 +1,6 @@
 using Foundation;
 using AppKit;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using PhotoTestTool2.TemplateExport;
 
 namespace TestToolMac.CustomUI {

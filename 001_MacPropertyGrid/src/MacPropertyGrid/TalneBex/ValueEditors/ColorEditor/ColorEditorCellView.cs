@@ -6,12 +6,12 @@ using AppKit;
 using CocoaUtils;
 using CoreGraphics;
 using Foundation;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using ObjCRuntime;
 using OneOf;
 using TestToolMac.CocoaUtils;
 
-namespace MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+namespace MacPropertyGrid.VisualDesign.ValueEditors.ColorEditor;
 
 [Register("ColorEditorCellView")]
 public class ColorEditorCellView : NSTableCellView

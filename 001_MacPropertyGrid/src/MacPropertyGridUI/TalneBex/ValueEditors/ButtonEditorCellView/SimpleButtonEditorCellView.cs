@@ -3,9 +3,9 @@ using AppKit;
 using Foundation;
 using ObjCRuntime;
 using MacPropertyGrid.Properties;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
-namespace MacPropertyGrid.TalneBex.ValueEditors;
+namespace MacPropertyGrid.VisualDesign.ValueEditors;
 
 [Register("ButtonEditorCellView")]
 public class ButtonEditorCellView : NSTableCellView

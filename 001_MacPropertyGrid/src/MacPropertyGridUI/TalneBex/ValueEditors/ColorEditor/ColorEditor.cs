@@ -1,4 +1,4 @@
-namespace MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+namespace MacPropertyGrid.VisualDesign.ValueEditors.ColorEditor;
 
 public sealed class ColorEditor : MacTypeEditor
 {

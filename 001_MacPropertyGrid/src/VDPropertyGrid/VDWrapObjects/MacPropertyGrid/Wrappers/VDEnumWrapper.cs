@@ -1,6 +1,6 @@
 using Foundation;
 
-namespace MacPropertyGrid.TalneBex.Wrappers
+namespace MacPropertyGrid.VisualDesign.Wrappers
 {
 	[Register ("VDEnumWrapper")]
 	public class VDEnumWrapper : ObjectWrapper<System.Enum>

@@ -1,7 +1,7 @@
 using System;
 using Foundation;
 using AppKit;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using PhotoTestTool2;
 using TestToolMac.CocoaUtils;
 

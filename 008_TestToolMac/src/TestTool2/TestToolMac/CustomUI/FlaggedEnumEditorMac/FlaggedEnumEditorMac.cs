@@ -5,7 +5,7 @@ using CoreUI;
 using Foundation;
 
 using MacPropertyGrid;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 
 using ObjCRuntime;
 

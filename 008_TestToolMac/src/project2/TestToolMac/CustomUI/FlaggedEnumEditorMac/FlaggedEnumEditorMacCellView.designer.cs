@@ -1,6 +1,6 @@
 using AppKit;
 using Foundation;
-using MacPropertyGrid.TalneBex.Wrappers;
+using MacPropertyGrid.VisualDesign.Wrappers;
 using ObjCRuntime;
 using PhotoTestTool2;
 using System;

@@ -8,7 +8,7 @@ using MacPropertyGrid.Properties;
 
 #nullable enable
 
-namespace MacPropertyGrid.TalneBex.Wrappers
+namespace MacPropertyGrid.VisualDesign.Wrappers
 {
     [Register("VDPropertyWrapper")]
     public class VDPropertyWrapper : ObjectWrapper<PropertyInfo>, ITypeDescriptorContext, IComponent

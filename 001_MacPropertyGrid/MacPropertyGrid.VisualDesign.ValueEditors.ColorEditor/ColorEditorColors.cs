@@ -3,7 +3,7 @@ using AppKit;
 using CoreGraphics;
 using OneOf;
 
-namespace MacPropertyGrid.TalneBex.ValueEditors.ColorEditor;
+namespace MacPropertyGrid.VisualDesign.ValueEditors.ColorEditor;
 
 // What OneOf's source generator makes of [GenerateOneOf] (the generator is not used here)
 internal partial class ColorEditorColors
