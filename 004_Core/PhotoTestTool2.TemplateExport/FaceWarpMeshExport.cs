@@ -16,7 +16,7 @@ namespace PhotoTestTool2.TemplateExport
             layer.Name = string.IsNullOrEmpty(layerName) ? Entities.Layers.FaceWarpMeshDefaultName : layerName;
             PhotoUtils.SelectLayer(layer, true);
             ArtLayer result = PhotoUtils.ConvertActiveLayerToSmartObject(doc.Application);
-            PhotoUtils.FixPtt3052(result);
+            PhotoUtils.AddCanvasBackgroundToSmartObject(result);
             return result;
         }
 

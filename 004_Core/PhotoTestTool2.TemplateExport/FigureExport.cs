@@ -52,7 +52,7 @@ namespace PhotoTestTool2.TemplateExport
             ArtLayer result = PhotoUtils.ConvertActiveLayerToSmartObject(app);
             result.Name = layerName;
             layer.Delete();
-            PhotoUtils.FixPtt3052(result);
+            PhotoUtils.AddCanvasBackgroundToSmartObject(result);
             return result;
         }
     }

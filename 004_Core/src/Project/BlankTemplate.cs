@@ -268,7 +268,7 @@ namespace PhotoTestTool2.Project
             insertLayer.Name = layerName;
             PhotoUtils.SelectLayer(insertLayer, true);	// convert 'insertLayer' into smart object
             var result = PhotoUtils.ConvertActiveLayerToSmartObject(insertLayer.Application);
-            PhotoUtils.FixPtt3052(result);
+            PhotoUtils.AddCanvasBackgroundToSmartObject(result);
             return result;
         }
     }

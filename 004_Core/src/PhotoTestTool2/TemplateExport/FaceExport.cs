@@ -231,7 +231,7 @@ namespace PhotoTestTool2.TemplateExport
             }
 
             //Исправление для задачи PTT-3052
-            PhotoUtils.FixPtt3052(faceLayer);
+            PhotoUtils.AddCanvasBackgroundToSmartObject(faceLayer);
             return faceLayer;
         }
 

@@ -361,10 +361,10 @@ public static class PhotoUtils
         var vNorm = new VectorD(v.X, v.Y);
         vNorm.Normalize();
 
-        var onepek = uNorm + vNorm;
+        var bisector = uNorm + vNorm;
 
-        var alphaVector = VectorAndPointExtensions.Rotate45(onepek, 1);
-        var betaVector = VectorAndPointExtensions.Rotate45(onepek, -1);
+        var alphaVector = VectorAndPointExtensions.Rotate45(bisector, 1);
+        var betaVector = VectorAndPointExtensions.Rotate45(bisector, -1);
 
         alphaVector.Normalize();
         betaVector.Normalize();
@@ -1294,7 +1294,7 @@ public static class PhotoUtils
         sel.Fill(VectorAndPointExtensions.ToPsRgbColor(color));
     }
 
-    public static void FixPtt3052(ArtLayer smartObjectLayer)
+    public static void AddCanvasBackgroundToSmartObject(ArtLayer smartObjectLayer)
     {
         if (smartObjectLayer == null)
         {
