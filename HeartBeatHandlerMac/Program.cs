@@ -1,7 +1,7 @@
 namespace HeartbeatHandlerLib
 {
     // The heartbeat helper's start: HeartBeatHandlerWrapper runs it with the program's pid and the port
-    // it waits on; HbHandler.Run(args) is the entry point that 009 wrote for it.
+    // it waits on; HbHandler.Run(args) is the entry point that HeartbeatHandlerLib wrote for it.
     public static class Program
     {
         public static void Main(string[] args)
