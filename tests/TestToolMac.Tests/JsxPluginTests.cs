@@ -8,8 +8,8 @@ using static PSWrapper.PSWrapper;
 
 namespace TestToolMac.Tests;
 
-// The JSX plug-in transport (020 JSXPluginActionExecuter): every script the program sends to Photoshop
-// goes through it, while the heartbeat helper (HeartBeatHandlerMac, 009) watches that Photoshop answers.
+// The JSX plug-in transport (PSWrapper's JSXPluginActionExecuter): every script the program sends to Photoshop
+// goes through it, while the heartbeat helper (HeartBeatHandlerMac) watches that Photoshop answers.
 public class JsxPluginTests
 {
     // Photoshop's JSX plug-in as the executer reaches it: commands answered from fields; on "listen" it

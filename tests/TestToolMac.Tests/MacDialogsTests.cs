@@ -11,7 +11,7 @@ namespace TestToolMac.Tests;
 [CollectionDefinition("Console", DisableParallelization = true)]
 public class ConsoleCollection { }
 
-// The Mac message box and file dialogs (016): the project's options mapped onto alerts and panels,
+// The Mac message box and file dialogs (SystemDialogs): the project's options mapped onto alerts and panels,
 // and the user's answers mapped back.
 [Collection("Console")]
 public class MacDialogsTests : IDisposable

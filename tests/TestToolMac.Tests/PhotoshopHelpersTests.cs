@@ -15,15 +15,15 @@ using Xunit;
 
 namespace TestToolMac.Tests;
 
-// 014's object model keeps its application in statics (Fabric, PS): its tests run one at a time.
+// Photoshop.Impl's object model keeps its application in statics (Fabric, PS): its tests run one at a time.
 [CollectionDefinition("Photoshop", DisableParallelization = true)]
 public class PhotoshopCollection { }
 
-// The core's Photoshop helpers (004): the plug-in's commands, smart objects, borrowing Photoshop, gradient maps.
+// The core's Photoshop helpers (PhotoTestTool2): the plug-in's commands, smart objects, borrowing Photoshop, gradient maps.
 [Collection("Photoshop")]
 public class PhotoshopHelpersTests
 {
-    // Photoshop as 014's object model reaches it: it keeps the scripts, hands out storage ids (an object's
+    // Photoshop as Photoshop.Impl's object model reaches it: it keeps the scripts, hands out storage ids (an object's
     // id is its storage id), reads properties from a table, and answers every Action Manager read, on
     // whatever descriptor, from one table of keys: key -> (DescValueType, value).
     private sealed class Engine : IActionExecuter

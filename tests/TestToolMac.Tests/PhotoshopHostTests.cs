@@ -9,7 +9,7 @@ using Xunit;
 
 namespace TestToolMac.Tests;
 
-// The program's whole way to Photoshop: 012's factory, 020's executer with the heartbeat helper, 010's
+// The program's whole way to Photoshop: PhotoshopInteropMac's factory, PSWrapper's executer with the heartbeat helper, JSXPluginConnectionMac's
 // ScriptingBridge connection, and Photoshop's stand-in with the JSX plug-in answering inside it.
 [Collection("Photoshop")]
 public class PhotoshopHostTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TestToolMac.Tests;
 
-// 014's object model: each call on Photoshop's objects becomes the JSX that InteropUtils builds, and
+// Photoshop.Impl's object model: each call on Photoshop's objects becomes the JSX that InteropUtils builds, and
 // each reply is read back into typed values and enums (JsEnumConverter).
 [Collection("Photoshop")]
 public class PhotoshopObjectModelTests

@@ -1,5 +1,5 @@
 // Stands in for the template export plug-in, "Pho.to Template Creator Plug-In" (the program's maker's
-// Photoshop plug-in, not in the first commit), as 004's PlugInUtils speaks to it: Photoshop lists it in
+// Photoshop plug-in, not in the first commit), as the core's PlugInUtils speaks to it: Photoshop lists it in
 // its system information, and executeAction('Expr', { Usng: vcmn { VmCK: VmCE.<command>, ... } })
 // answers { Usng: vcmn { <result> } }, or { Usng: vcmn { VmEC: <error code>, VmEM: <comment> } }.
 // Its commands: VmGV, its version; VmGA, the active document's frame animation (the frames' ids,

@@ -1,5 +1,5 @@
-// Stands in for the project's JSX plug-in inside Photoshop (its binary is not in the source), as 010's
-// command wrapper and 020's JSXPluginActionExecuter speak to it: the event kPluginGUID with the command
+// Stands in for the project's JSX plug-in inside Photoshop (its binary is not in the source), as JSXPluginConnectionMac's
+// command wrapper and PSWrapper's JSXPluginActionExecuter speak to it: the event kPluginGUID with the command
 // (VmCM) and its argument (VmCD), answered with an error code (VmEC) and a message (VmRM). Commands:
 // 1 create and 2 destroy the plug-in's script engine; 5 listen: connect to the executer's socket and the
 // heartbeat helper's, answer each "Ping" with "Pong", say "ready", then run each script received in the
@@ -11,7 +11,7 @@ using NetMQ.Sockets;
 
 namespace Photoshop.Host;
 
-/// <summary>The plug-in's event and codes (020's PSWrapper, the client's copy).</summary>
+/// <summary>The plug-in's event and codes (PSWrapper, the client's copy).</summary>
 internal static class PsWrapper
 {
     public const string PluginGuid = "d00bb1d3-be55-4de7-b1e9-c64fb14d0404";

@@ -1,5 +1,5 @@
-// Stands in for 002_PhotoshopScriptingBridgeBindings (bgen output that calls the Objective-C runtime):
-// Photoshop's scripting interface as ScriptingBridge sees it, with what 010 calls. The message goes
+// Stands in for PhotoshopScriptingBridgeBindings (bgen output that calls the Objective-C runtime):
+// Photoshop's scripting interface as ScriptingBridge sees it, with what JSXPluginConnectionMac calls. The message goes
 // through the ScriptingBridge stand-in to the running Photoshop (Host/PhotoshopHost).
 using Foundation;
 using ObjCRuntime;

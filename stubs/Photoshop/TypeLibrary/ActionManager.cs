@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): the Action Manager objects
-// (ActionDescriptor, ActionList, ActionReference). Only the members the project calls; 014_PhotoshopMac's
+// (ActionDescriptor, ActionList, ActionReference). Only the members the project calls; Photoshop.Impl's
 // JSActionDescriptor, JSActionList and JSActionReference implement them.
 namespace Photoshop
 {

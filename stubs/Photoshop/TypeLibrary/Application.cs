@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): the application and its documents.
-// Only the members the project calls; 014_PhotoshopMac's JSApplication and JSDocuments implement them.
+// Only the members the project calls; Photoshop.Impl's JSApplication and JSDocuments implement them.
 // A VARIANT of the type library is dynamic, as the project sees it through embedded interop types.
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): colours and save options. Only the
-// members the project calls; 014_PhotoshopMac's JSSolidColor, JSRGBColor, JSGrayColor, JSBMPSaveOptions,
+// members the project calls; Photoshop.Impl's JSSolidColor, JSRGBColor, JSGrayColor, JSBMPSaveOptions,
 // JSPNGSaveOptions and JSPhotoshopSaveOptions implement them.
 namespace Photoshop
 {

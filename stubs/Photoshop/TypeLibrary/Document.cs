@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): a document and what hangs from it
-// (selection, paths, colour samplers, XMP metadata). Only the members the project calls; 014_PhotoshopMac's
+// (selection, paths, colour samplers, XMP metadata). Only the members the project calls; Photoshop.Impl's
 // JSDocument, JSSelection, JSPathItem(s), JSColorSampler(s) and JSXmpMetadata implement them.
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): its enums Ps*.
-// Each holds the names the project uses: the COM ones (psPixels), 014's (Units_PIXELS) and the core's
+// Each holds the names the project uses: the COM ones (psPixels), Photoshop.Impl's (Units_PIXELS) and the core's
 // own (NoColorProfile); the names of one value share it. JsEnumConverter turns a value into the
 // script's name by its table, else by the name less "ps" (psTopLeft -> AnchorPosition.TOPLEFT).
 namespace Photoshop
@@ -264,7 +264,7 @@ namespace Photoshop
         psWarpTwist = 16,
     }
 
-    // Named only in the signatures of members that 014 implements and the project never calls.
+    // Named only in the signatures of members that Photoshop.Impl implements and the project never calls.
     public enum PsShapeOperation { }
     public enum PsOpenDocumentType { }
     public enum PsPurgeTarget { }

@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): art layers, layer sets and their
-// collections. Only the members the project calls; 014_PhotoshopMac's JSArtLayer, JSLayerSet (through
+// collections. Only the members the project calls; Photoshop.Impl's JSArtLayer, JSLayerSet (through
 // JSArtLayerOrLayerSet), JSArtLayers, JSLayerSets and JSLayers implement them. VARIANTs are dynamic.
 using System.Collections;
 using System.Runtime.InteropServices;

@@ -1,5 +1,5 @@
 // Stands in for Photoshop's type library (COM, namespace Photoshop): the interfaces that appear only in
-// the signatures of members 014_PhotoshopMac implements and the project never calls.
+// the signatures of members Photoshop.Impl implements and the project never calls.
 namespace Photoshop
 {
     public interface Channel { }
