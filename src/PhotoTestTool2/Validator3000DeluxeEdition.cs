@@ -1572,7 +1572,7 @@ namespace PhotoTestTool2
             public static TemplateValidationResult Validate(IDynamicPositionTarget target,
                                                             List<TemplateLayerInfoBase> cycleFound = null)
             {
-                return Validate(target, (DynamicMaskGeometry)target.GetEffectiveDynamicPosition(), cycleFound);
+                return Validate(target, target.GetEffectiveDynamicPosition(), cycleFound);
             }
 
             public static TemplateValidationResult Validate(IDynamicPositionTarget target,

@@ -64,7 +64,7 @@ namespace ControlLibrary.NSMultiSlider {
 		public bool CanDeleteNub => nubs.Count > minimumNubCount;
 		public int NubCount => nubs.Count;
 		public bool AnyNubSelected => SelectedPointIndex != -1;
-		public float? SelectedNubLocation => AnyNubSelected ? (float?)GetNubLocation(SelectedPointIndex) : null;
+		public float? SelectedNubLocation => AnyNubSelected ? GetNubLocation(SelectedPointIndex) : null;
 		public NSColor SelectedNubColor => AnyNubSelected ? GetNubColor(SelectedPointIndex) : null;
 
 		#endregion

@@ -196,7 +196,7 @@ namespace PhotoTestTool2.Core {
 				TemplateInfo templateInfo = cachedTemplate.Template;
 				UpdateTemplatePaths(templateInfo, Project, cachedTemplate.ProjectResourcesPath, Project.ResourcesPath);
 				foreach(TemplateFrameInfo frame in templateInfo.Frames) {
-					((ICustomDataSaver)new TemplateParser(null!)).RestoreFromProject(Project, frame);
+					new TemplateParser(null!).RestoreFromProject(Project, frame);
 				}
 				return templateInfo;
 			} catch(Exception e) {

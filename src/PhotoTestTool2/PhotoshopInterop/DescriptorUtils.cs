@@ -13,7 +13,7 @@ public static class DescriptorUtils
 {
     public static void CheckKey(this ActionDescriptor descriptor, int key, PsDescValueType expectedType)
     {
-        var app = (Application)descriptor.Application;
+        var app = descriptor.Application;
         if (!descriptor.HasKey(key))
             throw new MalformedDescriptorException(string.Format(StringResources.DescriptorUtilsExMiisingKeyFmt1,
                 app.TypeIDToCharID(key)));
@@ -26,7 +26,7 @@ public static class DescriptorUtils
 
     public static void CheckObject(this ActionDescriptor descriptor, int key, int objectType)
     {
-        var app = (Application)descriptor.Application;
+        var app = descriptor.Application;
         descriptor.CheckKey(key, PsDescValueType.psObjectType);
         var valueType = descriptor.GetObjectType(key);
         if (valueType != objectType)
@@ -37,7 +37,7 @@ public static class DescriptorUtils
 
     public static void CheckIndex(this ActionList list, int index, PsDescValueType expectedType)
     {
-        var app = (Application)list.Application;
+        var app = list.Application;
         var valueType = list.GetType(index);
         if (valueType != expectedType)
             throw new MalformedDescriptorException(string.Format(
@@ -47,7 +47,7 @@ public static class DescriptorUtils
 
     public static void CheckObject(this ActionList list, int index, int objectType)
     {
-        var app = (Application)list.Application;
+        var app = list.Application;
         list.CheckIndex(index, PsDescValueType.psObjectType);
         var valueType = list.GetObjectType(index);
         if (valueType != objectType)
@@ -150,7 +150,7 @@ public static class DescriptorUtils
     /// <returns>The full path to the file into which the data was written.</returns>
     public static string GetData(this ActionDescriptor descriptor, int key, string path)
     {
-        var app = (Application)descriptor.Application;
+        var app = descriptor.Application;
         path = Path.GetFullPath(path);
         string error = app.DoJavaScript(@"var desc = arguments[0];
 var key = arguments[1];

@@ -178,7 +178,7 @@ namespace PhotoTestTool2.PositionEditors
             
             currentEditorList = currentListService.CurrentList;
 
-            this.processing = useLocalProcessing ? new LocalProcessing() as ProcessingBase : new RemoteProcessing();
+            this.processing = useLocalProcessing ? new LocalProcessing() : new RemoteProcessing();
 
             var scheduler = TaskScheduler.FromCurrentSynchronizationContext();
             maxDegreeOfParallelismProvider = new ProcessingMaxDegreeOfParallelismProvider();

@@ -28,7 +28,7 @@ namespace PhotoTestTool2.TemplateExport
 
         public Compiler(CompilerSettings settings)
         {
-            ArgumentNullException.ThrowIfNull((object)settings, "settings");
+            ArgumentNullException.ThrowIfNull(settings, "settings");
             this.settings = settings;
         }
 

@@ -80,7 +80,7 @@ namespace PhotoTestTool2.TemplateExport
             Document doc = docCtx.Document;
             Application app = doc.Application;
             ArtLayer layer = doc.ActiveLayer as ArtLayer;
-            if (layer == null || (PsLayerKind)layer.Kind != PsLayerKind.psSmartObjectLayer)
+            if (layer == null || layer.Kind != PsLayerKind.psSmartObjectLayer)
                 throw new PsExportException(StringResources.ParserExFaceNotSM);
 
             PsSmartObjectInfo psdPathSMO = docCtx.GetSmartObjectInfoForActiveLayer(doc);

@@ -33,7 +33,7 @@ namespace PhotoTestTool2.TemplateExport
 
         public MaskGenerator(DynamicMaskType maskType, IDetectorVersionProvider versionService)
         {
-            if ((ulong) maskType.MaskParts != 0) throw new NotImplementedException("Multimask is unsupported");
+            if (maskType.MaskParts != 0) throw new NotImplementedException("Multimask is unsupported");
 
             if(SessionSettings.Default.UseTestProcessingHost)
                 processing = new ProcessingClient( Settings.Default.TestProcessingHost, "some_secret" );

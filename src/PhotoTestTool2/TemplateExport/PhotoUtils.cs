@@ -403,8 +403,8 @@ public static class PhotoUtils
         int maximumKeyId = app.CharIDToTypeID("Mxm ");
         int colorModelKey = app.StringIDToTypeID("colorModel");
 
-        ActionDescriptor rgbaDesc1 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionDescriptor rgbaDesc2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor rgbaDesc1 = PS.CreateActionDescriptor();
+        ActionDescriptor rgbaDesc2 = PS.CreateActionDescriptor();
 
         rgbaDesc1.PutDouble(redKeyId, red);
         rgbaDesc1.PutDouble(greenKeyId, green);
@@ -414,7 +414,7 @@ public static class PhotoUtils
         rgbaDesc2.PutDouble(greenKeyId, green);
         rgbaDesc2.PutDouble(blueKeyId, blue);
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         desc.PutInteger(fuzzinessKeyId, 0);
         desc.PutObject(minimumKeyId, colorKeyId, rgbaDesc1);
         desc.PutObject(maximumKeyId, colorKeyId, rgbaDesc2);
@@ -424,7 +424,7 @@ public static class PhotoUtils
 
     public static void SelectGreyMidtoneColors(Application app, byte lowerLimit, byte upperLimit)
     {
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         int clrs = app.CharIDToTypeID("Clrs");
         desc.PutEnumerated(clrs, clrs, app.CharIDToTypeID("Mdtn"));
         desc.PutInteger(app.StringIDToTypeID("midtonesFuzziness"), 0);
@@ -444,14 +444,14 @@ public static class PhotoUtils
         int maximumKeyId = app.CharIDToTypeID("Mxm ");
         int colorModelKey = app.StringIDToTypeID("colorModel");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         desc.PutInteger(fuzzinessKeyId, 0);
 
-        ActionDescriptor grayDesc1 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor grayDesc1 = PS.CreateActionDescriptor();
         grayDesc1.PutDouble(grayKeyId, 0);
         desc.PutObject(minimumKeyId, grayscaleKeyId, grayDesc1);
 
-        ActionDescriptor grayDesc2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor grayDesc2 = PS.CreateActionDescriptor();
         grayDesc2.PutDouble(grayKeyId, 0);
         desc.PutObject(maximumKeyId, grayscaleKeyId, grayDesc2);
 
@@ -498,12 +498,12 @@ public static class PhotoUtils
         int shpID = app.CharIDToTypeID("Shp ");
         int rctnID = app.CharIDToTypeID("Rctn");
 
-        var contentLayerRef8 = (ActionReference)PS.CreateActionReference();
-        var desc67 = (ActionDescriptor)PS.CreateActionDescriptor();
-        var desc68 = (ActionDescriptor)PS.CreateActionDescriptor();
-        var desc69 = (ActionDescriptor)PS.CreateActionDescriptor();
-        var desc70 = (ActionDescriptor)PS.CreateActionDescriptor();
-        var desc71 = (ActionDescriptor)PS.CreateActionDescriptor();
+        var contentLayerRef8 = PS.CreateActionReference();
+        var desc67 = PS.CreateActionDescriptor();
+        var desc68 = PS.CreateActionDescriptor();
+        var desc69 = PS.CreateActionDescriptor();
+        var desc70 = PS.CreateActionDescriptor();
+        var desc71 = PS.CreateActionDescriptor();
         desc71.PutInteger(unitValueQuadVersionID, 1);
         desc71.PutUnitDouble(topID, pxlID, top);
         desc71.PutUnitDouble(leftID, pxlID, left);
@@ -534,11 +534,11 @@ public static class PhotoUtils
         int t = app.CharIDToTypeID("T   ");
         int srceId = app.CharIDToTypeID("Srce");
 
-        ActionDescriptor descriptor1 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor1 = PS.CreateActionDescriptor();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(clrId, frgc);
         descriptor1.PutReference(nullId, reference1);
-        ActionDescriptor descriptor2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor2 = PS.CreateActionDescriptor();
         descriptor2.PutDouble(rdId, red);
         descriptor2.PutDouble(grnId, green);
         descriptor2.PutDouble(blId, blue);
@@ -560,8 +560,8 @@ public static class PhotoUtils
         int rctnCharId = app.CharIDToTypeID("Rctn");
         int antACharId = app.CharIDToTypeID("AntA");
 
-        ActionDescriptor drawingRectDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionDescriptor shpDesc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor drawingRectDesc = PS.CreateActionDescriptor();
+        ActionDescriptor shpDesc = PS.CreateActionDescriptor();
         shpDesc.PutInteger(unitValueQuadVersionString, 1);
         shpDesc.PutUnitDouble(topCharId, pxlCharId, top);
         shpDesc.PutUnitDouble(leftCharId, pxlCharId, left);
@@ -596,12 +596,12 @@ public static class PhotoUtils
         int tlrnCharId = app.CharIDToTypeID("Tlrn");
         int antACharID = app.CharIDToTypeID("AntA");
 
-        ActionDescriptor setFselReferenceActionDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference fslReference = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor setFselReferenceActionDesc = PS.CreateActionDescriptor();
+        ActionReference fslReference = PS.CreateActionReference();
         fslReference.PutProperty(chnlCharId, fselCharId);
         setFselReferenceActionDesc.PutReference(nullCharId, fslReference);
 
-        ActionDescriptor clickPointActionDesc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor clickPointActionDesc = PS.CreateActionDescriptor();
         clickPointActionDesc.PutUnitDouble(hrznCharId, pxlCharId, x);
         clickPointActionDesc.PutUnitDouble(vrtcCharId, pxlCharId, y);
         setFselReferenceActionDesc.PutObject(tCharId, pntCharId, clickPointActionDesc);
@@ -622,7 +622,7 @@ public static class PhotoUtils
         int leftCharId = app.CharIDToTypeID("Left");
         int rightCharId = app.CharIDToTypeID("Rght");
 
-        ActionDescriptor trimDesc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor trimDesc = PS.CreateActionDescriptor();
         trimDesc.PutEnumerated(trimBasedOnStringId, trimBasedOnStringId, transparentPixelsCharId);
         trimDesc.PutBoolean(topCharId, trimDirections.HasFlag(TrimTransparentPixelsDirections.Top));
         trimDesc.PutBoolean(bottomCharId, trimDirections.HasFlag(TrimTransparentPixelsDirections.Bottom));
@@ -641,7 +641,7 @@ public static class PhotoUtils
         int cropCharId = app.CharIDToTypeID("Crop");
         int dltCharId = app.CharIDToTypeID("Dlt ");
 
-        ActionDescriptor cropDesc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor cropDesc = PS.CreateActionDescriptor();
         cropDesc.PutBoolean(dltCharId, true);
 
         app.ExecuteAction(cropCharId, cropDesc, PsDialogModes.psDisplayNoDialogs);
@@ -670,8 +670,8 @@ public static class PhotoUtils
         int pureAspectRatioID = app.StringIDToTypeID("pureAspectRatio");
         int cnspId  = app.CharIDToTypeID("CnsP");
 
-        ActionDescriptor cropDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionDescriptor rctnDesc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor cropDesc = PS.CreateActionDescriptor();
+        ActionDescriptor rctnDesc = PS.CreateActionDescriptor();
         rctnDesc.PutUnitDouble(topCharId, pxlCharId, top);
         rctnDesc.PutUnitDouble(leftCharId, pxlCharId, left);
         rctnDesc.PutUnitDouble(btomCharId, pxlCharId, bottom);
@@ -760,11 +760,11 @@ public static class PhotoUtils
         int vrtcID = app.CharIDToTypeID("Vrtc");
         int pltCLayerID = app.CharIDToTypeID("Plc ");
 
-        ActionDescriptor descriptor1 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor1 = PS.CreateActionDescriptor();
         descriptor1.PutPath(nullID, filepath);
         descriptor1.PutEnumerated(fTcsID, qCSt, Qcsa);
 
-        var descriptor2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        var descriptor2 = PS.CreateActionDescriptor();
         descriptor2.PutUnitDouble(hrznID, pxlID, x);
         descriptor2.PutUnitDouble(vrtcID, pxlID, y);
 
@@ -777,7 +777,7 @@ public static class PhotoUtils
         int pltCLayerID = app.CharIDToTypeID("Plc ");
         int nullId = app.CharIDToTypeID("null");
 
-        ActionDescriptor actionDescriptor = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor actionDescriptor = PS.CreateActionDescriptor();
         actionDescriptor.PutPath(nullId, filepath);
         app.ExecuteAction(pltCLayerID, actionDescriptor, PsDialogModes.psDisplayNoDialogs);
     }
@@ -810,8 +810,8 @@ public static class PhotoUtils
         int ordnID = app.CharIDToTypeID("Ordn");
         int TrgtEnumID = app.CharIDToTypeID("Trgt");
 
-        ActionDescriptor descriptor1 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor1 = PS.CreateActionDescriptor();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutEnumerated(lyrID, ordnID, TrgtEnumID);
         descriptor1.PutReference(nullID, reference1);
         app.ExecuteAction(rasterizeLayerID, descriptor1, PsDialogModes.psDisplayNoDialogs);
@@ -859,7 +859,7 @@ public static class PhotoUtils
         int nullId = app.CharIDToTypeID("null");
         int smartObjectId = app.StringIDToTypeID("smartObject");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         desc.PutPath(nullId, filepath);
         desc.PutBoolean(smartObjectId, true);
         app.ExecuteAction(pltCLayerID, desc, PsDialogModes.psDisplayNoDialogs);
@@ -929,7 +929,7 @@ public static class PhotoUtils
         int open = app.CharIDToTypeID("Opn ");
         int nul = app.CharIDToTypeID("null");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         desc.PutPath(nul, path);
 
         var res = app.ExecuteAction(open, desc, dialogMode);
@@ -977,10 +977,10 @@ public static class PhotoUtils
             app.CharIDToTypeID("Shw ") :
             app.CharIDToTypeID("Hd  ");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         int nullID = app.CharIDToTypeID("null");
-        ActionList actionList = (ActionList)PS.CreateActionList();
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionList actionList = PS.CreateActionList();
+        ActionReference actionReference = PS.CreateActionReference();
         int lyrID = app.CharIDToTypeID("Lyr ");
         foreach (int layerId in ids)
             actionReference.PutIdentifier(lyrID, layerId);
@@ -992,8 +992,8 @@ public static class PhotoUtils
     public static void DeselectAllLayers(Application app)
     {
         int clear = app.StringIDToTypeID("selectNoLayers");
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutEnumerated(app.CharIDToTypeID("Lyr "), app.CharIDToTypeID("Ordn"), app.CharIDToTypeID("Trgt"));
         desc.PutReference(app.CharIDToTypeID("null"), actionReference);
         app.ExecuteAction(clear, desc, PsDialogModes.psDisplayNoDialogs);
@@ -1006,8 +1006,8 @@ public static class PhotoUtils
         int lyr = app.CharIDToTypeID("Lyr ");
         int dcmn = app.CharIDToTypeID("Dcmn");
         int mkvs = app.CharIDToTypeID("MkVs");
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutIdentifier(lyr, layerId);
         actionReference.PutIdentifier(dcmn, docId);
         desc.PutReference(nullid, actionReference);
@@ -1026,8 +1026,8 @@ public static class PhotoUtils
         int lyr = app.CharIDToTypeID("Lyr ");
         int dcmn = app.CharIDToTypeID("Dcmn");
         int mkvs = app.CharIDToTypeID("MkVs");
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutName(lyr, layerName);
         actionReference.PutIdentifier(dcmn, docId);
         desc.PutReference(nullid, actionReference);
@@ -1088,7 +1088,7 @@ public static class PhotoUtils
         int ianchor_v = app.CharIDToTypeID("Vrtc");
         int itop = app.CharIDToTypeID("VrtL");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         desc.PutUnitDouble(icanwidth, ipixels, width);
         desc.PutUnitDouble(icanheight, ipixels, height);
         desc.PutEnumerated(ianchor, ileft, icentered);
@@ -1106,7 +1106,7 @@ public static class PhotoUtils
         int intpID = app.CharIDToTypeID("Intp");
         int autoInterpolation = app.StringIDToTypeID("automaticInterpolation");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         desc.PutUnitDouble(widthID, unitID, percent);
         desc.PutBoolean(constrainID, true);
         desc.PutEnumerated(intrID, intpID, autoInterpolation);
@@ -1228,14 +1228,14 @@ public static class PhotoUtils
         int nmId = app.CharIDToTypeID("Nm  ");
         int usingId = app.CharIDToTypeID("Usng");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference ref1 = (ActionReference)PS.CreateActionReference();
-        ActionReference ref2 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
+        ActionReference ref1 = PS.CreateActionReference();
+        ActionReference ref2 = PS.CreateActionReference();
         ref1.PutClass(layerS_Id);
         desc.PutReference(nulllLId, ref1);
         ref2.PutIdentifier(lyrId, layerId);
         desc.PutReference(formId, ref2);
-        ActionDescriptor desc2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc2 = PS.CreateActionDescriptor();
         desc2.PutString(nmId, groupName);
         desc.PutObject(usingId, layerS_Id, desc2);
         desc.PutString(nmId, groupName);
@@ -1324,7 +1324,7 @@ public static class PhotoUtils
         ArtLayer layer = doc.ArtLayers.Add();
         layer.Move(doc, PsElementPlacement.psPlaceAtEnd);
         doc.Selection.SelectAll();
-        var rgb  = (RGBColor)PS.CreateRGBColor();
+        var rgb  = PS.CreateRGBColor();
         rgb.Red = 0;
         rgb.Green = 0;
         rgb.Blue = 0;
@@ -1340,7 +1340,7 @@ public static class PhotoUtils
             var doc = so.doc;
             var layer = doc.ArtLayers.Add();
             doc.Selection.SelectAll();
-            var rgb  = (RGBColor)PS.CreateRGBColor();
+            var rgb  = PS.CreateRGBColor();
             rgb.Red = 255;
             rgb.Green = 255;
             rgb.Blue = 255;
@@ -1370,7 +1370,7 @@ public static class PhotoUtils
 
     public static ISet<int> GetLinkedLayers(Application app, int id)
     {
-        ActionReference actionReference1 = (ActionReference)PS.CreateActionReference();
+        ActionReference actionReference1 = PS.CreateActionReference();
         actionReference1.PutIdentifier(app.CharIDToTypeID("Lyr "), id);
         ActionDescriptor actionDescriptor = app.ExecuteActionGet(actionReference1);
         int id647 = app.CharIDToTypeID("LnkL");
@@ -1440,7 +1440,7 @@ public static class PhotoUtils
         int psStrC1383102531 = app.CharIDToTypeID("VScl");
         int psStrC1349005921 = app.CharIDToTypeID("#Prc");
 
-        ActionDescriptor desc577 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc577 = PS.CreateActionDescriptor();
         desc577.PutEnumerated(psStrS1862799456, psStrS1864221344, psStrS1866048800);
         desc577.PutEnumerated(psStrS1984144487, psStrS1914014837, psStrS1898160756);
         desc577.PutBoolean(psStrS1466135407, false);
@@ -1449,7 +1449,7 @@ public static class PhotoUtils
         desc577.PutBoolean(psStrSHTM, false);
         desc577.PutBoolean(psStrSImg, true);
         desc577.PutBoolean(psStrSSSO, false);
-        desc577.PutList(psStrC1587327591, (ActionList)PS.CreateActionList());
+        desc577.PutList(psStrC1587327591, PS.CreateActionList());
         desc577.PutBoolean(psStrC1682594116, false);
         desc577.PutPath(psStrC1784875297, targetFilePath);
         desc577.PutUnitDouble(psStrC1383102068, psStrC1349005921, percentage);
@@ -1467,7 +1467,7 @@ public static class PhotoUtils
             desc577.PutEnumerated(prCHL123491, enumStr, enm12222);
         }
 
-        ActionDescriptor desc195 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc195 = PS.CreateActionDescriptor();
         desc195.PutObject(app.CharIDToTypeID("Usng"), app.StringIDToTypeID("SaveForWeb"), desc577);
         app.ExecuteAction(app.CharIDToTypeID("Expr"), desc195, PsDialogModes.psDisplayNoDialogs);
     }
@@ -1494,8 +1494,8 @@ public static class PhotoUtils
         int saveSucceededId = app.StringIDToTypeID("saveSucceeded");
         int saveStageId = app.StringIDToTypeID("saveStage");
 
-        ActionDescriptor saveDescriptor = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionDescriptor pngDescriptor = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor saveDescriptor = PS.CreateActionDescriptor();
+        ActionDescriptor pngDescriptor = PS.CreateActionDescriptor();
         pngDescriptor.PutEnumerated(mthdId, pNGMethodId, quickId);
         pngDescriptor.PutEnumerated(pGITId, pGITId, pGINId);
         pngDescriptor.PutEnumerated(pNGfId, pNGfId, pGAdId);
@@ -1528,7 +1528,7 @@ public static class PhotoUtils
         int layerIdId = app.StringIDToTypeID("layerID");
         int sendLayerThumbnailToNetworkClientId = app.StringIDToTypeID("sendLayerThumbnailToNetworkClient");
 
-        ActionDescriptor desc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor desc = PS.CreateActionDescriptor();
         var temp = Path.GetFullPath(Path.GetTempFileName());
         var tempFile = temp + ".base64";
 
@@ -1569,13 +1569,13 @@ public static class PhotoUtils
     {
         Application app = doc.Application;
 
-        var desc576 = (ActionDescriptor)PS.CreateActionDescriptor();
+        var desc576 = PS.CreateActionDescriptor();
         desc576.PutEnumerated(app.CharIDToTypeID("Op  "), app.CharIDToTypeID("SWOp"), app.CharIDToTypeID("OpSa"));
         desc576.PutBoolean(app.CharIDToTypeID("DIDr"), false);
         desc576.PutPath(app.CharIDToTypeID("In  "), targetFilePath);
         desc576.PutEnumerated(app.CharIDToTypeID("Fmt "), app.CharIDToTypeID("IRFm"), app.CharIDToTypeID("JPEG"));
         desc576.PutBoolean(app.CharIDToTypeID("Intr"), false);
-        desc576.PutInteger(app.CharIDToTypeID("Qlty"), (int)quality);
+        desc576.PutInteger(app.CharIDToTypeID("Qlty"), quality);
         desc576.PutBoolean(app.CharIDToTypeID("Mtt "), true);
         desc576.PutBoolean(app.CharIDToTypeID("SHTM"), false);
         desc576.PutBoolean(app.CharIDToTypeID("SImg"), true);
@@ -1584,14 +1584,14 @@ public static class PhotoUtils
         desc576.PutInteger(app.CharIDToTypeID("MttB"), 255);
         desc576.PutBoolean(app.CharIDToTypeID("Optm"), true);
 
-        var desc579 = (ActionDescriptor)PS.CreateActionDescriptor();
+        var desc579 = PS.CreateActionDescriptor();
         desc579.PutObject(app.CharIDToTypeID("Usng"), app.StringIDToTypeID("SaveForWeb"), desc576);
         app.ExecuteAction(app.CharIDToTypeID("Expr"), desc579, PsDialogModes.psDisplayNoDialogs);
     }
 
     public static void ExportAsBMP24(Document doc, string filepath)
     {
-        BMPSaveOptions bmpOptions = (BMPSaveOptions)PS.CreateBMPSaveOptions();
+        BMPSaveOptions bmpOptions = PS.CreateBMPSaveOptions();
         bmpOptions.OSType = PsOperatingSystem.psWindows;
         bmpOptions.Depth = PsBMPDepthType.psBMP24Depth;
         bmpOptions.AlphaChannels = false;
@@ -1631,7 +1631,7 @@ public static class PhotoUtils
         int lyrId = app.CharIDToTypeID("Lyr ");
         int dcmnId = app.CharIDToTypeID("Dcmn");
 
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutProperty(app.CharIDToTypeID("Prpr"), usrMaskId);
         actionReference.PutIdentifier(lyrId, layerOrSet.id);
         actionReference.PutIdentifier(dcmnId, doc.id);
@@ -1677,7 +1677,7 @@ public static class PhotoUtils
         int usrsId = app.CharIDToTypeID("Usrs");
         int lyrId = app.CharIDToTypeID("Lyr ");
 
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutProperty(app.CharIDToTypeID("Prpr"), usrsId);
         actionReference.PutIdentifier(lyrId, layerOrSetId);
 
@@ -1720,7 +1720,7 @@ public static class PhotoUtils
 
         ActionDescriptor actionDescriptor = PS.CreateActionDescriptor();
 
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutIdentifier(incLayId, layerOrLayerSetId);
         actionDescriptor.PutReference(nullId, actionReference);
 
@@ -1749,7 +1749,7 @@ public static class PhotoUtils
         int layerId = app.CharIDToTypeID("Lyr ");
         int documentId = app.CharIDToTypeID("Dcmn");
 
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutIdentifier(layerId, layerOrSetWrapper.id);
         actionReference.PutIdentifier(documentId, doc.id);
 
@@ -1796,8 +1796,8 @@ public static class PhotoUtils
         int idTrgt = app.CharIDToTypeID("Trgt");
         int idLyr = app.CharIDToTypeID("Lyr ");
         int idDcmn = app.CharIDToTypeID("Dcmn");
-        var descriptor = (ActionDescriptor)PS.CreateActionDescriptor();
-        var reference = (ActionReference)PS.CreateActionReference();
+        var descriptor = PS.CreateActionDescriptor();
+        var reference = PS.CreateActionReference();
         reference.PutEnumerated(idChnl, idOrdn, idTrgt);
         reference.PutEnumerated(idLyr, idOrdn, idTrgt);
         reference.PutIdentifier(idDcmn, doc.id);
@@ -1907,8 +1907,8 @@ public static class PhotoUtils
         int idOrdn = app.CharIDToTypeID("Ordn");
         int idNone = app.CharIDToTypeID("None");
 
-        ActionDescriptor setFselReferenceActionDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference fslReference = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor setFselReferenceActionDesc = PS.CreateActionDescriptor();
+        ActionReference fslReference = PS.CreateActionReference();
         fslReference.PutProperty(idClannel, idsfel);
         setFselReferenceActionDesc.PutReference(typecNull, fslReference);
         setFselReferenceActionDesc.PutEnumerated(idT, idOrdn, idNone);
@@ -1921,7 +1921,7 @@ public static class PhotoUtils
         ActionReference reference = PS.CreateActionReference();
         reference.PutIdentifier(app.CharIDToTypeID("Lyr "), layerId);
         reference.PutIdentifier(app.CharIDToTypeID("Dcmn"), doc.id);
-        ActionDescriptor descriptor = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor = PS.CreateActionDescriptor();
         descriptor.PutReference(app.CharIDToTypeID("null"), reference);
         descriptor.PutBoolean(app.CharIDToTypeID("MkVs"), false);
         int eventId = app.CharIDToTypeID(visible ? "Shw " : "Hd  ");
@@ -2023,7 +2023,7 @@ public static class PhotoUtils
             current = null;
             try
             {
-                current = (LayerSet)currentSets[name];
+                current = currentSets[name];
             }
             catch { }
             if (current == null)
@@ -2166,7 +2166,7 @@ public static class PhotoUtils
         int asId = app.CharIDToTypeID("As  ");
         int plxId = app.CharIDToTypeID("Pxel");
 
-        var desc3 = (ActionDescriptor)PS.CreateActionDescriptor();
+        var desc3 = PS.CreateActionDescriptor();
         desc3.PutEnumerated(antAId, anntId, antoId);
         desc3.PutClass(asId, plxId);
         app.ExecuteAction(pstId, desc3, PsDialogModes.psDisplayNoDialogs);
@@ -2205,30 +2205,30 @@ public static class PhotoUtils
         int trnsId = app.CharIDToTypeID("Trns");
         int trnSId = app.CharIDToTypeID("TrnS");
 
-        ActionDescriptor gradDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionDescriptor fromDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        fromDesc.PutUnitDouble(hrznId, pxlId, (double)startPoint.X);
-        fromDesc.PutUnitDouble(vrtcId, pxlId, (double)startPoint.Y);
+        ActionDescriptor gradDesc = PS.CreateActionDescriptor();
+        ActionDescriptor fromDesc = PS.CreateActionDescriptor();
+        fromDesc.PutUnitDouble(hrznId, pxlId, startPoint.X);
+        fromDesc.PutUnitDouble(vrtcId, pxlId, startPoint.Y);
         gradDesc.PutObject(fromId, pntId, fromDesc);
-        ActionDescriptor toDesc = (ActionDescriptor)PS.CreateActionDescriptor();
-        toDesc.PutUnitDouble(hrznId, pxlId, (double)endPoint.X);
-        toDesc.PutUnitDouble(vrtcId, pxlId, (double)endPoint.Y);
+        ActionDescriptor toDesc = PS.CreateActionDescriptor();
+        toDesc.PutUnitDouble(hrznId, pxlId, endPoint.X);
+        toDesc.PutUnitDouble(vrtcId, pxlId, endPoint.Y);
         gradDesc.PutObject(tId, pntId, toDesc);
         gradDesc.PutEnumerated(typeId, grdTId, lnrId);
         gradDesc.PutBoolean(usMsId, true);
 
-        ActionDescriptor gradPartDesc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor gradPartDesc = PS.CreateActionDescriptor();
         gradPartDesc.PutEnumerated(grdfId, grdfId, cstsId);
         gradPartDesc.PutDouble(intrId, 0.0);
 
-        ActionList colorStopList = (ActionList)PS.CreateActionList();
+        ActionList colorStopList = PS.CreateActionList();
 
         {
-            ActionDescriptor colorStopDesc1 = (ActionDescriptor)PS.CreateActionDescriptor();
-            ActionDescriptor colorStopDesc2 = (ActionDescriptor)PS.CreateActionDescriptor();
-            colorStopDesc2.PutDouble(rdId, (double)startColor.R);
-            colorStopDesc2.PutDouble(grnId, (double)startColor.G);
-            colorStopDesc2.PutDouble(blId, (double)startColor.B);
+            ActionDescriptor colorStopDesc1 = PS.CreateActionDescriptor();
+            ActionDescriptor colorStopDesc2 = PS.CreateActionDescriptor();
+            colorStopDesc2.PutDouble(rdId, startColor.R);
+            colorStopDesc2.PutDouble(grnId, startColor.G);
+            colorStopDesc2.PutDouble(blId, startColor.B);
             colorStopDesc1.PutObject(clrId, rgbcId, colorStopDesc2);
             colorStopDesc1.PutEnumerated(typeId, clryId, usrsId);
             colorStopDesc1.PutInteger(lctnId, 0);
@@ -2237,11 +2237,11 @@ public static class PhotoUtils
             colorStopList.PutObject(clrtId, colorStopDesc1);
         }
         {
-            ActionDescriptor colorStopDesc1 = (ActionDescriptor)PS.CreateActionDescriptor();
-            ActionDescriptor colorStopDesc2 = (ActionDescriptor)PS.CreateActionDescriptor();
-            colorStopDesc2.PutDouble(rdId, (double)endColor.R);
-            colorStopDesc2.PutDouble(grnId, (double)endColor.G);
-            colorStopDesc2.PutDouble(blId, (double)endColor.B);
+            ActionDescriptor colorStopDesc1 = PS.CreateActionDescriptor();
+            ActionDescriptor colorStopDesc2 = PS.CreateActionDescriptor();
+            colorStopDesc2.PutDouble(rdId, endColor.R);
+            colorStopDesc2.PutDouble(grnId, endColor.G);
+            colorStopDesc2.PutDouble(blId, endColor.B);
             colorStopDesc1.PutObject(clrId, rgbcId, colorStopDesc2);
             colorStopDesc1.PutEnumerated(typeId, clryId, usrsId);
             colorStopDesc1.PutInteger(lctnId, 4096);
@@ -2251,10 +2251,10 @@ public static class PhotoUtils
         }
         gradPartDesc.PutList(clrsId, colorStopList);
 
-        ActionList transparencyStopList = (ActionList)PS.CreateActionList();
+        ActionList transparencyStopList = PS.CreateActionList();
 
         {
-            ActionDescriptor transparencyStopDesc1 = (ActionDescriptor)PS.CreateActionDescriptor();
+            ActionDescriptor transparencyStopDesc1 = PS.CreateActionDescriptor();
             transparencyStopDesc1.PutUnitDouble(opctId, prcId, 100.0);
             transparencyStopDesc1.PutInteger(lctnId, 0);
             transparencyStopDesc1.PutInteger(mdpnId, 50);
@@ -2262,7 +2262,7 @@ public static class PhotoUtils
             transparencyStopList.PutObject(trnSId, transparencyStopDesc1);
         }
         {
-            ActionDescriptor transparencyStopDesc1 = (ActionDescriptor)PS.CreateActionDescriptor();
+            ActionDescriptor transparencyStopDesc1 = PS.CreateActionDescriptor();
             transparencyStopDesc1.PutUnitDouble(opctId, prcId, 100.0);
             transparencyStopDesc1.PutInteger(lctnId, 4096);
             transparencyStopDesc1.PutInteger(mdpnId, 50);
@@ -2281,7 +2281,7 @@ public static class PhotoUtils
 
     public static RGBColor CreateFillColor(byte r, byte g, byte b)
     {
-        var psColor = (RGBColor)PS.CreateRGBColor();
+        var psColor = PS.CreateRGBColor();
 
         // Adobe Photoshop rounds at fill or its checking process
         //  to use exact value of 0 or 255, one needs to add a small value to it
@@ -2322,13 +2322,13 @@ public static class PhotoUtils
         int idcapp = app.CharIDToTypeID("capp");
 
 
-        ActionDescriptor descriptor1 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor1 = PS.CreateActionDescriptor();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(idProp, types);
         reference1.PutEnumerated(idcapp, Ordinal_T_E, Target_T_E);
 
         descriptor1.PutReference(typeNull, reference1);
-        ActionDescriptor descriptor2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor2 = PS.CreateActionDescriptor();
 
         descriptor2.PutEnumerated(idpolicyRGB, idpolicy, policy.GetPhotoshopTypeID(app));
         descriptor1.PutObject(t, types, descriptor2);
@@ -2344,7 +2344,7 @@ public static class PhotoUtils
         int policyRGB_id = app.StringIDToTypeID("policyRGB");
         int capp_id = app.CharIDToTypeID("capp");
 
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(Prpr_id, types_id);
         reference1.PutEnumerated(capp_id, T_Ordn_id, Trgt_id);
 
@@ -2376,13 +2376,13 @@ public static class PhotoUtils
         int T_id = app.CharIDToTypeID("T   ");
         int capp_id = app.CharIDToTypeID("capp");
 
-        ActionDescriptor descriptor1 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor1 = PS.CreateActionDescriptor();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(Prpr_id, types_id);
         reference1.PutEnumerated(capp_id, T_Ordn_id, Trgt_id);
 
         descriptor1.PutReference(typeNull_id, reference1);
-        ActionDescriptor descriptor2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor2 = PS.CreateActionDescriptor();
 
         descriptor2.PutString(idprofileMismatchRGB_id, colorProfileName);
         descriptor1.PutObject(T_id, types_id, descriptor2);
@@ -2398,7 +2398,7 @@ public static class PhotoUtils
         int workingRGB_id = app.StringIDToTypeID("workingRGB");
         int capp_id = app.CharIDToTypeID("capp");
 
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(Prpr_id, types_id);
         reference1.PutEnumerated(capp_id, T_Ordn_id, Trgt_id);
 
@@ -2427,14 +2427,14 @@ public static class PhotoUtils
         int lyr_id = app.CharIDToTypeID("Lyr ");
         int filterFX_id = app.StringIDToTypeID("filterFX");
 
-        ActionReference reference = (ActionReference)PS.CreateActionReference();
+        ActionReference reference = PS.CreateActionReference();
         reference.PutIdentifier(lyr_id, layer.id);
-        ActionDescriptor? text = (ActionDescriptor)app.ExecuteActionGet(reference);
+        ActionDescriptor? text = app.ExecuteActionGet(reference);
         if (!text.HasKey(smartObject_id)) // not a smart object layer
         {
             return 0;
         }
-        text = (ActionDescriptor)text.GetObjectValue(smartObject_id);
+        text = text.GetObjectValue(smartObject_id);
         if (!text.HasKey(filterFX_id))
         {
             return 0;
@@ -2473,7 +2473,7 @@ public static class PhotoUtils
         int idRGBBlendGamma = app.StringIDToTypeID("RGBBlendGamma");
         int capp_id = app.CharIDToTypeID("capp");
 
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(Prpr_id, types_id);
         reference1.PutEnumerated(capp_id, T_Ordn_id, Trgt_id);
 
@@ -2542,7 +2542,7 @@ public static class PhotoUtils
     {
         int index = -1;
         int idItmI = app.CharIDToTypeID("ItmI");
-        ActionReference actionReference = (ActionReference)PS.CreateActionReference();
+        ActionReference actionReference = PS.CreateActionReference();
         actionReference.PutProperty(app.CharIDToTypeID("Prpr"), idItmI);
         actionReference.PutIdentifier(app.CharIDToTypeID("Lyr "), layerOrSetId);
         ActionDescriptor actionDescriptor = app.ExecuteActionGet(actionReference);
@@ -2560,13 +2560,13 @@ public static class PhotoUtils
         var toStrId = app.StringIDToTypeID("to");
         var nullStrId = app.StringIDToTypeID("null");
 
-        ActionDescriptor dsc = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor dsc = PS.CreateActionDescriptor();
 
-        ActionReference toolrf = (ActionReference)PS.CreateActionReference();
+        ActionReference toolrf = PS.CreateActionReference();
         toolrf.PutClass(moveToolStrId);
         dsc.PutReference(nullStrId, toolrf);
 
-        ActionDescriptor tollsds = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor tollsds = PS.CreateActionDescriptor();
         int abbxCharId = app.CharIDToTypeID("Abbx");
         tollsds.PutBoolean(abbxCharId, show);
         dsc.PutObject(toStrId, nullStrId, tollsds);
@@ -2604,16 +2604,16 @@ public static class PhotoUtils
         int lyrId = app.CharIDToTypeID("Lyr ");
         int fromId = app.CharIDToTypeID("From");
 
-        ActionDescriptor descriptor305 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference79 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor305 = PS.CreateActionDescriptor();
+        ActionReference reference79 = PS.CreateActionReference();
         reference79.PutClass(layerSetStrId);
         descriptor305.PutReference(nullId, reference79);
 
-        ActionReference reference = (ActionReference)PS.CreateActionReference();
+        ActionReference reference = PS.CreateActionReference();
         reference.PutEnumerated(lyrId, ordnId, targetEnumId);
         descriptor305.PutReference(fromId, reference);
 
-        ActionDescriptor descriptor16 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor16 = PS.CreateActionDescriptor();
         descriptor16.PutString(nmId, groupName);
         descriptor305.PutObject(usngID, layerSetStrId, descriptor16);
         descriptor305.PutString(nmId, groupName);
@@ -2629,8 +2629,8 @@ public static class PhotoUtils
         int nullId = app.CharIDToTypeID("null");
         int layerId = app.CharIDToTypeID("Lyr ");
 
-        ActionDescriptor descriptor19 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference18 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor19 = PS.CreateActionDescriptor();
+        ActionReference reference18 = PS.CreateActionReference();
         reference18.PutIdentifier(layerId, set.id);
         descriptor19.PutReference(nullId, reference18);
         app.ExecuteAction(ungroupStrId, descriptor19, PsDialogModes.psDisplayNoDialogs);
@@ -2675,8 +2675,8 @@ public static class PhotoUtils
         int getDefaultLayerFXStrId = app.StringIDToTypeID("getDefaultLayerFX");
         int getPathDataStrId = app.StringIDToTypeID("getPathData");
 
-        ActionDescriptor descriptor323 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference refercnce288 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor323 = PS.CreateActionDescriptor();
+        ActionReference refercnce288 = PS.CreateActionReference();
         refercnce288.PutProperty(propCharId, jsonStrId);
         refercnce288.PutEnumerated(documentStrId, ordnCharId, trgtCharId);
 
@@ -2719,13 +2719,13 @@ public static class PhotoUtils
         int pbko  = app.CharIDToTypeID("PbkO");
         int presetKind = app.StringIDToTypeID("performance");
 
-        ActionDescriptor descriptor1 = (ActionDescriptor)PS.CreateActionDescriptor();
-        ActionReference reference1 = (ActionReference)PS.CreateActionReference();
+        ActionDescriptor descriptor1 = PS.CreateActionDescriptor();
+        ActionReference reference1 = PS.CreateActionReference();
         reference1.PutProperty(idProp, pbko);
         reference1.PutEnumerated(idcapp, Ordinal_T_E, Target_T_E);
         descriptor1.PutReference(typeNull, reference1);
 
-        ActionDescriptor descriptor2 = (ActionDescriptor)PS.CreateActionDescriptor();
+        ActionDescriptor descriptor2 = PS.CreateActionDescriptor();
         int psValue = app.StringIDToTypeID(mode.PlaybackModeType.GetPsStringId());
         if (mode.PlaybackModeType == ActionsPlaybackModeType.Pause && mode.PauseSeconds != 1)
         {
@@ -2749,7 +2749,7 @@ public static class PhotoUtils
         int dcmn = app.CharIDToTypeID("Dcmn");
 
 
-        ActionReference reference = (ActionReference)PS.CreateActionReference();
+        ActionReference reference = PS.CreateActionReference();
         reference.PutEnumerated(typeChannel, enumOrdinal, ttargId);
         reference.PutEnumerated(typeLayer, enumOrdinal, ttargId);
         reference.PutIdentifier(dcmn, doc.id);

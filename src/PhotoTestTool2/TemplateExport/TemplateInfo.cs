@@ -81,7 +81,7 @@ namespace PhotoTestTool2.TemplateExport
                     var set = orientation2count[orientation];
                     foreach (var image in userInfo.UserImages)
                     {
-                        set.Add((short)image.ImageIndex);
+                        set.Add(image.ImageIndex);
                     }
                 }
             }

@@ -167,7 +167,7 @@ namespace PhotoTestTool2.Xml
                 };
                 foreach(var frame in template.Frames)
                 {
-                    var additionalDelayCount = (int)(frame.delay / animationTemplate.Delay) - 1;
+                    var additionalDelayCount = frame.delay / animationTemplate.Delay - 1;
                     if (additionalDelayCount > 0)
                     {
                         animationTemplate.AdditionalDelays.Add(new AdditionalDelay()

@@ -96,7 +96,7 @@ namespace TestToolMac.CustomUI
 
         protected override VDDropdownListInternals.VDDropdownListItemInfo DropdownItemByWrappedObject(MacPropertyGrid.ObjectWrapper objectWrapper)
         {
-            return objectWrapper == null ? null : dropDownItems.AsEnumerable().FirstOrDefault(x => (object)x.WrappedValue.WrappedObject == (object)objectWrapper.WrappedObject);
+            return objectWrapper == null ? null : dropDownItems.AsEnumerable().FirstOrDefault(x => x.WrappedValue.WrappedObject == objectWrapper.WrappedObject);
         }
     }
 }

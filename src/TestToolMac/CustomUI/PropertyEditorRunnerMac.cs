@@ -17,7 +17,7 @@ namespace TestToolMac.CustomUI
         }
 
         protected override Object RunEditor(MacTypeEditor editor, PropertyDescriptor pd) => 
-            editor.EditValue(Context, (IServiceProvider)serviceProvider, pd.GetValue(Instance));
+            editor.EditValue(Context, serviceProvider, pd.GetValue(Instance));
 
 
 

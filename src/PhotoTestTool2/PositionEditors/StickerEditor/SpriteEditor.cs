@@ -481,7 +481,7 @@ namespace PhotoTestTool2.PositionEditors.StickerEditor
                                        if (method.Size.Feature == SQMethodRasterization.FaceFeature.TOTAL)
                                            scale = (float)method.Size.Value / 100;
                                        if (method.Size.Feature == SQMethodRasterization.FaceFeature.HEIGHT)
-                                           scale = (float)method.Size.Value / 66.6f; // YES THIS IS THE NUMBER FROM OLD PREVIEW
+                                           scale = method.Size.Value / 66.6f; // YES THIS IS THE NUMBER FROM OLD PREVIEW
                                        Magick.DrawSpriteBorder(image, scale);
                                    }
                     );

@@ -41,7 +41,7 @@ public class NSApplyMaskEditorItem : NSObject, IUiItem
 	}
 
 	[Export("Name")]
-	public string Name => ((TemplateLayerInfoBase)Info.UserImageInfo).Name;
+	public string Name => Info.UserImageInfo.Name;
 
 	[Export("Preview")]
 	public NSImage Preview => _preview;
@@ -146,13 +146,13 @@ public class NSApplyMaskEditorItem : NSObject, IUiItem
 	{
 		Info = maskInfo ?? throw new ArgumentNullException("maskInfo");
 		IsSelected = isSelected;
-		_preview = PreviewHelper.CreatePreview(new NSImage(((TemplateLayerInfoBase)Info.UserImageInfo).LayerPngPath));
+		_preview = PreviewHelper.CreatePreview(new NSImage(Info.UserImageInfo.LayerPngPath));
 	}
 
 	public NSApplyMaskEditorItem(TemplateUserImageInfo info)
 	{
 		Info = new DynamicMaskInfo(info ?? throw new ArgumentNullException("info"));
-		_preview = PreviewHelper.CreatePreview(new NSImage(((TemplateLayerInfoBase)Info.UserImageInfo).LayerPngPath));
+		_preview = PreviewHelper.CreatePreview(new NSImage(Info.UserImageInfo.LayerPngPath));
 	}
 
 	protected override void Dispose(bool disposing)

@@ -36,10 +36,10 @@ namespace TestToolMac.DynamicMaskEditors.ApplyMaskEditor
                 alert.MessageText = StringResources.MBTitleError;
                 alert.InformativeText = message;
                 alert.AddButton(StringResources.ShowDependencyGraph);
-                alert.Buttons[0].Tag = (nint)1;
+                alert.Buttons[0].Tag = 1;
                 alert.Buttons[0].Activated += (s, e) => { NSApplication.SharedApplication.StopModalWithCode(1); ShowDependenciesGraph((NSObject)s, layer, result, cycleFound); };
                 alert.AddButton(StringResources.ButtonCancel);
-                alert.Buttons[1].Tag = (nint)3;
+                alert.Buttons[1].Tag = 3;
                 alert.RunModal();
             }
         }

@@ -361,7 +361,7 @@ namespace TestToolMac.PositionEditors.Internals
         protected FacePointsRegion GetFacePointsRegion()
         {
             var bounds = imageView.Bounds;
-            var imageRatio = (double)WIDTH / (double)HEIGHT;
+            var imageRatio = WIDTH / (double)HEIGHT;
             var innerWidth = (double)bounds.Width - ImageMargin;
             var innerHeight = (double)bounds.Height - ImageMargin;
 

@@ -231,7 +231,7 @@ public partial class StickerEditorWindowController : NSModalEditorWindowControll
     {
         get
         {
-            return ((decimal)CenterOffsetX, (decimal)CenterOffsetY);
+            return (CenterOffsetX, CenterOffsetY);
         }
     }
 

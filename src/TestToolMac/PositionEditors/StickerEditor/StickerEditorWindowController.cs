@@ -260,7 +260,7 @@ namespace TestToolMac.PositionEditors.StickerEditor
 		void OnWindowClosing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			var currentValue = (SQMethodRasterization.EditableParams)Value;
-			if ((!closedByButtons) && !currentValue.Equals(((PositionEditorCommons<SQMethodRasterization.EditableParams>)editor).EditableParamsCopy))
+			if ((!closedByButtons) && !currentValue.Equals(editor.EditableParamsCopy))
 			{
 				var result = Show(StringResources.ThereAreUnsavedChangesQuestion, StringResources.Question, UserResponseOption.StopCancel, SystemDialogs.MessageType.Question);
 				e.Cancel = result == UserResponse.Cancel;
@@ -292,7 +292,7 @@ namespace TestToolMac.PositionEditors.StickerEditor
 		[Action("OpenOnlineHelp:")]
 		void OpenOnlineHelp(NSObject sender)
 		{
-			((SpriteEditor)editor).ShowHelpInBrowser();
+			editor.ShowHelpInBrowser();
 		}
 
 		void ReinitMainMenu(bool show)

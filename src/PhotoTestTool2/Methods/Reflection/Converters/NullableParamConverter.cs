@@ -49,7 +49,7 @@ public class NullableParamConverter<T> : IParamConverter<T?> where T : struct
         }
         else
         {
-            ((IParamConverter)generalConverter).SerializeValue(propValue, builder, options);
+            generalConverter.SerializeValue(propValue, builder, options);
         }
     }
 
