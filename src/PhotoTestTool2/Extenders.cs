@@ -341,8 +341,7 @@ namespace PhotoTestTool2
             {
                 serializer.WriteObject(memoryStream, obj);
                 memoryStream.Seek(0, SeekOrigin.Begin);
-                T result = (T)serializer.ReadObject(memoryStream);
-                return result;
+                return (T)serializer.ReadObject(memoryStream);
             }
         }
 

@@ -469,8 +469,7 @@ namespace PhotoTestTool2
             if (result != DocumentStructureValidationResult.OK)
                 return new DocumentValidationInfo { result = result };
 
-            DocumentValidationInfo validationInfo = ValidateArtLayers(artLayers);
-            return validationInfo;
+            return ValidateArtLayers(artLayers);
         }
 
         private static bool PathsAreSame(List<string> path1, List<string> path2, int depth)

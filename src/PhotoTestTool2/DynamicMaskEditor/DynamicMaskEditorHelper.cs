@@ -224,8 +224,7 @@ public abstract class DynamicMaskEditorHelper<TUiItem>
 
 	public UIParameters<TUiItem> CreateUiParametersFromUiItems(IEnumerable<TUiItem> items, bool ignorePsdMask, DynamicPositionType dynamicPositionType)
 	{
-		var result = new UIParameters<TUiItem>(items, ignorePsdMask, dynamicPositionType);
-		return result;
+		return new UIParameters<TUiItem>(items, ignorePsdMask, dynamicPositionType);
 	}
 
 	public IList<TUiItem> GetSortedMaskSources(out bool naturalOrder)

@@ -158,8 +158,7 @@ public static class AdjustmentLayerUtils
             throw new Exception("Unsupported color descriptor");
         }
         
-        var gradientMapColorStop = new GradientMap.ColorStop(color, (uint)Math.Round(leftPosition * 100f / 4096), (uint)midPosition);
-        return gradientMapColorStop;
+        return new GradientMap.ColorStop(color, (uint)Math.Round(leftPosition * 100f / 4096), (uint)midPosition);
     }
     
     private static Dictionary<int, InterpolationMethod> FillInterpolationMethodsMap(Application app)

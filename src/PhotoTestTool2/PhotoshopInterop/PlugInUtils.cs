@@ -79,8 +79,7 @@ namespace PhotoTestTool2.PhotoshopInterop
             var typeKey = app.CharIDToTypeID(exportPluginClass);
             
             descriptor.CheckObject(usingKey, typeKey);
-            var resultDescriptor = descriptor.GetObjectValue(usingKey);
-            return resultDescriptor;
+            return descriptor.GetObjectValue(usingKey);
         }
 
         private static void CheckError(ActionDescriptor descriptor)
@@ -136,8 +135,7 @@ namespace PhotoTestTool2.PhotoshopInterop
 
         public static ActionDescriptor GetVersionDescriptor(Application app)
         {
-            var versionResult = ExecuteSimpleCommand(app, getVersionKey);
-            return versionResult;
+            return ExecuteSimpleCommand(app, getVersionKey);
         }
         
         
@@ -145,8 +143,7 @@ namespace PhotoTestTool2.PhotoshopInterop
         {
             try
             {
-                var result = ExecuteSimpleCommand(app, getAnimationKey);
-                return result;
+                return ExecuteSimpleCommand(app, getAnimationKey);
             }
             catch (PlugInException e)
             {

@@ -439,8 +439,7 @@ namespace PhotoTestTool2.PositionEditors
         /// <returns></returns>
         protected static TemplateInfo CloneTemplateWithoutMethods(TemplateInfo template)
         {
-            var templateClone = ObjectExtensions.CloneUsingDataContract<TemplateInfo>(template);
-            return templateClone;
+            return ObjectExtensions.CloneUsingDataContract<TemplateInfo>(template);
         }
 
         protected static void CopyLayerPngAndUpdatePath(TemplateLayerInfoBase layerInfo, string resourcesPath)

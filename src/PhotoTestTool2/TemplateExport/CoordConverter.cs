@@ -59,15 +59,13 @@ namespace PhotoTestTool2.TemplateExport
         public Point2D ReflectX(Point2D p)
         {
             var xInv = MaxXCoordinate - p.X;
-            var newP = new Point2D(xInv, p.Y);
-            return newP;
+            return new Point2D(xInv, p.Y);
         }
 
         public Point2D ReflectY(Point2D p)
         {
             var yInv = MaxYCoordinate - p.Y;
-            var newP = new Point2D(p.X, yInv);
-            return newP;
+            return new Point2D(p.X, yInv);
         }
 
         public Point2D FromRelativeCoords(Point2D relPoint)

@@ -8,14 +8,12 @@ namespace PhotoTestTool2.TemplateExport
     {
         public static IEnumerable<Document> LocalOnly(this Documents docs)
         {
-            var result = docs.OfType<Document>().Where(x => !x.IsCloud());
-            return result;
+            return docs.OfType<Document>().Where(x => !x.IsCloud());
         }
 
         public static IEnumerable<Document> CloudOnly(this Documents docs)
         {
-            var result = docs.OfType<Document>().Where(x => x.IsCloud());
-            return result;
+            return docs.OfType<Document>().Where(x => x.IsCloud());
         }
     }
 }

@@ -21,8 +21,7 @@ namespace PhotoTestTool2.TemplateExport
 
         public static SixLabors.ImageSharp.Image CreateTransparentImage(int width, int height)
         {
-            var image = new SixLabors.ImageSharp.Image<Rgba32>( width, height, (Rgba32)SixLabors.ImageSharp.Color.Transparent );
-            return image;
+            return new SixLabors.ImageSharp.Image<Rgba32>( width, height, (Rgba32)SixLabors.ImageSharp.Color.Transparent );
         }
 
         public static void DrawSpriteBorder(SixLabors.ImageSharp.Image image, float factor)

@@ -405,8 +405,7 @@ namespace PhotoTestTool2.TemplateExport
             serializer.Serialize(writer, frame, Xml.XmlUtils.GetNamespaces());
 
             var reader = XmlReader.Create(new StringReader(builder.ToString()), Xml.XmlUtils.GetReaderSettings());
-            DocumentFrame newFrame = (DocumentFrame)serializer.Deserialize(reader)!;
-            return newFrame;
+            return (DocumentFrame)serializer.Deserialize(reader)!;
         }
 
         private static TemplateFrameInfo CloneTemplateFrameInfo(TemplateFrameInfo frame)

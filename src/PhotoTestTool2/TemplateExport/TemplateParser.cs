@@ -318,8 +318,7 @@ namespace PhotoTestTool2.TemplateExport
                     }
                 }
             }
-            ParseResult result = new ParseResult(persistentIdChanged);
-            return result;
+            return new ParseResult(persistentIdChanged);
         }
 
         public static T GetSameLayerInFrame<T>(TemplateInfo template, T selectedLayer, int frameIndex) where T : TemplateLayerInfoBase

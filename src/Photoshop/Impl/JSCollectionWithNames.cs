@@ -17,8 +17,7 @@ namespace Photoshop.Impl
 			if (ItemKey is string)
 			{
 				string index = InteropUtils.MakeArgument(ItemKey as string);
-				string indexingOperation = InteropUtils.MethodString(VariableName, "getByName", index);
-				return indexingOperation;
+				return InteropUtils.MethodString(VariableName, "getByName", index);
 			}
 
 			return base.BuildIndexingOperation(ItemKey);

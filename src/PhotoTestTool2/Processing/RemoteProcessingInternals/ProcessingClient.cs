@@ -212,8 +212,7 @@ namespace PhotoTestTool2.Processing.RemoteProcessingInternals
             using var hmac = new System.Security.Cryptography.HMACSHA256( key );
             var signedHash = hmac.ComputeHash( encoding.GetBytes( n ) );
             string base16 = ByteToString( hmac.Hash );
-            string signature = base16.ToLower();
-            return signature;
+            return base16.ToLower();
         }
 
         static string ByteToString( byte[] buff )
