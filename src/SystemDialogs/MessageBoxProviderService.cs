@@ -42,62 +42,62 @@ public class MessageBoxProviderService : NSObject, IMessageBoxProvider
         {
             case UserResponseOption.OkCancel:
                 alert.AddButton(StringResources.FormButtonOK);
-                alert.Buttons[0].Tag = 0;
+                alert.Buttons[0].Tag = (int)UserResponse.Ok;
                 alert.AddButton(StringResources.ButtonCancel);
-                alert.Buttons[1].Tag = 3;
+                alert.Buttons[1].Tag = (int)UserResponse.Cancel;
                 index = 0;
                 cancelIndex = 1;
                 break;
             case UserResponseOption.YesNo:
                 alert.AddButton(StringResources.ButtonYes);
-                alert.Buttons[0].Tag = 1;
+                alert.Buttons[0].Tag = (int)UserResponse.Yes;
                 alert.AddButton(StringResources.ButtonNo);
-                alert.Buttons[1].Tag = 2;
+                alert.Buttons[1].Tag = (int)UserResponse.No;
                 index = 0;
                 cancelIndex = 1;
                 break;
             case UserResponseOption.YesNoCancel:
                 alert.AddButton(StringResources.ButtonYes);
-                alert.Buttons[0].Tag = 1;
+                alert.Buttons[0].Tag = (int)UserResponse.Yes;
                 alert.AddButton(StringResources.ButtonNo);
-                alert.Buttons[1].Tag = 2;
+                alert.Buttons[1].Tag = (int)UserResponse.No;
                 alert.AddButton(StringResources.ButtonCancel);
-                alert.Buttons[2].Tag = 3;
+                alert.Buttons[2].Tag = (int)UserResponse.Cancel;
                 index = 0;
                 cancelIndex = 2;
                 break;
             case UserResponseOption.CancelTryAgainContinue:
                 alert.AddButton(StringResources.ButtonCancel);
-                alert.Buttons[0].Tag = 3;
+                alert.Buttons[0].Tag = (int)UserResponse.Cancel;
                 alert.AddButton(StringResources.ButtonTryAgain);
-                alert.Buttons[1].Tag = 7;
+                alert.Buttons[1].Tag = (int)UserResponse.TryAgain;
                 alert.AddButton(StringResources.ButtonContinue);
-                alert.Buttons[2].Tag = 8;
+                alert.Buttons[2].Tag = (int)UserResponse.Continue;
                 index = 0;
                 cancelIndex = -1;
                 break;
             case UserResponseOption.AbortRetryIgnore:
                 alert.AddButton(StringResources.ButtonAbort);
-                alert.Buttons[0].Tag = 4;
+                alert.Buttons[0].Tag = (int)UserResponse.Abort;
                 alert.AddButton(StringResources.ButtonRetry);
-                alert.Buttons[1].Tag = 5;
+                alert.Buttons[1].Tag = (int)UserResponse.Retry;
                 alert.AddButton(StringResources.ButtonIgnore);
-                alert.Buttons[2].Tag = 6;
+                alert.Buttons[2].Tag = (int)UserResponse.Ignore;
                 index = 0;
                 cancelIndex = -1;
                 break;
             case UserResponseOption.RetryCancel:
                 alert.AddButton(StringResources.ButtonRetry);
-                alert.Buttons[0].Tag = 5;
+                alert.Buttons[0].Tag = (int)UserResponse.Retry;
                 alert.AddButton(StringResources.ButtonCancel);
-                alert.Buttons[1].Tag = 3;
+                alert.Buttons[1].Tag = (int)UserResponse.Cancel;
                 index = 0;
                 cancelIndex = 1;
                 break;
             case UserResponseOption.None:
             default:
                 alert.AddButton(StringResources.FormButtonOK);
-                alert.Buttons[0].Tag = 0;
+                alert.Buttons[0].Tag = (int)UserResponse.Ok;
                 index = 0;
                 break;
         }
