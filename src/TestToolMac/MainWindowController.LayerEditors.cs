@@ -81,8 +81,7 @@ namespace TestToolMac
                 testPhotosCollectionView.SelectionIndexes.Select(i => FilteredTestPhotos.AsEnumerable().ElementAt((int) i)),
                 FilterOptions,
                 Array.Empty<string>()
-                )
-            {};
+                );
             
             multiPhotoFormController.ShowWindow(this);
         }
