@@ -858,11 +858,7 @@ namespace PhotoTestTool2
                     DocumentStructureValidationResult structureResult = ValidateDocumentStructure(app, docInfo, orientationStats);
                     if (structureResult != DocumentStructureValidationResult.OK)
                     {
-                        TemplateOrientation orientation = Ptt2Project.GetOrientationByDocType(docInfo.Type);
-                        if (!orientationStats.orientationNames.TryGetValue(orientation, out string orientationName))
-                        {
-                            orientationName = orientation.GetFriendlyName();
-                        }
+                        string orientationName = GetOrientationNameForDocType(orientationStats, docInfo.Type);
                         yield return new DocumentValidationInfo { docInfo = docInfo, orientationName = orientationName, result = structureResult };
                     }
                 }
