@@ -128,6 +128,15 @@ public class MethodsTests
     [InlineData("colors_generate", "PRJ_source_mask_kind=FACE;PRJ_source_mask_parts=0")]
     [InlineData("blur_advanced", "method=blur_motion;intensity=7;angle=30")]
     [InlineData("light_artist", "ambient_color=(10,20,30);lights={type=3,intensity=5,color=(1,2,3),direction=(0,0,1),}")]
+    // Filters that the editor does not list, as a project may hold them, are read by their names too.
+    [InlineData("underwater", "PRJ_Enabled=FALSE")]
+    [InlineData("toaster", "PRJ_Enabled=FALSE")]
+    [InlineData("cartoon", "quant_levels=6;target_color=(10,20,30)")]
+    [InlineData("skin_healing", "pimples_healing=FALSE")]
+    [InlineData("neon", "brush_radius=3")]
+    [InlineData("makeup", "use_auto_red_eye=TRUE")]
+    [InlineData("adaptive_cartoon", "PRJ_Enabled=FALSE")]
+    [InlineData("adaptive_filter", "PRJ_Enabled=FALSE")]
     public void Parameters_AreReadFromTheirTextForm(string name, string parameters)
     {
         var method = MethodFactory.Create(name, parameters, UserImage());

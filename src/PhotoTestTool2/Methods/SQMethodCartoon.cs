@@ -3,7 +3,7 @@ using PhotoTestTool2.Methods.Reflection;
 
 namespace PhotoTestTool2.Methods
 {
-    [PhotoTestTool2.Localization.LocalizedDisplayName("MethodCartoon"), LocalizedDescription("MethodCartoonDesc")]
+    [PhotoTestTool2.Localization.LocalizedDisplayName("MethodCartoon"), LocalizedDescription("MethodCartoonDesc"), Method(MethodName)]
     public class SQMethodCartoon : SQMethodBlendable
     {
         public const string MethodName = "cartoon";

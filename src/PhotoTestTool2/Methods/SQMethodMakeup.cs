@@ -3,6 +3,7 @@ using PhotoTestTool2.Methods.Reflection;
 
 namespace PhotoTestTool2.Methods
 {
+    [Method(MethodName)]
     [LocalizedDisplayName("MethodMakeup")]
     [LocalizedDescription("MethodMakeupDesc")]
     public class SQMethodMakeup : SQMethodBase

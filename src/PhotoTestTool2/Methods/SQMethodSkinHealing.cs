@@ -7,6 +7,7 @@ using PhotoTestTool2.TemplateExport;
 
 namespace PhotoTestTool2.Methods
 {
+    [Method(MethodName)]
     [LocalizedDisplayName(nameof(LocRes.MethodSkinHealing))]
     [LocalizedDescription(nameof(LocRes.MethodSkinHealingDesc))]
     public class SQMethodSkinHealing : SQMethodBase, IMaskRelated
